@@ -1,0 +1,72 @@
+using System;
+
+namespace DataMatrix2 {
+    /// <summary>
+    /// ASCII encodation with ECI support
+    /// </summary>
+    internal class EciEncoder {
+        private static void checkArgument( int[] aMsg,
+                                           int aOffset,
+                                           int aLength ) {
+            int i;
+            int wk;
+
+            for( i = aOffset ; i < aOffset + aLength ; i++ ) {
+                wk = aMsg[ i ];
+            }
+        }
+
+        internal static int[] EncodeEciCodewords( int[] aMsg,
+                                                  int aOffset,
+                                                  int aLength,
+                                                  Barcodes3.ControlItemList eci ) {
+            checkArgument( aMsg, aOffset, aLength );
+
+            int[] buf = new int[ aLength * 2 + 1 + 10 ];
+
+            int nOctetPtrVer = 0;
+            for( int i = 0 ; i < aLength ; i++ ) {
+                Barcodes3.ControlItem eciCtrlItem = eci.getECICtrlItem( aOffset + i );
+                if( eciCtrlItem != null ) {
+                    int[] ECICodewordSeq = EciCodewords.getECICodewordSeq( eciCtrlItem.getValue() );
+                    System.Array.Copy( ECICodewordSeq,
+                                       0,
+                                       buf,
+                                       nOctetPtrVer + 1,
+                                       ECICodewordSeq.Length );
+                    nOctetPtrVer += ECICodewordSeq.Length;
+                }
+
+                if( i < aLength - 1 &&
+                    aMsg[ aOffset + i ] >= 48 &&
+                    aMsg[ aOffset + i ] <= 57 &&
+                    aMsg[ aOffset + i + 1 ] >= 48 &&
+                    aMsg[ aOffset + i + 1 ] <= 57 ) {
+                    //--- NUMERIC DOUBLE DIGITS ---
+                    int nDecScore = ( aMsg[ aOffset + i ] - 47 - 1 ) * 10 + ( aMsg[ aOffset + i + 1 ] - 47 - 1 );
+                    buf[ ++nOctetPtrVer ] = nDecScore + 130;
+                    i++;
+                } else {
+                    int c = aMsg[ aOffset + i ];
+
+                    if( c < 0x80 ) {
+                        //--- ASCII VALUE ---
+                        buf[ ++nOctetPtrVer ] = c + 1;
+                    } else if( c < 0x100 ) {
+                        //--- EXTEND ASCII ---
+                        buf[ ++nOctetPtrVer ] = CodewordTools.UpperShiftCodeword;
+                        buf[ ++nOctetPtrVer ] = c - 0x80 + 1;
+                    } else if( c == 1704128 + 96 ) {
+                        //--- GS1 FNC1 ---
+                        buf[ ++nOctetPtrVer ] = 232;
+                    }
+                }
+            }
+            buf[ 0 ] = nOctetPtrVer;
+            return buf;
+        }
+ 
+        public EciEncoder() {
+        }
+    }
+}

@@ -1,0 +1,526 @@
+using System;
+using Barcode2;
+
+namespace Barcode
+{
+    /// <summary>
+    /// Class that merges the linear rows, the separator rows and the composite
+    /// component rows of a GS1 composite barcode into one module grid.
+    /// </summary>
+    internal class CompositeLayoutBuilder
+    {
+        public CompositeLayoutBuilder(Int32 linearType, Int32 ccType)
+        {
+            this.linearType = linearType;
+            this.ccType = ccType;
+            this.ccModuleData = null;
+            this.ccWideModuleData = null;
+            this.linearModuleData = null;
+            this.linearMinWidth = 0;
+        }
+
+        /// <summary>
+        /// Draws the pattern for the whole stacked GS1 barcode.
+        /// </summary>
+        /// 
+        /// <param name="linearModuleData">a list of a list of bar elements for painting the linear part.</param>
+        /// <param name="ccModuleData">a list of a list of bar elements for painting the composite component in the linked area.</param>
+        /// 
+        /// <returns>the merged painting data</returns>
+        internal BarElement[][] BuildLayout( BarElement[][] linearModuleData, BarElement[][] ccModuleData )
+        {
+            int linearLength;
+            for( linearLength = 0 ; linearLength < ccModuleData[ 0 ].Length ; linearLength++ )
+            {
+                linearMinWidth += ( int )ccModuleData[ 0 ][ linearLength ].getModuleWidth();
+            }
+            AdjustWidth( linearModuleData, ccModuleData );
+            DrawCCModules();
+            DrawSeparator();
+            int mergedLength = this.linearModuleData.Length + this.ccWideModuleData.Length + this.ccModuleData.Length;
+            int width = this.linearModuleData[ 0 ].Length;
+            BarElement[][] modules = new BarElement[mergedLength][];
+            for( int i = 0 ; i < mergedLength ; i++ )
+            {
+                modules[ i ] = new BarElement[width];
+                for( int j = 0 ; j < width ; j++ )
+                {
+                    if( i < this.linearModuleData.Length )
+                    {
+                        modules[ i ][ j ] = this.linearModuleData[ i ][ j ];
+                    }
+                    else if( i < this.linearModuleData.Length + this.ccWideModuleData.Length )
+                    {
+                        int wideIndex = i - this.linearModuleData.Length;
+                        modules[ i ][ j ] = this.ccWideModuleData[ wideIndex ][ j ];
+                    }
+                    else
+                    {
+                        int ccIndex = i - this.linearModuleData.Length - this.ccWideModuleData.Length;
+                        modules[ i ][ j ] = this.ccModuleData[ ccIndex ][ j ];
+                    }
+                }
+            }
+
+            return modules;
+        }
+        private Boolean IsComplexExpandType()
+        {
+            return ( PATTERN_TABLE[ ccType ] )[ linearType ][ 0 ] == COMPLEX_INFORMATION_XPANDED_LEFT;
+        }
+        private Boolean IsComplexTypeLeft()
+        {
+            return ( PATTERN_TABLE[ ccType ] )[ linearType ][ 0 ] == COMPLEX_INFORMATION_LEFT;
+        }
+        private Int32 GetCCWidePatternWidth()
+        {
+            if( this.IsComplexExpandType() )
+            {
+                return ( PATTERN_TABLE[ ccType ] )[ linearType ][ 1 ];
+            }
+            return 0;
+        }
+        private Boolean AdjustWidth( BarElement[][] linearModuleData, BarElement[][] ccModuleData )
+        {
+            Boolean isMeasured = ( this.linearType == 11 ) && ( ( this.ccType == 0 ) || ( this.ccType == 1 ) );
+            int diffLength = 0;
+            if( isMeasured )
+            {
+                int linearWidth = 0;
+                int ccWidth = 0;
+                for( int i = 0 ; i < linearModuleData[ 0 ].Length ; i++ )
+                {
+                    linearWidth += ( int )linearModuleData[ 0 ][ i ].getModuleWidth();
+                }
+                for( int i = 0 ; i < ccModuleData[ 0 ].Length ; i++ )
+                {
+                    ccWidth += ( int )ccModuleData[ 0 ][ i ].getModuleWidth();
+                }
+
+                diffLength = linearWidth - ( ccWidth - 25 );
+            }
+            if( this.IsComplexExpandType() || ( isMeasured && diffLength > 0 ) )
+            {
+                BarElement[][] modules = new BarElement[ccModuleData.Length][];
+                float height = ccModuleData[ 0 ][ 0 ].getModuleHeight();
+                for( int i = 0 ; i < ccModuleData.Length ; i++ )
+                {
+                    modules[ i ] = new BarElement[ccModuleData[ i ].Length + 1];
+                    for( int j = 0 ; j < ccModuleData[ i ].Length ; j++ )
+                    {
+                        modules[ i ][ j + 1 ] = ccModuleData[ i ][ j ];
+                    }
+                    modules[ i ][ 0 ] = new BarElement();
+                    modules[ i ][ 0 ].setType( BarElement.TYPE_WHITE );
+                    if( isMeasured )
+                    {
+                        modules[ i ][ 0 ].setModuleWidth( ( float )diffLength );
+                    }
+                    else
+                    {
+                        modules[ i ][ 0 ].setModuleWidth( ( PATTERN_TABLE[ ccType ] )[ linearType ][ 1 ] );
+                    }
+                    modules[ i ][ 0 ].setModuleHeight( height );
+                    modules[ i ][ 0 ].setInterval( false );
+                }
+                this.ccModuleData = modules;
+                this.linearModuleData = linearModuleData;
+            }
+            else if( this.IsComplexTypeLeft() || ( isMeasured && diffLength < 0 ) ) //For left to right type
+            {
+                BarElement[][] modules = new BarElement[linearModuleData.Length][];
+                float height = linearModuleData[ 0 ][ 0 ].getModuleHeight();
+                for( int i = 0 ; i < linearModuleData.Length ; i++ )
+                {
+                    modules[ i ] = new BarElement[linearModuleData[ i ].Length + 1];
+                    for( int j = 0 ; j < linearModuleData[ i ].Length ; j++ )
+                    {
+                        modules[ i ][ j + 1 ] = linearModuleData[ i ][ j ];
+                    }
+                    modules[ i ][ 0 ] = new BarElement();
+                    modules[ i ][ 0 ].setType( BarElement.TYPE_WHITE );
+                    if( isMeasured )
+                    {
+                        modules[ i ][ 0 ].setModuleWidth( Math.Abs( ( float )diffLength ) );
+                    }
+                    else
+                    {
+                        modules[ i ][ 0 ].setModuleWidth( ( PATTERN_TABLE[ ccType ] )[ linearType ][ 1 ] );
+                    }
+                    modules[ i ][ 0 ].setModuleHeight( height );
+                    modules[ i ][ 0 ].setInterval( false );
+                }
+                this.linearModuleData = modules;
+                this.ccModuleData = ccModuleData;
+            }
+            else
+            {
+                this.linearModuleData = linearModuleData;
+                this.ccModuleData = ccModuleData;
+            }
+
+            int maxLength = Math.Max( this.ccModuleData[ 0 ].Length, this.linearModuleData[ 0 ].Length );
+            if( maxLength > this.ccModuleData[ 0 ].Length )
+            {
+                BarElement[][] ccModuleData2 = new BarElement[this.ccModuleData.Length][];
+                for( int i = 0 ; i < this.ccModuleData.Length ; i++ )
+                {
+                    ccModuleData2[ i ] = new BarElement[maxLength];
+                    for( int j = 0 ; j < this.ccModuleData[ i ].Length ; j++ )
+                    {
+                        ccModuleData2[ i ][ j ] = this.ccModuleData[ i ][ j ];
+                    }
+
+                    for( int j = this.ccModuleData[ i ].Length ; j < maxLength ; j++ )
+                    {
+                        ccModuleData2[ i ][ j ] = new BarElement();
+                        ccModuleData2[ i ][ j ].setType( TYPE_FORCE_WIDTH );
+                    }
+                }
+                this.ccModuleData = ccModuleData2;
+            }
+            if( maxLength > this.linearModuleData[ 0 ].Length )
+            {
+                BarElement[][] linearModuleData2 = new BarElement[this.linearModuleData.Length][];
+                for( int i = 0 ; i < this.linearModuleData.Length ; i++ )
+                {
+                    linearModuleData2[ i ] = new BarElement[maxLength];
+                    for( int j = 0 ; j < this.linearModuleData[ i ].Length ; j++ )
+                    {
+                        linearModuleData2[ i ][ j ] = this.linearModuleData[ i ][ j ];
+                    }
+
+                    for( int j = this.linearModuleData[ i ].Length ; j < maxLength ; j++ )
+                    {
+                        linearModuleData2[ i ][ j ] = new BarElement();
+                        linearModuleData2[ i ][ j ].setType( TYPE_FORCE_WIDTH );
+                    }
+                }
+                this.linearModuleData = linearModuleData2;
+            }
+            return true;
+        }
+        private void DrawSeparator()
+        {
+            if( this.ccWideModuleData[ 0 ].Length > this.ccModuleData[ 0 ].Length )
+            {
+                BarElement[][] ccModuleData2 = new BarElement[this.ccModuleData.Length][];
+                for( int i = 0 ; i < this.ccModuleData.Length ; i++ )
+                {
+                    ccModuleData2[ i ] = new BarElement[this.ccWideModuleData[ 0 ].Length];
+                    for( int j = 0 ; j < this.ccModuleData[ i ].Length ; j++ )
+                    {
+                        ccModuleData2[ i ][ j ] = this.ccModuleData[ i ][ j ];
+                    }
+                    for( int j = this.ccModuleData[ i ].Length ; j < ccModuleData2[ i ].Length ; j++ )
+                    {
+                        ccModuleData2[ i ][ j ] = new BarElement();
+                        ccModuleData2[ i ][ j ].setType( TYPE_FORCE_WIDTH );
+                    }
+                }
+                this.ccModuleData = ccModuleData2;
+                ccModuleData2 = new BarElement[this.linearModuleData.Length][];
+                for( int i = 0 ; i < this.linearModuleData.Length ; i++ )
+                {
+                    ccModuleData2[ i ] = new BarElement[this.ccWideModuleData[ 0 ].Length];
+                    for( int j = 0 ; j < this.linearModuleData[ i ].Length ; j++ )
+                    {
+                        ccModuleData2[ i ][ j ] = this.linearModuleData[ i ][ j ];
+                    }
+                    for( int j = this.linearModuleData[ i ].Length ; j < ccModuleData2[ i ].Length ; j++ )
+                    {
+                        ccModuleData2[ i ][ j ] = new BarElement();
+                        ccModuleData2[ i ][ j ].setType( TYPE_FORCE_WIDTH );
+                    }
+                }
+                this.linearModuleData = ccModuleData2;
+            }
+        }
+        private Boolean DrawCCModules()
+        {
+            if( ( this.linearType == 1 ) || ( this.linearType == 2 ) || ( this.linearType == 3 ) || ( this.linearType == 4 ) )
+            {
+                int[][] line = null;
+                if( ( this.linearType == 1 ) || ( this.linearType == 3 ) )
+                {
+                    line = new int[][]
+                        {
+                            new int[] { 3, 1, 93, 1 },
+                            new int[] { 2, 1, 95, 1 },
+                            new int[] { 3, 1, 93, 1 }
+                        };
+                }
+                else if( this.linearType == 2 )
+                {
+                    line = new int[][]
+                        {
+                            new int[] { 3, 1, 49, 1 },
+                            new int[] { 2, 1, 51, 1 },
+                            new int[] { 3, 1, 49, 1 }
+                        };
+                }
+                else if( this.linearType == 4 )
+                {
+                    line = new int[][]
+                        {
+                            new int[] { 4, 1, 65, 1 },
+                            new int[] { 3, 1, 67, 1 },
+                            new int[] { 4, 1, 65, 1 }
+                        };
+                }
+                this.ccWideModuleData = new BarElement[3][];
+                for( int i = 0 ; i < 3 ; i++ )
+                {
+                    this.ccWideModuleData[ i ] = new BarElement[linearModuleData[ 0 ].Length];
+                    for( int j = 0 ; j < 4 ; j++ )
+                    {
+                        this.ccWideModuleData[ i ][ j ] = new BarElement();
+                        this.ccWideModuleData[ i ][ j ].setType( ( j % 2 == 0 ) ? BarElement.TYPE_WHITE : BarElement.TYPE_DARK );
+                        this.ccWideModuleData[ i ][ j ].setModuleHeight( 1 );
+                        this.ccWideModuleData[ i ][ j ].setModuleWidth( line[ i ][ j ] );
+                        this.ccWideModuleData[ i ][ j ].setInterval( false );
+                    }
+
+                    for( int j = 4 ; j < this.ccWideModuleData[ i ].Length ; j++ )
+                    {
+                        this.ccWideModuleData[ i ][ j ] = new BarElement();
+                        this.ccWideModuleData[ i ][ j ].setType( BarElement.TYPE_WHITE );
+                        this.ccWideModuleData[ i ][ j ].setModuleHeight( 1 );
+                        this.ccWideModuleData[ i ][ j ].setModuleWidth( 1 );
+                    }
+                }
+            }
+            else if( ( this.linearType >= 5 ) && ( this.linearType <= 11 ) )
+            {
+                int wideModuleWidth = CalcCCLength();
+                this.ccWideModuleData = new BarElement[1][];
+                this.ccWideModuleData[ 0 ] = new BarElement[wideModuleWidth];
+                for( int i = 0 ; i < this.ccWideModuleData[ 0 ].Length ; i++ )
+                {
+                    this.ccWideModuleData[ 0 ][ i ] = new BarElement();
+                    this.ccWideModuleData[ 0 ][ i ].setType( GetEXBarType( i ) );
+                    this.ccWideModuleData[ 0 ][ i ].setModuleHeight( 1 );
+                    this.ccWideModuleData[ 0 ][ i ].setModuleWidth( 1 );
+                }
+            }
+            else
+            {
+                this.ccWideModuleData = new BarElement[1][];
+                this.ccWideModuleData[ 0 ] = new BarElement[linearModuleData[ 0 ].Length];
+                for( int i = 0 ; i < this.ccWideModuleData[ 0 ].Length ; i++ )
+                {
+                    this.ccWideModuleData[ 0 ][ i ] = new BarElement();
+                    this.ccWideModuleData[ 0 ][ i ].setType( BarElement.TYPE_WHITE );
+                    this.ccWideModuleData[ 0 ][ i ].setModuleHeight( 1 );
+                    this.ccWideModuleData[ 0 ][ i ].setModuleWidth( 1 );
+                }
+            }
+            return true;
+        }
+        private Int32 CalcCCLength()
+        {
+            Int32 length = 0;
+            for( int i = 0 ; i < this.ccModuleData[ 0 ].Length ; i++ )
+            {
+                length += ( Int32 )this.ccModuleData[ 0 ][ i ].getModuleWidth();
+            }
+            return length;
+        }
+        private Int32 GetEXBarType( Int32 index )
+        {
+            if( IsInStartSpace( index ) )
+                return BarElement.TYPE_WHITE;
+            if( IsInEndSpace( index ) )
+                return BarElement.TYPE_WHITE;
+            int calcIndex = index;
+            int width = 0;
+            int last = 0;
+            int totalWidth = 0;
+
+            for( int i = 0 ; i < ccModuleData[ 0 ].Length ; i++ )
+            {
+                width = ( Int32 )ccModuleData[ 0 ][ i ].getModuleWidth();
+                totalWidth += width;
+                if( calcIndex < width )
+                {
+                    if( IsFlipReadPart( index ) )
+                    {
+                        return FlipReadPart( index, ccModuleData[ 0 ][ i ], last, totalWidth );
+                    }
+                    int type = ccModuleData[ 0 ][ i ].getType();
+                    if( type == BarElement.TYPE_WHITE )
+                    {
+                        return BarElement.TYPE_DARK;
+                    }
+                    return BarElement.TYPE_WHITE;
+                }
+                calcIndex -= width;
+                last = totalWidth;
+            }
+            return BarElement.TYPE_WHITE;
+        }
+        private Boolean IsInStartSpace( Int32 index )
+        {
+            Int32 offset = ( linearType == 11 ) ? 0 : 4;
+            if( GetCCWidePatternWidth() > 0 )
+            {
+                return index < GetCCWidePatternWidth() + offset;
+            }
+            return index < offset;
+        }
+        private Boolean IsInEndSpace( Int32 index )
+        {
+            Int32 offset = ( linearType == 11 ) ? 0 : 4;
+            if( GetCCWidePatternWidth() > 0 )
+            {
+                return index >= ( linearMinWidth + GetCCWidePatternWidth() - offset );
+            }
+            return index >= ( linearMinWidth - offset );
+        }
+        private Boolean IsFlipReadPart( Int32 index )
+        {
+            Int32 appliedIndex = GetCCWidePatternWidth();
+            if( appliedIndex < 0 )
+            {
+                appliedIndex = 0;
+            }
+            Int32 calcIndex = index - appliedIndex;
+            if( linearType == 5 )
+            {
+                if( ( ( calcIndex >= 18 ) && ( calcIndex <= 30 ) )
+                 || ( ( calcIndex >= 65 ) && ( calcIndex <= 77 ) ) )
+                {
+                    return true;
+                }
+            }
+            else if( linearType == 6 )
+            {
+                if( ( calcIndex >= 18 ) && ( calcIndex <= 30 ) )
+                {
+                    return true;
+                }
+            }
+            else if( linearType == 7 )
+            {
+                if( ( calcIndex >= 18 ) && ( calcIndex <= 30 ) )
+                {
+                    return true;
+                }
+            }
+            else if( linearType == 9 )
+            {
+                for( int i = 0 ; i < 6 ; i++ )
+                {
+                    if( ( calcIndex >= ( 19 + ( i * 83 ) ) ) && ( calcIndex <= ( 31 + ( i * 83 ) ) ) )
+                    {
+                        return true;
+                    }
+                    if( ( calcIndex >= ( 55 + ( i * 83 ) ) ) && ( calcIndex <= ( 67 + ( i * 83 ) ) ) )
+                    {
+                        return true;
+                    }
+                }
+            }
+            else if( linearType == 10 )
+            {
+                for( int i = 0 ; i < 6 ; i++ )
+                {
+                    if( ( calcIndex >= ( 19 + ( i * 83 ) ) ) && ( calcIndex <= ( 31 + ( i * 83 ) ) ) )
+                    {
+                        return true;
+                    }
+                    if( ( calcIndex >= ( 55 + ( i * 83 ) ) ) && ( calcIndex <= ( 67 + ( i * 83 ) ) ) )
+                    {
+                        return true;
+                    }
+                }
+            }
+            return false;
+        }
+        private Int32 FlipReadPart( Int32 index, BarElement moduleData, Int32 start, Int32 end )
+        {
+            if( moduleData.getType() == BarElement.TYPE_DARK )
+            {
+                return BarElement.TYPE_WHITE;
+            }
+            if( index < start )
+            {
+                return BarElement.TYPE_WHITE;
+            }
+            if( index >= end )
+            {
+                return BarElement.TYPE_WHITE;
+            }
+            if( ( index - start ) % 2 != 0 )
+            {
+                return BarElement.TYPE_WHITE;
+            }
+            return BarElement.TYPE_DARK;
+        }
+        static CompositeLayoutBuilder()
+        {
+            COMPLEX_INFORMATION_XPANDED_LEFT = 1;
+            COMPLEX_INFORMATION_LEFT = 2;
+            PATTERN_TABLE = new Byte[][][]
+            {
+                new Byte[][]
+                {
+                    new Byte[] { 0, 0 },
+                    new Byte[] { 1, 3 },
+                    new Byte[] { 1, 3 },
+                    new Byte[] { 1, 3 },
+                    new Byte[] { 1, 4 },
+                    new Byte[] { 1, 4 },
+                    new Byte[] { 2, 1 },
+                    new Byte[] { 2, 1 },
+                    new Byte[] { 2, 1 },
+                    new Byte[] { 0, 0 },
+                    new Byte[] { 0, 0 },
+                    new Byte[] { 0, 0 }
+                },
+                new Byte[][]
+                {
+                    new Byte[] { 0, 0 },
+                    new Byte[] { 1, 3 },
+                    new Byte[] { 1, 3 },
+                    new Byte[] { 1, 3 },
+                    new Byte[] { 1, 14 },
+                    new Byte[] { 1, 4 },
+                    new Byte[] { 2, 1 },
+                    new Byte[] { 2, 1 },
+                    new Byte[] { 1, 9 },
+                    new Byte[] { 0, 0 },
+                    new Byte[] { 0, 0 },
+                    new Byte[] { 0, 0 }
+                },
+                new Byte[][]
+                {
+                    new Byte[] { 0, 0 },
+                    new Byte[] { 0, 0 },
+                    new Byte[] { 0, 0 },
+                    new Byte[] { 0, 0 },
+                    new Byte[] { 0, 0 },
+                    new Byte[] { 0, 0 },
+                    new Byte[] { 0, 0 },
+                    new Byte[] { 0, 0 },
+                    new Byte[] { 0, 0 },
+                    new Byte[] { 0, 0 },
+                    new Byte[] { 0, 0 },
+                    new Byte[] { 1, 7 }
+                }
+            };
+        }
+
+        Int32 linearType;
+        Int32 ccType;
+        BarElement[][] ccModuleData;
+        BarElement[][] ccWideModuleData;
+        BarElement[][] linearModuleData;
+        Int32 linearMinWidth;
+        static Int32 COMPLEX_INFORMATION_XPANDED_LEFT;
+        static Int32 COMPLEX_INFORMATION_LEFT;
+        static Byte[][][] PATTERN_TABLE;
+
+        const Int32 TYPE_FORCE_WIDTH = -1;
+    }
+}

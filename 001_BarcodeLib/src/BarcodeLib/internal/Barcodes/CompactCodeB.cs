@@ -1,0 +1,57 @@
+using System;
+
+namespace Barcodes
+{
+    internal class CompactCodeB : CompactCodeBase
+    {
+        public CompactCodeB()
+        {
+            this.SymbologyId = 45;
+            this.VariableCodewordWidth = true;
+        }
+
+        //
+        // Virtual method to validate input message.
+        //
+        // Parameter :
+        // []srcValSeq : The supplied source code word sequence
+        //
+        public sealed override int[] validate(int[] srcValSeq)
+        {
+            //
+            // Filter FunctionCharacter
+            //
+            srcValSeq = Barcodes3.BarcodeMessage.filterFunctionCharacter(srcValSeq, 2752514);
+
+            int[] rvSeq = null;
+
+            if (
+                    (srcValSeq.Length == (dataLength + 1 + suffixLength))
+                            &&
+                    (srcValSeq[dataLength] == 2752514)
+               )
+            {
+                rvSeq = new int[dataLength + 1 + suffixLength];
+                System.Array.Copy(srcValSeq, 0, rvSeq, 0, rvSeq.Length);
+            }
+
+            return rvSeq; 
+        }
+
+        //
+        // Return horizontal character pattern table according to input codeword sequence
+        //
+        // Parameters :
+        // []codewordSeq : The supplied codeword sequence
+        // index : value index in codeword sequence
+        // []BarElement : The output character pattern table
+        //
+        public Barcode2.BarElement[] translate(int[] codewordSeq, int index)
+        {
+            return translateSecondCode(Text2.StringConverter.convertToString(codewordSeq));
+        }
+
+        private static int dataLength = 6;
+        private static int suffixLength = 5;
+    }
+}

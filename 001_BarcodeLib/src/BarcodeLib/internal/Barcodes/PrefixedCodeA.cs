@@ -1,0 +1,69 @@
+using System;
+
+namespace Barcodes
+{
+    internal class PrefixedCodeA : Symbology15
+    {
+        public PrefixedCodeA()
+        {
+            this.SymbologyId = 16;
+            this.VariableCodewordWidth = true;
+        }
+
+        //
+        // Virtual method to validate input message.
+        //
+        // Parameter :
+        // []srcValSeq : The supplied source code word sequence
+        //
+        public sealed override int[] validate(int[] srcValSeq)
+        {
+            //
+            // Filter FunctionCharacter
+            //
+            srcValSeq = Barcodes3.BarcodeMessage.filterFunctionCharacter (srcValSeq, 2752513);
+
+            int[] rvSeq1 = null;
+
+            if( 
+                 (srcValSeq.Length == (dataLength + 1 + suffixLength))
+                    && 
+                 (srcValSeq[dataLength] == 2752513)
+              )
+            {
+                rvSeq1 = new int[dataLength + 1 + suffixLength];
+                System.Array.Copy (srcValSeq, 0, rvSeq1 , 0 , rvSeq1.Length );
+            }
+
+            int[] rvSeq = null;
+
+            if (rvSeq1 != null)
+            {
+                rvSeq = new int[rvSeq1.Length + 3];
+                rvSeq[0] = 0x39;
+                rvSeq[1] = 0x37;
+                rvSeq[2] = 0x37;
+                System.Array.Copy(rvSeq1, 0, rvSeq, 3, rvSeq1.Length);
+            }
+            
+            return rvSeq; 
+
+        }
+
+        // 
+        // Return horizontal character pattern table according to input codeword sequence
+        //
+        // Parameters :
+        // []codewordSeq : The supplied codeword sequence
+        // index : value index in codeword sequence
+        // []BarElement : The output character pattern table
+        //
+        public Barcode2.BarElement[] translate (int[] codewordSeq, int index)
+        {
+            return translateEN13(Text2.StringConverter.convertToString(codewordSeq));
+        }
+
+        private static int dataLength = 9;
+        private static int suffixLength = 2;
+    }
+}

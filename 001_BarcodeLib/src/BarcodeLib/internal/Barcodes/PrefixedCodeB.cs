@@ -1,0 +1,70 @@
+using System;
+
+namespace Barcodes
+{
+    internal class PrefixedCodeB : Symbology15
+    {
+        public PrefixedCodeB()
+        {
+            this.SymbologyId = 47;
+            this.VariableCodewordWidth = true;
+        }
+
+
+        //
+        // Virtual method to validate input message.
+        //
+        // Parameter :
+        // []srcValSeq : The supplied source code word sequence
+        //
+        public sealed override int[] validate(int[] srcValSeq) 
+        {
+            //
+            // Filter FunctionCharacter
+            //
+            srcValSeq = Barcodes3.BarcodeMessage.filterFunctionCharacter(srcValSeq, 2752514);
+
+            int[] rvSeq1 = null;
+
+            if (
+                    (srcValSeq.Length == (dataLength + 1 + suffixLength))
+                            &&
+                    (srcValSeq[dataLength] == 2752514)
+               )
+            {
+                rvSeq1 = new int[dataLength + 1 + suffixLength];
+                System.Array.Copy(srcValSeq, 0, rvSeq1, 0, rvSeq1.Length);
+            }
+
+            int[] rvSeq = null;
+
+            if (rvSeq1 != null)
+            {
+                rvSeq = new int[rvSeq1.Length + 3];
+                rvSeq[0] = 0x39;
+                rvSeq[1] = 0x37;
+                rvSeq[2] = 0x37;
+                System.Array.Copy(rvSeq1, 0, rvSeq, 3, rvSeq1.Length);
+            }
+        
+            return rvSeq; 
+
+        }
+
+        //
+        // Return horizontal character pattern table according to input codeword sequence
+        //
+        // Parameters :
+        // []codewordSeq : The supplied codeword sequence
+        // index : value index in codeword sequence
+        // []BarElement : The output character pattern table
+        //
+        public Barcode2.BarElement[] translate(int[] codewordSeq, int index)
+        {
+            return translateSecondCode(Text2.StringConverter.convertToString(codewordSeq));
+        }
+
+        private static int dataLength = 9;
+        private static int suffixLength = 5;
+    }
+}

@@ -1,0 +1,147 @@
+namespace Barcode.Symbologies
+{
+    using Barcodes4;
+    using System;
+
+    internal class Interleaved2Of5Encoder : BarcodeEncoder
+    {
+        private static int NarrowWidth = 1;
+        private static int WideWidth = 3;
+        private static int ModulesPerDigit = 5;
+        private static char[] ValidChars = new char[] { 
+            '0', '1', '2', '3', '4', '5', '6', '7', '8', '9'
+         };
+        private static int[] StartPattern = new int[] { NarrowWidth, NarrowWidth, NarrowWidth, NarrowWidth };
+        private static int[] StopPattern = new int[] { WideWidth, NarrowWidth, NarrowWidth };
+        private static int[][] DigitPatterns = new int[][] { 
+            new int[] { NarrowWidth, NarrowWidth, WideWidth, WideWidth, NarrowWidth }, new int[] { WideWidth, NarrowWidth, NarrowWidth, NarrowWidth, WideWidth }, new int[] { NarrowWidth, WideWidth, NarrowWidth, NarrowWidth, WideWidth }, new int[] { WideWidth, WideWidth, NarrowWidth, NarrowWidth, NarrowWidth }, new int[] { NarrowWidth, NarrowWidth, WideWidth, NarrowWidth, WideWidth }, new int[] { WideWidth, NarrowWidth, WideWidth, NarrowWidth, NarrowWidth }, new int[] { NarrowWidth, WideWidth, WideWidth, NarrowWidth, NarrowWidth }, new int[] { NarrowWidth, NarrowWidth, NarrowWidth, WideWidth, WideWidth }, new int[] { WideWidth, NarrowWidth, NarrowWidth, WideWidth, NarrowWidth }, new int[] { NarrowWidth, WideWidth, NarrowWidth, WideWidth, NarrowWidth }
+         };
+
+        public Interleaved2Of5Encoder()
+        {
+            this.encodingType = 0x13;
+            this.checksumMode = BarcodeEncoder.ModeEnabled;
+            this.quietZoneMode = BarcodeEncoder.ModeEnabled;
+            this.bearerBarMode = BarcodeEncoder.ModeEnabled;
+            this.hriMode = BarcodeEncoder.ModeEnabled;
+            this.defaultQuietZone = 2;
+            this.defaultBearerBar = 0;
+        }
+
+        public override int[] appendCheckSum(int[] codewordSeq)
+        {
+            int num = codewordSeq.Length;
+            int num2 = 0;
+            for (int i = 0; i < num; i++)
+            {
+                int num4 = codewordSeq[(num - 1) - i];
+                int num5 = (i % 2) == 0 ? 3 : 1;
+                if ((num4 >= 0x30) && (num4 <= 0x39))
+                {
+                    num2 += (num4 - 0x30) * num5;
+                }
+            }
+            num2 = (10 - (num2 % 10)) % 10;
+            return Text2.StringConverter.appendChecksum(codewordSeq, num2 + 0x30);
+        }
+
+        public override int[] convertCodeword(Barcodes3.BarcodeMessage userInput) => 
+            userInput.getValidMsgValSeq(true);
+
+        public override Barcode2.TextSymbol[] convertToHRI(int[] msgSeqVal, bool hasChecksum)
+        {
+            int[] resultVal = msgSeqVal;
+            if (hasChecksum && this.showChecksumChar)
+            {
+                resultVal = this.appendCheckSum(msgSeqVal);
+            }
+            resultVal = this.PadToEven(resultVal);
+            return new Barcode2.TextSymbol[] { new Barcode2.TextSymbol() {
+                textStr=Text2.StringConverter.convertToString(resultVal),
+                distanceY=this.textMarginInPixel
+            } };
+        }
+
+        protected override bool validate(int aCharVal)
+        {
+            if ((aCharVal < 0x30) || (aCharVal > 0x39))
+            {
+                return false;
+            }
+            return true;
+        }
+
+        public override int[] validate(int[] srcValSeq) => 
+            Barcodes3.BarcodeMessage.filterFunctionCharacter(srcValSeq);
+
+        private int GetModuleCount(int[] g)
+        {
+            int num = StartPattern.Length + StopPattern.Length;
+            return (num + (g.Length * ModulesPerDigit));
+        }
+
+        private int WritePattern(Barcode2.BarElement[] g, int h, int[] i, bool j)
+        {
+            int num = h;
+            for (int k = 0; k < i.Length; k++)
+            {
+                if ((k % 2) == 0)
+                {
+                    g[num].setType(0);
+                }
+                else
+                {
+                    g[num].setType(1);
+                }
+                g[num].setModuleWidth(i[k]);
+                g[num].setInterval(false);
+                num++;
+            }
+            return num;
+        }
+
+        public override Barcode2.BarElement[][] encodeCodewordsToBarMatrix(int[] codewordSeq) => 
+            null;
+
+        protected int[] PadToEven(int[] srcValSeq)
+        {
+            if ((srcValSeq.Length % 2) == 1)
+            {
+                int[] destinationArray = new int[srcValSeq.Length + 1];
+                destinationArray[0] = 0x30;
+                Array.Copy(srcValSeq, 0, destinationArray, 1, srcValSeq.Length);
+                return destinationArray;
+            }
+            return srcValSeq;
+        }
+
+        public override Barcode2.BarElement[] translate(int[] codewordSeq)
+        {
+            int[] tSrc = this.PadToEven(codewordSeq);
+            Barcode2.BarElement[] g = new Barcode2.BarElement[this.GetModuleCount(tSrc)];
+            for (int k = 0; k < g.Length; k++)
+            {
+                g[k] = new Barcode2.BarElement();
+            }
+            int h = 0;
+            h = this.WritePattern(g, h, StartPattern, false);
+            for (int j = 0; j < tSrc.Length; j += 2)
+            {
+                int index = tSrc[j] - 0x30;
+                int num4 = tSrc[j + 1] - 0x30;
+                if (((index >= 0) || (index <= 9)) && ((num4 >= 0) || (num4 <= 9)))
+                {
+                    int[] resultVal = new int[ModulesPerDigit * 2];
+                    for (int i = 0; i < ModulesPerDigit; i++)
+                    {
+                        resultVal[i * 2] = DigitPatterns[index][i];
+                        resultVal[(i * 2) + 1] = DigitPatterns[num4][i];
+                    }
+                    h = this.WritePattern(g, h, resultVal, false);
+                }
+            }
+            this.WritePattern(g, h, StopPattern, true);
+            return g;
+        }
+    }
+}

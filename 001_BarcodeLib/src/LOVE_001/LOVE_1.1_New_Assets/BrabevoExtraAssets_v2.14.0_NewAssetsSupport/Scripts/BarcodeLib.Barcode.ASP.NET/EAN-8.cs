@@ -1,0 +1,61 @@
+namespace Barcode.Symbologies
+{
+    using Barcodes4;
+    using System;
+
+    internal class LeitcodeEncoder : Interleaved2Of5Encoder
+    {
+        private static int MessageLength = 13;
+
+        public LeitcodeEncoder()
+        {
+            this.encodingType = 0x15;
+            this.wideNarrowRatio = 3f;
+            this.checksumMode = BarcodeEncoder.ModeForced;
+        }
+
+        public override int[] appendCheckSum(int[] srcValSeq)
+        {
+            int num = srcValSeq.Length;
+            int num2 = 0;
+            for (int i = 0; i < num; i++)
+            {
+                int num4 = srcValSeq[(num - 1) - i];
+                int num5 = (i % 2) == 0 ? 4 : 9;
+                if ((num4 >= 0x30) && (num4 <= 0x39))
+                {
+                    num2 += (num4 - 0x30) * num5;
+                }
+            }
+            num2 = (10 - (num2 % 10)) % 10;
+            return Text2.StringConverter.appendChecksum(srcValSeq, num2 + 0x30);
+        }
+
+        public override Barcode2.TextSymbol[] convertToHRI(int[] msgSeqVal, bool hasChecksum)
+        {
+            int[] src = this.appendCheckSum(msgSeqVal);
+            string str = Text2.StringConverter.convertToString(src);
+            Barcode2.TextSymbol[] symbols = new Barcode2.TextSymbol[1];
+            symbols[0] = new Barcode2.TextSymbol();
+            symbols[0].textStr = str.Substring(0, 5) + ".";
+            symbols[0].textStr = symbols[0].textStr + str.Substring(5, 3) + " ";
+            symbols[0].textStr = symbols[0].textStr + str.Substring(8, 3) + ".";
+            symbols[0].textStr = symbols[0].textStr + str.Substring(11, 2) + " ";
+            symbols[0].textStr += str.Substring(13, 1);
+            symbols[0].distanceY = this.textMarginInPixel;
+            return symbols;
+        }
+
+        public override int[] validate(int[] srcValSeq)
+        {
+            srcValSeq = Barcodes3.BarcodeMessage.filterFunctionCharacter(srcValSeq);
+            int[] destinationArray = null;
+            if (srcValSeq.Length == MessageLength)
+            {
+                destinationArray = new int[MessageLength];
+                Array.Copy(srcValSeq, 0, destinationArray, 0, MessageLength);
+            }
+            return destinationArray;
+        }
+    }
+}

@@ -1,0 +1,213 @@
+using System;
+using Barcode2;
+using Barcodes3;
+using Barcodes4;
+using Text2;
+
+namespace Barcodes
+{
+    /// <summary>
+    /// Encoder for 12-digit symbols with a computed check digit.
+    /// </summary>
+    class Ean13Encoder : BarcodeBase
+    {
+        #region class variables
+
+        /* number of digits */
+        private static int _bLength = 12;
+
+        /* parity pattern by leading digit */
+        protected static int[][] ParityTable = new int[10][] { 
+			new int[6] {L_CODE,L_CODE,L_CODE,L_CODE,L_CODE,L_CODE},
+			new int[6] {L_CODE,L_CODE,G_CODE,L_CODE,G_CODE,G_CODE},
+			new int[6] {L_CODE,L_CODE,G_CODE,G_CODE,L_CODE,G_CODE},
+			new int[6] {L_CODE,L_CODE,G_CODE,G_CODE,G_CODE,L_CODE},
+			new int[6] {L_CODE,G_CODE,L_CODE,L_CODE,G_CODE,G_CODE},
+			new int[6] {L_CODE,G_CODE,G_CODE,L_CODE,L_CODE,G_CODE},
+			new int[6] {L_CODE,G_CODE,G_CODE,G_CODE,L_CODE,L_CODE},
+			new int[6] {L_CODE,G_CODE,L_CODE,G_CODE,L_CODE,G_CODE},
+			new int[6] {L_CODE,G_CODE,L_CODE,G_CODE,G_CODE,L_CODE},
+			new int[6] {L_CODE,G_CODE,G_CODE,L_CODE,G_CODE,L_CODE}};
+
+        #endregion
+
+
+        /// <summary>
+        /// Constructor
+        /// </summary>
+        public Ean13Encoder()
+        {
+            encodingType = 10;
+            ascenderFullRatio = 0.932653f;
+            checksumMode = BarcodeEncoder.ModeForced;
+            quietZoneMode = BarcodeEncoder.ModeForced;
+            bearerBarMode = BarcodeEncoder.ModeEnabled;
+            hriMode = BarcodeEncoder.ModeEnabled;
+            defaultQuietZone = 2;
+            defaultBearerBar = 0;
+        }
+
+        /// <summary>
+        /// Check the length of srcValSeq. (12 Length )
+        /// </summary>
+        /// <param name="srcValSeq">character code sequence</param>
+        /// <returns>the checked sequence, or null if the length is wrong</returns>
+        public override int[] validate(int[] srcValSeq)
+        {
+            srcValSeq = BarcodeMessage.filterFunctionCharacter(srcValSeq);
+
+            int[] retSeq = null;
+            if (srcValSeq.Length == _bLength)
+            {
+                retSeq = new int[_bLength];
+                Array.Copy(srcValSeq, 0, retSeq, 0, _bLength);
+            }
+
+            return retSeq;
+        }
+
+        /// <summary>
+        /// Add Check Code 
+        /// </summary>
+        /// <param name="codewordSeq">character code sequence</param>
+        /// <returns></returns>
+        public sealed override int[] appendCheckSum(int[] codewordSeq)
+        {
+            int len = codewordSeq.Length;
+
+            int sum = 0;
+            for (int idx = 0; idx < len; idx++)
+            {
+                int c = codewordSeq[len - 1 - idx];
+                int w = (idx % 2 == 0 ? 3 : 1);
+                if (c >= '0' && c <= '9')
+                {
+                    sum += (c - '0') * w;
+                }
+            }
+
+            sum = (10 - sum % 10) % 10;
+
+            //add '0'~'9' ASCII code
+            int[] retSeq = new int[codewordSeq.Length + 1];
+            retSeq[codewordSeq.Length] = sum + '0';
+            System.Array.Copy(codewordSeq, 0, retSeq, 0, codewordSeq.Length);
+
+            return retSeq;
+        }
+
+
+        /// <summary>
+        /// Translate from code-word-seq to bar-pattern-seq
+        /// </summary>
+        /// <param name="codewordSeq">code-word-seq</param>
+        /// <returns>bar-pattern-seq</returns>
+        public sealed override BarElement[] translate(int[] codewordSeq)
+        {
+            /* count number of bar */
+            int barc = calcBarLength(codewordSeq);
+            BarElement[] bars = new BarElement[barc];
+            for (int i = 0; i < bars.Length; i++)
+            {
+                bars[i] = new BarElement();
+            }
+
+            int lPos = 0;
+            int rPos = 0;
+            lPos = setBar(bars, lPos, LAC, false, true);
+
+            rPos = lPos;
+            int head = codewordSeq[0] - '0';
+
+            for (int i = 1; i <= 6; i++)
+            {
+                int val = codewordSeq[i] - '0';
+                if (val < 0 || val > 9)
+                {
+                    continue;
+                }
+
+                if (ParityTable[head][i - 1] == L_CODE)
+                {
+                    lPos = setBar(bars, lPos, LNC[val], false, false);
+                }
+                else
+                {
+                    lPos = setBar(bars, lPos, GNC[val], false, false);
+
+                }
+            }
+
+            setBar(bars, rPos, lPos, 3, ascenderFullRatio);
+
+            lPos = setBar(bars, lPos, CC, false, false);
+
+            rPos = lPos;
+            for (int i = 7; i <= 12; i++)
+            {
+                int val = codewordSeq[i] - '0';
+                if (val < 0 || val > 9)
+                {
+                    continue;
+                }
+
+                lPos = setBar(bars, lPos, RNC[val], false, true);
+
+            }
+
+            setBar(bars, rPos, lPos, 3, ascenderFullRatio);
+
+            setBar(bars, lPos, LAC, true, true);
+
+            return bars;
+        }
+
+        private int calcBarLength(int[] msgseqVal)
+        {
+            int length = LAC.Length + CC.Length + LAC.Length;
+            length += _bLength * BAR_LENGTH;
+
+            return length;
+        }
+
+        /// <summary>
+        /// Converts to secondary symbol.
+        /// </summary>
+        /// <param name="msgSeqVal"></param>
+        /// <param name="hasChecksum"></param>
+        /// <returns></returns>
+        public override TextSymbol[] convertToHRI(int[] msgSeqVal, bool hasChecksum)
+        {
+            int[] codewordSeq = this.appendCheckSum(msgSeqVal);
+
+            //convert code-word-sequence to string
+            string codewordStr = StringConverter.convertToString(codewordSeq);
+            TextSymbol[] retdd = new TextSymbol[3];
+            //left-side
+            retdd[0] = new TextSymbol();
+            retdd[0].textStr = codewordStr.Substring(1, 6);
+            retdd[0].startBarId = LAC.Length;
+            retdd[0].stopBarId = retdd[0].startBarId + 6 * BAR_LENGTH;
+            retdd[0].distanceX = 0;
+            retdd[0].distanceY = textMarginInPixel;
+            //right-side
+            retdd[1] = new TextSymbol();
+            retdd[1].textStr = codewordStr.Substring(7, 6);
+            retdd[1].startBarId = LAC.Length + 6 * BAR_LENGTH + CC.Length;
+            retdd[1].stopBarId = retdd[1].startBarId + 6 * BAR_LENGTH;
+            retdd[1].distanceX = 0;
+            retdd[1].distanceY = textMarginInPixel;
+            //leading digit(Under the left guard)
+            retdd[2] = new TextSymbol();
+            retdd[2].textStr = codewordStr.Substring(0, 1);
+            retdd[2].startBarId = 0;
+            retdd[2].stopBarId = LAC.Length;
+            retdd[2].position = TextSymbol.TEXT_POSITION_BOTTOMLEFT;
+            retdd[2].distanceX = 2;
+            retdd[2].distanceY = textMarginInPixel;
+
+            return retdd;
+        }
+
+    }
+}

@@ -1,0 +1,39 @@
+using System.Drawing;
+
+namespace Barcodes
+{
+    /// <summary>
+    /// Bar of barcode
+    /// </summary>
+    internal class BarSymbol : ColoredBox
+    {
+        public BarElement abstractBar;
+
+        public BarSymbol()
+        {
+            abstractBar = null;
+        }
+        
+        public void paint(Graphics graphics, int x, int y)
+        {
+            if (abstractBar == null)
+            {
+                return;
+            }
+
+            if (abstractBar.getType() == BarElement.TYPE_INVALID)
+            {
+                // must not paint, some of the algorithm might need to set
+                // a invalid bar to the byte matrix.
+                return;
+            }
+
+            graphics.FillRectangle(
+                    new SolidBrush(this.color),
+                    x + this.x,
+                    y + this.y,
+                    this.width,
+                    this.height);
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Barcodes
+{
+    internal abstract class PackedRecord
+    {
+        public PackedRecord()
+        {
+        }
+    }
+}

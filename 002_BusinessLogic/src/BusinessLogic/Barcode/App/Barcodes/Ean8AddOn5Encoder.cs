@@ -1,0 +1,43 @@
+using System;
+using Input;
+using Barcodes;
+using Text;
+
+namespace App.Barcodes
+{
+    internal class Ean8AddOn5Encoder:Ean8Encoder 
+    {
+        private static int dataLength	            = 7;
+        private static int addOnLength	            = 5;
+
+        public Ean8AddOn5Encoder():base()
+        {
+            pa=9;
+            pm = true;
+        }
+		
+        public sealed override int[] validate(int[] srcValSeq)
+        {
+            srcValSeq = CharacterFilter.filterFunctionCharacter(srcValSeq, 2752514); 
+			
+				
+            int[] validatedVals = null;
+
+            if (srcValSeq.Length== dataLength+1 + addOnLength 
+                && srcValSeq[dataLength]==2752514)
+            {					
+                validatedVals=new int[dataLength +1 + addOnLength];
+                Array.Copy(srcValSeq, 0, validatedVals, 0, validatedVals.Length);
+            }
+
+            return validatedVals;
+        }
+
+        ///
+        /// <summary>translate code word to bar sequence</summary>	
+        public BarElement[] translate(int[] codewordSeq, int index)
+        {
+            return(EncodeFiveDigitAddOn(TextConverter.convertToString(codewordSeq)));
+        }
+    }
+}

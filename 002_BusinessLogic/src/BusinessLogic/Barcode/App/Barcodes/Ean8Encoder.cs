@@ -1,0 +1,193 @@
+using System;
+using Input;
+using Barcodes;
+using Core;
+using Text;
+
+namespace App.Barcodes
+{
+    internal class Ean8Encoder : SupplementBase
+    {
+        private static int dataLength = 7;
+
+        public Ean8Encoder()
+        {
+            pa = 7;
+            pe = ((float)0.932653);
+
+            pr = BarWidth.oz;
+            ps = BarWidth.oz;
+            pt = BarWidth.oy;
+            pu = BarWidth.oy;
+            pv = 2;
+            pw = 0;
+        }
+
+        ///
+        /// <summary>allow digit character which belong to 0-9 set. </summary>
+        public override int[] validate(int[] srcValSeq)
+        {
+            srcValSeq = CharacterFilter.filterFunctionCharacter(srcValSeq);
+
+            int[] validatedVals = null;
+
+            if (srcValSeq.Length == dataLength)
+            {
+                validatedVals = new int[dataLength];
+                Array.Copy(srcValSeq, 0, validatedVals, 0, dataLength);
+            }
+
+            return validatedVals;
+        }
+
+        ///
+        /// <summary>compute check sum following </summary>
+        public sealed override int[] appendCheckSum(int[] codewordSeq)
+        {
+            int codewordSeqLen = codewordSeq.Length;
+            int checkSum = 0;
+
+            int i;
+            int val;
+            int weight;
+
+            for (i = 0; i < codewordSeqLen; i++)
+            {
+                val = codewordSeq[codewordSeqLen - 1 - i];
+
+                weight = (i % 2 == 0 ? 3 : 1);
+
+                if (val >= 48 && val <= 57)
+                {
+                    checkSum += (val - 48) * weight;
+                }
+            }
+
+            checkSum = (10 - checkSum % 10) % 10;
+
+            int[] rsVals = new int[codewordSeq.Length + 1];
+
+            rsVals[codewordSeq.Length] = checkSum + 48;
+            Array.Copy(codewordSeq, 0, rsVals, 0, codewordSeq.Length);
+
+            return rsVals;
+        }
+
+        ///
+        /// <summary>translate code word to bar sequence</summary>	
+        public sealed override BarElement[] translate(int[] codewordSeq)
+        {
+            BarElement[] res = new BarElement[countBarQualitie(codewordSeq)];
+
+            int i;
+            for (i = 0; i < res.Length; i++)
+            {
+                res[i] = new BarElement();
+            }
+
+            int p = 0;
+            int p1 = 0;
+
+            //draw the start
+            p = WriteBarSequence(res, p, EdgeGuardPattern, false, true);
+
+            p1 = p;
+
+            //draw left part
+            for (int t = 0; t < 4; t++)
+            {
+                int id = codewordSeq[t] - 48;
+
+                if ((id >= 0) | (id <= 9))
+                {
+                    p = WriteBarSequence(res, p, LeftOddPatterns[id], false, false);
+                }
+            }
+
+            //record the middle guard bar start / end position
+            SetBarMetrics(res, p1, p, 3, pe);
+
+            //draw mid
+            p = WriteBarSequence(res, p, MiddleGuardPattern, false, false);
+
+            p1 = p;
+
+            //draw right part
+            for (int t = 4; t < 8; t++)
+            {
+                int id = codewordSeq[t] - 48;
+
+                if ((id >= 0) | (id <= 9))
+                {
+                    p = WriteBarSequence(res, p, RightPatterns[id], false, true);
+                }
+            }
+            //record the middle guard bar start / end position
+            SetBarMetrics(res, p1, p, 3, pe);
+
+            //draw stop
+            WriteBarSequence(res, p, EdgeGuardPattern, true, true);
+
+            return res;
+        }
+
+        ///
+        /// <summary>translate code words to bar matrix. </summary>	
+        public override BarElement[][] encodeCodewordsToBarMatrix(int[] codewordSeq)
+        {
+            BarElement[] trans = translate(codewordSeq);
+
+            if (trans == null)
+            {
+                return null;
+            }
+
+            BarElement[][] res = new BarElement[1][];
+            res[0] = trans;
+
+            return (res);
+        }
+
+        private int countBarQualitie(int[] encodedSeq)
+        {
+            //the bar quqlity of the start modules
+            int size = EdgeGuardPattern.Length + MiddleGuardPattern.Length + EdgeGuardPattern.Length;
+
+            //the whole code word sequqnce area = (dataLength + 1 check digit) * moduleBarquantity
+            size += ((dataLength + 1) * BarsPerDigit);
+
+            return size;
+        }
+
+        ///
+        /// <summary>convert code words to human readable character. the return value can be null if the human 
+        /// readable character is unnecessary. </summary>	
+        public override HumanReadableText[] convertToHRI(int[] msgSeqVal, bool hasChecksum)
+        {
+            int[] appondVals = appendCheckSum(msgSeqVal);
+
+            string appendStr = TextConverter.convertToString(appondVals);
+            HumanReadableText[] res = new HumanReadableText[2];
+
+            //string sequence, start, end, xDistance, yDistance
+            res[0] = new HumanReadableText();
+            res[0].textStr = appendStr.Substring(0, 4);
+            res[0].startBarId = EdgeGuardPattern.Length;
+            res[0].stopBarId = res[0].startBarId + 4 * BarsPerDigit;
+            res[0].distanceX = 0;
+            res[0].distanceY = po;
+
+            //string sequence, start, end, xDistance, yDistance
+            res[1] = new HumanReadableText();
+            res[1].textStr = appendStr.Substring(4, 4);
+            res[1].startBarId = EdgeGuardPattern.Length
+                + 4 * BarsPerDigit
+                + MiddleGuardPattern.Length;
+            res[1].stopBarId = res[1].startBarId + 4 * BarsPerDigit;
+            res[1].distanceX = 0;
+            res[1].distanceY = po;
+
+            return res;
+        }
+    }
+}

@@ -1,0 +1,54 @@
+using System;
+using Input;
+using Barcodes;
+using Text;
+
+namespace App.Barcodes
+{
+    internal class IssnAddOn5Encoder:IssnEncoder 
+    { 
+		
+        private static int dataLength	=	9;
+        private static int addOnLength	=	5;
+		
+        public IssnAddOn5Encoder():base()
+        {			
+            pa=47;
+            pm = true;			
+        }
+		
+        public sealed override int[] validate(int[] srcValSeq)
+        {
+            srcValSeq = CharacterFilter.filterFunctionCharacter(srcValSeq, 2752514); 			
+				
+            int[] validatedVals = null;
+
+            if (srcValSeq.Length== dataLength + 1 + addOnLength 
+                && srcValSeq[dataLength]== 2752514)
+            {							
+                validatedVals=new int[ dataLength+1 + addOnLength];
+                Array.Copy(srcValSeq, 0, validatedVals, 0, validatedVals.Length);
+               
+            }
+
+            int[] conbV = null;
+            if (validatedVals != null)
+            {
+                conbV = new int[validatedVals.Length + 3];
+                conbV[0] = 57;
+                conbV[1] = 55;
+                conbV[2] = 55;
+                Array.Copy(validatedVals, 0, conbV, 3, validatedVals.Length);
+            }
+
+            return conbV;
+        }
+
+        ///
+        /// <summary>translate code word to bar sequence</summary>	
+        public BarElement[] translate(int[] codewordSeq, int index)
+        {
+            return(EncodeFiveDigitAddOn(TextConverter.convertToString(codewordSeq)));
+        }
+    }
+}

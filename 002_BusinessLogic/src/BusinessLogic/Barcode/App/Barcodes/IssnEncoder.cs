@@ -1,0 +1,129 @@
+using System;
+using Input;
+using Barcodes;
+using Text;
+
+namespace App.Barcodes
+{
+    internal class IssnEncoder:UpcAEncoder2 
+    {
+        public bool showTopText=true;
+		
+        private static int dataLength =	9;
+
+        public IssnEncoder():base()
+        {
+            pa=15;
+        }
+
+        public override int[] validate(int[] srcValSeq)
+        {
+            srcValSeq = CharacterFilter.filterFunctionCharacter(srcValSeq); 
+
+            int[] validatedVals = null;
+
+            if (srcValSeq.Length == dataLength)
+            {
+                validatedVals=new int[dataLength + 3];
+                validatedVals[0] = 57;
+                validatedVals[1] = 55;
+                validatedVals[2] = 55;
+                Array.Copy(srcValSeq, 0, validatedVals, 3, dataLength);
+            }
+
+            return validatedVals;
+        }
+
+        /// <summary>convert code words to human readable character. the return value can be null if the human 
+        /// readable character is unnecessary. </summary>	
+        public override HumanReadableText[] convertToHRI(int[] msgSeqVal, bool hasChecksum)
+        {
+            //compute the check sum
+            int[] appondVals = appendCheckSum(msgSeqVal);
+
+            string	appendStr = TextConverter.convertToString(appondVals);
+            HumanReadableText[] res;
+          
+            if (showTopText)
+            {				
+                //top text, end, HRITopTextYDistance
+                res = new HumanReadableText[4];
+            }
+            else
+            {
+                res = new HumanReadableText[3];
+            }
+
+            // left text 
+            res[0] = new HumanReadableText();
+            res[0].textStr=appendStr.Substring(1, 6);
+            res[0].startBarId=EdgeGuardPattern.Length;
+            res[0].stopBarId=res[0].startBarId+6*BarsPerDigit;
+            res[0].distanceX=0;
+            res[0].distanceY=po;
+
+            // right text
+            res[1] = new HumanReadableText();
+            res[1].textStr=appendStr.Substring(7, 6);
+            res[1].startBarId=EdgeGuardPattern.Length
+                +6*BarsPerDigit
+                +MiddleGuardPattern.Length;
+            res[1].stopBarId=res[1].startBarId+6*BarsPerDigit;
+            res[1].distanceX=0;
+            res[1].distanceY=po;
+
+            //technically, this text doesn't belong here; it should be in the top text 
+            res[2] = new HumanReadableText();
+            res[2].textStr= appendStr.Substring(0, 1);
+            res[2].startBarId=0;
+            res[2].stopBarId=EdgeGuardPattern.Length;
+            res[2].position = HumanReadableText.TEXT_POSITION_BOTTOMLEFT;
+            res[2].distanceX=2;
+            res[2].distanceY=po;					
+			
+            if (showTopText)
+            {
+                //techincally,this text doesn't belong here; it should be in the title, differnt font size than HRI 
+                res[3] = new HumanReadableText();
+                string	hriStr = "ISSN ";
+
+                hriStr+=appendStr.Substring(3, 4) + "-";
+                hriStr+=appendStr.Substring(7, 3);
+                hriStr+=computeIssnCheckDigit(msgSeqVal);
+
+                res[3].textStr=hriStr;
+                res[3].position=HumanReadableText.TEXT_POSITION_TOPCENTER;
+                res[3].distanceX=0;
+                res[3].distanceY=0;
+                res[3].textType = 1;
+            }
+
+            return res;
+        }
+
+        //determine the check digit automatically
+        private char computeIssnCheckDigit(int[] codewordSeq)
+        {
+            //compute the check sum digit	
+            int sum=0;
+
+            int weight = 8;
+            for (int t = 3; t < 10; t++) 
+            {
+                sum+=weight*(codewordSeq[t]-48);
+                weight--;
+            }
+				
+            sum = (11-sum%11)%11;
+				
+            if (sum!=10) 
+            {
+                return (char)(((int)sum)+48);
+            }
+            else 
+            {
+                return 'X';
+            }
+        }
+    } 
+}

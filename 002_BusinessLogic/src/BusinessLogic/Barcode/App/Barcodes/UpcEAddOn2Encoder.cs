@@ -1,0 +1,43 @@
+using System;
+using Input;
+using Barcodes;
+using Text;
+
+namespace App.Barcodes
+{
+    //the UPCE Barcode drawing class
+    internal class UpcEAddOn2Encoder:UpcEEncoder 
+    {
+        private static int dataLength	=	6;
+        private static int addOnLength	=	2;
+		
+        public UpcEAddOn2Encoder():base()
+        {
+            pa=44;
+            pm = true;
+        }
+		
+        public sealed override int[] validate(int[] srcValSeq)
+        {
+            srcValSeq = CharacterFilter.filterFunctionCharacter(srcValSeq, 2752513); 
+
+            int[] validatedVals = null;
+
+            if (srcValSeq.Length== dataLength + 1 + addOnLength 
+                && srcValSeq[dataLength]==2752513)
+            {					
+                validatedVals=new int[dataLength +1 + addOnLength];
+                Array.Copy(srcValSeq, 0, validatedVals, 0, validatedVals.Length);				
+            }
+           
+            return validatedVals;
+        }
+
+        ///
+        /// <summary>translate code word to bar sequence</summary>	
+        public BarElement[] translate(int[] codewordSeq, int index)
+        {
+            return(EncodeTwoDigitAddOn(TextConverter.convertToString(codewordSeq)));
+        }
+    }
+}

@@ -1,0 +1,68 @@
+using Barcodes;
+
+namespace ElementLayout
+{
+        internal class Rss14StackedOmni : Rss14Basic
+        {
+            private static int RowCount = 5;
+            #region Overriden methods
+            public Rss14StackedOmni()
+                : base()
+            {
+                pa = 50;
+                pi = false;
+                pr = Core.BarWidth.ox;
+                ps = Core.BarWidth.oy;
+                pt = Core.BarWidth.ox;
+                pu = Core.BarWidth.ox;
+                pv = 0;
+                pw = 0;
+            }
+            public override BarElement[] translate(int[] codewordSeq)
+            {
+                return null;
+            }
+            public BarElement[][] translate2D(int[] codewordSeq)
+            {
+                Barcodes.BarElement[][] barCharacters = new BarElement[RowCount][];
+                int[][] modules = new int[RowCount][];
+                int idx, ofs;
+                for (idx = 0; idx < RowCount; idx++)
+                {
+                    barCharacters[idx] = new BarElement[50];
+                    for (ofs = 0; ofs < barCharacters[idx].Length; ofs++)
+                    {
+                        barCharacters[idx][ofs] = new BarElement();
+                    }
+                    modules[idx] = new int[50];
+                }
+                int[] elementWidths = ElementWidthCalculator.getSymbolElementWidths(codewordSeq);
+                ModuleMatrixWriter.transformElementToModuleOmni(modules, elementWidths);
+                AddModules(barCharacters[0], 0, modules[0], false);
+                AddModules(barCharacters[1], 0, modules[1], true);
+                AddModules(barCharacters[2], 0, modules[2], true);
+                AddModules(barCharacters[3], 0, modules[3], true);
+                AddModules(barCharacters[4], 0, modules[4], false);
+                return barCharacters;
+            }
+            private int AddModules(BarElement[] barCharacters, int barCount, int[] rowModules, bool isHeightChange)
+            {
+                int ofs = barCount;
+                for (int idx = 0; idx < rowModules.Length; idx++)
+                {
+                    if (rowModules[idx] == 1)
+                        barCharacters[ofs].setType(BarElement.oo);
+                    else
+                        barCharacters[ofs].setType(BarElement.op);
+                    barCharacters[ofs].setModuleWidth(1);
+                    if (isHeightChange)
+                        barCharacters[ofs].setModuleHeight(1);
+                    barCharacters[ofs].setInterval(false);
+                    ofs++;
+                }
+                return ofs;
+            }
+
+            #endregion
+        }
+    }

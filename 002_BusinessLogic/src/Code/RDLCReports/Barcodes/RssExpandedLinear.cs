@@ -1,0 +1,108 @@
+using Core;
+using Text;
+
+namespace ElementLayout
+{
+    internal class RssExpandedLinear : BarWidth
+    {
+        private static int GuardBarWidth = 1;
+        private static int GuardSpaceWidth = 1;
+        private static int[] LeftGuard = { GuardSpaceWidth, GuardBarWidth };
+        private static int[] RightGuard = { GuardSpaceWidth, GuardBarWidth };
+
+        #region Overriden method
+        public RssExpandedLinear()
+            : base()
+        {
+            pa = 52;
+            pi = false;
+            pr = BarWidth.ox;
+            ps = BarWidth.oy;
+            pt = BarWidth.ox;
+            pu = BarWidth.oy;
+            pv = 0;
+            pw = 0;
+        }
+        protected override bool validate(int aCharVal)
+        {
+            return (aCharVal >= 0) && (aCharVal <= 127);
+        }
+
+        public override int[] validate(int[] srcValSeq)
+        {
+            srcValSeq = Input.CharacterFilter.filterFunctionCharacter(srcValSeq);
+
+            return srcValSeq;
+        }
+
+        public override int[] convertCodeword(Input.CharacterFilter userInput)
+        {
+            return ExpandedSymbolEncoder.encodeMessage(userInput.getValidMsgValSeq(true));
+        }
+
+        public override int[] appendCheckSum(int[] codewordSeq)
+        {
+            return codewordSeq;
+        }
+        public override Barcodes.BarElement[] translate(int[] codewordSeq)
+        {
+            Barcodes.BarElement[] bars = new Barcodes.BarElement[GetBarCount(codewordSeq)];
+            int idx;
+            for (idx = 0; idx < bars.Length; idx++)
+            {
+                bars[idx] = new Barcodes.BarElement();
+            }
+            int barCount = 0;
+            barCount = AddBars(bars, barCount, LeftGuard, false);
+            int[] elementWidths = ExpandedSymbolEncoder.getSymbolElementWidths(codewordSeq);
+            barCount = AddBars(bars, barCount, elementWidths, false);
+            AddBars(bars, barCount, RightGuard, true);
+            return bars;
+        }
+
+        public override Barcodes.BarElement[][] encodeCodewordsToBarMatrix(int[] codewordSeq)
+        {
+            return null;
+        }
+        #endregion
+        private int GetBarCount(int[] codewordSeq)
+        {
+            int symbolCount = codewordSeq.Length + 1;
+            int finderCount = (symbolCount + 1) / 2;
+            return symbolCount * 8 + finderCount * 5 + 2 + 2;
+        }
+        private int AddBars(Barcodes.BarElement[] barCharacters, int barCount, int[] elementWidths, bool isHeightChange)
+        {
+            int ofs = barCount;
+            for (int idx = 0; idx < elementWidths.Length; idx++)
+            {
+                if (ofs % 2 == 1)
+                {
+                    barCharacters[ofs].setType(Barcodes.BarElement.oo);
+                }
+                else
+                {
+                    barCharacters[ofs].setType(Barcodes.BarElement.op);
+                }
+                barCharacters[ofs].setModuleWidth(elementWidths[idx]);
+                barCharacters[ofs].setInterval(false);
+                ofs++;
+            }
+            return ofs;
+        }
+
+        public override Barcodes.HumanReadableText[] convertToHRI(int[] msgSeqVal, bool hasChecksum)
+        {
+            Barcodes.HumanReadableText[] hri = new Barcodes.HumanReadableText[1];
+            hri[0] = new Barcodes.HumanReadableText();
+
+            if (hasChecksum && pn)
+            {
+                msgSeqVal = appendCheckSum(msgSeqVal);
+            }
+            hri[0].textStr = TextConverter.convertToString(msgSeqVal);
+            hri[0].distanceY = po;
+            return hri;
+        }
+    }
+}

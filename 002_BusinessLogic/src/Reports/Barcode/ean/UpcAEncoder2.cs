@@ -1,0 +1,167 @@
+using Barcodes;
+using Text;
+
+namespace App.Barcodes
+{
+    class UpcAEncoder2 : SupplementBase
+    {
+        private static int DataLength = 12;
+
+        protected static int[][] LeftParityTable = { //左侧扫描规则
+      new[] {ParityEven, ParityEven, ParityEven, ParityEven, ParityEven, ParityEven},
+      new[] {ParityEven, ParityEven, ParityOdd, ParityEven, ParityOdd, ParityOdd},
+      new[] {ParityEven, ParityEven, ParityOdd, ParityOdd, ParityEven, ParityOdd},
+      new[] {ParityEven, ParityEven, ParityOdd, ParityOdd, ParityOdd, ParityEven},
+      new[] {ParityEven, ParityOdd, ParityEven, ParityEven, ParityOdd, ParityOdd},
+      new[] {ParityEven, ParityOdd, ParityOdd, ParityEven, ParityEven, ParityOdd},
+      new[] {ParityEven, ParityOdd, ParityOdd, ParityOdd, ParityEven, ParityEven},
+      new[] {ParityEven, ParityOdd, ParityEven, ParityOdd, ParityEven, ParityOdd},
+      new[] {ParityEven, ParityOdd, ParityEven, ParityOdd, ParityOdd, ParityEven},
+      new[] {ParityEven, ParityOdd, ParityOdd, ParityEven, ParityOdd, ParityEven}
+
+    };
+
+
+
+        public UpcAEncoder2()
+        {
+            pa = 10;
+            pe = 0.932653f;
+            pr = ps = oz;
+            pt = pu = oy;
+            pv = 2;
+            pw = 0;
+        }
+
+        public override int[] validate(int[] srcValSeq)
+        {
+            srcValSeq = ae.CharacterFilter.filterFunctionCharacter(srcValSeq);
+            int[] result = null;
+
+            if (srcValSeq.Length == DataLength)
+            {
+                result = new int[DataLength];
+                System.Array.Copy(srcValSeq, 0, result, 0, DataLength);
+            }
+            return result;
+        }
+
+
+        public sealed override int[] appendCheckSum(int[] codewordSeq)
+        {
+            var length = codewordSeq.Length;
+            var sum = 0;
+            int index, value, weight;
+
+            for (index = 0; index < length; index++)
+            {
+                value = codewordSeq[length - 1 - index];
+
+                weight = (index % 2 == 0 ? 3 : 1);
+
+                if (value >= 48 && value <= 57)
+                {
+                    sum += (value - 48) * weight;
+                }
+            }
+            sum = (10 - sum % 10) % 10;
+            var result = new int[codewordSeq.Length + 1];
+            result[codewordSeq.Length] = sum + 48;
+            System.Array.Copy(codewordSeq, 0, result, 0, codewordSeq.Length);
+
+            return result;
+        }
+
+
+        public sealed override BarElement[] translate(int[] codewordSeq)
+        {
+            var bars = new BarElement[GetBarCount(codewordSeq)];
+            for (var i = 0; i < bars.Length; i++)
+            {
+                bars[i] = new BarElement();
+            }
+
+            int position = 0, start = 0;
+            position = WriteBarSequence(bars, position, EdgeGuardPattern, false, true);
+            start = position;
+
+            var firstDigit = codewordSeq[0] - 48;
+            for (var index = 1; index <= 6; index++)
+            {
+                var digit = codewordSeq[index] - 48;
+                if (digit >= 0 | digit <= 9)
+                {
+                    //奇偶组合
+                    if (LeftParityTable[firstDigit][index - 1] == ParityEven)
+                    {
+                        position = WriteBarSequence(bars, position, LeftOddPatterns[digit], false, false);
+                    }
+                    else
+                    {
+                        position = WriteBarSequence(bars, position, LeftEvenPatterns[digit], false, false);
+                    }
+                }
+            }
+            SetBarMetrics(bars, start, position, 3, pe);
+
+            position = WriteBarSequence(bars, position, MiddleGuardPattern, false, false);
+
+
+            start = position;
+            for (var index = 7; index <= 12; index++)
+            {
+                var digit = codewordSeq[index] - 48;
+                if (digit >= 0 | digit <= 9)
+                {
+                    position = WriteBarSequence(bars, position, RightPatterns[digit], false, true);
+                }
+            }
+            SetBarMetrics(bars, start, position, 3, pe);
+
+            WriteBarSequence(bars, position, EdgeGuardPattern, true, true);
+
+            return bars;
+        }
+
+        private int GetBarCount(int[] codewords)
+        {
+            var count = EdgeGuardPattern.Length + MiddleGuardPattern.Length + EdgeGuardPattern.Length;
+            count += DataLength * BarsPerDigit;
+            return count;
+        }
+
+        public override HumanReadableText[] convertToHRI(int[] msgSeqVal, bool hasChecksum)
+        {
+            var withChecksum = appendCheckSum(msgSeqVal);
+            var text = TextConverter.convertToString(withChecksum);
+
+            var texts = new HumanReadableText[3];
+            texts[0] = new HumanReadableText();
+            texts[0].textStr = text.Substring(1, 6);
+            texts[0].startBarId = EdgeGuardPattern.Length;
+            texts[0].stopBarId = texts[0].startBarId + 6 * BarsPerDigit;
+            texts[0].distanceX = 0;
+            texts[0].distanceY = po;
+
+
+            texts[1] = new HumanReadableText();
+            texts[1].textStr = text.Substring(7, 6);
+            texts[1].startBarId = EdgeGuardPattern.Length + 6 * BarsPerDigit + MiddleGuardPattern.Length;
+            texts[1].stopBarId = texts[1].startBarId + 6 * BarsPerDigit;
+            texts[1].distanceX = 0;
+            texts[1].distanceY = po;
+
+            texts[2] = new HumanReadableText();
+            texts[2].textStr = text.Substring(0, 1);
+            texts[2].startBarId = 0;
+            texts[2].stopBarId = EdgeGuardPattern.Length;
+            texts[2].position = HumanReadableText.TEXT_POSITION_BOTTOMLEFT;
+            texts[2].distanceX = 2;
+            texts[2].distanceY = po;
+
+            return texts;
+        }
+
+
+    }
+}

@@ -1,0 +1,32 @@
+using Barcodes;
+using Text;
+
+namespace App.Barcodes
+{
+    class UpcAWithFiveDigitAddOn : UpcAEncoder2
+    {
+        private static int DataLength = 12, AddOnLength = 5;
+        public UpcAWithFiveDigitAddOn()
+        {
+            pa = 12;
+            pm = true; //启用附加码
+        }
+
+        public sealed override int[] validate(int[] srcValSeq)
+        {
+            srcValSeq = ae.CharacterFilter.filterFunctionCharacter(srcValSeq, 2752514);
+            int[] result = null;
+            if (srcValSeq.Length == DataLength + 1 + AddOnLength && srcValSeq[DataLength] == 2752514)
+            {
+                result = new int[DataLength + 1 + AddOnLength];
+                System.Array.Copy(srcValSeq, 0, result, 0, result.Length);
+            }
+            return result;
+        }
+
+        public BarElement[] translate(int[] codewordSeq, int index)
+        {
+            return EncodeFiveDigitAddOn(TextConverter.convertToString(codewordSeq));
+        }
+    }
+}
