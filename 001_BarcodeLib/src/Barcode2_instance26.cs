@@ -3,11 +3,11 @@ namespace Barcode2
     using System;
     using System.Drawing;
 
-    internal class BarLayout : SymbolBase
+    internal class BarLayout : Barcodes.ColoredBox
     {
-        public Bar[] bars;
-        public Bar[] sBars;
-        public Bar[][] bars2D;
+        public Barcodes.BarSymbol[] bars;
+        public Barcodes.BarSymbol[] sBars;
+        public Barcodes.BarSymbol[][] bars2D;
         private int moduleWidthInPixel; // Module Width
         private bool twoWidth;
         private float wideNarrowRatio; // Wide Narrow Ratio
@@ -114,7 +114,7 @@ namespace Barcode2
             return true;
         }
 
-        private void updateBarDimension(Bar bar, int x, int y, bool isBig)
+        private void updateBarDimension(Barcodes.BarSymbol bar, int x, int y, bool isBig)
         {
             if (bar.abstractBar.getType() != -1)
             {
@@ -340,9 +340,9 @@ namespace Barcode2
         }
     }
 
-    internal class TextSymbol : SymbolBase
+    internal class TextSymbol : Barcodes.ColoredBox
     {
-        public Bar[] parentSymbol;
+        public Barcodes.BarSymbol[] parentSymbol;
         public int textType;
         public string textStr;
         public int startBarId;
@@ -378,7 +378,7 @@ namespace Barcode2
             this.distanceY = 5;
         }
 
-        public TextSymbol(Bar[] parentBarcode)
+        public TextSymbol(Barcodes.BarSymbol[] parentBarcode)
             : base(Color.Black)
         {
             this.parentSymbol = parentBarcode;
@@ -405,7 +405,7 @@ namespace Barcode2
                 {
                     maxHeight = Math.Max(this.parentSymbol[i].height, maxHeight);
                 }
-                global::Rectangle rect = new global::Rectangle(this.parentSymbol[this.startBarId].x, this.parentSymbol[this.startBarId].y, (this.parentSymbol[this.stopBarId].x - this.parentSymbol[this.startBarId].x) + this.parentSymbol[this.stopBarId].width, maxHeight);
+                Barcodes.Box rect = new Barcodes.Box(this.parentSymbol[this.startBarId].x, this.parentSymbol[this.startBarId].y, (this.parentSymbol[this.stopBarId].x - this.parentSymbol[this.startBarId].x) + this.parentSymbol[this.stopBarId].width, maxHeight);
                 if (this.position == TEXT_POSITION_BOTTOMCENTER)
                 {
                     if (this.alignment == TEXT_ALIGNMENT_CENTER)

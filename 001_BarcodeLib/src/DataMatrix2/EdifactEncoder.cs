@@ -80,7 +80,11 @@ namespace DataMatrix2
             int remaining = symbolCapacity - codewords.Length;
             if (lastTripletChars == 4)
             {
-                return codewords;
+                if (remaining <= 2)
+                {
+                    return codewords;
+                }
+                return AppendUnlatch(codewords, 4);
             }
             if (lastTripletChars == 3)
             {
@@ -137,6 +141,10 @@ namespace DataMatrix2
                     break;
                 case 3:
                     result[length - 1] = result[length - 1] | 31;
+                    break;
+                case 4:
+                    // the unlatch alone in a new triplet
+                    result[length - 1] = 31 << 2;
                     break;
             }
             return result;

@@ -1,4 +1,5 @@
 using System;
+using Gs1Messages;
 
 namespace Gs1 {
    internal class Gs1MessageParser {

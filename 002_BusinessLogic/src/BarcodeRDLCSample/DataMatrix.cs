@@ -26,18 +26,18 @@ namespace MatrixEncoding
 		};
 		public VersionedMatrixEncoder()
 		{
-			this.pa = 105;
-			this.px = 3;
-			this.py = 3;
-			this.pr = Core.BarWidth.oz;
-			this.ps = Core.BarWidth.oy;
-			this.pt = Core.BarWidth.ox;
-			this.pu = Core.BarWidth.ox;
-			this.pv = 0;
-			this.pw = 0;
+			this.encodingType = 105;
+			this.defaultBarWidth = 3;
+			this.defaultBarHeight = 3;
+			this.checksumMode = ModeForced;
+			this.quietZoneMode = ModeEnabled;
+			this.bearerBarMode = ModeDisabled;
+			this.hriMode = ModeDisabled;
+			this.defaultQuietZone = 0;
+			this.defaultBearerBar = 0;
 			this.dataMode = 0;
 		}
-		public override int[] convertCodeword(Input.CharacterFilter userInput)
+		public override int[] convertCodeword(Barcodes3.BarcodeMessage userInput)
 		{
 			AutoEncoder encoder = new AutoEncoder();
 			encoder.sysMode = this.dataMode;

@@ -9,12 +9,12 @@ namespace Barcodes
     /// </summary>
     internal class BarcodeRenderer : ColoredBox
     {
-        private BarcodeSymbol symbol;
+        private Barcode2.BarLayout symbol;
         private QuietZone quietZone;
         private BearerBar2 bearerBar;
         private TextLayer textLayer;
 
-        private Core.BarWidth barcodeSpec;
+        private Barcodes4.BarcodeEncoder barcodeSpec;
 
         private bool hasChecksum;
         private int bearerBarType;
@@ -38,7 +38,7 @@ namespace Barcodes
 
         public BarcodeRenderer()
         {
-            this.symbol = new BarcodeSymbol();
+            this.symbol = new Barcode2.BarLayout();
             this.quietZone = new QuietZone();
             this.bearerBar = new BearerBar2();
             this.textLayer = new TextLayer();
@@ -134,7 +134,7 @@ namespace Barcodes
             }
         }
         
-        public int translateMessage(Input.CharacterFilter userInput)
+        public int translateMessage(Barcodes3.BarcodeMessage userInput)
         {
             if (this.barcodeSpec == null)
             {
@@ -170,7 +170,7 @@ namespace Barcodes
             }
             else if (this.barcodeSpec.getType() == 102)
             {
-                ret2D = ((global::b.AztecBarcode)this.barcodeSpec).translate2D(cs);
+                ret2D = ((global::DataMatrix2.DataMatrixEncoder)this.barcodeSpec).translate2D(cs);
             }
             else if (this.barcodeSpec.getType() == 103)
             {
@@ -194,15 +194,15 @@ namespace Barcodes
             }
             else if (this.barcodeSpec.getType() == 201)
             {
-                ret2D = ((global::A.EanCompositeBarcode)this.barcodeSpec).translate2D(cs);
+                ret2D = ((global::Barcode.CcaSymbol)this.barcodeSpec).translate2D(cs);
             }
             else if (this.barcodeSpec.getType() == 202)
             {
-                ret2D = ((global::A.CcaBarcode)this.barcodeSpec).translate2D(cs);
+                ret2D = ((global::Barcode.CcbSymbol)this.barcodeSpec).translate2D(cs);
             }
             else if (this.barcodeSpec.getType() == 203)
             {
-                ret2D = ((global::A.CcbBarcode)this.barcodeSpec).translate2D(cs);
+                ret2D = ((global::Barcode.CccSymbol)this.barcodeSpec).translate2D(cs);
             }
             if (ret2D != null && ret2D.Length > 0)
             {
@@ -259,14 +259,14 @@ namespace Barcodes
             {
                 return;
             }
-            HumanReadableText[] textStrs = this.barcodeSpec.convertToHRI(msgValSeq, this.hasChecksum);
-            HumanReadableText[] textStrs2 = this.barcodeSpec.convertToHRI(sMsgValSeq, this.hasChecksum, 1);
+            Barcode2.TextSymbol[] textStrs = this.barcodeSpec.convertToHRI(msgValSeq, this.hasChecksum);
+            Barcode2.TextSymbol[] textStrs2 = this.barcodeSpec.convertToHRI(sMsgValSeq, this.hasChecksum, 1);
 
             if (textStrs != null && textStrs.Length > 0)
             {
                 if (textStrs2 != null && textStrs2.Length > 0)
                 {
-                    this.textLayer.textStrs = new HumanReadableText[textStrs.Length + textStrs2.Length];
+                    this.textLayer.textStrs = new Barcode2.TextSymbol[textStrs.Length + textStrs2.Length];
                     for (int i = 0; i < textStrs.Length; i++)
                     {
                         this.textLayer.textStrs[i] = textStrs[i];
@@ -280,7 +280,7 @@ namespace Barcodes
                 }
                 else
                 {
-                    this.textLayer.textStrs = new HumanReadableText[textStrs.Length];
+                    this.textLayer.textStrs = new Barcode2.TextSymbol[textStrs.Length];
                     for (int i = 0; i < this.textLayer.textStrs.Length; i++)
                     {
                         this.textLayer.textStrs[i] = textStrs[i];
@@ -658,12 +658,12 @@ namespace Barcodes
             return random.Next(1000) % overlayFrequency == 0;
         }
 
-        public Core.BarWidth getBarcodeSpec()
+        public Barcodes4.BarcodeEncoder getBarcodeSpec()
         {
             return this.barcodeSpec;
         }
 
-        public void setBarcodeSpec(Core.BarWidth barcodeSpec)
+        public void setBarcodeSpec(Barcodes4.BarcodeEncoder barcodeSpec)
         {
             this.barcodeSpec = barcodeSpec;
         }

@@ -8,7 +8,7 @@ namespace Barcodes
     /// </summary>
     internal class TextLayer : ColoredBox
     {
-        public HumanReadableText[] textStrs;
+        public Barcode2.TextSymbol[] textStrs;
 
         public Font textFont;
         public Color textColor;

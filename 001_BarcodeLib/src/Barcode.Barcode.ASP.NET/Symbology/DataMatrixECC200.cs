@@ -296,23 +296,23 @@ namespace DataMatrix2
             return codewordSeq;
         }
 
-        public override Barcode2.BarElement[] translate(int[] msgValSeq)
+        public override Barcodes.BarElement[] translate(int[] msgValSeq)
         {
             return null;
         }
 
-        public Barcode2.BarElement[][] translate2D(int[] codewords)
+        public Barcodes.BarElement[][] translate2D(int[] codewords)
         {
             int numOfCol = SYMBOL_SIZE[sizeMode][0];
             int numOfRow = SYMBOL_SIZE[sizeMode][1];
 
-            Barcode2.BarElement[][] barValArr = new Barcode2.BarElement[numOfCol][];
+            Barcodes.BarElement[][] barValArr = new Barcodes.BarElement[numOfCol][];
             for (int i = 0; i < barValArr.Length; i++)
             {
-                barValArr[i] = new Barcode2.BarElement[numOfRow];
+                barValArr[i] = new Barcodes.BarElement[numOfRow];
                 for (int j = 0; j < barValArr[i].Length; j++)
                 {
-                    barValArr[i][j] = new Barcode2.BarElement();      // light spot is default.
+                    barValArr[i][j] = new Barcodes.BarElement();      // light spot is default.
                 }
             }
 
@@ -341,7 +341,7 @@ namespace DataMatrix2
             return barValArr;
         }
 
-        public override Barcode2.BarElement[][] encodeCodewordsToBarMatrix(int[] codewordSeq)
+        public override Barcodes.BarElement[][] encodeCodewordsToBarMatrix(int[] codewordSeq)
         {
             return null;
         }
@@ -352,7 +352,7 @@ namespace DataMatrix2
         /// <param name="bitVals"></param>
         /// <param name="deltaRow">      0, 1, 2, 3 ... </param>
         /// <param name="deltaCol"></param>
-        private void DrawFinderPattern(Barcode2.BarElement[][] bitVals, int deltaRow, int deltaCol)
+        private void DrawFinderPattern(Barcodes.BarElement[][] bitVals, int deltaRow, int deltaCol)
         {
             int botLineXOffset = deltaRow * (DATA_REGION_SIZE[sizeMode][0] + 2);
             int botLineYOffset = deltaCol * (DATA_REGION_SIZE[sizeMode][1] + 2);
@@ -385,7 +385,7 @@ namespace DataMatrix2
         /// </summary>
         /// <param name="barMatrix"></param>
         /// <param name="codewords"></param>
-        private int PlaceCodewords(Barcode2.BarElement[][] barMatrix, int[] codewords)
+        private int PlaceCodewords(Barcodes.BarElement[][] barMatrix, int[] codewords)
         {
             MatrixPlacer barValMapCreator = new MatrixPlacer();
             int[][] barIndexMatrix = barValMapCreator.GetBytePosMatrix(
@@ -435,7 +435,7 @@ namespace DataMatrix2
             return 0;
         }
 
-        private void SetModule(Barcode2.BarElement bitVal, int barValue)
+        private void SetModule(Barcodes.BarElement bitVal, int barValue)
         {
             if (barValue == DARK_MODULE)
                 bitVal.setType(0);

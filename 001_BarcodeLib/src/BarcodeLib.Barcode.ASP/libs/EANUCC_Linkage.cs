@@ -1,6 +1,6 @@
 using System;
 using System.Collections;
-using Gs1;
+using Gs1Messages;
 
 namespace Gs1Encoding
 {
@@ -31,12 +31,12 @@ namespace Gs1Encoding
 
 		private const int CodewordBits = 12;
 
-		private ElementList elements;
+		private Gs1Message elements;
 		private int encodingType;
 		private ArrayList bits;
 		private int dataCharCount;
 
-		public ElementStringEncoder(ElementList gs1Msg, bool linkageFlag)
+		public ElementStringEncoder(Gs1Message gs1Msg, bool linkageFlag)
 		{
 
 			elements = gs1Msg;
@@ -91,7 +91,7 @@ namespace Gs1Encoding
 			if (elements == null || elements.getElementNum() == 0)
 				return Invalid;
 
-			DataElement firstEle = elements.getElementAtIndex(0);
+			Gs1Element firstEle = elements.getElementAtIndex(0);
 			
 			// GTIN (01)
 			if (firstEle.getAIStr().Equals("01"))
@@ -202,7 +202,7 @@ namespace Gs1Encoding
 			AppendValue(0, 2);
 
 			// Add indictor digit
-			DataElement ele = elements.getElementAtIndex(0);
+			Gs1Element ele = elements.getElementAtIndex(0);
 			AppendIndicatorAndGtin(ele.getDataContent());
 
 			// Add rest data
@@ -248,14 +248,14 @@ namespace Gs1Encoding
 				return false;
 
 			// GTIN (01)
-			DataElement ele = elements.getElementAtIndex(0);
+			Gs1Element ele = elements.getElementAtIndex(0);
 			if (!ele.getAIStr().Equals("01"))
 				return false;
 			if (ele.getDataContent()[0] != '9')
 				return false;
 
 			// Net Weight(kg) 3103
-			DataElement ele2 = elements.getElementAtIndex(1);
+			Gs1Element ele2 = elements.getElementAtIndex(1);
 			if (!ele2.getAIStr().Equals("3103"))
 				return false;
 			try
@@ -278,11 +278,11 @@ namespace Gs1Encoding
 			AppendBits("0100"); // set type to binary shift
 
 			// Add indictor digit + GTIN
-			DataElement ele = elements.getElementAtIndex(0);
+			Gs1Element ele = elements.getElementAtIndex(0);
 			AppendGtin(ele.getDataContent());
 
 			// Net Weight(kg) - 3103
-			DataElement ele2 = elements.getElementAtIndex(1);
+			Gs1Element ele2 = elements.getElementAtIndex(1);
 			int val = 0;
 			try
 			{
@@ -300,7 +300,7 @@ namespace Gs1Encoding
 				return false;
 
 			// GTIN (01)
-			DataElement ele = elements.getElementAtIndex(0);
+			Gs1Element ele = elements.getElementAtIndex(0);
 			if (!ele.getAIStr().Equals("01"))
 				return false;
 			if (ele.getDataContent()[0] != '9')
@@ -308,7 +308,7 @@ namespace Gs1Encoding
 
 			// 3202 up to 9999
 			// 3203 up to 22767
-			DataElement ele2 = elements.getElementAtIndex(1);
+			Gs1Element ele2 = elements.getElementAtIndex(1);
 			try
 			{
 				int eleVal_0;
@@ -342,11 +342,11 @@ namespace Gs1Encoding
 			AppendBits("0101"); // set type to binary shift
 
 			// Add indictor digit + GTIN
-			DataElement ele = elements.getElementAtIndex(0);
+			Gs1Element ele = elements.getElementAtIndex(0);
 			AppendGtin(ele.getDataContent());
 
 			// Add Length/Width
-			DataElement ele2 = elements.getElementAtIndex(1);
+			Gs1Element ele2 = elements.getElementAtIndex(1);
 			int val = 0;
 			try
 			{
@@ -369,14 +369,14 @@ namespace Gs1Encoding
 				return false;
 
 			// GTIN (01)
-			DataElement gtinEle = elements.getElementAtIndex(0);
+			Gs1Element gtinEle = elements.getElementAtIndex(0);
 			if (!gtinEle.getAIStr().Equals("01"))
 				return false;
 			if (gtinEle.getDataContent()[0] != '9')
 				return false;
 
 			// VariableMeasure (3920/3921/3922/3923)
-			DataElement ele = elements.getElementAtIndex(1);
+			Gs1Element ele = elements.getElementAtIndex(1);
 			if (!ele.getAIStr().Equals("3920") && !ele.getAIStr().Equals("3921") && !ele.getAIStr().Equals("3922") && !ele.getAIStr().Equals("3923"))
 				return false;
 
@@ -389,12 +389,12 @@ namespace Gs1Encoding
 			AppendBits("01100"); // set type to binary shift
 
 			// Add indictor digit + GTIN
-			DataElement ele = elements.getElementAtIndex(0);
+			Gs1Element ele = elements.getElementAtIndex(0);
 			AppendValue(0, 2);
 			AppendGtin(ele.getDataContent());
 
 			// Variable Measure
-			DataElement ele2 = elements.getElementAtIndex(1);
+			Gs1Element ele2 = elements.getElementAtIndex(1);
 			int i = ele2.getAIStr()[3] - '0';
 			AppendValue(i % 4, 2);
 
@@ -428,14 +428,14 @@ namespace Gs1Encoding
 				return false;
 
 			// GTIN (01)
-			DataElement gtinEle = elements.getElementAtIndex(0);
+			Gs1Element gtinEle = elements.getElementAtIndex(0);
 			if (!gtinEle.getAIStr().Equals("01"))
 				return false;
 			if (gtinEle.getDataContent()[0] != '9')
 				return false;
 
 			// VariableMeasure (3920/3921/3922/3923)
-			DataElement ele = elements.getElementAtIndex(1);
+			Gs1Element ele = elements.getElementAtIndex(1);
 			if (!ele.getAIStr().Equals("3920") && !ele.getAIStr().Equals("3921") && !ele.getAIStr().Equals("3922") && !ele.getAIStr().Equals("3923"))
 				return false;
 
@@ -448,12 +448,12 @@ namespace Gs1Encoding
 			AppendBits("01101"); // set type to binary shift
 
 			// Add indictor digit + GTIN
-			DataElement ele = elements.getElementAtIndex(0);
+			Gs1Element ele = elements.getElementAtIndex(0);
 			AppendValue(0, 2);
 			AppendGtin(ele.getDataContent());
 
 			// Variable Measure
-			DataElement ele2 = elements.getElementAtIndex(1);
+			Gs1Element ele2 = elements.getElementAtIndex(1);
 			int i = ele2.getAIStr()[3] - '0';
 			AppendValue(i % 4, 2);
 
@@ -491,21 +491,21 @@ namespace Gs1Encoding
 				return Invalid;
 
 			// first one must be GTIN
-			DataElement ele = elements.getElementAtIndex(0);
+			Gs1Element ele = elements.getElementAtIndex(0);
 			if (!ele.getAIStr().Equals("01"))
 				return Invalid;
 			if (ele.getDataContent()[0] != '9')
 				return Invalid;
 
 			// 310x or 320x
-			DataElement ele2 = elements.getElementAtIndex(1);
+			Gs1Element ele2 = elements.getElementAtIndex(1);
 			if (ele2.getAIStr().Equals("3100") || ele2.getAIStr().Equals("3101") || ele2.getAIStr().Equals("3102") || ele2.getAIStr().Equals("3103") || ele2.getAIStr().Equals("3104")
 				 || ele2.getAIStr().Equals("3105") || ele2.getAIStr().Equals("3106") || ele2.getAIStr().Equals("3107") || ele2.getAIStr().Equals("3108") || ele2.getAIStr().Equals("3109"))
 			{
 				if (elements.getElementNum() != 3)
 					return Ai3100Date11;
 
-				DataElement ele3 = elements.getElementAtIndex(2);
+				Gs1Element ele3 = elements.getElementAtIndex(2);
 				if (ele3.getAIStr().Equals("11"))
 					return Ai3100Date11;
 				else if (ele3.getAIStr().Equals("13"))
@@ -521,7 +521,7 @@ namespace Gs1Encoding
 				if (elements.getElementNum() != 3)
 					return Ai3200Date11;
 
-				DataElement ele3 = elements.getElementAtIndex(2);
+				Gs1Element ele3 = elements.getElementAtIndex(2);
 				if (ele3.getAIStr().Equals("11"))
 					return Ai3200Date11;
 				else if (ele3.getAIStr().Equals("13"))
@@ -540,11 +540,11 @@ namespace Gs1Encoding
 			AppendBits(type);
 
 			// gtin
-			DataElement gEle = elements.getElementAtIndex(0);
+			Gs1Element gEle = elements.getElementAtIndex(0);
 			AppendGtin(gEle.getDataContent());
 
 			// n1 + first 5 digit of n2
-			DataElement nEle = elements.getElementAtIndex(1);
+			Gs1Element nEle = elements.getElementAtIndex(1);
 			int val = 0;
 			int _temp;
 			try
@@ -560,7 +560,7 @@ namespace Gs1Encoding
 			int rm = 38400;
 			if (elements.getElementNum() == 3)
 			{
-				DataElement remEle = elements.getElementAtIndex(2);
+				Gs1Element remEle = elements.getElementAtIndex(2);
 				string dStr = remEle.getDataContent();
 				int r1 = (dStr[0] - '0') * 10 + (dStr[1] - '0');
 				int r2 = (dStr[2] - '0') * 10 + (dStr[3] - '0');
@@ -658,8 +658,8 @@ namespace Gs1Encoding
 						int char2 = (int)data[i + 1];
 						if (IsNumericChar(char1) && IsNumericChar(char2))
 						{
-							int num1 = (char1 == ElementList.aac) ? 10 : char1 - '0';
-							int num2 = (char2 == ElementList.aac) ? 10 : char2 - '0';
+							int num1 = (char1 == Gs1Message.Fnc1Marker) ? 10 : char1 - '0';
+							int num2 = (char2 == Gs1Message.Fnc1Marker) ? 10 : char2 - '0';
 							AppendValue(11 * num1 + num2 + 8, 7);
 							i += 2;
 							continue;
@@ -691,7 +691,7 @@ namespace Gs1Encoding
 				else if (curMode == AlphanumericMode)
 				{ // text upper case
 					int iDin = (int)data[i];
-					if (iDin == ElementList.aac)
+					if (iDin == Gs1Message.Fnc1Marker)
 					{
 						AppendValue(15, 5);
 					}
@@ -729,7 +729,7 @@ namespace Gs1Encoding
 				{ // text lower case
 					int iDin = (int)data[i];
 
-					if (iDin == ElementList.aac)
+					if (iDin == Gs1Message.Fnc1Marker)
 					{
 						AppendValue(15, 5);
 					}
@@ -866,7 +866,7 @@ namespace Gs1Encoding
 			if (din >= '0' && din <= '9')
 				return true;
 
-			if (din == ElementList.aac)
+			if (din == Gs1Message.Fnc1Marker)
 				return true;
 
 			return false;

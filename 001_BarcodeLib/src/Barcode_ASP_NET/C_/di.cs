@@ -1,6 +1,6 @@
 using System;
 
-using Filtering;
+using Barcodes3;
 using Barcode2;
 using Barcodes4;
 
@@ -33,7 +33,7 @@ namespace Barcodes4
 				case 5:
 					return new Barcodes2.Code93Symbology();
 				case 7:
-					return new Barcodes.Symbology7();
+					return new App.Barcodes.Ean8Encoder();
 				case 8:
 					return new Barcodes.ShortCodeA();
 				case 9:
@@ -45,13 +45,13 @@ namespace Barcodes4
 				case 12:
 					return new Barcodes.Ean13AddOn5Encoder();
 				case 13:
-					return new Barcodes.Symbology13();
+					return new App.Barcodes.BookLandEncoder();
 				case 46:
 					return new Barcodes.GuardedCodeA();
 				case 14:
 					return new Barcodes.GuardedCodeB();
 				case 15:
-					return new Barcodes.Symbology15();
+					return new App.Barcodes.IssnEncoder();
 				case 16:
 					return new Barcodes.PrefixedCodeA();
 				case 47:
@@ -85,15 +85,15 @@ namespace Barcodes4
 				case 35:
 					return new d.Symbology35();
 				case 36:
-					return new c.Symbology36();
+					return new Gs1Symbologies.ExpandedStackedSymbol();
 				case 37:
-					return new c.Symbology37();
+					return new Gs1Symbologies.NumericChecksumBarcode();
 				case 38:
-					return new c.Symbology38();
+					return new Gs1Symbologies.NumericFiveBarBarcode();
 				case 39:
-					return new c.Symbology39();
+					return new Gs1Symbologies.AlphanumericBarcode();
 				case 40:
-					return new Barcodes.Symbology40();
+					return new App.Barcodes.UpcAEncoder();
 				case 41:
 					return new Barcodes.WideCodeA();
 				case 42:
@@ -101,21 +101,21 @@ namespace Barcodes4
 				case 44:
 					return new Barcodes.CompactCodeA();
 				case 43:
-					return new Barcodes.Symbology43();
+					return new App.Barcodes.UpcEEncoder();
 				case 45:
 					return new Barcodes.CompactCodeB();
 				case 48:
-					return new Gs1Encoding.Symbology48();
+					return new ElementLayout.Rss14Basic();
 				case 49:
-					return new Gs1Encoding.Symbology49();
+					return new ElementLayout.Rss14Stacked();
 				case 50:
-					return new Gs1Encoding.Symbology50();
+					return new ElementLayout.Rss14StackedOmni();
 				case 51:
-					return new Gs1Encoding.Symbology51();
+					return new ElementLayout.Rss14CompositeLinear();
 				case 52:
-					return new Gs1Encoding.Symbology52();
+					return new ElementLayout.RssExpandedLinear();
 				case 53:
-					return new Gs1Encoding.Symbology53();
+					return new ElementLayout.RssExpandedStacked();
 				case 201:
 					return new Barcode.CcaSymbol();
 				case 202:
@@ -123,15 +123,15 @@ namespace Barcodes4
 				case 203:
 					return new Barcode.CccSymbol();
 				case 101:
-					return new C.Symbology101();
+					return new Barcode.Encoding.Pdf417Encoder();
 				case 102:
 					return new DataMatrix2.DataMatrixEncoder();
 				case 103:
-					return new D.Symbology103();
+					return new MatrixEncoding.QrBarcode();
 				case 104:
-					return new C.Symbology104();
+					return new Barcode.Encoding.QrCodeBarcode();
 				case 105:
-					return new D.Symbology105();
+					return new MatrixEncoding.VersionedMatrixEncoder();
 				default:
 					return null;
 			}
@@ -149,9 +149,9 @@ namespace Barcodes4
 
 		public abstract int[] appendCheckSum(int[] codewordSeq);
 
-		public abstract Barcode2.BarElement[] translate(int[] codewordSeq);
+		public abstract Barcodes.BarElement[] translate(int[] codewordSeq);
 
-		public abstract Barcode2.BarElement[][] encodeCodewordsToBarMatrix(int[] codewordSeq);
+		public abstract Barcodes.BarElement[][] encodeCodewordsToBarMatrix(int[] codewordSeq);
 
 		public abstract Barcode2.TextSymbol[] convertToHRI(int[] msgSeqVal, bool hasChecksum);
 
@@ -411,7 +411,7 @@ namespace Barcodes4
 			return userDefined;
 		}
 
-		public Barcode2.BarElement[][] translate2D(int[] codewordSeqg)
+		public Barcodes.BarElement[][] translate2D(int[] codewordSeqg)
 		{
 			return null;
 		}
@@ -422,7 +422,7 @@ namespace Barcodes4
 		/// <param name="codewordSeq">The codeword to be translated</param>
 		/// <param name="index">Index of composite for barcode with composite symbol</param>
 		/// <returns>The barcode elements</returns>
-		public Barcode2.BarElement[] translate(int[] codewordSeq, int index)
+		public Barcodes.BarElement[] translate(int[] codewordSeq, int index)
 		{
             if (this is Barcodes.Ean13AddOn2Encoder)
                 return ((Barcodes.Ean13AddOn2Encoder)this).translate(codewordSeq, index);

@@ -1,7 +1,7 @@
 using System;
 using Barcode2;
 using Barcodes3;
-using Text2;
+using Text;
 
 namespace Barcodes
 {
@@ -42,7 +42,7 @@ namespace Barcodes
 
         public BarElement[] translate(int[] codewordSeq, int index)
         {
-            return translateAddOn2(StringConverter.convertToString(codewordSeq));
+            return EncodeTwoDigitAddOn(TextConverter.convertToString(codewordSeq));
         }
 
         private static int WITHOUT_CHECK = 12;

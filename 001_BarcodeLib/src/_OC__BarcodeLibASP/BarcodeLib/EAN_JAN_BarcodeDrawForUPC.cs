@@ -2,14 +2,14 @@ using System;
 using Barcode2;
 using Barcodes3;
 using Barcodes4;
-using Text2;
+using Text;
 
 namespace Barcodes
 {
     /// <summary>
     /// Encoder for 12-digit symbols with a computed check digit.
     /// </summary>
-    class Ean13Encoder : BarcodeBase
+    class Ean13Encoder : App.Barcodes.SupplementBase
     {
         #region class variables
 
@@ -18,16 +18,16 @@ namespace Barcodes
 
         /* parity pattern by leading digit */
         protected static int[][] ParityTable = new int[10][] { 
-			new int[6] {L_CODE,L_CODE,L_CODE,L_CODE,L_CODE,L_CODE},
-			new int[6] {L_CODE,L_CODE,G_CODE,L_CODE,G_CODE,G_CODE},
-			new int[6] {L_CODE,L_CODE,G_CODE,G_CODE,L_CODE,G_CODE},
-			new int[6] {L_CODE,L_CODE,G_CODE,G_CODE,G_CODE,L_CODE},
-			new int[6] {L_CODE,G_CODE,L_CODE,L_CODE,G_CODE,G_CODE},
-			new int[6] {L_CODE,G_CODE,G_CODE,L_CODE,L_CODE,G_CODE},
-			new int[6] {L_CODE,G_CODE,G_CODE,G_CODE,L_CODE,L_CODE},
-			new int[6] {L_CODE,G_CODE,L_CODE,G_CODE,L_CODE,G_CODE},
-			new int[6] {L_CODE,G_CODE,L_CODE,G_CODE,G_CODE,L_CODE},
-			new int[6] {L_CODE,G_CODE,G_CODE,L_CODE,G_CODE,L_CODE}};
+			new int[6] {ParityEven,ParityEven,ParityEven,ParityEven,ParityEven,ParityEven},
+			new int[6] {ParityEven,ParityEven,ParityOdd,ParityEven,ParityOdd,ParityOdd},
+			new int[6] {ParityEven,ParityEven,ParityOdd,ParityOdd,ParityEven,ParityOdd},
+			new int[6] {ParityEven,ParityEven,ParityOdd,ParityOdd,ParityOdd,ParityEven},
+			new int[6] {ParityEven,ParityOdd,ParityEven,ParityEven,ParityOdd,ParityOdd},
+			new int[6] {ParityEven,ParityOdd,ParityOdd,ParityEven,ParityEven,ParityOdd},
+			new int[6] {ParityEven,ParityOdd,ParityOdd,ParityOdd,ParityEven,ParityEven},
+			new int[6] {ParityEven,ParityOdd,ParityEven,ParityOdd,ParityEven,ParityOdd},
+			new int[6] {ParityEven,ParityOdd,ParityEven,ParityOdd,ParityOdd,ParityEven},
+			new int[6] {ParityEven,ParityOdd,ParityOdd,ParityEven,ParityOdd,ParityEven}};
 
         #endregion
 
@@ -114,7 +114,7 @@ namespace Barcodes
 
             int lPos = 0;
             int rPos = 0;
-            lPos = setBar(bars, lPos, LAC, false, true);
+            lPos = WriteBarSequence(bars, lPos, EdgeGuardPattern, false, true);
 
             rPos = lPos;
             int head = codewordSeq[0] - '0';
@@ -127,20 +127,20 @@ namespace Barcodes
                     continue;
                 }
 
-                if (ParityTable[head][i - 1] == L_CODE)
+                if (ParityTable[head][i - 1] == ParityEven)
                 {
-                    lPos = setBar(bars, lPos, LNC[val], false, false);
+                    lPos = WriteBarSequence(bars, lPos, LeftOddPatterns[val], false, false);
                 }
                 else
                 {
-                    lPos = setBar(bars, lPos, GNC[val], false, false);
+                    lPos = WriteBarSequence(bars, lPos, LeftEvenPatterns[val], false, false);
 
                 }
             }
 
-            setBar(bars, rPos, lPos, 3, ascenderFullRatio);
+            SetBarMetrics(bars, rPos, lPos, 3, ascenderFullRatio);
 
-            lPos = setBar(bars, lPos, CC, false, false);
+            lPos = WriteBarSequence(bars, lPos, MiddleGuardPattern, false, false);
 
             rPos = lPos;
             for (int i = 7; i <= 12; i++)
@@ -151,21 +151,21 @@ namespace Barcodes
                     continue;
                 }
 
-                lPos = setBar(bars, lPos, RNC[val], false, true);
+                lPos = WriteBarSequence(bars, lPos, RightPatterns[val], false, true);
 
             }
 
-            setBar(bars, rPos, lPos, 3, ascenderFullRatio);
+            SetBarMetrics(bars, rPos, lPos, 3, ascenderFullRatio);
 
-            setBar(bars, lPos, LAC, true, true);
+            WriteBarSequence(bars, lPos, EdgeGuardPattern, true, true);
 
             return bars;
         }
 
         private int calcBarLength(int[] msgseqVal)
         {
-            int length = LAC.Length + CC.Length + LAC.Length;
-            length += _bLength * BAR_LENGTH;
+            int length = EdgeGuardPattern.Length + MiddleGuardPattern.Length + EdgeGuardPattern.Length;
+            length += _bLength * BarsPerDigit;
 
             return length;
         }
@@ -181,27 +181,27 @@ namespace Barcodes
             int[] codewordSeq = this.appendCheckSum(msgSeqVal);
 
             //convert code-word-sequence to string
-            string codewordStr = StringConverter.convertToString(codewordSeq);
+            string codewordStr = TextConverter.convertToString(codewordSeq);
             TextSymbol[] retdd = new TextSymbol[3];
             //left-side
             retdd[0] = new TextSymbol();
             retdd[0].textStr = codewordStr.Substring(1, 6);
-            retdd[0].startBarId = LAC.Length;
-            retdd[0].stopBarId = retdd[0].startBarId + 6 * BAR_LENGTH;
+            retdd[0].startBarId = EdgeGuardPattern.Length;
+            retdd[0].stopBarId = retdd[0].startBarId + 6 * BarsPerDigit;
             retdd[0].distanceX = 0;
             retdd[0].distanceY = textMarginInPixel;
             //right-side
             retdd[1] = new TextSymbol();
             retdd[1].textStr = codewordStr.Substring(7, 6);
-            retdd[1].startBarId = LAC.Length + 6 * BAR_LENGTH + CC.Length;
-            retdd[1].stopBarId = retdd[1].startBarId + 6 * BAR_LENGTH;
+            retdd[1].startBarId = EdgeGuardPattern.Length + 6 * BarsPerDigit + MiddleGuardPattern.Length;
+            retdd[1].stopBarId = retdd[1].startBarId + 6 * BarsPerDigit;
             retdd[1].distanceX = 0;
             retdd[1].distanceY = textMarginInPixel;
             //leading digit(Under the left guard)
             retdd[2] = new TextSymbol();
             retdd[2].textStr = codewordStr.Substring(0, 1);
             retdd[2].startBarId = 0;
-            retdd[2].stopBarId = LAC.Length;
+            retdd[2].stopBarId = EdgeGuardPattern.Length;
             retdd[2].position = TextSymbol.TEXT_POSITION_BOTTOMLEFT;
             retdd[2].distanceX = 2;
             retdd[2].distanceY = textMarginInPixel;

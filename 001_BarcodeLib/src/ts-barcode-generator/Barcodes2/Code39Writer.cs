@@ -259,12 +259,12 @@ namespace Barcodes2
         /// </summary>
         /// <param name="codewordSeq"></param>
         /// <returns></returns>
-        public override Barcode2.BarElement[] translate(int[] codewordSeq)
+        public override Barcodes.BarElement[] translate(int[] codewordSeq)
         {
-            Barcode2.BarElement[] oneDimenBarSeq = new Barcode2.BarElement[calMasterOneDimenBarListLen(codewordSeq)];
+            Barcodes.BarElement[] oneDimenBarSeq = new Barcodes.BarElement[calMasterOneDimenBarListLen(codewordSeq)];
             for (int i = 0; i < oneDimenBarSeq.Length; i++)
             {
-                oneDimenBarSeq[i] = new Barcode2.BarElement();
+                oneDimenBarSeq[i] = new Barcodes.BarElement();
             }
 
             int filledSize = 0;
@@ -289,7 +289,7 @@ namespace Barcodes2
             return oneDimenBarSeq;
         }
         
-        public override Barcode2.BarElement[][] encodeCodewordsToBarMatrix(int[] codewordSeq)
+        public override Barcodes.BarElement[][] encodeCodewordsToBarMatrix(int[] codewordSeq)
         {
             return null;
         }
@@ -336,7 +336,7 @@ namespace Barcodes2
          * 
          * @param oneDimenBarSeq
          */
-        private int fillPatten(Barcode2.BarElement[] oneDimenBarSeq, int startFillIdx,
+        private int fillPatten(Barcodes.BarElement[] oneDimenBarSeq, int startFillIdx,
                 int[] factorSeq, bool isLastChar)
         {
             int seqIter = startFillIdx;
@@ -386,11 +386,11 @@ namespace Barcodes2
             data[0] = new Barcode2.TextSymbol();
             if (showStartStopInText)
             {
-                data[0].textStr = '*' + Text2.StringConverter.convertToString(myMsg) + '*';
+                data[0].textStr = '*' + Text.TextConverter.convertToString(myMsg) + '*';
             }
             else
             {
-                data[0].textStr = Text2.StringConverter.convertToString(myMsg);
+                data[0].textStr = Text.TextConverter.convertToString(myMsg);
             }
             data[0].distanceY = textMarginInPixel;
             return data;

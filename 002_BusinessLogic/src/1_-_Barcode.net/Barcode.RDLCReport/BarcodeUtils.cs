@@ -395,6 +395,14 @@ namespace BarcodeLib.Barcode
         }
 
         /// <summary>
+        /// Convert a default setting given in pixels to the unit of measure
+        /// </summary>
+        public static float getDefaultSetting(float pixelValue, int resolution, UnitOfMeasure uom)
+        {
+            return getSize(UnitOfMeasure.PIXEL, uom, pixelValue, resolution, true);
+        }
+
+        /// <summary>
         /// get system pixel per inch setting
         /// Horizontal       
         /// </summary>

@@ -12,4 +12,9 @@ namespace F
             messagePosition(messagePositionEnum.BOTTOM_CENTER);
         }
     }
+
+    internal static class messagePositionEnum
+    {
+        public const int BOTTOM_CENTER = 1;
+    }
 }

@@ -1,9 +1,9 @@
 namespace Gs1Symbologies
 {
 using Barcodes;
-using Core;
+using Barcodes4;
 
-internal class AlphanumericBarcode : BarWidth
+internal class AlphanumericBarcode : Barcodes4.BarcodeEncoder
 {
     // ==========================
     // RM4SCC
@@ -289,22 +289,22 @@ internal class AlphanumericBarcode : BarWidth
     // --------------
     public AlphanumericBarcode()
     {
-        this.barcodeOrdinal     = 39;
-        this.barHeight          = 7.40f;
-        this.barWidth           = 1.24f;
-        this.ascender           = 0.666666f;
-        this.descender          = 0.666666f;
-        this.tracker            = 0.333333f;
-        this.quietZoneLeft      = NEED_MODULE_WIDTH;
-        this.quietZoneRight     = NO_NEED;
-        this.quietZoneTop       = NEED_MODULE_HEIGHT;
-        this.quietZoneBottom    = NO_NEED;
+        this.encodingType     = 39;
+        this.heightWidthRatio          = 7.40f;
+        this.intervalWidthRatio           = 1.24f;
+        this.ascenderFullRatio           = 0.666666f;
+        this.descenderFullRatio          = 0.666666f;
+        this.trackFullRatio            = 0.333333f;
+        this.checksumMode      = ModeForced;
+        this.quietZoneMode     = ModeAuto;
+        this.bearerBarMode       = ModeDisabled;
+        this.hriMode    = ModeAuto;
 
         // internal spacing
-        this.minInterval        = 2;
+        this.defaultQuietZone        = 2;
 
         // external spacing
-        this.distanceX          = 0;
+        this.defaultBearerBar          = 0;
     }
 
     protected override bool validate(int aCharVal)
@@ -317,10 +317,10 @@ internal class AlphanumericBarcode : BarWidth
 
     public sealed override int[] validate(int[] srcValSeq)
     {
-        return Input.CharacterFilter.filterFunctionCharacter(srcValSeq);
+        return Barcodes3.BarcodeMessage.filterFunctionCharacter(srcValSeq);
     }
 
-    public override int[] convertCodeword(Input.CharacterFilter userInput)
+    public override int[] convertCodeword(Barcodes3.BarcodeMessage userInput)
     {
         return userInput.getValidMsgValSeq(true);
     }
@@ -447,18 +447,18 @@ internal class AlphanumericBarcode : BarWidth
             else if (codeword[position] == BLACK_ASCENDER)
             {
                 modSeq[modSeqIndex].setAscender(
-                        this.ascender);
+                        this.ascenderFullRatio);
             }
             else if (codeword[position] == BLACK_DESCENDER)
             {
                 modSeq[modSeqIndex].setDescender(
-                        this.descender);
+                        this.descenderFullRatio);
             }
             else
             {
                 // 此种情况为BLACK_BLACK
                 modSeq[modSeqIndex].setTracker(
-                        this.tracker);
+                        this.trackFullRatio);
             }
 
             modSeq[modSeqIndex].setModuleWidth(
@@ -474,12 +474,12 @@ internal class AlphanumericBarcode : BarWidth
         return modSeqIndex;
     }
 
-    public override Barcodes.HumanReadableText[] convertToHRI(int[] msgSeqVal, bool hasChecksum)
+    public override Barcode2.TextSymbol[] convertToHRI(int[] msgSeqVal, bool hasChecksum)
     {
-        Barcodes.HumanReadableText[] printInfo = new Barcodes.HumanReadableText[1];
-        printInfo[0] = new Barcodes.HumanReadableText();
+        Barcode2.TextSymbol[] printInfo = new Barcode2.TextSymbol[1];
+        printInfo[0] = new Barcode2.TextSymbol();
         printInfo[0].textStr = Text.TextConverter.convertToString(msgSeqVal);
-        printInfo[0].distanceY = HRI_TO_BAR_INTV;
+        printInfo[0].distanceY = textMarginInPixel;
 
         return printInfo;
     }

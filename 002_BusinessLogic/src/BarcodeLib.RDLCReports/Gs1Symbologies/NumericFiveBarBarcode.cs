@@ -1,9 +1,9 @@
 namespace Gs1Symbologies
 {
 using Barcodes;
-using Core;
+using Barcodes4;
 
-internal class NumericFiveBarBarcode : BarWidth
+internal class NumericFiveBarBarcode : Barcodes4.BarcodeEncoder
 {
     // ===========================
     // POSTNET
@@ -115,19 +115,19 @@ internal class NumericFiveBarBarcode : BarWidth
     // --------------
     public NumericFiveBarBarcode()
     {
-        this.barcodeOrdinal     = 38;
-        this.barWidth           = 1.24f;
-        this.descender          = 0.4f;
-        this.quietZoneLeft      = NEED_MODULE_WIDTH;
-        this.quietZoneRight     = NO_NEED;
-        this.quietZoneTop       = NO_NEED;
-        this.quietZoneBottom    = NO_NEED;
+        this.encodingType     = 38;
+        this.intervalWidthRatio           = 1.24f;
+        this.descenderFullRatio          = 0.4f;
+        this.checksumMode      = ModeForced;
+        this.quietZoneMode     = ModeAuto;
+        this.bearerBarMode       = ModeAuto;
+        this.hriMode    = ModeAuto;
 
         // internal spacing
-        this.minInterval        = 2;
+        this.defaultQuietZone        = 2;
 
         // external spacing
-        this.distanceX          = 0;
+        this.defaultBearerBar          = 0;
     }
 
     protected override bool validate(int aCharVal)
@@ -139,7 +139,7 @@ internal class NumericFiveBarBarcode : BarWidth
 
     public sealed override int[] validate(int[] srcValSeq)
     {
-        srcValSeq = Input.CharacterFilter.filterFunctionCharacter(srcValSeq);
+        srcValSeq = Barcodes3.BarcodeMessage.filterFunctionCharacter(srcValSeq);
         int[] validCodewordSeq = null;
 
         if (srcValSeq.Length == 5 || srcValSeq.Length == 9 || srcValSeq.Length == 11)
@@ -154,7 +154,7 @@ internal class NumericFiveBarBarcode : BarWidth
         return validCodewordSeq;
     }
 
-    public override int[] convertCodeword(Input.CharacterFilter userInput)
+    public override int[] convertCodeword(Barcodes3.BarcodeMessage userInput)
     {
         return userInput.getValidMsgValSeq(true);
     }
@@ -254,7 +254,7 @@ internal class NumericFiveBarBarcode : BarWidth
             else
             {
                 modSeq[modSeqIndex].setDescender(
-                        this.descender);
+                        this.descenderFullRatio);
             }
             modSeq[modSeqIndex].setModuleWidth(
                     PLANET_DIGIT_BLOCK_WIDTH);
@@ -268,14 +268,14 @@ internal class NumericFiveBarBarcode : BarWidth
         return modSeqIndex;
     }
 
-    public override Barcodes.HumanReadableText[] convertToHRI(int[] msgSeqVal, bool hasChecksum)
+    public override Barcode2.TextSymbol[] convertToHRI(int[] msgSeqVal, bool hasChecksum)
     {
         int[] tmpMsgVal = appendCheckSum(msgSeqVal);
 
-        Barcodes.HumanReadableText[] printInfo = new Barcodes.HumanReadableText[1];
-        printInfo[0] = new Barcodes.HumanReadableText();
+        Barcode2.TextSymbol[] printInfo = new Barcode2.TextSymbol[1];
+        printInfo[0] = new Barcode2.TextSymbol();
         printInfo[0].textStr = Text.TextConverter.convertToString(tmpMsgVal);
-        printInfo[0].distanceY = HRI_TO_BAR_INTV;
+        printInfo[0].distanceY = textMarginInPixel;
 
         return printInfo;
     }

@@ -198,15 +198,15 @@ namespace App.Barcodes
                 weightedSum += i * codewordSeq[i];
             }
             weightedSum %= 103;
-            return global::Text2.StringConverter.appendChecksum(codewordSeq, weightedSum);
+            return global::Text.TextConverter.appendChecksum(codewordSeq, weightedSum);
         }
 
-        public override Barcode2.BarElement[] translate(int[] codewordSeq)
+        public override global::Barcodes.BarElement[] translate(int[] codewordSeq)
         {
-            Barcode2.BarElement[] objBC12Bar = new Barcode2.BarElement[calculateOverallModuleCount(codewordSeq)];
+            global::Barcodes.BarElement[] objBC12Bar = new global::Barcodes.BarElement[calculateOverallModuleCount(codewordSeq)];
             for (int i = 0; i < objBC12Bar.Length; i++)
             {
-                objBC12Bar[i] = new Barcode2.BarElement();
+                objBC12Bar[i] = new global::Barcodes.BarElement();
             }
 
             int xPos = 0;
@@ -232,16 +232,16 @@ namespace App.Barcodes
 
             return objBC12Bar;
         }
-        public override Barcode2.BarElement[][] encodeCodewordsToBarMatrix(int[] codewordSeq)
+        public override global::Barcodes.BarElement[][] encodeCodewordsToBarMatrix(int[] codewordSeq)
         {
-            Barcode2.BarElement[] objBC12Bar = translate(codewordSeq);
+            global::Barcodes.BarElement[] objBC12Bar = translate(codewordSeq);
 
             if (objBC12Bar == null)
             {
                 return null;
             }
 
-            Barcode2.BarElement[][] barcodeMat = new Barcode2.BarElement[1][];
+            global::Barcodes.BarElement[][] barcodeMat = new global::Barcodes.BarElement[1][];
             barcodeMat[0] = objBC12Bar;
             return barcodeMat;
         }
@@ -251,7 +251,7 @@ namespace App.Barcodes
             return codeword.Length * PatternLength + StopPattern.Length;
         }
 
-        protected int WritePattern(Barcode2.BarElement[] objBC12Bar, int xPos, int[] modulesForACodepoint, bool isStopChar)
+        protected int WritePattern(global::Barcodes.BarElement[] objBC12Bar, int xPos, int[] modulesForACodepoint, bool isStopChar)
         {
             int realXPos = xPos;
             for (int j = 0; j < modulesForACodepoint.Length; j++)
@@ -276,7 +276,7 @@ namespace App.Barcodes
         {
             Barcode2.TextSymbol[] hri = new Barcode2.TextSymbol[1];
             hri[0] = new Barcode2.TextSymbol();
-            hri[0].textStr = global::Text2.StringConverter.convertToString(msgSeqVal);
+            hri[0].textStr = global::Text.TextConverter.convertToString(msgSeqVal);
             hri[0].distanceY = textMarginInPixel;
 
             return hri;

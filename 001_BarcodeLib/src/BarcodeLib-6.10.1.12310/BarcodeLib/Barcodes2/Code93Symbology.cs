@@ -2,9 +2,10 @@ namespace Barcodes2
 {
 	using System;
 	using Barcode2;
+	using Barcodes;
 	using Barcodes3;
 	using Barcodes4;
-	using Text2;
+	using Text;
 	internal class Code93Symbology : BarcodeEncoder
 	{
 		private const int ShiftDollar = 257;
@@ -315,7 +316,7 @@ namespace Barcodes2
 				flag = true;
 			}
 			int[] array2 = this.DecodeFullAscii(msgSeqVal, flag);
-			array[0].textStr = StringConverter.convertToString(array2);
+			array[0].textStr = TextConverter.convertToString(array2);
 			array[0].distanceY = textMarginInPixel;
 			return array;
 		}

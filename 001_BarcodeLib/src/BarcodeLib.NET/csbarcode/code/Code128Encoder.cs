@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Gs1;
+using Gs1Messages;
 
 namespace Barcode
 {
@@ -13,7 +13,7 @@ namespace Barcode
     {
         static internal Byte[] EncodeSymbolBits( Int32[] encodableData, Int32 maxBits )
         {
-            ElementList parser = Gs1MessageParser.ParseCodePoints(encodableData);
+            Gs1Message parser = Gs1MessageParser.BuildMessage(encodableData);
 
             if (parser == null || parser.getElementNum() <= 0)
                 return null;
@@ -42,7 +42,7 @@ namespace Barcode
 
             return buffer.getBitStream();
         }
-        private static String CheckSpecialCode(ElementList parser)
+        private static String CheckSpecialCode(Gs1Message parser)
         {
             int elementNum = parser.getElementNum();
             //no charater
@@ -50,7 +50,7 @@ namespace Barcode
             {
                 return MODE0;
             }
-            DataElement firstElement = parser.getElementAtIndex(0);
+            Gs1Element firstElement = parser.getElementAtIndex(0);
             int aiValue = firstElement.getAIValue();
             if (aiValue == 90)
             {
@@ -83,7 +83,7 @@ namespace Barcode
             return MODE0;
         }
 
-        private static Byte[] EncodeHeader10(ElementList parser, Int32[] data, Int32 maxBits)
+        private static Byte[] EncodeHeader10(Gs1Message parser, Int32[] data, Int32 maxBits)
         {
 
             int elementNum = parser.getElementNum();
@@ -95,7 +95,7 @@ namespace Barcode
             BitBuffer buffer = new BitBuffer(maxBits);
             ArrayList resultIntSb = new ArrayList();
             int checkCount = 0;
-            DataElement element1 = parser.getElementAtIndex(0);
+            Gs1Element element1 = parser.getElementAtIndex(0);
             if (element1.getAIStr().Equals("11") || element1.getAIStr().Equals("17"))
             {
                 checkCount++;
@@ -112,7 +112,7 @@ namespace Barcode
                 }
                 else
                 {
-                    DataElement element2 = parser.getElementAtIndex(1);
+                    Gs1Element element2 = parser.getElementAtIndex(1);
                     if (element2.getAIStr().Equals("10"))
                     {
                         checkCount++;
@@ -178,14 +178,14 @@ namespace Barcode
 
             return BinaryToCodeword(restValue, 16);
         }
-        private static Byte[] EncodeHeader11(ElementList parser, int[] data, int maxBits)
+        private static Byte[] EncodeHeader11(Gs1Message parser, int[] data, int maxBits)
         {
             if (parser.getElementNum() <= 0)
             {
                 return null;
             }
 
-            DataElement element1 = parser.getElementAtIndex(0);
+            Gs1Element element1 = parser.getElementAtIndex(0);
             if (!element1.getAIStr().Equals("90"))
             {
                 return null;

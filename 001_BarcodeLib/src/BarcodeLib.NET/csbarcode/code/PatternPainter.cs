@@ -1,5 +1,6 @@
 using System;
 using Barcode2;
+using Barcodes;
 
 namespace Barcode
 {
@@ -111,7 +112,7 @@ namespace Barcode
                         modules[ i ][ j + 1 ] = ccModuleData[ i ][ j ];
                     }
                     modules[ i ][ 0 ] = new BarElement();
-                    modules[ i ][ 0 ].setType( BarElement.TYPE_WHITE );
+                    modules[ i ][ 0 ].setType( BarElement.TYPE_SPACE );
                     if( isMeasured )
                     {
                         modules[ i ][ 0 ].setModuleWidth( ( float )diffLength );
@@ -138,7 +139,7 @@ namespace Barcode
                         modules[ i ][ j + 1 ] = linearModuleData[ i ][ j ];
                     }
                     modules[ i ][ 0 ] = new BarElement();
-                    modules[ i ][ 0 ].setType( BarElement.TYPE_WHITE );
+                    modules[ i ][ 0 ].setType( BarElement.TYPE_SPACE );
                     if( isMeasured )
                     {
                         modules[ i ][ 0 ].setModuleWidth( Math.Abs( ( float )diffLength ) );
@@ -275,7 +276,7 @@ namespace Barcode
                     for( int j = 0 ; j < 4 ; j++ )
                     {
                         this.ccWideModuleData[ i ][ j ] = new BarElement();
-                        this.ccWideModuleData[ i ][ j ].setType( ( j % 2 == 0 ) ? BarElement.TYPE_WHITE : BarElement.TYPE_DARK );
+                        this.ccWideModuleData[ i ][ j ].setType( ( j % 2 == 0 ) ? BarElement.TYPE_SPACE : BarElement.TYPE_BAR );
                         this.ccWideModuleData[ i ][ j ].setModuleHeight( 1 );
                         this.ccWideModuleData[ i ][ j ].setModuleWidth( line[ i ][ j ] );
                         this.ccWideModuleData[ i ][ j ].setInterval( false );
@@ -284,7 +285,7 @@ namespace Barcode
                     for( int j = 4 ; j < this.ccWideModuleData[ i ].Length ; j++ )
                     {
                         this.ccWideModuleData[ i ][ j ] = new BarElement();
-                        this.ccWideModuleData[ i ][ j ].setType( BarElement.TYPE_WHITE );
+                        this.ccWideModuleData[ i ][ j ].setType( BarElement.TYPE_SPACE );
                         this.ccWideModuleData[ i ][ j ].setModuleHeight( 1 );
                         this.ccWideModuleData[ i ][ j ].setModuleWidth( 1 );
                     }
@@ -310,7 +311,7 @@ namespace Barcode
                 for( int i = 0 ; i < this.ccWideModuleData[ 0 ].Length ; i++ )
                 {
                     this.ccWideModuleData[ 0 ][ i ] = new BarElement();
-                    this.ccWideModuleData[ 0 ][ i ].setType( BarElement.TYPE_WHITE );
+                    this.ccWideModuleData[ 0 ][ i ].setType( BarElement.TYPE_SPACE );
                     this.ccWideModuleData[ 0 ][ i ].setModuleHeight( 1 );
                     this.ccWideModuleData[ 0 ][ i ].setModuleWidth( 1 );
                 }
@@ -329,9 +330,9 @@ namespace Barcode
         private Int32 GetEXBarType( Int32 index )
         {
             if( IsInStartSpace( index ) )
-                return BarElement.TYPE_WHITE;
+                return BarElement.TYPE_SPACE;
             if( IsInEndSpace( index ) )
-                return BarElement.TYPE_WHITE;
+                return BarElement.TYPE_SPACE;
             int calcIndex = index;
             int width = 0;
             int last = 0;
@@ -348,16 +349,16 @@ namespace Barcode
                         return FlipReadPart( index, ccModuleData[ 0 ][ i ], last, totalWidth );
                     }
                     int type = ccModuleData[ 0 ][ i ].getType();
-                    if( type == BarElement.TYPE_WHITE )
+                    if( type == BarElement.TYPE_SPACE )
                     {
-                        return BarElement.TYPE_DARK;
+                        return BarElement.TYPE_BAR;
                     }
-                    return BarElement.TYPE_WHITE;
+                    return BarElement.TYPE_SPACE;
                 }
                 calcIndex -= width;
                 last = totalWidth;
             }
-            return BarElement.TYPE_WHITE;
+            return BarElement.TYPE_SPACE;
         }
         private Boolean IsInStartSpace( Int32 index )
         {
@@ -439,23 +440,23 @@ namespace Barcode
         }
         private Int32 FlipReadPart( Int32 index, BarElement moduleData, Int32 start, Int32 end )
         {
-            if( moduleData.getType() == BarElement.TYPE_DARK )
+            if( moduleData.getType() == BarElement.TYPE_BAR )
             {
-                return BarElement.TYPE_WHITE;
+                return BarElement.TYPE_SPACE;
             }
             if( index < start )
             {
-                return BarElement.TYPE_WHITE;
+                return BarElement.TYPE_SPACE;
             }
             if( index >= end )
             {
-                return BarElement.TYPE_WHITE;
+                return BarElement.TYPE_SPACE;
             }
             if( ( index - start ) % 2 != 0 )
             {
-                return BarElement.TYPE_WHITE;
+                return BarElement.TYPE_SPACE;
             }
-            return BarElement.TYPE_DARK;
+            return BarElement.TYPE_BAR;
         }
         static CompositeLayoutBuilder()
         {

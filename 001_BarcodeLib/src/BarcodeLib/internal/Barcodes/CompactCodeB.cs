@@ -2,12 +2,12 @@ using System;
 
 namespace Barcodes
 {
-    internal class CompactCodeB : CompactCodeBase
+    internal class CompactCodeB : App.Barcodes.UpcEEncoder
     {
         public CompactCodeB()
         {
-            this.SymbologyId = 45;
-            this.VariableCodewordWidth = true;
+            this.encodingType = 45;
+            this.typeWithAddOn = true;
         }
 
         //
@@ -46,9 +46,9 @@ namespace Barcodes
         // index : value index in codeword sequence
         // []BarElement : The output character pattern table
         //
-        public Barcode2.BarElement[] translate(int[] codewordSeq, int index)
+        public Barcodes.BarElement[] translate(int[] codewordSeq, int index)
         {
-            return translateSecondCode(Text2.StringConverter.convertToString(codewordSeq));
+            return EncodeFiveDigitAddOn(Text.TextConverter.convertToString(codewordSeq));
         }
 
         private static int dataLength = 6;

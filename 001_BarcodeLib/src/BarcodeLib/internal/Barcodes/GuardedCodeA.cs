@@ -2,12 +2,12 @@ using System;
 
 namespace Barcodes
 {
-    internal class GuardedCodeA : GuardedCodeBase
+    internal class GuardedCodeA : App.Barcodes.BookLandEncoder
     {
         public GuardedCodeA()
         {
-            this.SymbologyId = 46;
-            this.VariableCodewordWidth = true;
+            this.encodingType = 46;
+            this.typeWithAddOn = true;
         }
 
         //
@@ -51,9 +51,9 @@ namespace Barcodes
         // index : value index in codeword sequence
         // []BarElement : The output character pattern table
         //
-        public Barcode2.BarElement[] translate(int[] codewordSeq, int index)
+        public Barcodes.BarElement[] translate(int[] codewordSeq, int index)
         {
-            return translateEN13(Text2.StringConverter.convertToString(codewordSeq));
+            return EncodeTwoDigitAddOn(Text.TextConverter.convertToString(codewordSeq));
         }
 
         private static int dataLength = 12;

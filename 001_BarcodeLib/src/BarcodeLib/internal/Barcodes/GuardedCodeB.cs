@@ -2,12 +2,12 @@ using System;
 
 namespace Barcodes
 {
-    internal class GuardedCodeB : GuardedCodeBase
+    internal class GuardedCodeB : App.Barcodes.BookLandEncoder
     {
         public GuardedCodeB()
         {
-            this.SymbologyId = 14;
-            this.VariableCodewordWidth = true;
+            this.encodingType = 14;
+            this.typeWithAddOn = true;
         }
 
         //
@@ -52,9 +52,9 @@ namespace Barcodes
         // index : value index in codeword sequence
         // []BarElement : The output character pattern table
         //
-        public Barcode2.BarElement[] translate(int[] codewordSeq, int index)
+        public Barcodes.BarElement[] translate(int[] codewordSeq, int index)
         {
-            return translateSecondCode(Text2.StringConverter.convertToString(codewordSeq));
+            return EncodeFiveDigitAddOn(Text.TextConverter.convertToString(codewordSeq));
         }
 
         private static int dataLength = 12;

@@ -2,12 +2,12 @@ using System;
 
 namespace Barcodes
 {
-    internal class PrefixedCodeA : Symbology15
+    internal class PrefixedCodeA : App.Barcodes.IssnEncoder
     {
         public PrefixedCodeA()
         {
-            this.SymbologyId = 16;
-            this.VariableCodewordWidth = true;
+            this.encodingType = 16;
+            this.typeWithAddOn = true;
         }
 
         //
@@ -58,9 +58,9 @@ namespace Barcodes
         // index : value index in codeword sequence
         // []BarElement : The output character pattern table
         //
-        public Barcode2.BarElement[] translate (int[] codewordSeq, int index)
+        public Barcodes.BarElement[] translate (int[] codewordSeq, int index)
         {
-            return translateEN13(Text2.StringConverter.convertToString(codewordSeq));
+            return EncodeTwoDigitAddOn(Text.TextConverter.convertToString(codewordSeq));
         }
 
         private static int dataLength = 9;

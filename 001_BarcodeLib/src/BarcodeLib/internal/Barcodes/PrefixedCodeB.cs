@@ -2,12 +2,12 @@ using System;
 
 namespace Barcodes
 {
-    internal class PrefixedCodeB : Symbology15
+    internal class PrefixedCodeB : App.Barcodes.IssnEncoder
     {
         public PrefixedCodeB()
         {
-            this.SymbologyId = 47;
-            this.VariableCodewordWidth = true;
+            this.encodingType = 47;
+            this.typeWithAddOn = true;
         }
 
 
@@ -59,9 +59,9 @@ namespace Barcodes
         // index : value index in codeword sequence
         // []BarElement : The output character pattern table
         //
-        public Barcode2.BarElement[] translate(int[] codewordSeq, int index)
+        public Barcodes.BarElement[] translate(int[] codewordSeq, int index)
         {
-            return translateSecondCode(Text2.StringConverter.convertToString(codewordSeq));
+            return EncodeFiveDigitAddOn(Text.TextConverter.convertToString(codewordSeq));
         }
 
         private static int dataLength = 9;

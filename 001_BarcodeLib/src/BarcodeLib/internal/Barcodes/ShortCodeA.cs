@@ -2,12 +2,12 @@ using System;
 
 namespace Barcodes
 {
-    internal class ShortCodeA : ShortCodeBase
+    internal class ShortCodeA : App.Barcodes.Ean8Encoder
     {
         public ShortCodeA()
         {
-            this.SymbologyId = 8;
-            this.VariableCodewordWidth = true;
+            this.encodingType = 8;
+            this.typeWithAddOn = true;
         }
 
         //
@@ -47,9 +47,9 @@ namespace Barcodes
         // index : value index in codeword sequence
         // []BarElement : The output character pattern table
         //
-        public Barcode2.BarElement[] translate(int[] codewordSeq, int index)
+        public Barcodes.BarElement[] translate(int[] codewordSeq, int index)
         {
-            return translateEN13(Text2.StringConverter.convertToString(codewordSeq));
+            return EncodeTwoDigitAddOn(Text.TextConverter.convertToString(codewordSeq));
         }
 
         private static int dataLength = 7;

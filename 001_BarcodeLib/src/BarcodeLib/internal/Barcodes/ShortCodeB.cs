@@ -2,12 +2,12 @@ using System;
 
 namespace Barcodes
 {
-    internal class ShortCodeB : ShortCodeBase
+    internal class ShortCodeB : App.Barcodes.Ean8Encoder
     {
         public ShortCodeB()
         {
-            this.SymbologyId = 9;
-            this.VariableCodewordWidth = true;
+            this.encodingType = 9;
+            this.typeWithAddOn = true;
         }
 
         // 
@@ -47,9 +47,9 @@ namespace Barcodes
         // index : value index in codeword sequence
         // []BarElement : The output character pattern table
         //
-        public Barcode2.BarElement[] translate (int[] codewordSeq, int index)
+        public Barcodes.BarElement[] translate (int[] codewordSeq, int index)
         {
-            return translateSecondCode(Text2.StringConverter.convertToString(codewordSeq));
+            return EncodeFiveDigitAddOn(Text.TextConverter.convertToString(codewordSeq));
         }
 
         private static int dataLength = 7;

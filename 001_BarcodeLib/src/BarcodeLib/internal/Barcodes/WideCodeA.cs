@@ -2,12 +2,12 @@ using System;
 
 namespace Barcodes
 {
-    internal class WideCodeA : WideCodeBase
+    internal class WideCodeA : App.Barcodes.UpcAEncoder
     {
         public WideCodeA()
         {
-            this.SymbologyId = 41;
-            this.VariableCodewordWidth = true;
+            this.encodingType = 41;
+            this.typeWithAddOn = true;
         }
 
         //
@@ -46,9 +46,9 @@ namespace Barcodes
         // index : value index in codeword sequence
         // []BarElement : The output character pattern table
         //
-        public Barcode2.BarElement[] translate(int[] codewordSeq, int index)
+        public Barcodes.BarElement[] translate(int[] codewordSeq, int index)
         {
-            return translateEN13(Text2.StringConverter.convertToString(codewordSeq));
+            return EncodeTwoDigitAddOn(Text.TextConverter.convertToString(codewordSeq));
         }
 
         private static int dataLength = 11;

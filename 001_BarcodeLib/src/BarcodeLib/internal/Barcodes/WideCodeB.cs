@@ -2,12 +2,12 @@ using System;
 
 namespace Barcodes
 {
-    internal class WideCodeB : WideCodeBase
+    internal class WideCodeB : App.Barcodes.UpcAEncoder
     {
         public WideCodeB()
         {
-            this.SymbologyId = 42;
-            this.VariableCodewordWidth = true;
+            this.encodingType = 42;
+            this.typeWithAddOn = true;
         }
 
         //
@@ -46,9 +46,9 @@ namespace Barcodes
         // index : value index in codeword sequence
         // []BarElement : The output character pattern table
         //
-        public Barcode2.BarElement[] translate(int[] codewordSeq, int index)
+        public Barcodes.BarElement[] translate(int[] codewordSeq, int index)
         {
-            return translateSecondCode(Text2.StringConverter.convertToString(codewordSeq));
+            return EncodeFiveDigitAddOn(Text.TextConverter.convertToString(codewordSeq));
         }
 
         private static int dataLength = 11;

@@ -1,7 +1,7 @@
 using System;
 using Filtering;
 
-namespace Filtering
+namespace Barcodes3
 {
 	/// <summary>
 	/// Holds the message to be encoded and converts it into a sequence of values,
@@ -428,7 +428,7 @@ namespace Filtering
 
 				if (aiLen > 0)
 				{
-					if (Gs1.ElementList.IsVariableLength(ai))
+					if (Gs1Messages.Gs1Message.IsSeparatorAi(ai))
 						buffer[count++] = AlphaCtrlLimit;
 
 					ai = 0;

@@ -1,8 +1,8 @@
 using System;
 using Barcodes;
-using Core;
-using Input;
-using Numerics;
+using Barcodes4;
+using Barcodes3;
+using Checksum;
 using Text;
 
 namespace Gs1Symbologies
@@ -10,7 +10,7 @@ namespace Gs1Symbologies
     /// <summary>
     /// Four-state symbol of 65 bars which encodes 20, 25, 29 or 31 digits
     /// </summary>
-    internal class ExpandedStackedSymbol : BarWidth
+    internal class ExpandedStackedSymbol : Barcodes4.BarcodeEncoder
     {
         private static int BAR_TRACKER = 1;
         private static int BAR_ASCENDER = 2;
@@ -48,18 +48,18 @@ namespace Gs1Symbologies
         /// </summary>
         public ExpandedStackedSymbol()
         {
-            this.pa = 36;
-            this.pb = 7.4f;
-            this.pd = 1.24f;
-            this.pg = 0.333333f;
-            this.pe = 0.666666f;
-            this.pf = 0.666666f;
-            this.pr = BarWidth.ox;
-            this.ps = BarWidth.oy;
-            this.pt = BarWidth.oy;
-            this.pu = BarWidth.oy;
-            this.pv = 2;
-            this.pw = 0;
+            this.encodingType = 36;
+            this.heightWidthRatio = 7.4f;
+            this.intervalWidthRatio = 1.24f;
+            this.trackFullRatio = 0.333333f;
+            this.ascenderFullRatio = 0.666666f;
+            this.descenderFullRatio = 0.666666f;
+            this.checksumMode = ModeDisabled;
+            this.quietZoneMode = ModeEnabled;
+            this.bearerBarMode = ModeEnabled;
+            this.hriMode = ModeEnabled;
+            this.defaultQuietZone = 2;
+            this.defaultBearerBar = 0;
 
             // Build the character tables
             initializeTable(twoOf13Table, 2, TWO_OF_13_COUNT);
@@ -126,7 +126,7 @@ namespace Gs1Symbologies
 
         public override int[] validate(int[] srcValSeq)
         {
-            srcValSeq = CharacterFilter.filterFunctionCharacter(srcValSeq);
+            srcValSeq = Barcodes3.BarcodeMessage.filterFunctionCharacter(srcValSeq);
             int[] validSeq = null;
             if (srcValSeq.Length == 20 || srcValSeq.Length == 25 ||
                 srcValSeq.Length == 29 || srcValSeq.Length == 31)
@@ -138,7 +138,7 @@ namespace Gs1Symbologies
             return validSeq;
         }
 
-        public override int[] convertCodeword(CharacterFilter userInput)
+        public override int[] convertCodeword(Barcodes3.BarcodeMessage userInput)
         {
             return userInput.getValidMsgValSeq(true);
         }
@@ -166,7 +166,7 @@ namespace Gs1Symbologies
 
         private BarElement[] encodeDigits(int[] digits)
         {
-            BaseNumber binaryValue = computeBinaryValue(digits);
+            FixedBigInteger binaryValue = computeBinaryValue(digits);
 
             // Split the binary value into bytes for the frame check sequence
             int[] bytes = new int[13];
@@ -180,14 +180,14 @@ namespace Gs1Symbologies
 
             // Convert the binary value to codewords
             int[] codewords = new int[10];
-            codewords[9] = BaseNumber.mod(binaryValue, 636);
-            binaryValue = BaseNumber.div(binaryValue, 636);
+            codewords[9] = FixedBigInteger.mod(binaryValue, 636);
+            binaryValue = FixedBigInteger.div(binaryValue, 636);
             for (int n = 8; n > 0; n--)
             {
-                codewords[n] = BaseNumber.mod(binaryValue, 1365);
-                binaryValue = BaseNumber.div(binaryValue, 1365);
+                codewords[n] = FixedBigInteger.mod(binaryValue, 1365);
+                binaryValue = FixedBigInteger.div(binaryValue, 1365);
             }
-            codewords[0] = BaseNumber.mod(binaryValue, 1365);
+            codewords[0] = FixedBigInteger.mod(binaryValue, 1365);
             codewords[9] *= 2;
             if ((fcs & 0x400) != 0)
             {
@@ -245,24 +245,24 @@ namespace Gs1Symbologies
             return bars;
         }
 
-        private BaseNumber computeBinaryValue(int[] digits)
+        private FixedBigInteger computeBinaryValue(int[] digits)
         {
             int length = digits.Length;
             int routingLength = length - 20;
-            BaseNumber value = new BaseNumber();
+            FixedBigInteger value = new FixedBigInteger();
             switch (routingLength)
             {
                 case 0:
-                    value = new BaseNumber("0");
+                    value = new FixedBigInteger("0");
                     break;
                 case 5:
-                    value = new BaseNumber("1");
+                    value = new FixedBigInteger("1");
                     break;
                 case 9:
-                    value = new BaseNumber("100001");
+                    value = new FixedBigInteger("100001");
                     break;
                 case 11:
-                    value = new BaseNumber("1000100001");
+                    value = new FixedBigInteger("1000100001");
                     break;
                 default:
                     break;
@@ -270,23 +270,23 @@ namespace Gs1Symbologies
 
             if (routingLength > 0)
             {
-                BaseNumber routing = new BaseNumber((long)digits[20]);
+                FixedBigInteger routing = new FixedBigInteger((long)digits[20]);
                 for (int i = 21; i < length; i++)
                 {
-                    routing = BaseNumber.mul(routing, new BaseNumber(10L));
-                    routing = BaseNumber.add(routing, new BaseNumber((long)digits[i]));
+                    routing = FixedBigInteger.Multiply(routing, new FixedBigInteger(10L));
+                    routing = FixedBigInteger.Add(routing, new FixedBigInteger((long)digits[i]));
                 }
-                value = BaseNumber.add(value, routing);
+                value = FixedBigInteger.Add(value, routing);
             }
 
-            value = BaseNumber.mul(value, new BaseNumber(10L));
-            value = BaseNumber.add(value, new BaseNumber((long)digits[0]));
-            value = BaseNumber.mul(value, new BaseNumber(5L));
-            value = BaseNumber.add(value, new BaseNumber((long)digits[1]));
+            value = FixedBigInteger.Multiply(value, new FixedBigInteger(10L));
+            value = FixedBigInteger.Add(value, new FixedBigInteger((long)digits[0]));
+            value = FixedBigInteger.Multiply(value, new FixedBigInteger(5L));
+            value = FixedBigInteger.Add(value, new FixedBigInteger((long)digits[1]));
             for (int i = 2; i < 20; i++)
             {
-                value = BaseNumber.mul(value, new BaseNumber(10L));
-                value = BaseNumber.add(value, new BaseNumber((long)digits[i]));
+                value = FixedBigInteger.Multiply(value, new FixedBigInteger(10L));
+                value = FixedBigInteger.Add(value, new FixedBigInteger((long)digits[i]));
             }
 
             return value;
@@ -329,15 +329,15 @@ namespace Gs1Symbologies
             }
             else if (barType == BAR_ASCENDER)
             {
-                bars[pos].setAscender(this.pe);
+                bars[pos].setAscender(this.ascenderFullRatio);
             }
             else if (barType == BAR_DESCENDER)
             {
-                bars[pos].setDescender(this.pf);
+                bars[pos].setDescender(this.descenderFullRatio);
             }
             else
             {
-                bars[pos].setTracker(this.pg);
+                bars[pos].setTracker(this.trackFullRatio);
             }
             bars[pos].setModuleWidth(BAR_MODULE_WIDTH);
             bars[pos].setInterval(!isLast);
@@ -352,10 +352,10 @@ namespace Gs1Symbologies
         /// <param name="msgSeqVal"></param>
         /// <param name="hasChecksum"></param>
         /// <returns></returns>
-        public override HumanReadableText[] convertToHRI(int[] msgSeqVal, bool hasChecksum)
+        public override Barcode2.TextSymbol[] convertToHRI(int[] msgSeqVal, bool hasChecksum)
         {
-            HumanReadableText[] aModel = new HumanReadableText[1];
-            aModel[0] = new HumanReadableText();
+            Barcode2.TextSymbol[] aModel = new Barcode2.TextSymbol[1];
+            aModel[0] = new Barcode2.TextSymbol();
 
             string defStr = TextConverter.convertToString(msgSeqVal);
 
@@ -367,7 +367,7 @@ namespace Gs1Symbologies
                 aModel[0].textStr += " " + defStr.Substring(20);
             }
 
-            aModel[0].distanceY = this.po;
+            aModel[0].distanceY = this.textMarginInPixel;
 
             return aModel;
         }

@@ -2,7 +2,7 @@ using System;
 
 namespace ElementLayout
 {
-    internal class Rss14Basic : Core.BarWidth
+    internal class Rss14Basic : Barcodes4.BarcodeEncoder
     {
         private static int MessageLength = 14;
         private static int GuardBarWidth = 1;
@@ -13,14 +13,14 @@ namespace ElementLayout
         public Rss14Basic()
             : base()
         {
-            pa = 48;
-            pi = false;
-            pr = Core.BarWidth.ox;
-            ps = Core.BarWidth.oy;
-            pt = Core.BarWidth.ox;
-            pu = Core.BarWidth.oy;
-            pv = 0;
-            pw = 0;
+            encodingType = 48;
+            typeTwoWidth = false;
+            checksumMode = ModeDisabled;
+            quietZoneMode = ModeEnabled;
+            bearerBarMode = ModeDisabled;
+            hriMode = ModeEnabled;
+            defaultQuietZone = 0;
+            defaultBearerBar = 0;
         }
 
         protected override bool validate(int aCharVal)
@@ -30,7 +30,7 @@ namespace ElementLayout
 
         public override int[] validate(int[] srcValSeq)
         {
-            srcValSeq = Input.CharacterFilter.filterFunctionCharacter(srcValSeq);
+            srcValSeq = Barcodes3.BarcodeMessage.filterFunctionCharacter(srcValSeq);
             int[] ch = null;
             if (srcValSeq.Length == MessageLength)
             {
@@ -43,7 +43,7 @@ namespace ElementLayout
             return ch;
         }
 
-        public override int[] convertCodeword(Input.CharacterFilter userInput)
+        public override int[] convertCodeword(Barcodes3.BarcodeMessage userInput)
         {
             return userInput.getValidMsgValSeq(true);
         }
@@ -93,11 +93,11 @@ namespace ElementLayout
             {
                 if (ofs % 2 == 1)
                 {
-                    barCharacters[ofs].setType(Barcodes.BarElement.oo);
+                    barCharacters[ofs].setType(Barcodes.BarElement.TYPE_BAR);
                 }
                 else
                 {
-                    barCharacters[ofs].setType(Barcodes.BarElement.op);
+                    barCharacters[ofs].setType(Barcodes.BarElement.TYPE_SPACE);
                 }
                 barCharacters[ofs].setModuleWidth(elementWidths[idx]);
                 barCharacters[ofs].setInterval(false);
@@ -105,16 +105,16 @@ namespace ElementLayout
             }
             return ofs;
         }
-        public override Barcodes.HumanReadableText[] convertToHRI(int[] msgSeqVal, bool hasChecksum)
+        public override Barcode2.TextSymbol[] convertToHRI(int[] msgSeqVal, bool hasChecksum)
         {
-            Barcodes.HumanReadableText[] hri = new Barcodes.HumanReadableText[1];
-            hri[0] = new Barcodes.HumanReadableText();
-            if (hasChecksum && pn)
+            Barcode2.TextSymbol[] hri = new Barcode2.TextSymbol[1];
+            hri[0] = new Barcode2.TextSymbol();
+            if (hasChecksum && showChecksumChar)
             {
                 msgSeqVal = appendCheckSum(msgSeqVal);
             }
             hri[0].textStr = Text.TextConverter.convertToString(msgSeqVal);
-            hri[0].distanceY = po;
+            hri[0].distanceY = textMarginInPixel;
             return hri;
         }
         #endregion

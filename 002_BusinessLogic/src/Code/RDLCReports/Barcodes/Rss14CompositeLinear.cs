@@ -1,13 +1,13 @@
 using System;
-using Input;
+using Barcodes3;
 using Barcodes;
-using Core;
+using Barcodes4;
 using Text;
 
 
 namespace ElementLayout
 {
-    internal class Rss14CompositeLinear : BarWidth
+    internal class Rss14CompositeLinear : Barcodes4.BarcodeEncoder
     {
         private static int MessageLength = 13;
         private static int GuardBarWidth = 1;
@@ -20,14 +20,14 @@ namespace ElementLayout
         public Rss14CompositeLinear()
             : base()
         {
-            pa = 51;
-            pi = false;
-            pr = BarWidth.ox;
-            ps = BarWidth.oy;
-            pt = BarWidth.ox;
-            pu = BarWidth.oy;
-            pv = 0;
-            pw = 0;
+            encodingType = 51;
+            typeTwoWidth = false;
+            checksumMode = ModeDisabled;
+            quietZoneMode = ModeEnabled;
+            bearerBarMode = ModeDisabled;
+            hriMode = ModeEnabled;
+            defaultQuietZone = 0;
+            defaultBearerBar = 0;
 
             compositeSymbol = false;
         }
@@ -38,7 +38,7 @@ namespace ElementLayout
 
         public override int[] validate(int[] srcValSeq)
         {
-            srcValSeq = CharacterFilter.filterFunctionCharacter(srcValSeq);
+            srcValSeq = Barcodes3.BarcodeMessage.filterFunctionCharacter(srcValSeq);
             int[] re = null;
             if (srcValSeq.Length == MessageLength)
             {
@@ -51,7 +51,7 @@ namespace ElementLayout
             return re;
         }
 
-        public override int[] convertCodeword(CharacterFilter userInput)
+        public override int[] convertCodeword(Barcodes3.BarcodeMessage userInput)
         {
             return userInput.getValidMsgValSeq(true);
         }
@@ -100,11 +100,11 @@ namespace ElementLayout
             {
                 if (ofs % 2 == 1)
                 {
-                    bars[ofs].setType(BarElement.oo);
+                    bars[ofs].setType(BarElement.TYPE_BAR);
                 }
                 else
                 {
-                    bars[ofs].setType(BarElement.op);
+                    bars[ofs].setType(BarElement.TYPE_SPACE);
                 }
                 bars[ofs].setModuleWidth(elementWidths[idx]);
                 bars[ofs].setInterval(false);
@@ -112,16 +112,16 @@ namespace ElementLayout
             }
             return ofs;
         }
-        public override HumanReadableText[] convertToHRI(int[] msgSeqVal, bool hasChecksum)
+        public override Barcode2.TextSymbol[] convertToHRI(int[] msgSeqVal, bool hasChecksum)
         {
-            HumanReadableText[] hri = new HumanReadableText[1];
-            hri[0] = new HumanReadableText();
-            if (hasChecksum && pn)
+            Barcode2.TextSymbol[] hri = new Barcode2.TextSymbol[1];
+            hri[0] = new Barcode2.TextSymbol();
+            if (hasChecksum && showChecksumChar)
             {
                 msgSeqVal = appendCheckSum(msgSeqVal);
             }
             hri[0].textStr = TextConverter.convertToString(msgSeqVal);
-            hri[0].distanceY = po;
+            hri[0].distanceY = textMarginInPixel;
             return hri;
         }
 

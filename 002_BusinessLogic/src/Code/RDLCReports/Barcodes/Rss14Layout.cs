@@ -56,11 +56,11 @@ namespace ElementLayout
             {
                 text += (char)digits[idx];
             }
-            Numerics.BigNumber value = new Numerics.BigNumber(text);
+            Checksum.LargeInteger value = new Checksum.LargeInteger(text);
             if (isComposite)
-                value = Numerics.BigNumber.add(value, new Numerics.BigNumber(CompositeOffset));
-            Numerics.BigNumber leftValue = Numerics.BigNumber.div(value, new Numerics.BigNumber(CharacterDivisor));
-            Numerics.BigNumber rightValue = Numerics.BigNumber.mod(value, new Numerics.BigNumber(CharacterDivisor));
+                value = Checksum.LargeInteger.Add(value, new Checksum.LargeInteger(CompositeOffset));
+            Checksum.LargeInteger leftValue = Checksum.LargeInteger.Divide(value, new Checksum.LargeInteger(CharacterDivisor));
+            Checksum.LargeInteger rightValue = Checksum.LargeInteger.Remainder(value, new Checksum.LargeInteger(CharacterDivisor));
             long[] result = new long[CharacterCount];
             result[0] = leftValue.longValue();
             result[1] = rightValue.longValue();

@@ -9,14 +9,14 @@ namespace ElementLayout
             public Rss14StackedOmni()
                 : base()
             {
-                pa = 50;
-                pi = false;
-                pr = Core.BarWidth.ox;
-                ps = Core.BarWidth.oy;
-                pt = Core.BarWidth.ox;
-                pu = Core.BarWidth.ox;
-                pv = 0;
-                pw = 0;
+                encodingType = 50;
+                typeTwoWidth = false;
+                checksumMode = ModeDisabled;
+                quietZoneMode = ModeEnabled;
+                bearerBarMode = ModeDisabled;
+                hriMode = ModeDisabled;
+                defaultQuietZone = 0;
+                defaultBearerBar = 0;
             }
             public override BarElement[] translate(int[] codewordSeq)
             {
@@ -51,9 +51,9 @@ namespace ElementLayout
                 for (int idx = 0; idx < rowModules.Length; idx++)
                 {
                     if (rowModules[idx] == 1)
-                        barCharacters[ofs].setType(BarElement.oo);
+                        barCharacters[ofs].setType(BarElement.TYPE_BAR);
                     else
-                        barCharacters[ofs].setType(BarElement.op);
+                        barCharacters[ofs].setType(BarElement.TYPE_SPACE);
                     barCharacters[ofs].setModuleWidth(1);
                     if (isHeightChange)
                         barCharacters[ofs].setModuleHeight(1);

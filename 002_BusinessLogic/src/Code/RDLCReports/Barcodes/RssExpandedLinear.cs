@@ -1,9 +1,9 @@
-using Core;
+using Barcodes4;
 using Text;
 
 namespace ElementLayout
 {
-    internal class RssExpandedLinear : BarWidth
+    internal class RssExpandedLinear : Barcodes4.BarcodeEncoder
     {
         private static int GuardBarWidth = 1;
         private static int GuardSpaceWidth = 1;
@@ -14,14 +14,14 @@ namespace ElementLayout
         public RssExpandedLinear()
             : base()
         {
-            pa = 52;
-            pi = false;
-            pr = BarWidth.ox;
-            ps = BarWidth.oy;
-            pt = BarWidth.ox;
-            pu = BarWidth.oy;
-            pv = 0;
-            pw = 0;
+            encodingType = 52;
+            typeTwoWidth = false;
+            checksumMode = ModeDisabled;
+            quietZoneMode = ModeEnabled;
+            bearerBarMode = ModeDisabled;
+            hriMode = ModeEnabled;
+            defaultQuietZone = 0;
+            defaultBearerBar = 0;
         }
         protected override bool validate(int aCharVal)
         {
@@ -30,12 +30,12 @@ namespace ElementLayout
 
         public override int[] validate(int[] srcValSeq)
         {
-            srcValSeq = Input.CharacterFilter.filterFunctionCharacter(srcValSeq);
+            srcValSeq = Barcodes3.BarcodeMessage.filterFunctionCharacter(srcValSeq);
 
             return srcValSeq;
         }
 
-        public override int[] convertCodeword(Input.CharacterFilter userInput)
+        public override int[] convertCodeword(Barcodes3.BarcodeMessage userInput)
         {
             return ExpandedSymbolEncoder.encodeMessage(userInput.getValidMsgValSeq(true));
         }
@@ -78,11 +78,11 @@ namespace ElementLayout
             {
                 if (ofs % 2 == 1)
                 {
-                    barCharacters[ofs].setType(Barcodes.BarElement.oo);
+                    barCharacters[ofs].setType(Barcodes.BarElement.TYPE_BAR);
                 }
                 else
                 {
-                    barCharacters[ofs].setType(Barcodes.BarElement.op);
+                    barCharacters[ofs].setType(Barcodes.BarElement.TYPE_SPACE);
                 }
                 barCharacters[ofs].setModuleWidth(elementWidths[idx]);
                 barCharacters[ofs].setInterval(false);
@@ -91,17 +91,17 @@ namespace ElementLayout
             return ofs;
         }
 
-        public override Barcodes.HumanReadableText[] convertToHRI(int[] msgSeqVal, bool hasChecksum)
+        public override Barcode2.TextSymbol[] convertToHRI(int[] msgSeqVal, bool hasChecksum)
         {
-            Barcodes.HumanReadableText[] hri = new Barcodes.HumanReadableText[1];
-            hri[0] = new Barcodes.HumanReadableText();
+            Barcode2.TextSymbol[] hri = new Barcode2.TextSymbol[1];
+            hri[0] = new Barcode2.TextSymbol();
 
-            if (hasChecksum && pn)
+            if (hasChecksum && showChecksumChar)
             {
                 msgSeqVal = appendCheckSum(msgSeqVal);
             }
             hri[0].textStr = TextConverter.convertToString(msgSeqVal);
-            hri[0].distanceY = po;
+            hri[0].distanceY = textMarginInPixel;
             return hri;
         }
     }

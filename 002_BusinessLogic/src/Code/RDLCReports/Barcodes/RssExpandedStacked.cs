@@ -1,11 +1,11 @@
 using Text;
-using Core;
-using Input;
+using Barcodes4;
+using Barcodes3;
 using Barcodes;
 
 namespace ElementLayout
 {
-    internal class RssExpandedStacked : BarWidth
+    internal class RssExpandedStacked : Barcodes4.BarcodeEncoder
     {
         private int segmentsPerRow;
         private static int DataCharacterModules = 17;
@@ -23,14 +23,14 @@ namespace ElementLayout
         public RssExpandedStacked()
             : base()
         {
-            pa = 53;
-            pi = false;
-            pr = BarWidth.ox;
-            ps = BarWidth.oy;
-            pt = BarWidth.ox;
-            pu = BarWidth.oy;
-            pv = 0;
-            pw = 0;
+            encodingType = 53;
+            typeTwoWidth = false;
+            checksumMode = ModeDisabled;
+            quietZoneMode = ModeEnabled;
+            bearerBarMode = ModeDisabled;
+            hriMode = ModeEnabled;
+            defaultQuietZone = 0;
+            defaultBearerBar = 0;
 
             segmentsPerRow = 2;
         }
@@ -41,11 +41,11 @@ namespace ElementLayout
         }
         public override int[] validate(int[] srcValSeq)
         {
-            srcValSeq = CharacterFilter.filterFunctionCharacter(srcValSeq);
+            srcValSeq = Barcodes3.BarcodeMessage.filterFunctionCharacter(srcValSeq);
             return srcValSeq;
         }
 
-        public override int[] convertCodeword(CharacterFilter userInput)
+        public override int[] convertCodeword(Barcodes3.BarcodeMessage userInput)
         {
             return ExpandedSymbolEncoder.encodeMessage(userInput.getValidMsgValSeq(true));
         }
@@ -252,9 +252,9 @@ namespace ElementLayout
             for (int x = 0; x < rowModules.Length; x++)
             {
                 if (rowModules[x] == 1)
-                    rowBars[ofs].setType(BarElement.oo);
+                    rowBars[ofs].setType(BarElement.TYPE_BAR);
                 else
-                    rowBars[ofs].setType(BarElement.op);
+                    rowBars[ofs].setType(BarElement.TYPE_SPACE);
                 rowBars[ofs].setModuleWidth(1);
                 if (isHeightChange)
                     rowBars[ofs].setModuleHeight(1);
@@ -263,16 +263,16 @@ namespace ElementLayout
             }
             return ofs;
         }
-        public override HumanReadableText[] convertToHRI(int[] msgSeqVal, bool hasChecksum)
+        public override Barcode2.TextSymbol[] convertToHRI(int[] msgSeqVal, bool hasChecksum)
         {
-            HumanReadableText[] hri = new HumanReadableText[1];
-            hri[0] = new HumanReadableText();
-            if (hasChecksum && pn)
+            Barcode2.TextSymbol[] hri = new Barcode2.TextSymbol[1];
+            hri[0] = new Barcode2.TextSymbol();
+            if (hasChecksum && showChecksumChar)
             {
                 msgSeqVal = appendCheckSum(msgSeqVal);
             }
             hri[0].textStr = TextConverter.convertToString(msgSeqVal);
-            hri[0].distanceY = po;
+            hri[0].distanceY = textMarginInPixel;
             return hri;
         }
         public int getSegmentWidth()

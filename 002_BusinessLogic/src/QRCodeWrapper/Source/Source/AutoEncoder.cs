@@ -1,5 +1,5 @@
 using System;
-using Input;
+using Barcodes3;
 
 namespace MatrixEncoding
 {
@@ -18,7 +18,7 @@ namespace MatrixEncoding
         private BitBuffer bitBuffer;
         private int[] messageValues;
         private int currentMode;
-        private ControlFunctionManager ctrlFuncMgr;
+        private Barcodes3.ControlItemList ctrlFuncMgr;
 
         private int[] modeIndicatorLengths = new int[] { 0, 1, 1, 2, 2, 3, 3, 3 };
         private int[] terminatorLengths = new int[] { 3, 5, 5, 7, 7, 9, 9, 9 };
@@ -58,7 +58,7 @@ namespace MatrixEncoding
             return this.bitBuffer.buildCodewords();
         }
 
-        public void processMessage(CharacterFilter userInput)
+        public void processMessage(Barcodes3.BarcodeMessage userInput)
         {
             this.messageValues = userInput.getValidMsgValSeq(true);
             this.ctrlFuncMgr = userInput.getCtrlFuncMgr();
@@ -72,7 +72,7 @@ namespace MatrixEncoding
             }
         }
 
-        private void encodeFixedMode(int[] srcStream, int offset, int dataLen, int modeType, CharacterFilter userInput)
+        private void encodeFixedMode(int[] srcStream, int offset, int dataLen, int modeType, Barcodes3.BarcodeMessage userInput)
         {
             int mode = modeType;
             switch (mode)
@@ -93,7 +93,7 @@ namespace MatrixEncoding
             this.bitBuffer.assign(0, this.terminatorLengths[this.version]);
         }
 
-        private void encodeAutoMode(int[] srcStream, int offset, int dataLen, CharacterFilter userInput)
+        private void encodeAutoMode(int[] srcStream, int offset, int dataLen, Barcodes3.BarcodeMessage userInput)
         {
             int i = 0;
             this.currentMode = 1;

@@ -1,5 +1,5 @@
 using System;
-using Numerics;
+using Checksum;
 
 namespace MatrixEncoding
 {

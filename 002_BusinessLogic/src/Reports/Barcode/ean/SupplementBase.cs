@@ -3,7 +3,7 @@ using Text;
 
 namespace App.Barcodes
 {
-    class SupplementBase : af.BarWidth
+    class SupplementBase : Barcodes4.BarcodeEncoder
     {
         protected static int OneUnit = 1, TwoUnits = 2, ThreeUnits = 3, FourUnits = 4;
         protected static int OneUnitAlt = 1, TwoUnitsAlt = 2, ThreeUnitsAlt = 3, FourUnitsAlt = 4;
@@ -78,11 +78,11 @@ namespace App.Barcodes
 
         public SupplementBase()
         {
-            this.ph = 0.892057f;
-            this.pi = false;
-            this.pj = true;
-            this.pk = false;
-            this.pl = false;
+            this.supplementaryPrimeRatio = 0.892057f;
+            this.typeTwoWidth = false;
+            this.typeContinuous = true;
+            this.typeSingleColor = false;
+            this.typeSingleHeight = false;
         }
 
         public override int[] validate(int[] srcValSeq)
@@ -107,7 +107,7 @@ namespace App.Barcodes
         }
 
 
-        public override HumanReadableText[] convertToHRI(int[] msgSeqVal, bool hasChecksum)
+        public override Barcode2.TextSymbol[] convertToHRI(int[] msgSeqVal, bool hasChecksum)
         {
             return null;
         }
@@ -119,7 +119,7 @@ namespace App.Barcodes
         }
 
 
-        public override int[] convertCodeword(ae.CharacterFilter userInput)
+        public override int[] convertCodeword(Barcodes3.BarcodeMessage userInput)
         {
             return userInput.getValidMsgValSeq(true);
         }
@@ -275,7 +275,7 @@ namespace App.Barcodes
             return count;
         }
 
-        public HumanReadableText[] convertToHRI(int[] msgSeqVal, bool hasChecksum, int index)
+        public Barcode2.TextSymbol[] convertToHRI(int[] msgSeqVal, bool hasChecksum, int index)
         {
             if (msgSeqVal == null || msgSeqVal.Length == 0)
                 return null;
@@ -284,11 +284,11 @@ namespace App.Barcodes
             if (text == null || text.Length == 0)
                 return null;
 
-            var texts = new HumanReadableText[1];
-            texts[0] = new HumanReadableText();
+            var texts = new Barcode2.TextSymbol[1];
+            texts[0] = new Barcode2.TextSymbol();
 
             texts[0].textStr = text;
-            texts[0].position = HumanReadableText.TEXT_POSITION_TOPCENTER;
+            texts[0].position = Barcode2.TextSymbol.TEXT_POSITION_TOPCENTER;
             texts[0].startBarId = AddOnStartPattern.Length;
             if (text.Length == 2)
             {

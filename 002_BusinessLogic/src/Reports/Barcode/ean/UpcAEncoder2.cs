@@ -25,17 +25,17 @@ namespace App.Barcodes
 
         public UpcAEncoder2()
         {
-            pa = 10;
-            pe = 0.932653f;
-            pr = ps = oz;
-            pt = pu = oy;
-            pv = 2;
-            pw = 0;
+            encodingType = 10;
+            ascenderFullRatio = 0.932653f;
+            checksumMode = quietZoneMode = ModeForced;
+            bearerBarMode = hriMode = ModeEnabled;
+            defaultQuietZone = 2;
+            defaultBearerBar = 0;
         }
 
         public override int[] validate(int[] srcValSeq)
         {
-            srcValSeq = ae.CharacterFilter.filterFunctionCharacter(srcValSeq);
+            srcValSeq = Barcodes3.BarcodeMessage.filterFunctionCharacter(srcValSeq);
             int[] result = null;
 
             if (srcValSeq.Length == DataLength)
@@ -102,7 +102,7 @@ namespace App.Barcodes
                     }
                 }
             }
-            SetBarMetrics(bars, start, position, 3, pe);
+            SetBarMetrics(bars, start, position, 3, ascenderFullRatio);
 
             position = WriteBarSequence(bars, position, MiddleGuardPattern, false, false);
 
@@ -116,7 +116,7 @@ namespace App.Barcodes
                     position = WriteBarSequence(bars, position, RightPatterns[digit], false, true);
                 }
             }
-            SetBarMetrics(bars, start, position, 3, pe);
+            SetBarMetrics(bars, start, position, 3, ascenderFullRatio);
 
             WriteBarSequence(bars, position, EdgeGuardPattern, true, true);
 
@@ -130,34 +130,34 @@ namespace App.Barcodes
             return count;
         }
 
-        public override HumanReadableText[] convertToHRI(int[] msgSeqVal, bool hasChecksum)
+        public override Barcode2.TextSymbol[] convertToHRI(int[] msgSeqVal, bool hasChecksum)
         {
             var withChecksum = appendCheckSum(msgSeqVal);
             var text = TextConverter.convertToString(withChecksum);
 
-            var texts = new HumanReadableText[3];
-            texts[0] = new HumanReadableText();
+            var texts = new Barcode2.TextSymbol[3];
+            texts[0] = new Barcode2.TextSymbol();
             texts[0].textStr = text.Substring(1, 6);
             texts[0].startBarId = EdgeGuardPattern.Length;
             texts[0].stopBarId = texts[0].startBarId + 6 * BarsPerDigit;
             texts[0].distanceX = 0;
-            texts[0].distanceY = po;
+            texts[0].distanceY = textMarginInPixel;
 
 
-            texts[1] = new HumanReadableText();
+            texts[1] = new Barcode2.TextSymbol();
             texts[1].textStr = text.Substring(7, 6);
             texts[1].startBarId = EdgeGuardPattern.Length + 6 * BarsPerDigit + MiddleGuardPattern.Length;
             texts[1].stopBarId = texts[1].startBarId + 6 * BarsPerDigit;
             texts[1].distanceX = 0;
-            texts[1].distanceY = po;
+            texts[1].distanceY = textMarginInPixel;
 
-            texts[2] = new HumanReadableText();
+            texts[2] = new Barcode2.TextSymbol();
             texts[2].textStr = text.Substring(0, 1);
             texts[2].startBarId = 0;
             texts[2].stopBarId = EdgeGuardPattern.Length;
-            texts[2].position = HumanReadableText.TEXT_POSITION_BOTTOMLEFT;
+            texts[2].position = Barcode2.TextSymbol.TEXT_POSITION_BOTTOMLEFT;
             texts[2].distanceX = 2;
-            texts[2].distanceY = po;
+            texts[2].distanceY = textMarginInPixel;
 
             return texts;
         }

@@ -8,13 +8,13 @@ namespace App.Barcodes
         private static int DataLength = 12, AddOnLength = 5;
         public UpcAWithFiveDigitAddOn()
         {
-            pa = 12;
-            pm = true; //启用附加码
+            encodingType = 12;
+            typeWithAddOn = true; //启用附加码
         }
 
         public sealed override int[] validate(int[] srcValSeq)
         {
-            srcValSeq = ae.CharacterFilter.filterFunctionCharacter(srcValSeq, 2752514);
+            srcValSeq = Barcodes3.BarcodeMessage.filterFunctionCharacter(srcValSeq, 2752514);
             int[] result = null;
             if (srcValSeq.Length == DataLength + 1 + AddOnLength && srcValSeq[DataLength] == 2752514)
             {

@@ -9,14 +9,14 @@ namespace App.Barcodes
 
         public UpcAWithTwoDigitAddOn()
         {
-            pa = 11;
-            pm = true; //启用附加码
+            encodingType = 11;
+            typeWithAddOn = true; //启用附加码
 
         }
 
         public sealed override int[] validate(int[] srcValSeq)
         {
-            srcValSeq = ae.CharacterFilter.filterFunctionCharacter(srcValSeq, 2752513);
+            srcValSeq = Barcodes3.BarcodeMessage.filterFunctionCharacter(srcValSeq, 2752513);
             int[] result = null;
 
             if (srcValSeq.Length == DataLength + 1 + AddOnLength && srcValSeq[DataLength] == 2752513)

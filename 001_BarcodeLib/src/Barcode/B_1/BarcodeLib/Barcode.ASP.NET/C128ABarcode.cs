@@ -75,12 +75,12 @@ namespace Barcodes.Codabar
 			return codewordSeq;
 		}
 		
-		public sealed override Barcode2.BarElement[] translate(int[] codewordSeq)
+		public sealed override Barcodes.BarElement[] translate(int[] codewordSeq)
 		{
-			var barEntities = new Barcode2.BarElement[countBars(codewordSeq)];
+			var barEntities = new Barcodes.BarElement[countBars(codewordSeq)];
 			for (int i = 0; i < barEntities.Length; i++)
 			{
-				barEntities[i] = new Barcode2.BarElement();
+				barEntities[i] = new Barcodes.BarElement();
 			}
 			int pos = 0;
 			pos = appendBars(barEntities, pos, charPatterns[indexOfChar(startCharacter)], false);
@@ -97,7 +97,7 @@ namespace Barcodes.Codabar
 		}
 
 
-		public override Barcode2.BarElement[][] encodeCodewordsToBarMatrix(int[] codewordSeq)
+		public override Barcodes.BarElement[][] encodeCodewordsToBarMatrix(int[] codewordSeq)
 		{
 			return null;
 		}
@@ -121,7 +121,7 @@ namespace Barcodes.Codabar
 			return count;
 		}
 		
-		private int appendBars(Barcode2.BarElement[] bars, int start, int[] pattern, bool isLast)
+		private int appendBars(Barcodes.BarElement[] bars, int start, int[] pattern, bool isLast)
 		{
 			int pos = start;
 			for (int idx = 0; idx < pattern.Length; idx++)
@@ -145,7 +145,7 @@ namespace Barcodes.Codabar
 		{
 			Barcode2.TextSymbol[] hri = new Barcode2.TextSymbol[1];
 			hri[0] = new Barcode2.TextSymbol();
-			hri[0].textStr = Text2.StringConverter.convertToString(filterValidChars(msgSeqVal));
+			hri[0].textStr = Text.TextConverter.convertToString(filterValidChars(msgSeqVal));
 			hri[0].distanceY = this.textMarginInPixel;
 			return hri;
 		}

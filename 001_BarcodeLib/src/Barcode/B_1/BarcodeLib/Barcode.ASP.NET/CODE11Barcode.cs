@@ -44,10 +44,10 @@ namespace Barcodes.Code11
 
 		public override int[] appendCheckSum(int[] codewordSeq)
 		{
-			int[] appendRes = Text2.StringConverter.appendChecksum(codewordSeq, computeCheckChar(codewordSeq, 'C'));
+			int[] appendRes = Text.TextConverter.appendChecksum(codewordSeq, computeCheckChar(codewordSeq, 'C'));
 			if (codewordSeq.Length > 9)
 			{
-				appendRes = Text2.StringConverter.appendChecksum(appendRes, computeCheckChar(appendRes, 'K'));
+				appendRes = Text.TextConverter.appendChecksum(appendRes, computeCheckChar(appendRes, 'K'));
 			}
 			return appendRes;
 		}
@@ -82,12 +82,12 @@ namespace Barcodes.Code11
 			return 45;
 		}
 		
-		public sealed override Barcode2.BarElement[] translate(int[] codewordSeq)
+		public sealed override Barcodes.BarElement[] translate(int[] codewordSeq)
 		{
-			var barEntities = new Barcode2.BarElement[countBars(codewordSeq)];
+			var barEntities = new Barcodes.BarElement[countBars(codewordSeq)];
 			for (int i = 0; i < barEntities.Length; i++)
 			{
-				barEntities[i] = new Barcode2.BarElement();
+				barEntities[i] = new Barcodes.BarElement();
 			}
 			int pos = 0;
 			pos = appendBars(barEntities, pos, startPattern, false);
@@ -107,7 +107,7 @@ namespace Barcodes.Code11
 			return barEntities;
 		}
 
-		public override Barcode2.BarElement[][] encodeCodewordsToBarMatrix(int[] codewordSeq)
+		public override Barcodes.BarElement[][] encodeCodewordsToBarMatrix(int[] codewordSeq)
 		{
 			return null;
 		}
@@ -119,7 +119,7 @@ namespace Barcodes.Code11
 			return count;
 		}
 		
-		private int appendBars(Barcode2.BarElement[] bars, int start, int[] pattern, bool isLast)
+		private int appendBars(Barcodes.BarElement[] bars, int start, int[] pattern, bool isLast)
 		{
 			int pos = start;
 			for (int idx = 0; idx < pattern.Length; idx++)
@@ -147,7 +147,7 @@ namespace Barcodes.Code11
 			{
 				msgSeqVal = this.appendCheckSum(msgSeqVal);
 			}
-			hri[0].textStr = Text2.StringConverter.convertToString(msgSeqVal);
+			hri[0].textStr = Text.TextConverter.convertToString(msgSeqVal);
 			hri[0].distanceY = this.textMarginInPixel;
 			return hri;
 		}

@@ -1,4 +1,4 @@
-using Input;
+using Barcodes3;
 using Barcodes;
 using Text;
 
@@ -12,12 +12,12 @@ namespace App.Barcodes
         
         public BookLandEncoder():base()
         {
-            pa=13;
+            encodingType=13;
         }
 		
         public override int[] validate(int[] srcValSeq)
         {
-            srcValSeq = CharacterFilter.filterFunctionCharacter(srcValSeq); 					
+            srcValSeq = Barcodes3.BarcodeMessage.filterFunctionCharacter(srcValSeq); 					
 
             if (srcValSeq.Length!= dataLength)
             {
@@ -39,55 +39,55 @@ namespace App.Barcodes
         /// 
         /// <summary>convert code words to human readable character. the return value can be null if the human 
         /// readable character is unnecessary. </summary>	
-        public override HumanReadableText[] convertToHRI(int[] msgSeqVal, bool hasChecksum)
+        public override Barcode2.TextSymbol[] convertToHRI(int[] msgSeqVal, bool hasChecksum)
         {
             //compute the check sum
             int[] appondVals = appendCheckSum(msgSeqVal);
 
             string	appendStr = TextConverter.convertToString(appondVals);
-            HumanReadableText[] res;
+            Barcode2.TextSymbol[] res;
           
             if (showTopText)
             {				
                 //top text, end, HRITopTextYDistance
-                res = new HumanReadableText[4];
+                res = new Barcode2.TextSymbol[4];
             }
             else
             {
-                res = new HumanReadableText[3];
+                res = new Barcode2.TextSymbol[3];
             }
 
             // left text 			
-            res[0] = new HumanReadableText();
+            res[0] = new Barcode2.TextSymbol();
             res[0].textStr=appendStr.Substring(1, 6);
             res[0].startBarId=EdgeGuardPattern.Length;
             res[0].stopBarId=res[0].startBarId+6*BarsPerDigit;
             res[0].distanceX=0;
-            res[0].distanceY=po;
+            res[0].distanceY=textMarginInPixel;
 
             // right text
-            res[1] = new HumanReadableText();
+            res[1] = new Barcode2.TextSymbol();
             res[1].textStr=appendStr.Substring(7, 6);
             res[1].startBarId=EdgeGuardPattern.Length
                 +6*BarsPerDigit
                 +MiddleGuardPattern.Length;
             res[1].stopBarId=res[1].startBarId+6*BarsPerDigit;
             res[1].distanceX=0;
-            res[1].distanceY=po;
+            res[1].distanceY=textMarginInPixel;
 
             //technically, this text doesn't belong here; it should be in the top text 
-            res[2] = new HumanReadableText();
+            res[2] = new Barcode2.TextSymbol();
             res[2].textStr=appendStr.Substring(0, 1);
             res[2].startBarId=0;
             res[2].stopBarId=EdgeGuardPattern.Length;
-            res[2].position = HumanReadableText.TEXT_POSITION_BOTTOMLEFT;
+            res[2].position = Barcode2.TextSymbol.TEXT_POSITION_BOTTOMLEFT;
             res[2].distanceX=2;
-            res[2].distanceY=po;					
+            res[2].distanceY=textMarginInPixel;					
 			
             if (showTopText)
             {
                 //techincally,this text doesn't belong here; it should be in the title 
-                res[3] = new HumanReadableText();
+                res[3] = new Barcode2.TextSymbol();
                 string	hriStr = "ISBN ";
 
                 hriStr+=appendStr.Substring(0, 3) + "-";
@@ -96,7 +96,7 @@ namespace App.Barcodes
                 hriStr+=appendStr.Substring(10, 2) + "-";
                 hriStr+=appendStr.Substring(12, 1);
                 res[3].textStr=hriStr;
-                res[3].position=HumanReadableText.TEXT_POSITION_TOPCENTER;
+                res[3].position=Barcode2.TextSymbol.TEXT_POSITION_TOPCENTER;
                 res[3].distanceX=0;
                 res[3].distanceY=0;
                 res[3].textType = 1;

@@ -1,5 +1,5 @@
 using System;
-using Input;
+using Barcodes3;
 using Barcodes;
 using Text;
 
@@ -12,13 +12,13 @@ namespace App.Barcodes
 
         public Ean8AddOn2Encoder()
         {
-            pa = 8;
-            pm = true;
+            encodingType = 8;
+            typeWithAddOn = true;
         }
 
         public sealed override int[] validate(int[] srcValSeq)
         {
-            srcValSeq = CharacterFilter.filterFunctionCharacter(srcValSeq, 2752513);
+            srcValSeq = Barcodes3.BarcodeMessage.filterFunctionCharacter(srcValSeq, 2752513);
 
             int[] validatedVals = null;
 

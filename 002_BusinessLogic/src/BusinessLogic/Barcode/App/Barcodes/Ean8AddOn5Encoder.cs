@@ -1,5 +1,5 @@
 using System;
-using Input;
+using Barcodes3;
 using Barcodes;
 using Text;
 
@@ -12,13 +12,13 @@ namespace App.Barcodes
 
         public Ean8AddOn5Encoder():base()
         {
-            pa=9;
-            pm = true;
+            encodingType=9;
+            typeWithAddOn = true;
         }
 		
         public sealed override int[] validate(int[] srcValSeq)
         {
-            srcValSeq = CharacterFilter.filterFunctionCharacter(srcValSeq, 2752514); 
+            srcValSeq = Barcodes3.BarcodeMessage.filterFunctionCharacter(srcValSeq, 2752514); 
 			
 				
             int[] validatedVals = null;

@@ -1,7 +1,7 @@
 using System;
-using Input;
+using Barcodes3;
 using Barcodes;
-using Core;
+using Barcodes4;
 using Text;
 
 namespace App.Barcodes
@@ -12,22 +12,22 @@ namespace App.Barcodes
 
         public UpcAEncoder():base()
         {
-            pa=40;
-            pe = ((float)0.932653);
+            encodingType=40;
+            ascenderFullRatio = ((float)0.932653);
 
-            pr = BarWidth.oz;
-            ps = BarWidth.oz;
-            pt = BarWidth.oy;
-            pu = BarWidth.oy;
-            pv=2;
-            pw=0;
+            checksumMode = ModeForced;
+            quietZoneMode = ModeForced;
+            bearerBarMode = ModeEnabled;
+            hriMode = ModeEnabled;
+            defaultQuietZone=2;
+            defaultBearerBar=0;
         }
 
         ///
         /// <summary>allow digit character which belong to 0-9 set. </summary>
         public override int[] validate(int[] srcValSeq)
         {
-            srcValSeq = CharacterFilter.filterFunctionCharacter(srcValSeq);
+            srcValSeq = Barcodes3.BarcodeMessage.filterFunctionCharacter(srcValSeq);
 			
             int[] validatedVals = null;
 
@@ -105,7 +105,7 @@ namespace App.Barcodes
             }	
             
             //record the middle guard bar start / end position
-            SetBarMetrics(res, p1, p, 3, pe); 
+            SetBarMetrics(res, p1, p, 3, ascenderFullRatio); 
 			
             
             //draw mid
@@ -128,7 +128,7 @@ namespace App.Barcodes
 
             
             //record the middle guard bar start / end position
-            SetBarMetrics(res, p1, p, 3, pe);
+            SetBarMetrics(res, p1, p, 3, ascenderFullRatio);
             
             //draw stop
             WriteBarSequence(res, p, EdgeGuardPattern, true, true);
@@ -162,47 +162,47 @@ namespace App.Barcodes
         ///
         /// <summary>convert code words to human readable character. the return value can be null if the human 
         /// readable character is unnecessary. </summary>	
-        public override HumanReadableText[] convertToHRI(int[] msgSeqVal, bool hasChecksum)
+        public override Barcode2.TextSymbol[] convertToHRI(int[] msgSeqVal, bool hasChecksum)
         {
             //compute the check sum
             int[] appondVals = appendCheckSum(msgSeqVal);
 
             string	appendStr = TextConverter.convertToString(appondVals);
-            HumanReadableText[] res = new HumanReadableText[4];
+            Barcode2.TextSymbol[] res = new Barcode2.TextSymbol[4];
 					
-            res[0] = new HumanReadableText();
+            res[0] = new Barcode2.TextSymbol();
             res[0].textStr=appendStr.Substring(1, 5);
             res[0].startBarId=EdgeGuardPattern.Length;
             res[0].stopBarId=res[0].startBarId+6*BarsPerDigit;
             res[0].distanceX=0;
-            res[0].distanceY=po;
+            res[0].distanceY=textMarginInPixel;
 
-            res[1] = new HumanReadableText();
+            res[1] = new Barcode2.TextSymbol();
             res[1].textStr=appendStr.Substring(6, 5);
             res[1].startBarId=EdgeGuardPattern.Length
                 +6*BarsPerDigit
                 +MiddleGuardPattern.Length;
             res[1].stopBarId=res[1].startBarId+6*BarsPerDigit;
             res[1].distanceX=0;
-            res[1].distanceY=po;
+            res[1].distanceY=textMarginInPixel;
 
             //technically, this text doesn't belong here; it should be in the top text 
-            res[2] = new HumanReadableText();
+            res[2] = new Barcode2.TextSymbol();
             res[2].textStr=appendStr.Substring(0, 1);
             res[2].startBarId=0;
             res[2].stopBarId=EdgeGuardPattern.Length;
-            res[2].position=HumanReadableText.TEXT_POSITION_BOTTOMLEFT;
+            res[2].position=Barcode2.TextSymbol.TEXT_POSITION_BOTTOMLEFT;
             res[2].distanceX=2;
-            res[2].distanceY=po;
+            res[2].distanceY=textMarginInPixel;
 
             //technically, this text doesn't belong here; it should be in the top text 
-            res[3] = new HumanReadableText();
+            res[3] = new Barcode2.TextSymbol();
             res[3].textStr=appendStr.Substring(11, 1);
             res[3].startBarId=EdgeGuardPattern.Length+MiddleGuardPattern.Length+12*BarsPerDigit-1;
             res[3].stopBarId=res[3].startBarId+EdgeGuardPattern.Length;
-            res[3].position=HumanReadableText.TEXT_POSITION_BOTTOMRIGHT;
+            res[3].position=Barcode2.TextSymbol.TEXT_POSITION_BOTTOMRIGHT;
             res[3].distanceX=2;
-            res[3].distanceY=po;
+            res[3].distanceY=textMarginInPixel;
 
             return res;
         }

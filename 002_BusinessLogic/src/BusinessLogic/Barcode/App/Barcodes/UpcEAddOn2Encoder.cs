@@ -1,5 +1,5 @@
 using System;
-using Input;
+using Barcodes3;
 using Barcodes;
 using Text;
 
@@ -13,13 +13,13 @@ namespace App.Barcodes
 		
         public UpcEAddOn2Encoder():base()
         {
-            pa=44;
-            pm = true;
+            encodingType=44;
+            typeWithAddOn = true;
         }
 		
         public sealed override int[] validate(int[] srcValSeq)
         {
-            srcValSeq = CharacterFilter.filterFunctionCharacter(srcValSeq, 2752513); 
+            srcValSeq = Barcodes3.BarcodeMessage.filterFunctionCharacter(srcValSeq, 2752513); 
 
             int[] validatedVals = null;
 

@@ -1,7 +1,7 @@
 using System;
-using Input;
+using Barcodes3;
 using Barcodes;
-using Core;
+using Barcodes4;
 using Text;
 
 namespace App.Barcodes
@@ -51,15 +51,15 @@ namespace App.Barcodes
 
         public UpcEEncoder():base()
         {
-            pa=43;
-            pe = ((float)0.932653);
+            encodingType=43;
+            ascenderFullRatio = ((float)0.932653);
 
-            pr = BarWidth.oz;
-            ps = BarWidth.oz;
-            pt = BarWidth.oy;
-            pu = BarWidth.oy;
-            pv=2;
-            pw=0;
+            checksumMode = ModeForced;
+            quietZoneMode = ModeForced;
+            bearerBarMode = ModeEnabled;
+            hriMode = ModeEnabled;
+            defaultQuietZone=2;
+            defaultBearerBar=0;
 		
             numberSystem=0;
         }
@@ -68,7 +68,7 @@ namespace App.Barcodes
         /// <summary>allow digit character which belong to 0-9 set. </summary>
         public override int[] validate(int[] srcValSeq)
         {
-            srcValSeq = CharacterFilter.filterFunctionCharacter(srcValSeq);
+            srcValSeq = Barcodes3.BarcodeMessage.filterFunctionCharacter(srcValSeq);
 			
             int[] validatedVals = null;
 
@@ -208,7 +208,7 @@ namespace App.Barcodes
             }	
 
             
-            SetBarMetrics(res, p1, p, 3, pe);
+            SetBarMetrics(res, p1, p, 3, ascenderFullRatio);
 			
             WriteBarSequence(res, p, ExtendedGuardPattern, true, false);
 
@@ -225,36 +225,36 @@ namespace App.Barcodes
         ///
         /// <summary>convert code words to human readable character. the return value can be null if the human 
         /// readable character is unnecessary. </summary>	
-        public override HumanReadableText[] convertToHRI(int[] msgSeqVal, bool hasChecksum)
+        public override Barcode2.TextSymbol[] convertToHRI(int[] msgSeqVal, bool hasChecksum)
         {
             //compute the check sum
             int[] appondVals = appendCheckSum(msgSeqVal);
 
             string	appendStr = TextConverter.convertToString(appondVals);
-            HumanReadableText[] res = new HumanReadableText[3];
+            Barcode2.TextSymbol[] res = new Barcode2.TextSymbol[3];
 		
-            res[0] = new HumanReadableText();
+            res[0] = new Barcode2.TextSymbol();
             res[0].textStr=appendStr.Substring(0, 6);
             res[0].startBarId=EdgeGuardPattern.Length;
             res[0].stopBarId=res[0].startBarId+6*BarsPerDigit;
             res[0].distanceX=0;
-            res[0].distanceY=po;
+            res[0].distanceY=textMarginInPixel;
 
-            res[1] = new HumanReadableText();
+            res[1] = new Barcode2.TextSymbol();
             res[1].textStr=(this.numberSystem % 10).ToString();
             res[1].startBarId=0;
             res[1].stopBarId=EdgeGuardPattern.Length;
-            res[1].position=HumanReadableText.TEXT_POSITION_BOTTOMLEFT;
+            res[1].position=Barcode2.TextSymbol.TEXT_POSITION_BOTTOMLEFT;
             res[1].distanceX=2;
-            res[1].distanceY=po;
+            res[1].distanceY=textMarginInPixel;
 
-            res[2] = new HumanReadableText();
+            res[2] = new Barcode2.TextSymbol();
             res[2].textStr=appendStr.Substring(6, 1);
             res[2].startBarId = EdgeGuardPattern.Length + 6 * BarsPerDigit - 1;
             res[2].stopBarId=res[2].startBarId+ExtendedGuardPattern.Length;
-            res[2].position=HumanReadableText.TEXT_POSITION_BOTTOMRIGHT;
+            res[2].position=Barcode2.TextSymbol.TEXT_POSITION_BOTTOMRIGHT;
             res[2].distanceX=2;
-            res[2].distanceY=po;
+            res[2].distanceY=textMarginInPixel;
             return res;
         }
         

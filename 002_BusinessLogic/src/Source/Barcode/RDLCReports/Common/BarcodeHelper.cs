@@ -8,9 +8,9 @@ namespace BarcodeCore {
     internal class BarcodeRenderer : BarcodeConstants {
         private Barcodes.BarcodeRenderer barcodeAdapter = new Barcodes.BarcodeRenderer();
         private System.Drawing.Bitmap generatedBarcodeImage = null;
-        private Input.CharacterFilter messageHandler = new Input.CharacterFilter();
+        private Barcodes3.BarcodeMessage messageHandler = new Barcodes3.BarcodeMessage();
         private System.Drawing.Imaging.ImageFormat imageFormat = System.Drawing.Imaging.ImageFormat.Png;
-        private Core.BarWidth barcodeSpecification = null;
+        private Barcodes4.BarcodeEncoder barcodeSpecification = null;
 
         /**************************************************************************
          *  Basic features (common to most barcodes)
@@ -76,6 +76,10 @@ namespace BarcodeCore {
         
         // for QR
         private int maskPattern=-1;
+
+        // bar width reduction
+        private int bwrMode=0;
+        private float bwrFactor=0;
 
         /**************************************************************************
          *  Dimension related information
@@ -355,12 +359,12 @@ namespace BarcodeCore {
             }
 
             try {
-                messageHandler.oe(rawStringMessage,rawStringSMessage, ccData);
+                messageHandler.SetMessage(rawStringMessage,rawStringSMessage, ccData);
             } catch(Exception) {
                 throw new BarcodeException(BarcodeException.ERR_MSG_INVALID_PARAMETERS);
             }
 
-            barcodeSpecification = Core.BarcodeEncoderFactory.GetBarcodeEncode(barcodeType);
+            barcodeSpecification = Barcodes4.BarcodeEncoderFactory.GetBarcodeEncode(barcodeType);
 
             //-------------------------------------------------------------------
             //       Step 1 : Process parameters for each different encoder
@@ -421,12 +425,12 @@ namespace BarcodeCore {
             }
 
             if(!( barcodeSpecification is App.Barcodes.SupplementBase)) {
-                insetTextMargin -= (int) (ac.FontMetricsHelper.GetFontTopMargin(textFont) + 0.5);
+                insetTextMargin -= (int) (Fonts.FontMetrics.GetFontTopMargin(textFont) + 0.5);
             }else {
                 double adjustMargin = ((1d - barcodeSpecification.getAscenderFullRatio()) * convertToPixel(minimumCellHeight, true)) + 0.9;
 
                 insetTextMargin -= (int) adjustMargin;
-                insetTextMargin -= (int) (ac.FontMetricsHelper.GetFontTopMargin(textFont) + 0.5);
+                insetTextMargin -= (int) (Fonts.FontMetrics.GetFontTopMargin(textFont) + 0.5);
             }
             barcodeSpecification.setTextMarginInPixel(insetTextMargin);
 
@@ -461,8 +465,8 @@ namespace BarcodeCore {
             }
 
             if(barcodeSpecification.getType() == 0) {
-                ((ag.StartStopBarcode) barcodeSpecification).setStartChar(startChar);
-                ((ag.StartStopBarcode) barcodeSpecification).setStopChar(stopChar);
+                ((Barcodes.Codabar.CodabarWriter) barcodeSpecification).setStartChar(startChar);
+                ((Barcodes.Codabar.CodabarWriter) barcodeSpecification).setStopChar(stopChar);
             }
             
             if(barcodeSpecification.getType() == 51) {
@@ -502,8 +506,8 @@ namespace BarcodeCore {
                 }
 
             } else if(barcodeSpecification.getType() == 102) {
-                ((b.AztecBarcode) barcodeSpecification).dataMode = dataMode;
-                ((b.AztecBarcode) barcodeSpecification).sizeMode = formatMode;
+                ((DataMatrix2.DataMatrixEncoder) barcodeSpecification).dataMode = dataMode;
+                ((DataMatrix2.DataMatrixEncoder) barcodeSpecification).sizeMode = formatMode;
 
                 if(fnc1Mode == 1) {
                     messageHandler.getCtrlFuncMgr().addCtrlItem(2753537, 0, 0);
@@ -540,19 +544,19 @@ namespace BarcodeCore {
             ////////////
             // for Composite components
             if(barcodeSpecification.getType() == 201) {
-                ((A.EanCompositeBarcode) barcodeSpecification).LinearType = linearType;
-                ((A.EanCompositeBarcode) barcodeSpecification).CCXtoYRatio = ccXtoYRatio;
+                ((Barcode.CcaSymbol) barcodeSpecification).LinearType = linearType;
+                ((Barcode.CcaSymbol) barcodeSpecification).CCXtoYRatio = ccXtoYRatio;
             } else if(barcodeSpecification.getType() == 202) {
-                ((A.CcaBarcode) barcodeSpecification).LinearType = linearType;
-                ((A.CcaBarcode) barcodeSpecification).CCXtoYRatio = ccXtoYRatio;
-                ((A.CcaBarcode) barcodeSpecification).CCBVersion = ccVersion;
+                ((Barcode.CcbSymbol) barcodeSpecification).LinearType = linearType;
+                ((Barcode.CcbSymbol) barcodeSpecification).CCXtoYRatio = ccXtoYRatio;
+                ((Barcode.CcbSymbol) barcodeSpecification).CCBVersion = ccVersion;
 
             } else if(barcodeSpecification.getType() == 203) {
-                ((A.CcbBarcode) barcodeSpecification).LinearType = linearType;
-                ((A.CcbBarcode) barcodeSpecification).CCXtoYRatio = ccXtoYRatio;
-                ((A.CcbBarcode) barcodeSpecification).CCCRowCount = ccRowCount;
-                ((A.CcbBarcode) barcodeSpecification).CCCColumnCount = ccColumnCount;
-                ((A.CcbBarcode) barcodeSpecification).CCCECL = ccEcl;
+                ((Barcode.CccSymbol) barcodeSpecification).LinearType = linearType;
+                ((Barcode.CccSymbol) barcodeSpecification).CCXtoYRatio = ccXtoYRatio;
+                ((Barcode.CccSymbol) barcodeSpecification).CCCRowCount = ccRowCount;
+                ((Barcode.CccSymbol) barcodeSpecification).CCCColumnCount = ccColumnCount;
+                ((Barcode.CccSymbol) barcodeSpecification).CCCECL = ccEcl;
             }
 
             return 0;
@@ -690,12 +694,12 @@ namespace BarcodeCore {
                 generatedBarcodeImage = new System.Drawing.Bitmap(width, height, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
 
                 barcodeAdapter.SetOverlayEnabled(showTrialMessage);
-                barcodeAdapter.setbbb(trialMessage);
-                barcodeAdapter.setccc(UnitConverter.getFontSize(trialFont, resolution, unitOfMeasure));
-                barcodeAdapter.setddd(trialFontColor);
-                barcodeAdapter.seteee(trialFrequency);
-                barcodeAdapter.setfff(trialMessagePosition);
-                barcodeAdapter.setggg(isTrialFontSetBySize);
+                barcodeAdapter.SetOverlayText(trialMessage);
+                barcodeAdapter.SetOverlayFont(UnitConverter.getFontSize(trialFont, resolution, unitOfMeasure));
+                barcodeAdapter.SetOverlayColor(trialFontColor);
+                barcodeAdapter.SetOverlayFrequency(trialFrequency);
+                barcodeAdapter.SetOverlayMode(trialMessagePosition);
+                barcodeAdapter.SetOverlayAutoScale(isTrialFontSetBySize);
 
                 //--------------------------------------
                 // Prepare to render barcode to graphics;
@@ -1708,6 +1712,24 @@ namespace BarcodeCore {
         */
         public void setMaskPattern(int maskPattern) {
             this.maskPattern = maskPattern;
+        }
+                
+        /**
+        * Set the bar width reduction mode
+        * 
+        * @param bwrMode The mode: 1 - the factor is a ratio of the bar width, 0 - it is a size in UOM
+        */
+        public void setBWRMode(int bwrMode) {
+            this.bwrMode = bwrMode;
+        }
+
+        /**
+        * Set the bar width reduction factor
+        * 
+        * @param bwrFactor The factor
+        */
+        public void setBWRFactor(float bwrFactor) {
+            this.bwrFactor = bwrFactor;
         }
                 
         /**

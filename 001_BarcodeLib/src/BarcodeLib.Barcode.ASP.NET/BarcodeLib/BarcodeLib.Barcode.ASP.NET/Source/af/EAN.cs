@@ -120,14 +120,14 @@ namespace Barcode {
             }
             CheckSum %= 103;
 
-            return f.StringConverter.appendChecksum( codewordSeq, CheckSum );
+            return Text.TextConverter.appendChecksum( codewordSeq, CheckSum );
         }
 
-        public override Barcode2.BarElement[] translate( int[] codewordSeq ) {
+        public override Barcodes.BarElement[] translate( int[] codewordSeq ) {
             return null;
         }
 
-        public override Barcode2.BarElement[][] encodeCodewordsToBarMatrix( int[] codewordSeq ) {
+        public override Barcodes.BarElement[][] encodeCodewordsToBarMatrix( int[] codewordSeq ) {
             return null;
         }
 
@@ -157,11 +157,11 @@ namespace Barcode {
             int type = aLinearType;
             switch( type ) {
             case 1:
-                instance = new Barcodes.Symbology40();
+                instance = new App.Barcodes.UpcAEncoder();
                 break;
 
             case 2:
-                instance = new Barcodes.Symbology43();
+                instance = new App.Barcodes.UpcEEncoder();
                 break;
 
             case 3:
@@ -169,31 +169,31 @@ namespace Barcode {
                 break;
 
             case 4:
-                instance = new Barcodes.Symbology7();
+                instance = new App.Barcodes.Ean8Encoder();
                 break;
 
             case 5:
-                instance = new Gs1Encoding.Symbology48();
+                instance = new ElementLayout.Rss14Basic();
                 break;
 
             case 6:
-                instance = new Gs1Encoding.Symbology49();
+                instance = new ElementLayout.Rss14Stacked();
                 break;
 
             case 7:
-                instance = new Gs1Encoding.Symbology50();
+                instance = new ElementLayout.Rss14StackedOmni();
                 break;
 
             case 8:
-                instance = new Gs1Encoding.Symbology51();
+                instance = new ElementLayout.Rss14CompositeLinear();
                 break;
 
             case 9:
-                instance = new Gs1Encoding.Symbology52();
+                instance = new ElementLayout.RssExpandedLinear();
                 break;
 
             case 10:
-                instance = new Gs1Encoding.Symbology53();
+                instance = new ElementLayout.RssExpandedStacked();
                 break;
 
             case 11:

@@ -288,14 +288,14 @@ namespace Barcode {
             }
         }
 
-        public Barcode2.BarElement[][] translate2D( int[] codewordSeq ) {
-            Barcode2.BarElement[][] msgMatrix = encodeAccordingToIsoAimRules( this.CcMessage );
+        public Barcodes.BarElement[][] translate2D( int[] codewordSeq ) {
+            Barcodes.BarElement[][] msgMatrix = encodeAccordingToIsoAimRules( this.CcMessage );
             if( msgMatrix == null ||
                 msgMatrix.Length <= 0 ||
                 msgMatrix[ 0 ].Length <= 0 ) {
                 return null;
             }
-            Barcode2.BarElement[][] linearMatrix = encodeAccordingToIsoAimRules( this.LinearType,
+            Barcodes.BarElement[][] linearMatrix = encodeAccordingToIsoAimRules( this.LinearType,
                                                                    codewordSeq );
             if( linearMatrix == null ||
                 linearMatrix.Length <= 0 ||
@@ -310,7 +310,7 @@ namespace Barcode {
                                                      linearMatrix );
         }
 
-        private Barcode2.BarElement[][] encodeAccordingToIsoAimRules( int[] msgVal ) {
+        private Barcodes.BarElement[][] encodeAccordingToIsoAimRules( int[] msgVal ) {
             byte[] baseConvertedBATVal = null;
             int symbolSizeIndex = VERSION_MAX;
 
@@ -357,11 +357,11 @@ namespace Barcode {
             if( col == -1 ) {
                 return null;
             }
-            Barcode2.BarElement[][] _2DpositionPatternBarMatrix = new Barcode2.BarElement[ nRow ][];
+            Barcodes.BarElement[][] _2DpositionPatternBarMatrix = new Barcodes.BarElement[ nRow ][];
             for( int row = 0 ; row < nRow ; row++ ) {
-                _2DpositionPatternBarMatrix[ row ] = new Barcode2.BarElement[ col ];
+                _2DpositionPatternBarMatrix[ row ] = new Barcodes.BarElement[ col ];
                 for( int n = 0 ; n < col ; n++ ) {
-                    _2DpositionPatternBarMatrix[ row ][ n ] = new Barcode2.BarElement();
+                    _2DpositionPatternBarMatrix[ row ][ n ] = new Barcodes.BarElement();
                 }
             }
 
@@ -408,7 +408,7 @@ namespace Barcode {
                                    _2DpositionPatternBarMatrix[ n ],
                                    nBarNo,
                                    convMessageToBarSeq(
-                                     C.Symbology101.EncodeChar( 0,
+                                     Barcode.Encoding.Pdf417Encoder.EncodeChar( 0,
                                        _2DpositionPatternCodeword[ n ][ byteSeq ] ) ),
                                    false );
                     } else if( compoundEnc % 3 == 1 ) {
@@ -416,7 +416,7 @@ namespace Barcode {
                                    _2DpositionPatternBarMatrix[ n ],
                                    nBarNo,
                                    convMessageToBarSeq(
-                                     C.Symbology101.EncodeChar( 3,
+                                     Barcode.Encoding.Pdf417Encoder.EncodeChar( 3,
                                        _2DpositionPatternCodeword[ n ][ byteSeq ] ) ),
                                    false );
                     } else {
@@ -424,7 +424,7 @@ namespace Barcode {
                                    _2DpositionPatternBarMatrix[ n ],
                                    nBarNo,
                                    convMessageToBarSeq(
-                                     C.Symbology101.EncodeChar( 6,
+                                     Barcode.Encoding.Pdf417Encoder.EncodeChar( 6,
                                        _2DpositionPatternCodeword[ n ][ byteSeq ] ) ),
                                    false );
                     }
@@ -453,7 +453,7 @@ namespace Barcode {
             return _2DpositionPatternBarMatrix;
         }
 
-        private Barcode2.BarElement[][] encodeAccordingToIsoAimRules( int aLinearType,
+        private Barcodes.BarElement[][] encodeAccordingToIsoAimRules( int aLinearType,
                                                         int[] aMsgValSeq ) {
             //--- STEP 7: ENCODE ACCORDING TO ISO/AIM RULES
             Barcodes4.BarcodeEncoder instance = CreateLinearSymbology( aLinearType );
@@ -464,12 +464,12 @@ namespace Barcode {
             return instance.encodeCodewordsToBarMatrix( aMsgValSeq );
         }
 
-        private Barcode2.BarElement[][] composeBothLinearCompositeMatrix(
-          Barcode2.BarElement[][] compositeMatrix,
-          Barcode2.BarElement[][] linearMatrix ) {
+        private Barcodes.BarElement[][] composeBothLinearCompositeMatrix(
+          Barcodes.BarElement[][] compositeMatrix,
+          Barcodes.BarElement[][] linearMatrix ) {
             CompositeLayoutBuilder layoutBuilder = new CompositeLayoutBuilder( LinearType, 0 );
 
-            Barcode2.BarElement[][] lnBarMatrix = layoutBuilder.BuildLayout( compositeMatrix,
+            Barcodes.BarElement[][] lnBarMatrix = layoutBuilder.BuildLayout( compositeMatrix,
                                                                   linearMatrix );
             return lnBarMatrix;
         }
@@ -507,7 +507,7 @@ namespace Barcode {
             return arrForModule;
         }
 
-        private int composeBarArr( Barcode2.BarElement[] barMatrixByteSeq,
+        private int composeBarArr( Barcodes.BarElement[] barMatrixByteSeq,
                                    int byteSeqIndex,
                                    int[] outPatternMsgSeqVal,
                                    bool bHasLastCharOfMsgVal ) {

@@ -65,14 +65,14 @@ namespace Barcode {
             }
         }
 
-        public Barcode2.BarElement[][] translate2D( int[] codewordSeq ) {
-            Barcode2.BarElement[][] msgMatrix = encodeAccordingToIsoAimRules( this.CcMessage );
+        public Barcodes.BarElement[][] translate2D( int[] codewordSeq ) {
+            Barcodes.BarElement[][] msgMatrix = encodeAccordingToIsoAimRules( this.CcMessage );
             if( msgMatrix == null ||
                 msgMatrix.Length <= 0 ||
                 msgMatrix[ 0 ].Length <= 0 ) {
                 return null;
             }
-            Barcode2.BarElement[][] linearMatrix = encodeAccordingToIsoAimRules( this.LinearType,
+            Barcodes.BarElement[][] linearMatrix = encodeAccordingToIsoAimRules( this.LinearType,
                                                                    codewordSeq );
             if( linearMatrix == null ||
                 linearMatrix.Length <= 0 ||
@@ -87,7 +87,7 @@ namespace Barcode {
                                                      linearMatrix );
         }
 
-        private Barcode2.BarElement[][] encodeAccordingToIsoAimRules( int[] msgVal ) {
+        private Barcodes.BarElement[][] encodeAccordingToIsoAimRules( int[] msgVal ) {
             byte[] baseConvertedBATVal = null;
             int symbolSizeIndex = 34;
 
@@ -106,8 +106,8 @@ namespace Barcode {
 
             int[] msgCodeWordSeq = ByteCompactor.conversion( baseConvertedBATVal );
 
-            int columnNo = C.Symbology104.MICROPDF417_SIZE[ symbolSizeIndex ][ 0 ];
-            int rowNo = C.Symbology104.MICROPDF417_SIZE[ symbolSizeIndex ][ 1 ];
+            int columnNo = Barcode.Encoding.QrCodeBarcode.MICROPDF417_SIZE[ symbolSizeIndex ][ 0 ];
+            int rowNo = Barcode.Encoding.QrCodeBarcode.MICROPDF417_SIZE[ symbolSizeIndex ][ 1 ];
 
             int[][] _2DPositionPatternCodeWord =
               ByteCompactor.generateCodewordMatrix( msgCodeWordSeq,
@@ -122,22 +122,22 @@ namespace Barcode {
             if( nColByteSeqNo == -1 ) {
                 return null;
             }
-            Barcode2.BarElement[][] _2DpositionPatternBarMatrix = new Barcode2.BarElement[ rowNo ][];
+            Barcodes.BarElement[][] _2DpositionPatternBarMatrix = new Barcodes.BarElement[ rowNo ][];
             for( int row = 0 ; row < rowNo ; row++ ) {
-                _2DpositionPatternBarMatrix[ row ] = new Barcode2.BarElement[ nColByteSeqNo ];
+                _2DpositionPatternBarMatrix[ row ] = new Barcodes.BarElement[ nColByteSeqNo ];
                 for( int n = 0 ; n < nColByteSeqNo ; n++ ) {
-                    _2DpositionPatternBarMatrix[ row ][ n ] = new Barcode2.BarElement();
+                    _2DpositionPatternBarMatrix[ row ][ n ] = new Barcodes.BarElement();
                 }
             }
 
             int nBarNo = 0;
             for( int n = 0 ; n < _2DPositionPatternCodeWord.Length ; n++ ) {
-                int compoundEnc = ( C.Symbology104.RAP_LEFT[ symbolSizeIndex ] -
+                int compoundEnc = ( Barcode.Encoding.QrCodeBarcode.RAP_LEFT[ symbolSizeIndex ] -
                                     1 +
                                     n ) %
                                   52;
 
-                int[] leftRowPatten = convRowPackNoInModuleFormat( C.Symbology104.ENCODE_RAP_LR[ compoundEnc ] );
+                int[] leftRowPatten = convRowPackNoInModuleFormat( Barcode.Encoding.QrCodeBarcode.ENCODE_RAP_LR[ compoundEnc ] );
                 nBarNo = composeBarArr( _2DpositionPatternBarMatrix[ n ],
                                         nBarNo,
                                         leftRowPatten,
@@ -150,12 +150,12 @@ namespace Barcode {
                      byteSeq++ ) {
                     if( byteSeq == length - 2 &&
                         byteSeq != 0 ) {
-                        int centerEnc = ( C.Symbology104.RAP_CENTER[ symbolSizeIndex ] -
+                        int centerEnc = ( Barcode.Encoding.QrCodeBarcode.RAP_CENTER[ symbolSizeIndex ] -
                                           1 +
                                           n ) %
                                         52;
                         int[] centerRowPatten = convRowPackNoInModuleFormat(
-                                                  C.Symbology104.ENCODE_RAP_C[ centerEnc ] );
+                                                  Barcode.Encoding.QrCodeBarcode.ENCODE_RAP_C[ centerEnc ] );
 
                         nBarNo = composeBarArr( _2DpositionPatternBarMatrix[ n ],
                                                 nBarNo,
@@ -167,7 +167,7 @@ namespace Barcode {
                                    _2DpositionPatternBarMatrix[ n ],
                                    nBarNo,
                                    convMessageToBarSeq(
-                                     C.Symbology101.EncodeChar( 0,
+                                     Barcode.Encoding.Pdf417Encoder.EncodeChar( 0,
                                        _2DPositionPatternCodeWord[ n ][ byteSeq ] ) ),
                                    false );
                     } else if( compoundEnc % 3 == 1 ) {
@@ -175,7 +175,7 @@ namespace Barcode {
                                    _2DpositionPatternBarMatrix[ n ],
                                    nBarNo,
                                    convMessageToBarSeq(
-                                     C.Symbology101.EncodeChar( 3,
+                                     Barcode.Encoding.Pdf417Encoder.EncodeChar( 3,
                                        _2DPositionPatternCodeWord[ n ][ byteSeq ] ) ),
                                    false );
                     } else {
@@ -183,19 +183,19 @@ namespace Barcode {
                                    _2DpositionPatternBarMatrix[ n ],
                                    nBarNo,
                                    convMessageToBarSeq(
-                                     C.Symbology101.EncodeChar( 6,
+                                     Barcode.Encoding.Pdf417Encoder.EncodeChar( 6,
                                        _2DPositionPatternCodeWord[ n ][ byteSeq ] ) ),
                                    false );
                     }
                 }
 #pragma warning restore 219
 
-                int rightEnc = ( C.Symbology104.RAP_RIGHT[ symbolSizeIndex ] -
+                int rightEnc = ( Barcode.Encoding.QrCodeBarcode.RAP_RIGHT[ symbolSizeIndex ] -
                                  1 +
                                  n ) %
                                52;
 
-                int[] rightRowPatten = convRowPackNoInModuleFormat( C.Symbology104.ENCODE_RAP_LR[ rightEnc ] );
+                int[] rightRowPatten = convRowPackNoInModuleFormat( Barcode.Encoding.QrCodeBarcode.ENCODE_RAP_LR[ rightEnc ] );
                 nBarNo = composeBarArr( _2DpositionPatternBarMatrix[ n ],
                                         nBarNo,
                                         rightRowPatten,
@@ -210,25 +210,25 @@ namespace Barcode {
             return _2DpositionPatternBarMatrix;
         }
 
-        private Barcode2.BarElement[][] encodeAccordingToIsoAimRules( int aLinearType,
+        private Barcodes.BarElement[][] encodeAccordingToIsoAimRules( int aLinearType,
                                                         int[] aMsgValSeq ) {
             Barcodes4.BarcodeEncoder instance = CreateLinearSymbology( aLinearType );
             if( instance == null ) {
                 return null;
             }
-            if( instance is Gs1Encoding.Symbology51 == true ) {
-                ( ( Gs1Encoding.Symbology51 )instance ).setCompositeSymbol( true );
+            if( instance is ElementLayout.Rss14CompositeLinear == true ) {
+                ( ( ElementLayout.Rss14CompositeLinear )instance ).setCompositeSymbol( true );
 
             }
             return instance.encodeCodewordsToBarMatrix( aMsgValSeq );
         }
 
-        private Barcode2.BarElement[][] composeBothLinearCompositeMatrix(
-          Barcode2.BarElement[][] compositeMatrix,
-          Barcode2.BarElement[][] linearMatrix ) {
+        private Barcodes.BarElement[][] composeBothLinearCompositeMatrix(
+          Barcodes.BarElement[][] compositeMatrix,
+          Barcodes.BarElement[][] linearMatrix ) {
             CompositeLayoutBuilder layoutBuilder = new CompositeLayoutBuilder( LinearType, 1 );
 
-            Barcode2.BarElement[][] lnBarMatrix = layoutBuilder.BuildLayout( compositeMatrix,
+            Barcodes.BarElement[][] lnBarMatrix = layoutBuilder.BuildLayout( compositeMatrix,
                                                                   linearMatrix );
             return lnBarMatrix;
         }
@@ -266,7 +266,7 @@ namespace Barcode {
             return arrForModule;
         }
 
-        private int composeBarArr( Barcode2.BarElement[] barMatrixByteSeq,
+        private int composeBarArr( Barcodes.BarElement[] barMatrixByteSeq,
                                    int byteSeqIndex,
                                    int[] outPatternMsgSeqVal,
                                    bool bHasLastCharOfMsgVal ) {

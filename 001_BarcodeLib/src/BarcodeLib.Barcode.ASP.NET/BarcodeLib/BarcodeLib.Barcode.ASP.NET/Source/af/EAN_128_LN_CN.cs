@@ -89,14 +89,14 @@ namespace Barcode {
             }
         }
 
-        public Barcode2.BarElement[][] translate2D( int[] codewordSeq ) {
-            Barcode2.BarElement[][] msgMatrix = encodeAccordingToIsoAimRules( this.CcMessage );
+        public Barcodes.BarElement[][] translate2D( int[] codewordSeq ) {
+            Barcodes.BarElement[][] msgMatrix = encodeAccordingToIsoAimRules( this.CcMessage );
             if( msgMatrix == null ||
                 msgMatrix.Length <= 0 ||
                 msgMatrix[ 0 ].Length <= 0 ) {
                 return null;
             }
-            Barcode2.BarElement[][] linearMatrix = encodeLinearAccordingToIsoAimRules( codewordSeq );
+            Barcodes.BarElement[][] linearMatrix = encodeLinearAccordingToIsoAimRules( codewordSeq );
             if( linearMatrix == null ||
                 linearMatrix.Length <= 0 ||
                 linearMatrix[ 0 ].Length <= 0 ) {
@@ -110,7 +110,7 @@ namespace Barcode {
                                                      linearMatrix );
         }
 
-        private Barcode2.BarElement[][] encodeAccordingToIsoAimRules( int[] msgVal ) {
+        private Barcodes.BarElement[][] encodeAccordingToIsoAimRules( int[] msgVal ) {
             //--- Row Count and Column Count ---
             _nCCCECL = 2;
             _nCCCColumnCount = 6;
@@ -157,12 +157,12 @@ namespace Barcode {
             if( nColByteSeqNo == -1 ) {
                 return null;
             }
-            Barcode2.BarElement[][] _2DpositionPatternBarMatrix = new Barcode2.BarElement[ _nCCCRowCount ][];
+            Barcodes.BarElement[][] _2DpositionPatternBarMatrix = new Barcodes.BarElement[ _nCCCRowCount ][];
 
             for( int row = 0 ; row < _nCCCRowCount ; row++ ) {
-                _2DpositionPatternBarMatrix[ row ] = new Barcode2.BarElement[ nColByteSeqNo ];
+                _2DpositionPatternBarMatrix[ row ] = new Barcodes.BarElement[ nColByteSeqNo ];
                 for( int n = 0 ; n < nColByteSeqNo ; n++ ) {
-                    _2DpositionPatternBarMatrix[ row ][ n ] = new Barcode2.BarElement();
+                    _2DpositionPatternBarMatrix[ row ][ n ] = new Barcodes.BarElement();
                 }
             }
 
@@ -181,7 +181,7 @@ namespace Barcode {
                                    _2DpositionPatternBarMatrix[ n ],
                                    nBarNo,
                                    convMessageToBarSeq(
-                                     C.Symbology101.ENCODE_CHAR_CLUSTER0[
+                                     Barcode.Encoding.Pdf417Encoder.ENCODE_CHAR_CLUSTER0[
                                        _2DpositionPatternCodeword[ n ][ byteSeq ] ] ),
                                    false );
                     } else if( n % 3 == 1 ) {
@@ -189,7 +189,7 @@ namespace Barcode {
                                    _2DpositionPatternBarMatrix[ n ],
                                    nBarNo,
                                    convMessageToBarSeq(
-                                     C.Symbology101.ENCODE_CHAR_CLUSTER3[
+                                     Barcode.Encoding.Pdf417Encoder.ENCODE_CHAR_CLUSTER3[
                                        _2DpositionPatternCodeword[ n ][ byteSeq ] ] ),
                                    false );
                     } else {
@@ -197,7 +197,7 @@ namespace Barcode {
                                    _2DpositionPatternBarMatrix[ n ],
                                    nBarNo,
                                    convMessageToBarSeq(
-                                     C.Symbology101.ENCODE_CHAR_CLUSTER6[
+                                     Barcode.Encoding.Pdf417Encoder.ENCODE_CHAR_CLUSTER6[
                                        _2DpositionPatternCodeword[ n ][ byteSeq ] ] ),
                                    false );
                     }
@@ -212,7 +212,7 @@ namespace Barcode {
             return _2DpositionPatternBarMatrix;
         }
 
-        private Barcode2.BarElement[][] encodeLinearAccordingToIsoAimRules( int[] aMsgValSeq ) {
+        private Barcodes.BarElement[][] encodeLinearAccordingToIsoAimRules( int[] aMsgValSeq ) {
             //--- STEP 7: ENCODE ACCORDING TO ISO/AIM RULES
             Barcodes4.BarcodeEncoder instance = CreateLinearSymbology( 11 );
 
@@ -223,12 +223,12 @@ namespace Barcode {
             return instance.encodeCodewordsToBarMatrix( aMsgValSeq );
         }
 
-        private Barcode2.BarElement[][] composeBothLinearCompositeMatrix(
-          Barcode2.BarElement[][] compositeMatrix,
-          Barcode2.BarElement[][] linearMatrix ) {
+        private Barcodes.BarElement[][] composeBothLinearCompositeMatrix(
+          Barcodes.BarElement[][] compositeMatrix,
+          Barcodes.BarElement[][] linearMatrix ) {
             CompositeLayoutBuilder layoutBuilder = new CompositeLayoutBuilder( LinearType, 2 );
 
-            Barcode2.BarElement[][] lnBarMatrix = layoutBuilder.BuildLayout( compositeMatrix,
+            Barcodes.BarElement[][] lnBarMatrix = layoutBuilder.BuildLayout( compositeMatrix,
                                                                   linearMatrix );
 
             return lnBarMatrix;
@@ -250,7 +250,7 @@ namespace Barcode {
             return arrForModule;
         }
 
-        private int composeBarArr( Barcode2.BarElement[] barMatrixByteSeq,
+        private int composeBarArr( Barcodes.BarElement[] barMatrixByteSeq,
                                    int byteSeqIndex,
                                    int[] outPatternMsgSeqVal,
                                    bool bHasLastCharOfMsgVal ) {

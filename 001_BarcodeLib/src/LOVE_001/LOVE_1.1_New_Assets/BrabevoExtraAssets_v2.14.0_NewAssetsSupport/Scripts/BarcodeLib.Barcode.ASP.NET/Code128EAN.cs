@@ -1,7 +1,7 @@
 namespace App.Barcodes
 {
     using Barcodes4;
-    using Text2;
+    using Text;
     using System;
 
     internal class Gs1128Encoder : Code128Symbology
@@ -42,7 +42,7 @@ namespace App.Barcodes
                 num2 += i * numArray[i];
             }
             num2 %= 0x67;
-            return StringConverter.appendChecksum(codewordSeq, num2);
+            return TextConverter.appendChecksum(codewordSeq, num2);
         }
 
         public override int[] convertCodeword(Barcodes3.BarcodeMessage userInput)
@@ -168,12 +168,12 @@ namespace App.Barcodes
                 }
             }
             bArray[0] = new Barcode2.TextSymbol();
-            bArray[0].textStr = StringConverter.convertToString(resultVal);
+            bArray[0].textStr = TextConverter.convertToString(resultVal);
             bArray[0].distanceY = this.textMarginInPixel;
             return bArray;
         }
 
-        public override Barcode2.BarElement[] translate(int[] codewordSeq)
+        public override global::Barcodes.BarElement[] translate(int[] codewordSeq)
         {
             int[] numArray = new int[codewordSeq.Length];
             int num2 = 0;
@@ -184,10 +184,10 @@ namespace App.Barcodes
                     numArray[num2++] = codewordSeq[j];
                 }
             }
-            Barcode2.BarElement[] moduleArray = new Barcode2.BarElement[this.GetModuleCount(numArray)];
+            global::Barcodes.BarElement[] moduleArray = new global::Barcodes.BarElement[this.GetModuleCount(numArray)];
             for (int i = 0; i < moduleArray.Length; i++)
             {
-                moduleArray[i] = new Barcode2.BarElement();
+                moduleArray[i] = new global::Barcodes.BarElement();
             }
             int num3 = 0;
             if (numArray[0] == 0x67)
@@ -210,14 +210,14 @@ namespace App.Barcodes
             return moduleArray;
         }
 
-        public override Barcode2.BarElement[][] encodeCodewordsToBarMatrix(int[] codewordSeq)
+        public override global::Barcodes.BarElement[][] encodeCodewordsToBarMatrix(int[] codewordSeq)
         {
-            Barcode2.BarElement[] src = this.translate(codewordSeq);
+            global::Barcodes.BarElement[] src = this.translate(codewordSeq);
             if (src == null)
             {
                 return null;
             }
-            Barcode2.BarElement[][] aoArray = new Barcode2.BarElement[1][];
+            global::Barcodes.BarElement[][] aoArray = new global::Barcodes.BarElement[1][];
             aoArray[0] = src;
             return aoArray;
         }

@@ -1,7 +1,7 @@
 namespace Barcode.Symbologies
 {
     using Barcodes4;
-    using Text2;
+    using Text;
 
     internal class Matrix2Of5Encoder : BarcodeEncoder
     {
@@ -37,7 +37,7 @@ namespace Barcode.Symbologies
 
         public override Barcode2.TextSymbol[] convertToHRI(int[] msgSeqVal, bool hasChecksum) => 
             new Barcode2.TextSymbol[] { new Barcode2.TextSymbol() {
-                textStr=StringConverter.convertToString(msgSeqVal),
+                textStr=TextConverter.convertToString(msgSeqVal),
                 distanceY=this.textMarginInPixel
             } };
 
@@ -59,7 +59,7 @@ namespace Barcode.Symbologies
             return (num + (g.Length * ModulesPerDigit));
         }
 
-        private int WritePattern(Barcode2.BarElement[] g, int h, int[] i, bool j)
+        private int WritePattern(Barcodes.BarElement[] g, int h, int[] i, bool j)
         {
             int num = h;
             for (int k = 0; k < i.Length; k++)
@@ -72,15 +72,15 @@ namespace Barcode.Symbologies
             return num;
         }
 
-        public override Barcode2.BarElement[][] encodeCodewordsToBarMatrix(int[] codewordSeq) => 
+        public override Barcodes.BarElement[][] encodeCodewordsToBarMatrix(int[] codewordSeq) => 
             null;
 
-        public override Barcode2.BarElement[] translate(int[] codewordSeq)
+        public override Barcodes.BarElement[] translate(int[] codewordSeq)
         {
-            Barcode2.BarElement[] g = new Barcode2.BarElement[this.GetModuleCount(codewordSeq)];
+            Barcodes.BarElement[] g = new Barcodes.BarElement[this.GetModuleCount(codewordSeq)];
             for (int j = 0; j < g.Length; j++)
             {
-                g[j] = new Barcode2.BarElement();
+                g[j] = new Barcodes.BarElement();
             }
             int h = 0;
             h = this.WritePattern(g, h, StartPattern, false);

@@ -42,7 +42,7 @@ namespace Barcode.Symbologies
                 }
             }
             num2 = (10 - (num2 % 10)) % 10;
-            return Text2.StringConverter.appendChecksum(codewordSeq, num2 + 0x30);
+            return Text.TextConverter.appendChecksum(codewordSeq, num2 + 0x30);
         }
 
         public override int[] convertCodeword(Barcodes3.BarcodeMessage userInput) => 
@@ -57,7 +57,7 @@ namespace Barcode.Symbologies
             }
             resultVal = this.PadToEven(resultVal);
             return new Barcode2.TextSymbol[] { new Barcode2.TextSymbol() {
-                textStr=Text2.StringConverter.convertToString(resultVal),
+                textStr=Text.TextConverter.convertToString(resultVal),
                 distanceY=this.textMarginInPixel
             } };
         }
@@ -80,7 +80,7 @@ namespace Barcode.Symbologies
             return (num + (g.Length * ModulesPerDigit));
         }
 
-        private int WritePattern(Barcode2.BarElement[] g, int h, int[] i, bool j)
+        private int WritePattern(Barcodes.BarElement[] g, int h, int[] i, bool j)
         {
             int num = h;
             for (int k = 0; k < i.Length; k++)
@@ -100,7 +100,7 @@ namespace Barcode.Symbologies
             return num;
         }
 
-        public override Barcode2.BarElement[][] encodeCodewordsToBarMatrix(int[] codewordSeq) => 
+        public override Barcodes.BarElement[][] encodeCodewordsToBarMatrix(int[] codewordSeq) => 
             null;
 
         protected int[] PadToEven(int[] srcValSeq)
@@ -115,13 +115,13 @@ namespace Barcode.Symbologies
             return srcValSeq;
         }
 
-        public override Barcode2.BarElement[] translate(int[] codewordSeq)
+        public override Barcodes.BarElement[] translate(int[] codewordSeq)
         {
             int[] tSrc = this.PadToEven(codewordSeq);
-            Barcode2.BarElement[] g = new Barcode2.BarElement[this.GetModuleCount(tSrc)];
+            Barcodes.BarElement[] g = new Barcodes.BarElement[this.GetModuleCount(tSrc)];
             for (int k = 0; k < g.Length; k++)
             {
-                g[k] = new Barcode2.BarElement();
+                g[k] = new Barcodes.BarElement();
             }
             int h = 0;
             h = this.WritePattern(g, h, StartPattern, false);

@@ -28,13 +28,13 @@ namespace Barcode.Symbologies
                 }
             }
             num2 = (10 - (num2 % 10)) % 10;
-            return Text2.StringConverter.appendChecksum(codewordSeq, num2 + 0x30);
+            return Text.TextConverter.appendChecksum(codewordSeq, num2 + 0x30);
         }
 
         public override Barcode2.TextSymbol[] convertToHRI(int[] msgSeqVal, bool hasChecksum)
         {
             int[] src = this.appendCheckSum(msgSeqVal);
-            string str = Text2.StringConverter.convertToString(src);
+            string str = Text.TextConverter.convertToString(src);
             Barcode2.TextSymbol[] symbols = new Barcode2.TextSymbol[1];
             symbols[0] = new Barcode2.TextSymbol();
             symbols[0].textStr = str.Substring(0, 2) + ".";

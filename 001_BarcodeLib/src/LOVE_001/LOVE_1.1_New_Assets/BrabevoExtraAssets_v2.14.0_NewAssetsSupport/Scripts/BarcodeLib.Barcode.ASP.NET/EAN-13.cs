@@ -32,7 +32,7 @@ namespace Barcode.Symbologies
                 }
             }
             num2 = (10 - (num2 % 10)) % 10;
-            return Text2.StringConverter.appendChecksum(srcValSeq, num2 + 0x30);
+            return Text.TextConverter.appendChecksum(srcValSeq, num2 + 0x30);
         }
 
         public override int[] validate(int[] srcValSeq)

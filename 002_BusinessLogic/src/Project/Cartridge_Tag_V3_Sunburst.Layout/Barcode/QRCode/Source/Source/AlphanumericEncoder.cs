@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Input;
+using Barcodes3;
 namespace MatrixEncoding
 {
     internal class AlphanumericEncoder
@@ -71,9 +71,9 @@ namespace MatrixEncoding
         //check value is valid character or GS1 control char
         internal static bool IsAlphanumeric(int value)
         {
-            if (CharacterFilter.oe(value, false))//FNC1
+            if (value == Barcodes3.BarcodeMessage.AlphaCtrlLimit)//FNC1
                 return true;
-            if (CharacterFilter.oe(value, true))//(char)0x1D
+            if (Barcodes3.BarcodeMessage.IsControlCodeValue(value))//(char)0x1D
                 return true;
 
             if (value >= '0' && value <= '9')
@@ -98,7 +98,7 @@ namespace MatrixEncoding
             int str_end = offset + dataLen;
             for (int j = offset; j < str_end; ++j)
             {
-                if (CharacterFilter.oe(srcStream[j], false))
+                if (srcStream[j] == Barcodes3.BarcodeMessage.AlphaCtrlLimit)
                 {   //FNC1
                     tmpChar.Add(canConvert('%'));
                     tmpCharLen++;

@@ -1,4 +1,4 @@
-using Input;
+using Barcodes3;
 
 namespace MatrixEncoding
 {
@@ -20,21 +20,21 @@ namespace MatrixEncoding
 
         internal static bool IsByte(int value)
         {
-            if (CharacterFilter.oe(value, false))
+            if (value == Barcodes3.BarcodeMessage.AlphaCtrlLimit)
                 return true;
-            if (CharacterFilter.oe(value, true))
+            if (Barcodes3.BarcodeMessage.IsControlCodeValue(value))
                 return true;
 
             return value >= 0 && value <= 255;
         }
 
-        internal static void AppendBytes(int[] srcStream, int offset, int dataLen, BitBuffer bufStream, ControlFunctionManager ctrlMgr, bool gs1Enable)
+        internal static void AppendBytes(int[] srcStream, int offset, int dataLen, BitBuffer bufStream, Barcodes3.ControlItemList ctrlMgr, bool gs1Enable)
         {
             for (int i = 0; i < dataLen; i++)
             {
                 int value = srcStream[offset + i];
 
-                if (CharacterFilter.oe(value, false))
+                if (value == Barcodes3.BarcodeMessage.AlphaCtrlLimit)
                 {
                     if (gs1Enable)
                         bufStream.assign(GroupSeparator, 8);

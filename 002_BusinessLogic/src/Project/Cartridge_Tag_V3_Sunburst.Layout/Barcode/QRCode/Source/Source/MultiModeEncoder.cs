@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Input;
+using Barcodes3;
 
 namespace MatrixEncoding
 {
@@ -17,7 +17,7 @@ namespace MatrixEncoding
         private BitBuffer bitBuffer;
         private int[] messageValues;
         private int currentMode;
-        private ControlFunctionManager ctrlFuncMgr;
+        private Barcodes3.ControlItemList ctrlFuncMgr;
 
         public MultiModeEncoder()
         {
@@ -53,7 +53,7 @@ namespace MatrixEncoding
             return this.bitBuffer.buildCodewords();
         }
 
-        public void processMessage(CharacterFilter userInput)
+        public void processMessage(Barcodes3.BarcodeMessage userInput)
         {
             this.messageValues = userInput.getValidMsgValSeq(true);
             this.ctrlFuncMgr = userInput.getCtrlFuncMgr();
@@ -85,7 +85,7 @@ namespace MatrixEncoding
         }
 
 
-        private void encodeFixedMode(int[] srcStream, int offset, int dataLen, int modeType, CharacterFilter userInput)
+        private void encodeFixedMode(int[] srcStream, int offset, int dataLen, int modeType, Barcodes3.BarcodeMessage userInput)
         {
             bool gs1Enable = userInput.getFeatureSupport().isFNC1In1stPos();
             int dataGrpStart = 0;
@@ -154,7 +154,7 @@ namespace MatrixEncoding
             }
         }
 
-        private void encodeAutoMode(int[] srcStream, int offset, int dataLen, CharacterFilter userInput)
+        private void encodeAutoMode(int[] srcStream, int offset, int dataLen, Barcodes3.BarcodeMessage userInput)
         {
             bool gs1Enable = userInput.getFeatureSupport().isFNC1In1stPos();
             int dataGrpStart = 0;
@@ -261,7 +261,7 @@ namespace MatrixEncoding
             }
         }
 
-        private void appendFnc1(CharacterFilter userInput)
+        private void appendFnc1(Barcodes3.BarcodeMessage userInput)
         {
             if (userInput.getFeatureSupport().isFNC1In1stPos())
             {
@@ -277,7 +277,7 @@ namespace MatrixEncoding
             {
                 for (int k = 0; k < dataLen; k++)
                 {
-                    if (CharacterFilter.oe(srcStream[offset + k], true))
+                    if (Barcodes3.BarcodeMessage.IsControlCodeValue(srcStream[offset + k]))
                     {
                         ++gs1Cnt;
                     }
@@ -295,7 +295,7 @@ namespace MatrixEncoding
             {
                 for (int i = 0; i < dataLen; ++i)
                 {
-                    if (CharacterFilter.oe(srcStream[offset + i], true))
+                    if (Barcodes3.BarcodeMessage.IsControlCodeValue(srcStream[offset + i]))
                     {
                         ++gs1Cnt;
                     }

@@ -22,18 +22,18 @@ namespace Barcode.Encoding
 			int codewordCount = 0;
 			for (int p = 0; p < pos; p++)
 			{
-				Numerics.BaseNumber a = new Numerics.BaseNumber();
+				Checksum.FixedBigInteger a = new Checksum.FixedBigInteger();
 				int q;
 				for (q = 0; q < 6; q++)
 				{
-					a = Numerics.BaseNumber.@mul(a, new Numerics.BaseNumber(256L));
-					a = Numerics.BaseNumber.@add(a, new Numerics.BaseNumber((long) srcStream[offset + p * 6 + q]));
+					a = Checksum.FixedBigInteger.Multiply(a, new Checksum.FixedBigInteger(256L));
+					a = Checksum.FixedBigInteger.Add(a, new Checksum.FixedBigInteger((long) srcStream[offset + p * 6 + q]));
 				}
 				int[] digitValue = new int[5];
 				for (int i = 0; i < 5; i++)
 				{
-					digitValue[i] = Numerics.BaseNumber.mod(a, 900);
-					a = Numerics.BaseNumber.@div(a, 900);
+					digitValue[i] = Checksum.FixedBigInteger.mod(a, 900);
+					a = Checksum.FixedBigInteger.div(a, 900);
 				}
 				for (int i = 0; i < 5; i++)
 				{

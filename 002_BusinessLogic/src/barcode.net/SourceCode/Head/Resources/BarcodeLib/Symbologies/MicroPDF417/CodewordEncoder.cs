@@ -17,7 +17,7 @@ namespace Barcode.Encoding
 		private int codewordCount; /* Number of codewords used in the above array */
 		private int[] messageValues; /* Validated message codewords  to be encoded*/
 		private int subMode; /* Current compaction sub-mode */
-		private Input.ControlFunctionManager ctrlFuncMgr; /* Reference to control and function char handler to be set from proc message*/
+		private Barcodes3.ControlItemList ctrlFuncMgr; /* Reference to control and function char handler to be set from proc message*/
 		
 		/// <summary> * Constructor of the encoder. The method calls the reset() method to
 		/// * reset the parameters before actual encoding of codewords.
@@ -81,7 +81,7 @@ namespace Barcode.Encoding
 		/// * inputs and parameters. The object takes care of control and function
 		/// * character handling.
 		/// </summary>
-		public void  processMessage(Input.CharacterFilter userInput)
+		public void  processMessage(Barcodes3.BarcodeMessage userInput)
 		{
 			messageValues = userInput.getValidMsgValSeq(true);
 			ctrlFuncMgr = userInput.getCtrlFuncMgr();
@@ -104,7 +104,7 @@ namespace Barcode.Encoding
 		/// </summary>
 		private void  addLeadingControlCodeword()
 		{
-			Input.ControlItem ctrlItem = ctrlFuncMgr.getCtrlItem(2760704);
+			Barcodes3.ControlItem ctrlItem = ctrlFuncMgr.getCtrlItem(2760704);
 			
 			if (ctrlItem != null)
 			{
@@ -414,7 +414,7 @@ namespace Barcode.Encoding
 		/// </summary>
 		public int[] getMacroCodewords()
 		{
-			Input.ControlItem ctrlItem = ctrlFuncMgr.getMacroCtrlItem();
+			Barcodes3.ControlItem ctrlItem = ctrlFuncMgr.getMacroCtrlItem();
 			
 			if (ctrlItem == null)
 			{
@@ -436,7 +436,7 @@ namespace Barcode.Encoding
 				macroCodewordsArray = new int[4];
 			}
 			
-			Input.ControlItem fileIdCtrlItem = ctrlFuncMgr.getFileIdCtrlItem();
+			Barcodes3.ControlItem fileIdCtrlItem = ctrlFuncMgr.getFileIdCtrlItem();
 			
 			int fileId = 0;
 			if (fileIdCtrlItem != null)

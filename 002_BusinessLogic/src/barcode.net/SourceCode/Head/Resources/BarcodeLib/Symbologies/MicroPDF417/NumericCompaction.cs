@@ -15,7 +15,7 @@ namespace Barcode.Encoding
 		/// * @param dataLen The number of values to process
 		/// * @param ctrlFuncMgr The control and function character handler
 		/// </summary>
-		public static int[] convert(int[] srcStream, int offset, int dataLen, Input.ControlFunctionManager ctrlFuncMgr)
+		public static int[] convert(int[] srcStream, int offset, int dataLen, Barcodes3.ControlItemList ctrlFuncMgr)
 		{
 			int[] destStream = new int[dataLen + 1];
 			// group of 44
@@ -23,7 +23,7 @@ namespace Barcode.Encoding
 			int mod = dataLen % 44;
 			int codewordCount = 0;
 			
-			Input.ControlItem ctrlItem = ctrlFuncMgr.getECICtrlItem(offset);
+			Barcodes3.ControlItem ctrlItem = ctrlFuncMgr.getECICtrlItem(offset);
 			
 			if (ctrlItem != null)
 			{
@@ -34,22 +34,22 @@ namespace Barcode.Encoding
 			
 			for (int p = 0; p < pos; p++)
 			{
-				Numerics.BigNumber tVar;
+				Checksum.LargeInteger tVar;
 				{
-					tVar = new Numerics.BigNumber("1");
+					tVar = new Checksum.LargeInteger("1");
 				}
-				Numerics.BigNumber a = tVar;
+				Checksum.LargeInteger a = tVar;
 				int q;
 				for (q = 0; q < 44; q++)
 				{
-					a = Numerics.BigNumber.@mul(a, new Numerics.BigNumber(10L));
-					a = Numerics.BigNumber.@add(a, new Numerics.BigNumber(getNumberFromChar(srcStream[offset + p * 44 + q])));
+					a = Checksum.LargeInteger.Multiply(a, new Checksum.LargeInteger(10L));
+					a = Checksum.LargeInteger.Add(a, new Checksum.LargeInteger(getNumberFromChar(srcStream[offset + p * 44 + q])));
 				}
 				int[] digitValue = new int[15];
 				for (int i = 0; i < 15; i++)
 				{
-					digitValue[i] = Numerics.BigNumber.mod(a, 900);
-					a = Numerics.BigNumber.@div(a, 900);
+					digitValue[i] = Checksum.LargeInteger.RemainderByScalar(a, 900);
+					a = Checksum.LargeInteger.DivideByScalar(a, 900);
 				}
 				
 				for (int i = 0; i < 15; i++)
@@ -69,16 +69,16 @@ namespace Barcode.Encoding
 			
 			if (mod > 0)
 			{
-				Numerics.BigNumber tVar2;
+				Checksum.LargeInteger tVar2;
 				{
-					tVar2 = new Numerics.BigNumber("1");
+					tVar2 = new Checksum.LargeInteger("1");
 				}
-				Numerics.BigNumber a = tVar2;
+				Checksum.LargeInteger a = tVar2;
 				int q;
 				for (q = 0; q < mod; q++)
 				{
-					a = Numerics.BigNumber.@mul(a, new Numerics.BigNumber(10L));
-					a = Numerics.BigNumber.@add(a, new Numerics.BigNumber(getNumberFromChar(srcStream[offset + pos * 44 + q])));
+					a = Checksum.LargeInteger.Multiply(a, new Checksum.LargeInteger(10L));
+					a = Checksum.LargeInteger.Add(a, new Checksum.LargeInteger(getNumberFromChar(srcStream[offset + pos * 44 + q])));
 				}
 				
 				int len = (int) (mod / 3) + 1;
@@ -86,8 +86,8 @@ namespace Barcode.Encoding
 				int[] digitValue = new int[len];
 				for (int i = 0; i < len; i++)
 				{
-					digitValue[i] = Numerics.BigNumber.mod(a, 900);
-					a = Numerics.BigNumber.@div(a, 900);
+					digitValue[i] = Checksum.LargeInteger.RemainderByScalar(a, 900);
+					a = Checksum.LargeInteger.DivideByScalar(a, 900);
 				}
 				
 				for (int i = 0; i < len; i++)

@@ -1,4 +1,4 @@
-using Numerics;
+using Checksum;
 namespace ElementLayout
 {
 	internal class ElementWidthCalculator
@@ -212,9 +212,9 @@ namespace ElementLayout
 			{
 				text += (char)codewordSeq[i];
 			}
-			BigNumber number = new BigNumber(text);
-			BigNumber quotient = BigNumber.div(number, new BigNumber(ElementWidthCalculator.PairDivisor));
-			BigNumber remainder = BigNumber.mod(number, new BigNumber(ElementWidthCalculator.PairDivisor));
+			LargeInteger number = new LargeInteger(text);
+			LargeInteger quotient = LargeInteger.Divide(number, new LargeInteger(ElementWidthCalculator.PairDivisor));
+			LargeInteger remainder = LargeInteger.Remainder(number, new LargeInteger(ElementWidthCalculator.PairDivisor));
 			long leftValue = quotient.longValue();
 			long rightValue = remainder.longValue();
 			return new long[]
