@@ -226,16 +226,16 @@ namespace Gs1Symbologies
                 switch (descender + ascender * 2)
                 {
                     case 0:
-                        setBar(bars, s, BAR_TRACKER, (s >= BAR_COUNT));
+                        setBar(bars, s, BAR_TRACKER, (s >= BAR_COUNT - 1));
                         break;
                     case 1:
-                        setBar(bars, s, BAR_DESCENDER, (s >= BAR_COUNT));
+                        setBar(bars, s, BAR_DESCENDER, (s >= BAR_COUNT - 1));
                         break;
                     case 2:
-                        setBar(bars, s, BAR_ASCENDER, (s >= BAR_COUNT));
+                        setBar(bars, s, BAR_ASCENDER, (s >= BAR_COUNT - 1));
                         break;
                     case 3:
-                        setBar(bars, s, BAR_FULL, (s >= BAR_COUNT));
+                        setBar(bars, s, BAR_FULL, (s >= BAR_COUNT - 1));
                         break;
                     default:
                         break;
