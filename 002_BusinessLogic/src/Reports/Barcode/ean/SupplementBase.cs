@@ -69,7 +69,7 @@ namespace App.Barcodes
       new[] {ParityEven, ParityOdd, ParityOdd, ParityEven, ParityEven},
       new[] {ParityEven, ParityEven, ParityOdd, ParityOdd, ParityEven},
       new[] {ParityEven, ParityEven, ParityEven, ParityOdd, ParityOdd},
-      new[] {ParityEven, ParityOdd, ParityEven, ParityOdd, ParityOdd},
+      new[] {ParityEven, ParityOdd, ParityEven, ParityOdd, ParityEven},
       new[] {ParityEven, ParityOdd, ParityEven, ParityEven, ParityOdd},
       new[] {ParityEven, ParityEven, ParityOdd, ParityEven, ParityOdd}
     };
