@@ -107,7 +107,7 @@ namespace Barcode2
                         y += this.moduleHeightInPixel;
                     }
                 }
-                x = maxWidth;
+                x = Math.Max(maxWidth, x);
             }
             this.width = x;
             this.height = y;

@@ -530,6 +530,11 @@ namespace ElementLayout
 				return ExpandedMessageEncoder.ModeInvalid;
 			}
 			Gs1Messages.Gs1Element elementAtIndex2 = this.message.getElementAtIndex(1);
+			long weight;
+			if (!long.TryParse(elementAtIndex2.getDataContent(), out weight) || weight > 99999)
+			{
+				return ExpandedMessageEncoder.ModeInvalid;
+			}
 			if (elementAtIndex2.getAIStr().Equals("3100") || elementAtIndex2.getAIStr().Equals("3101") || elementAtIndex2.getAIStr().Equals("3102") || elementAtIndex2.getAIStr().Equals("3103") || elementAtIndex2.getAIStr().Equals("3104") || elementAtIndex2.getAIStr().Equals("3105") || elementAtIndex2.getAIStr().Equals("3106") || elementAtIndex2.getAIStr().Equals("3107") || elementAtIndex2.getAIStr().Equals("3108") || elementAtIndex2.getAIStr().Equals("3109"))
 			{
 				if (this.message.getElementNum() != 3)
@@ -708,6 +713,8 @@ namespace ElementLayout
 					if (num9 == Gs1Messages.Gs1Message.Fnc1Marker)
 					{
 						this.AppendValue(15, 5);
+						i++;
+						num = ExpandedMessageEncoder.EncodeNumeric;
 					}
 					else
 					{
@@ -757,6 +764,8 @@ namespace ElementLayout
 					if (g4 == Gs1Messages.Gs1Message.Fnc1Marker)
 					{
 						this.AppendValue(15, 5);
+						i++;
+						num = ExpandedMessageEncoder.EncodeNumeric;
 					}
 					else
 					{
@@ -818,6 +827,10 @@ namespace ElementLayout
 			if (this.bits.Count % 12 != 0)
 			{
 				num4++;
+			}
+			if (num4 < 3)
+			{
+				num4 = 3;
 			}
 			if (flag)
 			{

@@ -225,7 +225,7 @@ namespace ElementLayout
                         {
                             for (int back = 0; back < 4; back++)
                             {
-                                modules[sep * 4 + 3][sepCol - back] = ModuleSpace;
+                                modules[sep * 4 + 3][sepCol - back - 1] = ModuleSpace;
                             }
                         }
                     }
