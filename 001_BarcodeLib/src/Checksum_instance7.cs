@@ -4,7 +4,7 @@ namespace Checksum
     {
         private static int[] generator2 = new int[] { 3, 2 };
         private static int[] generator5 = new int[] { 31, 198, 63, 147, 116 };
-        private static int[] generator6 = new int[] { 248, 1, 218, 32, 227, 38 };
+        private static int[] generator6 = new int[] { 63, 1, 218, 32, 227, 38 };
         private static int[] generator7 = new int[] { 127, 122, 154, 164, 11, 68, 117 };
         private static int[] generator8 = new int[] { 255, 11, 81, 54, 239, 173, 200, 24 };
         private static int[] generator10 = new int[] { 216, 194, 159, 111, 199, 94, 95, 113, 157, 193 };

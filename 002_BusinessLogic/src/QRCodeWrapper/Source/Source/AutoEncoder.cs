@@ -22,6 +22,8 @@ namespace MatrixEncoding
 
         private int[] modeIndicatorLengths = new int[] { 0, 1, 1, 2, 2, 3, 3, 3 };
         private int[] terminatorLengths = new int[] { 3, 5, 5, 7, 7, 9, 9, 9 };
+        private int[] dataBitLengths = new int[] { 20, 40, 32, 84, 68, 128, 112, 80 };
+        private bool overflow;
 
         public AutoEncoder()
         {
@@ -55,7 +57,7 @@ namespace MatrixEncoding
 
         public int[] getValues()
         {
-            return this.bitBuffer.buildCodewords();
+            return this.overflow ? null : this.bitBuffer.buildCodewords();
         }
 
         public void processMessage(Barcodes3.BarcodeMessage userInput)
@@ -90,7 +92,7 @@ namespace MatrixEncoding
                     this.appendKanji(srcStream, offset, dataLen);
                     break;
             }
-            this.bitBuffer.assign(0, this.terminatorLengths[this.version]);
+            this.appendTerminator();
         }
 
         private void encodeAutoMode(int[] srcStream, int offset, int dataLen, Barcodes3.BarcodeMessage userInput)
@@ -136,7 +138,20 @@ namespace MatrixEncoding
                 }
                 i += consumed;
             }
-            this.bitBuffer.assign(0, this.terminatorLengths[this.version]);
+            this.appendTerminator();
+        }
+
+        /// <summary>
+        /// Terminator, cut to the room left in the symbol; data past the room is too long
+        /// </summary>
+        private void appendTerminator()
+        {
+            int freeBits = this.dataBitLengths[this.version] - this.bitBuffer.getBitCount();
+            this.overflow = freeBits < 0;
+            if (freeBits > 0)
+            {
+                this.bitBuffer.assign(0, Math.Min(freeBits, this.terminatorLengths[this.version]));
+            }
         }
 
         private void appendAlphanumeric(int[] srcStream, int offset, int dataLen, bool gs1Enable)

@@ -61,6 +61,12 @@ namespace MatrixEncoding
 
         public static int[][] getModuleMatrix(int[] codewords, int ver)
         {
+            if (ver == 0 || ver == 3 || ver == 4)
+            {
+                // the 4-bit last data codeword is placed from its low nibble
+                codewords = (int[])codewords.Clone();
+                codewords[CodewordBuilder.DataCodewordCounts[ver] - 1] >>= 4;
+            }
             MaskPatternEvaluator evaluator = new MaskPatternEvaluator();
             evaluator.setSize(VersionedMatrixEncoder.SymbolSizes[ver]);
             evaluator.setCodeword(codewords);

@@ -33,13 +33,13 @@ namespace MatrixEncoding
                 buildMaskFlags();
                 applyMask();
                 long score = evaluateScore();
-                if (score < bestScore || bestScore == -1L)
+                if (score > bestScore || bestScore == -1L)
                 {
                     bestMode = i;
                     bestScore = score;
                 }
             }
-            return 1;
+            return bestMode;
         }
 
         public int[][] getModuleMatrix(int modeType, int ver)

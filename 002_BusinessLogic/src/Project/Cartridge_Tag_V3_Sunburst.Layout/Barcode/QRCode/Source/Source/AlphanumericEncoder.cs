@@ -84,7 +84,7 @@ namespace MatrixEncoding
             {
                 return true;
             }
-            if (value == ' ' || value == '$' || value == '%' || value == '*' || value == '+' || value == '-' || value == '/' || value == ':')
+            if (value == ' ' || value == '$' || value == '%' || value == '*' || value == '+' || value == '-' || value == '.' || value == '/' || value == ':')
             {
                 return true;
             }
@@ -110,7 +110,6 @@ namespace MatrixEncoding
                     ++tmpCharLen;
                     if (gs1Enable && (c == '%'))//extra % for GS1 FNC1
                     {
-                        tmpChar[tmpCharLen++] = (canConvert('%'));
                         tmpChar.Add(canConvert('%'));
                         ++tmpCharLen;
                     }

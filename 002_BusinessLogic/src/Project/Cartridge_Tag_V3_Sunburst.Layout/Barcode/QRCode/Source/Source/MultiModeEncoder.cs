@@ -281,6 +281,10 @@ namespace MatrixEncoding
                     {
                         ++gs1Cnt;
                     }
+                    else if (srcStream[offset + k] == '%')
+                    {
+                        --gs1Cnt; //written twice
+                    }
                 }
             }
             this.bitBuffer.assign(dataLen - gs1Cnt, this.getCountBits(1));
