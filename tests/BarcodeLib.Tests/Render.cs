@@ -3,6 +3,9 @@ using System.Collections.Generic;
 using System.Drawing;
 using ZXing;
 
+// libgdiplus is not safe for drawing text from several threads at once
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace BarcodeLib.Tests
 {
     /// <summary>
