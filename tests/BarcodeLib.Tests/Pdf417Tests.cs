@@ -11,6 +11,7 @@ namespace BarcodeLib.Tests
     public class Pdf417Tests
     {
         const int Pdf417 = 101;
+        const int MicroPdf417 = 104;
 
         static Bitmap DrawPdf417(string data, int mode, int ecl, int rows, int columns, bool truncated, Action<BarcodeCore.BarcodeRenderer> more = null)
         {
@@ -129,6 +130,43 @@ namespace BarcodeLib.Tests
         {
             data = data ?? new string('7', 300);
             Assert.Throws<BarcodeCore.BarcodeException>(() => DrawPdf417(data, mode, ecl, 3, columns, false));
+        }
+
+        // references from zint 2.11.1: -b 84 --cols=1, 2, 3, 4 --dump
+        [Theory]
+        [InlineData(0, 1, "ABC",
+            "C8A18C9CD4 E8BF571ED4 ECA89E1E54 CCA18C9C54 DCB8985854 DEB0E5D8D4 CEBEEB9894 EEBC151C94 E6BF2EDE94 F6A3BD9EB4 F2A7EB1EA4")]
+        [InlineData(6, 0, "1234567890123",
+            "C8A7BD1EB3EC8A E8A9E11F8EAE8A ECA3C89B2F0ECA CCA18C90C64CCA DCBDB99A7CEDCA DEAE8C17B9CDEA CEA20A18258CEA EEA9F61C5EEEEA")]
+        [InlineData(13, 2, "\u00e9\u00e8\u00e7\u00e6\u00e5\u00e4",
+            "C8B1C6967668831CC5914 E8A279127487DA9E21D14 ECA35C13767C524EFDD94 CCA1B11177311A46C1994 DCBAE191364F63D409B94 DEA82791B5027B62F1BD4")]
+        [InlineData(23, 1, "abc",
+            "D3AFD6182E49DBD7397EB0D22 D331F258F929D31F258F92D62 D130DDD8E32993BD854C30D72 D1AC7D1F31299B1705BBE2D7A")]
+        public void MicroPdf417MatchesTheReferenceSymbol(int version, int mode, string data, string expected)
+        {
+            Bitmap image = Render.Draw(MicroPdf417, data, r =>
+            {
+                r.setBarWidth(1);
+                r.setBarHeight(1);
+                r.setDataMode(mode);
+                r.setVersion(version);
+            });
+            Assert.Equal(expected, Modules(image));
+        }
+
+        [Theory]
+        // 4 columns by 4 rows hold 8 data codewords: 900 and 10 text codewords do not fit
+        [InlineData(23, "ABCDEFGHIJKLMNOPQRST")]
+        [InlineData(34, "ABC")]
+        public void MicroPdf417DataTooLongForTheSizeGivesTheErrorPath(int version, string data)
+        {
+            Assert.Throws<BarcodeCore.BarcodeException>(() => Render.Draw(MicroPdf417, data, r =>
+            {
+                r.setBarWidth(1);
+                r.setBarHeight(1);
+                r.setDataMode(1);
+                r.setVersion(version);
+            }));
         }
     }
 }

@@ -157,7 +157,7 @@ namespace Barcode {
             14,
              9
         };
-        private static int[] _symbolCharacter = {
+        internal static int[] _symbolCharacter = {
             221311,
             311311,
             312211,
@@ -211,7 +211,7 @@ namespace Barcode {
             211411,
             212311
         };
-        private static int[] _startCharacterCollection = {
+        internal static int[] _startCharacterCollection = {
             112231,
             121231,
             122131,
