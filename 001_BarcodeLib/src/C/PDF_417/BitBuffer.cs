@@ -77,8 +77,6 @@ namespace Barcode
 		/// <returns>Number of added bits</returns>
 		public int addBits(byte[] bits)
 		{
-			if(bits.Length+Bits.Count>Capacity) return -1;
-
 			int rc=0;
 			for(int count=0;count<bits.Length;count++)
 			{
@@ -96,8 +94,6 @@ namespace Barcode
 		/// <returns>Number of added bits</returns>
 		public int addBits(string str)
 		{
-			if(str.Length+Bits.Count>Capacity) return -1;
-
 			int rc=0;
 			for(int count=0;count<str.Length;count++)
 			{
@@ -127,8 +123,6 @@ namespace Barcode
 		public int addBits(string str,int len)
 		{
 			if(len<0||len>str.Length) return -1;
-
-			if(len+Bits.Count>Capacity) return -1;
 
 			int rc=0;
 			for(int count=0;count<len;count++)

@@ -23,18 +23,25 @@ namespace Barcode
             String mode = CheckSpecialCode(parser);
             buffer.addBits(mode);
             int unusedBits = buffer.numUnusedBits();
+            Byte[] dataBits;
             if (mode.Equals(MODE10))
             {
-                buffer.addBits(EncodeHeader10(parser, data, unusedBits));
+                dataBits = EncodeHeader10(parser, data, unusedBits);
             }
             else if (mode.Equals(MODE11))
             {
-                buffer.addBits(EncodeHeader11(parser, data, unusedBits));
+                dataBits = EncodeHeader11(parser, data, unusedBits);
             }
             else
             {
-                buffer.addBits(CompactionForCC(data, unusedBits));
+                dataBits = CompactionForCC(data, unusedBits);
             }
+            // the data does not fit in the bits left
+            if (dataBits == null)
+            {
+                return null;
+            }
+            buffer.addBits(dataBits);
             if (buffer.isOverflow())
             {
                 return null;
@@ -137,6 +144,11 @@ namespace Barcode
             }
             if (checkCount < parser.getElementNum())
             {
+                // the lot number ends with FNC1 when more data follows
+                if (parser.getElementAtIndex(checkCount - 1).getAIStr().Equals("10"))
+                {
+                    resultIntSb.Add(FNC1_VALUE);
+                }
                 Int32[] unencodeDateArray = parser.parseElementsToCodewords(checkCount);
                 for (int i = 0; i < unencodeDateArray.Length; i++)
                 {
@@ -230,7 +242,8 @@ namespace Barcode
                 }
             }
             int unusedBits = buffer.numUnusedBits();
-            if (resultIntSb.Count > 0)
+            // the rest of the data, or only the pad bits when AI 90 is all
+            if (resultIntSb.Count > 0 || unusedBits > 0)
             {
                 Int32[] resultInt = new int[resultIntSb.Count];
                 for (int i = 0; i < resultIntSb.Count; i++)
@@ -490,6 +503,8 @@ namespace Barcode
                             if (IsFNC1(check))
                             {
                                 buffer.addBits(EncodeAlphaNumeric(check));
+                                // FNC1 returns to numeric encodation
+                                latchState = 0;
                             }
                             else if (!IsEncodableAlphaNumeric(check))
                             {
@@ -517,6 +532,8 @@ namespace Barcode
                             if (IsFNC1(check))
                             {
                                 buffer.addBits(BinaryEncode(check));
+                                // FNC1 returns to numeric encodation
+                                latchState = 0;
                             }
                             else if (CheckNextFourTextCharPair(codewords, i))
                             {

@@ -356,7 +356,11 @@ namespace Barcode
                     return BarElement.TYPE_SPACE;
                 }
                 calcIndex -= width;
-                last = totalWidth;
+                // a run of modules of one colour reads as one element
+                if( ( i + 1 ) < ccModuleData[ 0 ].Length && ccModuleData[ 0 ][ i + 1 ].getType() != ccModuleData[ 0 ][ i ].getType() )
+                {
+                    last = totalWidth;
+                }
             }
             return BarElement.TYPE_SPACE;
         }

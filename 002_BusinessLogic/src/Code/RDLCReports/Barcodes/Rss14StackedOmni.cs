@@ -22,6 +22,10 @@ namespace ElementLayout
             {
                 return null;
             }
+            public override BarElement[][] encodeCodewordsToBarMatrix(int[] codewordSeq)
+            {
+                return translate2D(codewordSeq);
+            }
             public BarElement[][] translate2D(int[] codewordSeq)
             {
                 Barcodes.BarElement[][] barCharacters = new BarElement[RowCount][];

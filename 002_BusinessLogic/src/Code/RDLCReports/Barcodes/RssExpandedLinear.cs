@@ -62,7 +62,14 @@ namespace ElementLayout
 
         public override Barcodes.BarElement[][] encodeCodewordsToBarMatrix(int[] codewordSeq)
         {
-            return null;
+            Barcodes.BarElement[] bars = translate(codewordSeq);
+            if (bars == null)
+            {
+                return null;
+            }
+            Barcodes.BarElement[][] matrix = new Barcodes.BarElement[1][];
+            matrix[0] = bars;
+            return matrix;
         }
         #endregion
         private int GetBarCount(int[] codewordSeq)

@@ -238,7 +238,7 @@ namespace ElementLayout
         }
         public override BarElement[][] encodeCodewordsToBarMatrix(int[] codewordSeq)
         {
-            return null;
+            return translate2D(codewordSeq);
         }
         private int GetRowElementCount(int segments)
         {

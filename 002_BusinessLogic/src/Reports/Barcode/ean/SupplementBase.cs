@@ -103,7 +103,12 @@ namespace App.Barcodes
 
         public override BarElement[][] encodeCodewordsToBarMatrix(int[] codewordSeq)
         {
-            return null;
+            BarElement[] trans = translate(codewordSeq);
+            if (trans == null)
+            {
+                return null;
+            }
+            return new BarElement[][] { trans };
         }
 
 

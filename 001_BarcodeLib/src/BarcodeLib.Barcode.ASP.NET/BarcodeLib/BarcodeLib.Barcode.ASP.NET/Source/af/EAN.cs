@@ -94,6 +94,19 @@ namespace Barcode {
                 }
                 return pureGS1Data;
             }
+
+            // DataBar Expanded data characters with the linkage flag set
+            if( _nLinearType == TYPE_RSSEXPANDED || _nLinearType == TYPE_RSSEXPANDEDSTACKED ) {
+                Gs1Messages.Gs1Message gs1Msg = Gs1Messages.Gs1MessageParser.BuildMessage( userInput.getValidMsgValSeq( true ) );
+                if( gs1Msg == null ) {
+                    return null;
+                }
+                ElementLayout.ExpandedMessageEncoder encoder = new ElementLayout.ExpandedMessageEncoder( gs1Msg, true );
+                if( !encoder.isValid() ) {
+                    return null;
+                }
+                return encoder.getDataCharacters();
+            }
             return userInput.getValidMsgValSeq(true);
         }
 

@@ -461,6 +461,9 @@ namespace Barcode {
             if( instance == null ) {
                 return null;
             }
+            if( instance is ElementLayout.Rss14CompositeLinear == true ) {
+                ( ( ElementLayout.Rss14CompositeLinear )instance ).setCompositeSymbol( true );
+            }
             return instance.encodeCodewordsToBarMatrix( aMsgValSeq );
         }
 

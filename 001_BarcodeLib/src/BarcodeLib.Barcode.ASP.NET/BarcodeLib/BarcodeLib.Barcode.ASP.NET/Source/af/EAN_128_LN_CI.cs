@@ -96,6 +96,17 @@ namespace Barcode {
                 return null;
             }
             symbolSizeIndex = _nCCBVersion;
+            // a one-column size (the default 0) has no CC-B form: take the smallest size
+            // of the linear symbol's column count that holds the data
+            if( Barcode.Encoding.QrCodeBarcode.MICROPDF417_SIZE[ symbolSizeIndex ][ 0 ] == 1 ) {
+                for( int i = 0 ; i < _convCCBVersionToBarVersion.Length ; i++ ) {
+                    if( Barcode.Encoding.QrCodeBarcode.MICROPDF417_SIZE[ i ][ 0 ] == linType &&
+                        Gs1BitEncoder.EncodeSymbolBits( msgVal, ( _convCCBVersionToBarVersion[ i ] - 1 ) * 8 ) != null ) {
+                        symbolSizeIndex = i;
+                        break;
+                    }
+                }
+            }
             int numOfStndCdwd = ( _convCCBVersionToBarVersion[ symbolSizeIndex ] -
                                   1 ) * 8;
             baseConvertedBATVal = Gs1BitEncoder.EncodeSymbolBits( msgVal,

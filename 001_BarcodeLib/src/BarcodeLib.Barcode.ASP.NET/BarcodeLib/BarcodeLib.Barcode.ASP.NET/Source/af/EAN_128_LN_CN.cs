@@ -112,9 +112,13 @@ namespace Barcode {
 
         private Barcodes.BarElement[][] encodeAccordingToIsoAimRules( int[] msgVal ) {
             //--- Row Count and Column Count ---
-            _nCCCECL = 2;
-            _nCCCColumnCount = 6;
-            _nCCCRowCount = 5;
+            // 5 rows of 6 columns when the caller gives none
+            if( _nCCCColumnCount == 0 ) {
+                _nCCCColumnCount = 6;
+            }
+            if( _nCCCRowCount == 0 ) {
+                _nCCCRowCount = 5;
+            }
             if( _nCCCRowCount < 3 ||
                 _nCCCRowCount > 90 ) {
                 return null;
@@ -134,7 +138,9 @@ namespace Barcode {
             byte[] baseConvertedBATVal = null;
             nBytesSequenceValue = _nCCCRowCount * _nCCCColumnCount - EclCodewordTable[ _nCCCECL ];
 
-            int nInputCapacity = ( nBytesSequenceValue - 1 ) * 8;
+            // the length descriptor, 920 and the byte latch go first; 5 codewords hold 6 bytes
+            int nByteCodewords = nBytesSequenceValue - 3;
+            int nInputCapacity = ( nByteCodewords / 5 * 6 + nByteCodewords % 5 ) * 8;
             baseConvertedBATVal = Gs1BitEncoder.EncodeSymbolBits( msgVal, nInputCapacity );
 
             if( baseConvertedBATVal == null ) {
