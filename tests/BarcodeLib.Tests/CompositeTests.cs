@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 using System.Linq;
-using System.Text;
 using Xunit;
 using ZXing;
 
@@ -30,33 +29,6 @@ namespace BarcodeLib.Tests
             });
         }
 
-        /// <summary>
-        /// Module rows of a symbol drawn one pixel a module, as bit strings without trailing light modules
-        /// </summary>
-        static string[] ModuleRows(Bitmap image)
-        {
-            var rows = new string[image.Height];
-            for (int y = 0; y < image.Height; y++)
-            {
-                var bits = new StringBuilder();
-                for (int x = 0; x < image.Width; x++)
-                {
-                    bits.Append(image.GetPixel(x, y).GetBrightness() < 0.5f ? '1' : '0');
-                }
-                rows[y] = bits.ToString().TrimEnd('0');
-            }
-            return rows;
-        }
-
-        /// <summary>
-        /// Rows of zint --dump (hex, rows split by '|') as bit strings without trailing light modules
-        /// </summary>
-        static string[] DumpRows(string dump)
-        {
-            return dump.Split('|').Select(row => string.Concat(row
-                .Select(h => Convert.ToString(Convert.ToInt32(h.ToString(), 16), 2).PadLeft(4, '0'))).TrimEnd('0')).ToArray();
-        }
-
         // zint 2.11.1 --dump: -b 131 --mode=1, 2, 3 --primary=[01]03312345678903; -b 130 --primary=331234567890
         // (2D part and separator rows); -b 133 and 138 --primary=0331234567890; all with -d [99]1234-abcd
         [Theory]
@@ -83,8 +55,8 @@ namespace BarcodeLib.Tests
             "0233A15496F800|4DCC4E01690680|0233A15496F800|05555555555400|0D0EA02AC2F000|A2F15FC13D0D40")]
         public void SymbolMatchesTheReference(int type, int linear, string data, int ccbVersion, int cccRows, int cccColumns, int cccEcl, string expected)
         {
-            string[] rows = ModuleRows(Draw(type, linear, data, "(99)1234-abcd", 1, 1, ccbVersion, cccRows, cccColumns, cccEcl));
-            string[] reference = DumpRows(expected);
+            string[] rows = Render.ModuleRows(Draw(type, linear, data, "(99)1234-abcd", 1, 1, ccbVersion, cccRows, cccColumns, cccEcl));
+            string[] reference = Render.DumpRows(expected);
             Assert.Equal(reference, rows.Take(reference.Length));
         }
 
@@ -99,8 +71,8 @@ namespace BarcodeLib.Tests
         [InlineData("(240)abc(99)12", "000006DDA1DEDEE44E99902B1CC6C50000000|000006D9E442CB814C933F6EB206450000000|000006D1ED7E9EEE4CDDEB8E7A77450000000")]
         public void CompositeDataEncodationMatchesTheReference(string ccData, string expected)
         {
-            string[] rows = ModuleRows(Draw(201, 26, Gtin, ccData, 1, 1));
-            string[] reference = DumpRows(expected);
+            string[] rows = Render.ModuleRows(Draw(201, 26, Gtin, ccData, 1, 1));
+            string[] reference = Render.DumpRows(expected);
             Assert.Equal(reference, rows.Take(reference.Length));
         }
 

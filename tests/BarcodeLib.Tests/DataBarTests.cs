@@ -1,7 +1,5 @@
 using System;
 using System.Drawing;
-using System.Linq;
-using System.Text;
 using Xunit;
 using ZXing;
 
@@ -22,26 +20,7 @@ namespace BarcodeLib.Tests
                 r.setSegmentWidth(segmentWidth);
                 r.setCompositeSymbol(composite);
             });
-            var rows = new string[image.Height];
-            for (int y = 0; y < image.Height; y++)
-            {
-                var bits = new StringBuilder();
-                for (int x = 0; x < image.Width; x++)
-                {
-                    bits.Append(image.GetPixel(x, y).GetBrightness() < 0.5f ? '1' : '0');
-                }
-                rows[y] = bits.ToString().TrimEnd('0');
-            }
-            return rows;
-        }
-
-        /// <summary>
-        /// Rows as zint --dump prints them (hex, rows split by '|'), as bit strings
-        /// </summary>
-        static string[] DumpRows(string dump)
-        {
-            return dump.Split('|').Select(row => string.Concat(row.Replace(" ", "")
-                .Select(h => Convert.ToString(Convert.ToInt32(h.ToString(), 16), 2).PadLeft(4, '0'))).TrimEnd('0')).ToArray();
+            return Render.ModuleRows(image);
         }
 
         static string Read(int type, string data, BarcodeFormat format)
@@ -90,7 +69,7 @@ namespace BarcodeLib.Tests
             "48 63 6F F0 B8 65 1A 06 2B F0 E9 C0 94 FB 98 FC 2E C1 24 79 62 FF 38 DE 85")]
         public void ModulesMatchTheStandard(int type, string data, int segmentWidth, bool composite, string zintDump)
         {
-            Assert.Equal(DumpRows(zintDump), ModuleRows(type, data, segmentWidth, composite));
+            Assert.Equal(Render.DumpRows(zintDump), ModuleRows(type, data, segmentWidth, composite));
         }
 
         [Theory]

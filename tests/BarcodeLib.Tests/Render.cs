@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Linq;
+using System.Text;
 using ZXing;
 
 // libgdiplus is not safe for drawing text from several threads at once
@@ -51,6 +53,33 @@ namespace BarcodeLib.Tests
                 }
                 return reader.Decode(padded);
             }
+        }
+
+        /// <summary>
+        /// Module rows of a symbol drawn one pixel a module, as bit strings without trailing light modules
+        /// </summary>
+        public static string[] ModuleRows(Bitmap image)
+        {
+            var rows = new string[image.Height];
+            for (int y = 0; y < image.Height; y++)
+            {
+                var bits = new StringBuilder();
+                for (int x = 0; x < image.Width; x++)
+                {
+                    bits.Append(image.GetPixel(x, y).GetBrightness() < 0.5f ? '1' : '0');
+                }
+                rows[y] = bits.ToString().TrimEnd('0');
+            }
+            return rows;
+        }
+
+        /// <summary>
+        /// Rows as zint --dump prints them (hex, rows split by '|'), as bit strings without trailing light modules
+        /// </summary>
+        public static string[] DumpRows(string dump)
+        {
+            return dump.Split('|').Select(row => string.Concat(row.Replace(" ", "")
+                .Select(h => Convert.ToString(Convert.ToInt32(h.ToString(), 16), 2).PadLeft(4, '0'))).TrimEnd('0')).ToArray();
         }
     }
 }
