@@ -73,6 +73,16 @@ namespace BarcodeLib.Tests
         }
 
         [Theory]
+        [InlineData("Set B \u0085 ctrl")]
+        [InlineData("Line\r\n\u00e9t\u00e9 \u00e0\u00ff")]
+        public void Code128ExtendedCharactersDecodeAsLatin1(string data)
+        {
+            Result result = Render.Read(Draw(22, data), BarcodeFormat.CODE_128);
+            Assert.NotNull(result);
+            Assert.Equal(data, result.Text);
+        }
+
+        [Theory]
         [InlineData(3, "AB-12", false)]
         [InlineData(3, "AB-12", true)]
         [InlineData(4, "Full ASCII: a~z\t@", false)]
@@ -99,6 +109,19 @@ namespace BarcodeLib.Tests
             Assert.NotNull(result);
             Assert.Equal(expected, result.Text);
             Assert.Equal("]C1", result.ResultMetadata[ResultMetadataType.SYMBOLOGY_IDENTIFIER]);
+        }
+
+        [Fact]
+        public void Gs1128DrawsTheFnc1MarkerAsCodeword102()
+        {
+            var encoder = new App.Barcodes.Gs1128Encoder();
+            Barcodes.BarElement[] marked = encoder.translate(new[] { 105, 102, 10, 0x1a0120, 12, 50 });
+            Barcodes.BarElement[] plain = encoder.translate(new[] { 105, 102, 10, 102, 12, 50 });
+            Assert.Equal(plain.Length, marked.Length);
+            for (int i = 0; i < plain.Length; i++)
+            {
+                Assert.Equal(plain[i].getModuleWidth(), marked[i].getModuleWidth());
+            }
         }
 
         [Theory]
@@ -207,6 +230,7 @@ namespace BarcodeLib.Tests
         [InlineData(3, "abc")]
         [InlineData(4, "caf\u00e9")]
         [InlineData(25, "12A4")]
+        [InlineData(25, "123")]
         [InlineData(18, "123")]
         [InlineData(31, "12a")]
         [InlineData(22, "")]

@@ -134,7 +134,11 @@ namespace App.Barcodes
 								codewords[count++] = 101;
 								otherChar -= 128;
 							}
-							codewords[count++] = getCodewordValue(1, otherChar, 0);
+							if (isLowerCase(otherChar))
+							{
+								codewords[count++] = 98;
+							}
+							codewords[count++] = getCodewordValue(isLowerCase(otherChar) ? 2 : 1, otherChar, 0);
 						}
 					}
 					else if (codeSet == 2)
@@ -189,7 +193,11 @@ namespace App.Barcodes
 								codewords[count++] = 100;
 								plainChar -= 128;
 							}
-							codewords[count++] = getCodewordValue(2, plainChar, 0);
+							if (isControl(plainChar))
+							{
+								codewords[count++] = 98;
+							}
+							codewords[count++] = getCodewordValue(isControl(plainChar) ? 1 : 2, plainChar, 0);
 						}
 					}
 				}

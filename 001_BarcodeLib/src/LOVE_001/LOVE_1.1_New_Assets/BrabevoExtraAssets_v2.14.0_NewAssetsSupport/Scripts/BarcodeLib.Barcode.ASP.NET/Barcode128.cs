@@ -18,9 +18,7 @@ namespace App.Barcodes
             int[] numArray = srcValSeq;
             if ((srcValSeq.Length % 2) != 0)
             {
-                numArray = new int[srcValSeq.Length + 1];
-                System.Array.Copy(srcValSeq, 0, numArray, 0, srcValSeq.Length);
-                numArray[srcValSeq.Length] = 0x30;
+                return null;
             }
             return numArray;
         }

@@ -181,9 +181,10 @@ namespace App.Barcodes
             {
                 if (((codewordSeq[j] < 0x1a0102) || (codewordSeq[j] > 0x1a0107)) && ((codewordSeq[j] < 0x1a0112) || (codewordSeq[j] > 0x1a0117)))
                 {
-                    numArray[num2++] = codewordSeq[j];
+                    numArray[num2++] = (codewordSeq[j] == 0x1a0120) ? 0x66 : codewordSeq[j];
                 }
             }
+            Array.Resize(ref numArray, num2);
             global::Barcodes.BarElement[] moduleArray = new global::Barcodes.BarElement[this.GetModuleCount(numArray)];
             for (int i = 0; i < moduleArray.Length; i++)
             {
