@@ -69,6 +69,8 @@ namespace Checksum
             this.clear();
             this.words[Size - 1] = val & ((long) 0xffffL);
             this.words[Size - 2] = (val >> 0x10) & ((long) 0xffffL);
+            this.words[Size - 3] = (val >> 0x20) & ((long) 0xffffL);
+            this.words[Size - 4] = (val >> 0x30) & ((long) 0xffffL);
         }
 
         private void parse(string str, int type)
@@ -82,7 +84,7 @@ namespace Checksum
                 for (int i = 0; i < str.Length; i++)
                 {
                     num = Multiply(num, ten);
-                    num.words[Size - 1] += str[i] - '0';
+                    num = Add(num, new FixedBigInteger((long) (str[i] - '0')));
                 }
                 for (int j = 0; j < Size; j++)
                 {
@@ -240,7 +242,10 @@ namespace Checksum
                             {
                                 return new FixedBigInteger();
                             }
-                            partial.words[(i + j) - Size] = (product >> 0x10) & ((long) 0xffffL);
+                            if ((i + j) >= Size)
+                            {
+                                partial.words[(i + j) - Size] = (product >> 0x10) & ((long) 0xffffL);
+                            }
                             result = Add(result, partial);
                         }
                     }

@@ -48,12 +48,15 @@ namespace BarcodeLib.Tests
             Assert.Equal(data, Read(type, data, BarcodeFormat.RSS_EXPANDED));
         }
 
-        // expected rows: zint 2.11 --dump (-b 79, 80, 30, 133 last row, 31 --gs1, 81 --gs1 --cols=segments/2)
+        // expected rows: zint 2.11 --dump (-b 79, 80, 30, 29, 133 last row, 31 --gs1, 81 --gs1 --cols=segments/2)
         [Theory]
         [InlineData(49, "00123456789012", 2, false, "51 10 5C 01 77 3A 8|0A AB A2 BA A9 94 0|A6 EE 5F C7 1A 67 4")]
         [InlineData(50, "00123456789012", 2, false, "51 10 5C 01 77 3A 8|0E EF A2 AA 88 C4 0|05 55 55 55 55 54 0|09 11 A0 28 E5 98 0|A6 EE 5F C7 1A 67 4")]
         [InlineData(51, "0123456789012", 2, false, "50 39 42 94 AD 34 73 55 E1 40")]
         [InlineData(51, "0123456789012", 2, true, "54 12 C7 94 AD 34 73 55 E1 40")]
+        // the last digit carries into the second 16-bit word of the number
+        [InlineData(51, "1234567888896", 2, false, "4C F2 89 D5 A6 94 ED A1 05 40")]
+        [InlineData(48, "01234567888896", 2, false, "5D 20 4F E1 42 FA 89 9D 7F 05 99 C5")]
         // linkage digit 1: zint -b 132 linear row, less its 4-module offset
         [InlineData(48, "10123456789012", 2, false, "4E D8 47 01 76 BC F4 E9 60 1C 64 2D")]
         [InlineData(52, "(21)ABC(90)XYZ", 2, false, "49 83 6F F0 AA 03 17 E7 AB F0 E7 3E 55 EF 78 FC 28 EC 26 F3 8A FF 3A")]

@@ -94,6 +94,16 @@ namespace BarcodeLib.Tests
             Assert.False(bars[64].isInterval());
         }
 
+        [Fact]
+        public void OneCodeNumberCarriesBetweenWords()
+        {
+            // the 128-bit number behind the OneCode codewords, called directly: no OneCode value reaches these cases
+            Assert.Equal("0x00000000000000000000000000010000", new Checksum.FixedBigInteger("65536").toString());
+            Assert.Equal(16, Checksum.FixedBigInteger.mod(new Checksum.FixedBigInteger("65536"), 1365));
+            Checksum.FixedBigInteger top = new Checksum.FixedBigInteger("1" + new string('0', 28), 2);
+            Assert.Equal("0x00020000000000000000000000000000", Checksum.FixedBigInteger.Multiply(top, new Checksum.FixedBigInteger(2L)).toString());
+        }
+
         [Theory]
         [InlineData(36, "012345670949876543210")]
         [InlineData(36, "0123456709498765432A")]

@@ -98,6 +98,8 @@ namespace Checksum
 
             words[WordCount - 1] = val & 0xffff;
             words[WordCount - 2] = (val >> 16) & 0xffff;
+            words[WordCount - 3] = (val >> 32) & 0xffff;
+            words[WordCount - 4] = (val >> 48) & 0xffff;
         }
 
         public LargeInteger(byte[] bitStream)
@@ -165,7 +167,7 @@ namespace Checksum
                 {
                     sum = Multiply(sum, unit);
 
-                    sum.words[WordCount - 1] += str[i] - '0';
+                    sum = Add(sum, new LargeInteger(str[i] - '0'));
                 }
 
                 for (int i = 0; i < WordCount; i++)
@@ -352,7 +354,10 @@ namespace Checksum
                                 return new LargeInteger();
                             }
 
-                            sum.words[i + j - WordCount] = (val >> 16) & 0xffff;
+                            if (i + j >= WordCount)
+                            {
+                                sum.words[i + j - WordCount] = (val >> 16) & 0xffff;
+                            }
 
                             num = Add(num, sum);
                         }
