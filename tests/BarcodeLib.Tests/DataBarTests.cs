@@ -54,6 +54,8 @@ namespace BarcodeLib.Tests
         [InlineData(50, "00123456789012", 2, false, "51 10 5C 01 77 3A 8|0E EF A2 AA 88 C4 0|05 55 55 55 55 54 0|09 11 A0 28 E5 98 0|A6 EE 5F C7 1A 67 4")]
         [InlineData(51, "0123456789012", 2, false, "50 39 42 94 AD 34 73 55 E1 40")]
         [InlineData(51, "0123456789012", 2, true, "54 12 C7 94 AD 34 73 55 E1 40")]
+        // checksum 88, the last check character
+        [InlineData(51, "0000123457370", 2, false, "55 4E 04 12 A9 B4 98 75 9B 40")]
         // the last digit carries into the second 16-bit word of the number
         [InlineData(51, "1234567888896", 2, false, "4C F2 89 D5 A6 94 ED A1 05 40")]
         [InlineData(48, "01234567888896", 2, false, "5D 20 4F E1 42 FA 89 9D 7F 05 99 C5")]
