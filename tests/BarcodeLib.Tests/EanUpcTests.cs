@@ -168,5 +168,21 @@ namespace BarcodeLib.Tests
             var e = Assert.Throws<BarcodeCore.BarcodeException>(() => Draw(type, data, addOn));
             Assert.Equal(BarcodeCore.BarcodeException.ERR_MSG_INVALID_DATA_MESSAGE, e.getError());
         }
+
+        [Fact]
+        public void EncodersRefuseANonDigitOfTheRightLength()
+        {
+            // the engine checks each character first; translate relies on the encoder's own check
+            Func<Barcodes4.BarcodeEncoder, string, int[]> validate = (encoder, data) => encoder.validate(data.Select(c => (int)c).ToArray());
+            Assert.Null(validate(Barcodes4.BarcodeEncoderFactory.GetBarcodeEncode(7), "123A567"));
+            Assert.Null(validate(Barcodes4.BarcodeEncoderFactory.GetBarcodeEncode(7), "12345A7"));
+            Assert.Null(validate(Barcodes4.BarcodeEncoderFactory.GetBarcodeEncode(40), "0360A029145"));
+            Assert.Null(validate(Barcodes4.BarcodeEncoderFactory.GetBarcodeEncode(40), "03600029A45"));
+            Assert.Null(validate(Barcodes4.BarcodeEncoderFactory.GetBarcodeEncode(43), "12A456"));
+            Assert.Null(validate(Barcodes4.BarcodeEncoderFactory.GetBarcodeEncode(13), "97803064A615"));
+            Assert.Null(validate(Barcodes4.BarcodeEncoderFactory.GetBarcodeEncode(15), "0306A0615"));
+            Assert.Null(validate(new App.Barcodes.UpcAEncoder2(), "A23456789012"));
+            Assert.NotNull(validate(new App.Barcodes.UpcAEncoder2(), "123456789012"));
+        }
     }
 }

@@ -38,7 +38,7 @@ namespace App.Barcodes
             srcValSeq = Barcodes3.BarcodeMessage.filterFunctionCharacter(srcValSeq);
             int[] result = null;
 
-            if (srcValSeq.Length == DataLength)
+            if (srcValSeq.Length == DataLength && System.Array.TrueForAll(srcValSeq, validate))
             {
                 result = new int[DataLength];
                 System.Array.Copy(srcValSeq, 0, result, 0, DataLength);

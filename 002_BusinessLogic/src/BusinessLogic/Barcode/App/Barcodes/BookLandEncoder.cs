@@ -19,7 +19,7 @@ namespace App.Barcodes
         {
             srcValSeq = Barcodes3.BarcodeMessage.filterFunctionCharacter(srcValSeq); 					
 
-            if (srcValSeq.Length!= dataLength)
+            if (srcValSeq.Length!= dataLength || !System.Array.TrueForAll(srcValSeq, validate))
             {
                 return null;
             }								

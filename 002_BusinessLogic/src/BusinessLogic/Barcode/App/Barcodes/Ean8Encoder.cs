@@ -31,7 +31,7 @@ namespace App.Barcodes
 
             int[] validatedVals = null;
 
-            if (srcValSeq.Length == dataLength)
+            if (srcValSeq.Length == dataLength && Array.TrueForAll(srcValSeq, validate))
             {
                 validatedVals = new int[dataLength];
                 Array.Copy(srcValSeq, 0, validatedVals, 0, dataLength);

@@ -22,7 +22,7 @@ namespace App.Barcodes
 
             int[] validatedVals = null;
 
-            if (srcValSeq.Length == dataLength)
+            if (srcValSeq.Length == dataLength && Array.TrueForAll(srcValSeq, validate))
             {
                 validatedVals=new int[dataLength + 3];
                 validatedVals[0] = 57;

@@ -72,7 +72,7 @@ namespace App.Barcodes
 			
             int[] validatedVals = null;
 
-            if (srcValSeq.Length == digitCount) 
+            if (srcValSeq.Length == digitCount && Array.TrueForAll(srcValSeq, validate)) 
             {
                 validatedVals =new int[digitCount];
                 Array.Copy(srcValSeq, 0, validatedVals, 0, digitCount);
