@@ -38,7 +38,7 @@ namespace Barcode.Symbologies
             Barcode2.TextSymbol[] symbols = new Barcode2.TextSymbol[1];
             symbols[0] = new Barcode2.TextSymbol();
             symbols[0].textStr = str.Substring(0, 5) + ".";
-            symbols[0].textStr = symbols[0].textStr + str.Substring(5, 3) + " ";
+            symbols[0].textStr = symbols[0].textStr + str.Substring(5, 3) + ".";
             symbols[0].textStr = symbols[0].textStr + str.Substring(8, 3) + ".";
             symbols[0].textStr = symbols[0].textStr + str.Substring(11, 2) + " ";
             symbols[0].textStr += str.Substring(13, 1);
