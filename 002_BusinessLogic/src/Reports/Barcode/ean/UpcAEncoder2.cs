@@ -89,7 +89,7 @@ namespace App.Barcodes
             for (var index = 1; index <= 6; index++)
             {
                 var digit = codewordSeq[index] - 48;
-                if (digit >= 0 | digit <= 9)
+                if (digit >= 0 && digit <= 9)
                 {
                     //奇偶组合
                     if (LeftParityTable[firstDigit][index - 1] == ParityEven)
@@ -111,7 +111,7 @@ namespace App.Barcodes
             for (var index = 7; index <= 12; index++)
             {
                 var digit = codewordSeq[index] - 48;
-                if (digit >= 0 | digit <= 9)
+                if (digit >= 0 && digit <= 9)
                 {
                     position = WriteBarSequence(bars, position, RightPatterns[digit], false, true);
                 }

@@ -98,7 +98,7 @@ namespace App.Barcodes
             {
                 int id= codewordSeq[t]-48;
 			
-                if ((id >= 0)|(id<=9))
+                if ((id >= 0)&&(id<=9))
                 {
                     p = WriteBarSequence(res, p, LeftOddPatterns[id], false, false);
                 }
@@ -120,7 +120,7 @@ namespace App.Barcodes
                 int id = codewordSeq[t] - 48;
 			
 			
-                if ((id >= 0)|(id<=9))
+                if ((id >= 0)&&(id<=9))
                 {
                     p = WriteBarSequence(res, p, RightPatterns[id], false, true); 
                 }

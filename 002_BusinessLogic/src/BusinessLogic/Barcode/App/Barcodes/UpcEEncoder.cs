@@ -192,7 +192,7 @@ namespace App.Barcodes
             {
                 int id= codewordSeq[t]-48;
 			
-                if ((id >= 0)|(id<=9))
+                if ((id >= 0)&&(id<=9))
                 {
                     int c = (numberSystem == 0? UpcEOddParityTable[checkDigit][t] : UpcEEvenParityTable[checkDigit][t]);
 
