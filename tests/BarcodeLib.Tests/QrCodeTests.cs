@@ -80,6 +80,15 @@ namespace BarcodeLib.Tests
             Assert.Equal("caf\u00e9", result.Text);
         }
 
+        [Fact]
+        public void EciInsideTheDataIsWrittenOnceWhereTheModeChanges()
+        {
+            // "AB", ECI 26 header and 13 bytes fill 48 + 104 of the 152 bits of version 1-L
+            Bitmap image = Draw("AB~7000026caf\u00c3\u00a9 au lait", r => { r.setDataMode(Auto); r.setEcl(0); r.setProcessTilde(true); });
+            Assert.Equal(21 * 4, image.Width);
+            Assert.Equal("ABcaf\u00e9 au lait", Read(image).Text);
+        }
+
         [Theory]
         [InlineData(Auto)]
         [InlineData(Alphanumeric)]

@@ -201,6 +201,7 @@ namespace MatrixEncoding
                         {
                             int designator = ctrlFuncMgr.getECICtrlItem(grpOffset).getValue();
                             EciHeaderWriter.assignECIHeader(this.bitBuffer, designator); //insert current ECI value 
+                            eciPos[j] = -1; //written once, even when the next pass only changes the mode
                         }
                     }
                 }
