@@ -1,6 +1,7 @@
 using System.Collections.Specialized;
 using System.Drawing;
 using System.Drawing.Imaging;
+using System.IO;
 using BarcodeLib.Barcode;
 using Xunit;
 
@@ -89,6 +90,27 @@ namespace BarcodeLib.Tests
             Assert.Equal("jpg", BarcodeUtils.convertImageFormat2String(ImageFormat.Jpeg));
             Assert.Equal("tif", BarcodeUtils.convertImageFormat2String(ImageFormat.Tiff));
             Assert.Equal("", BarcodeUtils.convertImageFormat2String(ImageFormat.Emf));
+        }
+
+        [Fact]
+        public void RenderingToAFileReportsWhetherTheFileWasWritten()
+        {
+            // the default exception mode embeds the message instead of throwing
+            var renderer = new BarcodeCore.BarcodeRenderer();
+            renderer.setType(22);
+            renderer.setData("ABC");
+            string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            Directory.CreateDirectory(folder);
+            try
+            {
+                Assert.True(renderer.renderBarcode(Path.Combine(folder, "written.png")));
+                Assert.True(new FileInfo(Path.Combine(folder, "written.png")).Length > 0);
+                Assert.False(renderer.renderBarcode(Path.Combine(folder, "missing", "unwritten.png")));
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
         }
 
         [Fact]

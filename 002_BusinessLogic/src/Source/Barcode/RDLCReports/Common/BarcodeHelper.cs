@@ -216,7 +216,7 @@ namespace BarcodeCore {
             if(ret != 0 && exceptionMode == 1) {
                 throw new BarcodeException(BarcodeException.ERR_MSG_INVALID_PARAMETERS);
             }
-            return retval; 
+            return retval && ret == 0; 
         }
 
         /**
@@ -705,7 +705,7 @@ namespace BarcodeCore {
                 // Prepare to render barcode to graphics;
 
                 System.Drawing.Graphics graphics = System.Drawing.Graphics.FromImage(generatedBarcodeImage);
-
+                graphics.Dispose();
                 graphics = System.Drawing.Graphics.FromImage(generatedBarcodeImage);
                     
                 barcodeAdapter.paint(graphics, rotateImageByAngle, trialMsgHeight);	
@@ -761,8 +761,9 @@ namespace BarcodeCore {
             return 0;
         }
         private int printImage(String imageFile) {	
+            System.IO.FileStream imageFileStream = null;
             try {
-                System.IO.FileStream imageFileStream = System.IO.File.Open(imageFile, System.IO.FileMode.Create, System.IO.FileAccess.ReadWrite);
+                imageFileStream = System.IO.File.Open(imageFile, System.IO.FileMode.Create, System.IO.FileAccess.ReadWrite);
 
                 //Set the resolution for the Bitmap
                 if (generatedBarcodeImage != null)
@@ -783,6 +784,9 @@ namespace BarcodeCore {
                 }
 
             }catch(System.Exception ) {
+                if(imageFileStream != null) {
+                    imageFileStream.Close();
+                }
                 return ERR_UNDEFINED;
             }
             return 0;
@@ -849,11 +853,17 @@ namespace BarcodeCore {
 
             generatedBarcodeImage = new System.Drawing.Bitmap(imageWidth, imageHeight, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
             System.Drawing.Graphics graphics = System.Drawing.Graphics.FromImage(generatedBarcodeImage);
-            graphics.FillRectangle(new System.Drawing.SolidBrush(fillColor), 0, 0, imageWidth, imageHeight);
+            System.Drawing.SolidBrush brush = new System.Drawing.SolidBrush(fillColor);
+            graphics.FillRectangle(brush, 0, 0, imageWidth, imageHeight);
+            brush.Dispose();
+            graphics.Dispose();
 
             if(exceptionMessage.Length > 0) {
                 graphics = System.Drawing.Graphics.FromImage(generatedBarcodeImage);
-                graphics.DrawString(exceptionMessage, UnitConverter.getFontSize(exceptionFont, resolution, unitOfMeasure), new System.Drawing.SolidBrush(exceptionColor), borderLeft, borderTop);
+                brush = new System.Drawing.SolidBrush(exceptionColor);
+                graphics.DrawString(exceptionMessage, UnitConverter.getFontSize(exceptionFont, resolution, unitOfMeasure), brush, borderLeft, borderTop);
+                brush.Dispose();
+                graphics.Dispose();
             }
 
             generatedBarcodeWidth = imageWidth;
