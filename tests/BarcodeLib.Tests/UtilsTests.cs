@@ -133,7 +133,7 @@ namespace BarcodeLib.Tests
         {
             // 254 dpi is 100 pixels per centimetre
             Assert.Equal(100, BarcodeUtils.convertDPI2PPC(254));
-            Assert.Equal(28, BarcodeUtils.convertDPI2PPC(72));
+            Assert.Equal(28.3465, BarcodeUtils.convertDPI2PPC(72), 4);
             Assert.Equal(2f, BarcodeUtils.getSize(UnitOfMeasure.PIXEL, UnitOfMeasure.CM, 200, 254, true));
             Assert.Equal(0.5f, BarcodeUtils.getSize(UnitOfMeasure.PIXEL, UnitOfMeasure.INCH, 127, 254, true));
             Assert.Equal(150f, BarcodeUtils.getSize(UnitOfMeasure.CM, UnitOfMeasure.PIXEL, 1.5f, 254, true));
@@ -151,6 +151,18 @@ namespace BarcodeLib.Tests
 
             Assert.Equal(3f, BarcodeUtils.getDefaultSetting(3f, 72, UnitOfMeasure.PIXEL));
             Assert.Equal(2f, BarcodeUtils.getDefaultSetting(200f, 254, UnitOfMeasure.CM));
+        }
+
+        [Theory]
+        [InlineData(UnitOfMeasure.INCH, UnitOfMeasure.PIXEL, 1f, 96, 96f)]
+        [InlineData(UnitOfMeasure.INCH, UnitOfMeasure.PIXEL, 2f, 72, 144f)]
+        [InlineData(UnitOfMeasure.INCH, UnitOfMeasure.PIXEL, 0.5f, 300, 150f)]
+        [InlineData(UnitOfMeasure.CM, UnitOfMeasure.PIXEL, 10f, 96, 377f)]
+        [InlineData(UnitOfMeasure.CM, UnitOfMeasure.PIXEL, 5f, 72, 141f)]
+        [InlineData(UnitOfMeasure.PIXEL, UnitOfMeasure.CM, 378f, 96, 10.001f)]
+        public void PixelsPerCentimetreKeepTheirFraction(UnitOfMeasure from, UnitOfMeasure to, float size, int dpi, float expected)
+        {
+            Assert.Equal(expected, BarcodeUtils.getSize(from, to, size, dpi, true), 3);
         }
 
         [Fact]

@@ -91,7 +91,7 @@ namespace BarcodeLib.Barcode
         {
             string value = parseParamterString(queryString, names, defaultValue + "");
             value = value.ToLower();
-            return Int32.Parse(value);
+            return Int32.TryParse(value, out int result) ? result : defaultValue;
         }
 
         /// <summary>
@@ -101,7 +101,7 @@ namespace BarcodeLib.Barcode
         {
             string value = parseParamterString(queryString, names, defaultValue + "");
             value = value.ToLower();
-            return float.Parse(value);
+            return float.TryParse(value, out float result) ? result : defaultValue;
         }
 
         /// <summary>
@@ -111,7 +111,7 @@ namespace BarcodeLib.Barcode
         {
             string value = parseParamterString(queryString, names, defaultValue + "");
             value = value.ToLower();
-            return Byte.Parse(value);
+            return Byte.TryParse(value, out byte result) ? result : defaultValue;
         }
 
         /// <summary>
@@ -175,6 +175,7 @@ namespace BarcodeLib.Barcode
                 float size = defaultFont.Size;
                 FontStyle style = defaultFont.Style;
                 Font font = new Font(defaultFont, defaultFont.Style);
+                font.Dispose();
 
                 if (name.Trim().Equals(""))
                     name = defaultFont.Name;
@@ -305,9 +306,9 @@ namespace BarcodeLib.Barcode
         /// PPC = centimeter
         /// 1 inch = 2.54 centimeter
         /// </summary>
-        public static int convertDPI2PPC(int dpi)
+        public static float convertDPI2PPC(int dpi)
         {
-            return (int)(((double)dpi) / 2.54d);
+            return (float)(((double)dpi) / 2.54d);
         }
 
         /// <summary>
@@ -343,7 +344,7 @@ namespace BarcodeLib.Barcode
             }
             else //from==PIXEL
             {
-                int ppc = convertDPI2PPC(resolution);
+                float ppc = convertDPI2PPC(resolution);
                 if (to == UnitOfMeasure.CM)
                     outSize = size / ppc;
                 else
@@ -369,7 +370,7 @@ namespace BarcodeLib.Barcode
         /// </summary>
         public static int getSizePixelfromCM(int resolution, float sizeCM, bool allow0)
         {
-            int ppc = convertDPI2PPC(resolution);
+            float ppc = convertDPI2PPC(resolution);
             int sizePixel = (int)(sizeCM * ppc);
             if (!allow0 && sizePixel < 1) sizePixel = 1;
 
@@ -390,7 +391,7 @@ namespace BarcodeLib.Barcode
         /// </summary>
         public static float getSizeCM(int resolution, int sizePixel)
         {
-            int ppc = convertDPI2PPC(resolution);
+            float ppc = convertDPI2PPC(resolution);
             return (float)(sizePixel * 1.0d / ppc);
         }
 
@@ -408,8 +409,8 @@ namespace BarcodeLib.Barcode
         /// </summary>
         public static float getSystemResolution()
         {
-            Bitmap image = new System.Drawing.Bitmap(1000, 1000);
-            return image.HorizontalResolution;
+            using (Bitmap image = new System.Drawing.Bitmap(1000, 1000))
+                return image.HorizontalResolution;
         }
     }
 }
