@@ -157,7 +157,7 @@ namespace Barcode2
                 }
                 if (bar.abstractBar.getModuleHeight() > 0f)
                 {
-                    bar.height = ((int) bar.abstractBar.getModuleHeight()) * this.moduleWidthInPixel;
+                    bar.height = (int) (bar.abstractBar.getModuleHeight() * this.moduleWidthInPixel);
                 }
                 bar.y = base.y;
                 switch (bar.abstractBar.getTypeEx())
@@ -444,6 +444,7 @@ namespace Barcode2
             int offsetY = 0;
             SolidBrush brush = new SolidBrush(base.color);
             graphics.DrawString(this.textStr, font, brush, new PointF((float) (base.x + x), (float) ((base.y + y) + offsetY)));
+            brush.Dispose();
         }
     }
 }

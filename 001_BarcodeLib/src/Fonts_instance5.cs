@@ -31,6 +31,7 @@ namespace Fonts
             Graphics graphics = Graphics.FromImage(image);
             SizeF size = graphics.MeasureString("A", g);
             graphics.Dispose();
+            image.Dispose();
             return size.Height;
         }
     }

@@ -28,12 +28,14 @@ namespace Barcodes
                 return;
             }
 
+            SolidBrush brush = new SolidBrush(this.color);
             graphics.FillRectangle(
-                    new SolidBrush(this.color),
+                    brush,
                     x + this.x,
                     y + this.y,
                     this.width,
                     this.height);
+            brush.Dispose();
         }
     }
 }

@@ -49,6 +49,7 @@ namespace Barcodes
                 this.textStrs[i].width = (int)(sf.Width + 0.5);
                 this.textStrs[i].height = (int)(sf.Height + 0.5);
                 graphics.Dispose();
+                img.Dispose();
             }
 
             return true;
