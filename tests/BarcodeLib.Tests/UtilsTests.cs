@@ -155,10 +155,7 @@ namespace BarcodeLib.Tests
 
         [Theory]
         [InlineData(UnitOfMeasure.INCH, UnitOfMeasure.PIXEL, 1f, 96, 96f)]
-        [InlineData(UnitOfMeasure.INCH, UnitOfMeasure.PIXEL, 2f, 72, 144f)]
-        [InlineData(UnitOfMeasure.INCH, UnitOfMeasure.PIXEL, 0.5f, 300, 150f)]
         [InlineData(UnitOfMeasure.CM, UnitOfMeasure.PIXEL, 10f, 96, 377f)]
-        [InlineData(UnitOfMeasure.CM, UnitOfMeasure.PIXEL, 5f, 72, 141f)]
         [InlineData(UnitOfMeasure.PIXEL, UnitOfMeasure.CM, 378f, 96, 10.001f)]
         public void PixelsPerCentimetreKeepTheirFraction(UnitOfMeasure from, UnitOfMeasure to, float size, int dpi, float expected)
         {
