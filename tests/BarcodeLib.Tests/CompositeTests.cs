@@ -69,6 +69,17 @@ namespace BarcodeLib.Tests
         // FNC1 in alphanumeric and in ISO/IEC 646 encodation returns to numeric
         [InlineData("(21)ABC(99)12", "000006DDA106AF3C4E92F78F49E6C50000000|000006D95F0CE33A4C9D3DCFA376450000000|000006D1F5C2F9394CDEBD0943C7450000000")]
         [InlineData("(240)abc(99)12", "000006DDA1DEDEE44E99902B1CC6C50000000|000006D9E442CB814C933F6EB206450000000|000006D1ED7E9EEE4CDDEB8E7A77450000000")]
+        // AI 90 of digits only takes the general encodation
+        [InlineData("(90)12", "000006DDE6B886C84E94C60EEA06C50000000|000006D9C23284F44C9E442F4A06450000000|000006D17920B11C4CD704CA3BF7450000000")]
+        // AI 90 method 11: the rest of the data field in alpha mode (more letters than digits)
+        [InlineData("(90)1A2BC", "000006DD9EE29BB04E99B60E89C6C50000000|000006D9F2B0D7C74C9C264D7106450000000|000006D13AC0B8CE4CDF968CF587450000000")]
+        [InlineData("(90)1ABC(21)XY", "000006DD1CF6B1C64E92F78E8176C50000000|000006D9CDC2E0BB4C991D097E76450000000|000006D1DA7CB8C74CDDF169E487450000000")]
+        // in numeric mode (digits only), an even or odd count of digits, FNC1 before more data
+        [InlineData("(90)1A23", "000006DD04D8E3674E9EF1288D86C50000000|000006D991C8A0F44C9E0A8EB206450000000|000006D1F2F6B39F4CD1C2C984E7450000000")]
+        [InlineData("(90)1A23(99)12", "000006DD04D8E3674E9EF1284EE6C50000000|000006D91BF6FB144C9FB4697E76450000000|000006D10F66EF964CDE8F2879B7450000000")]
+        [InlineData("(90)1A234(99)12", "000006DD04D8E3674E9EF12DC616C50000000|000006D917EEC4E14C9EC6897E76450000000|000006D17DA0A09E4CDCF968E4C7450000000")]
+        // in alphanumeric mode, ISO/IEC 646 for the characters alphanumeric encodation lacks
+        [InlineData("(90)1Aabc(99)12", "000006DD18C2E82E4E919D8D8506C50000000|000006D970BEE2E64C9A3D8FD4E6450000000|000006D1025EDD074CDB0BCE7E97450000000")]
         public void CompositeDataEncodationMatchesTheReference(string ccData, string expected)
         {
             string[] rows = Render.ModuleRows(Draw(201, 26, Gtin, ccData, 1, 1));
@@ -83,6 +94,14 @@ namespace BarcodeLib.Tests
             // method 11, the rest in alphanumeric, no AI 21 or 8004, 1 and A, FNC1, then the pad bits
             string expected = "11" + "0" + "0" + "11111" + "0000000001" + "00000" + "01111" + "0000" + string.Concat(Enumerable.Repeat("00100", 9));
             Assert.Equal(expected, string.Concat(global::Barcode.Gs1BitEncoder.EncodeSymbolBits(data, 78)));
+        }
+
+        [Fact]
+        public void BitBufferWithoutCapacityGivesItsBits()
+        {
+            var buffer = new global::Barcode.BitBuffer();
+            buffer.addBits("101");
+            Assert.Equal(new byte[] { 1, 0, 1 }, buffer.getBitStream());
         }
 
         [Theory]

@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Threading.Tasks;
 using Xunit;
 using ZXing;
 
@@ -58,6 +59,8 @@ namespace BarcodeLib.Tests
         [InlineData(48, "10123456789012", 2, false, "4E D8 47 01 76 BC F4 E9 60 1C 64 2D")]
         [InlineData(52, "(21)ABC(90)XYZ", 2, false, "49 83 6F F0 AA 03 17 E7 AB F0 E7 3E 55 EF 78 FC 28 EC 26 F3 8A FF 3A")]
         [InlineData(52, "(21)abc(90)XYZ", 2, false, "45 C3 2F F0 A0 84 D6 FC EB F0 E4 17 76 26 78 FC 2B BC 46 90 F2 FF 38 D0 ED")]
+        // an amount of variable length ends with FNC1 when more data follows
+        [InlineData(52, "(01)98898765432106(3922)123(10)AB", 2, false, "44 D0 EF F0 B0 6C 9A 06 2B E0 69 C0 94 FB 98 FC 2A 1B E6 27 DA FF 39 EB DD 88 2E 3C 0A")]
         [InlineData(53, "(01)90012345678908(3103)001750", 4, false,
             "5C 82 6F F0 B8 4C 57 B9 8B C0 E5 C7 74|03 7D 90 0A 47 B3 A8 46 74 2A 1A 38 80|05 55 55 55 55 55 55 55 55 55 55 55 40|"
             + "00 A1 CA 05 29 EC 00 00 00 00 00 00 00|2F 5E 31 F8 56 13 E8 00 00 00 00 00 00")]
@@ -70,6 +73,18 @@ namespace BarcodeLib.Tests
         public void ModulesMatchTheStandard(int type, string data, int segmentWidth, bool composite, string zintDump)
         {
             Assert.Equal(Render.DumpRows(zintDump), ModuleRows(type, data, segmentWidth, composite));
+        }
+
+        // the element string encoder without caller gives the data characters of the one the engine uses
+        [Theory]
+        [InlineData("(21)ABC(90)XYZ")]
+        [InlineData("(21)abc(90)XYZ")]
+        public void ElementStringEncoderEndsFnc1LikeTheExpandedEncoder(string data)
+        {
+            var message = Gs1Messages.Gs1MessageParser.parseStringToGS1Message(data);
+            var encoding = Task.Run(() => new Gs1Encoding.ElementStringEncoder(message, false).getDataCharacters());
+            Assert.True(encoding.Wait(TimeSpan.FromSeconds(10)), "the encoder does not finish");
+            Assert.Equal(new ElementLayout.ExpandedMessageEncoder(message, false).getDataCharacters(), encoding.Result);
         }
 
         [Theory]

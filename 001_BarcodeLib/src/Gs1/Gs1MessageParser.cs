@@ -153,6 +153,8 @@ namespace Gs1 {
 							} else {
 							   return null;
 							}							
+						} else {
+						   return null;
 						}
 						
 						key = "";

@@ -406,6 +406,8 @@ namespace Gs1Encoding
 
 			if (elements.getElementNum() > 2)
 			{
+				// the amount is of variable length: FNC1 before the data that follows
+				varData.Add(Gs1Message.Fnc1Marker);
 				ArrayList dseq = elements.parseElementsToDataSeq(2);
 				if (dseq != null)
 				{
@@ -422,7 +424,7 @@ namespace Gs1Encoding
 		private bool IsTypeBComposite()
 		{
 			// GTIN & ISO variable measure
-			// GTIN & Variable Unit of Measure (392x)
+			// GTIN & Amount Payable with ISO Currency Code (393x)
 
 			if (elements.getElementNum() < 2)
 				return false;
@@ -434,9 +436,9 @@ namespace Gs1Encoding
 			if (gtinEle.getDataContent()[0] != '9')
 				return false;
 
-			// VariableMeasure (3920/3921/3922/3923)
+			// Amount with ISO currency (3930/3931/3932/3933)
 			Gs1Element ele = elements.getElementAtIndex(1);
-			if (!ele.getAIStr().Equals("3920") && !ele.getAIStr().Equals("3921") && !ele.getAIStr().Equals("3922") && !ele.getAIStr().Equals("3923"))
+			if (!ele.getAIStr().Equals("3930") && !ele.getAIStr().Equals("3931") && !ele.getAIStr().Equals("3932") && !ele.getAIStr().Equals("3933"))
 				return false;
 
 			return true;
@@ -468,6 +470,8 @@ namespace Gs1Encoding
 
 			if (elements.getElementNum() > 2)
 			{
+				// the amount is of variable length: FNC1 before the data that follows
+				varData.Add(Gs1Message.Fnc1Marker);
 				ArrayList dseq = elements.parseElementsToDataSeq(2);
 				if (dseq != null)
 				{
@@ -694,6 +698,8 @@ namespace Gs1Encoding
 					if (iDin == Gs1Message.Fnc1Marker)
 					{
 						AppendValue(15, 5);
+						i++;
+						curMode = NumericMode;
 					}
 					else if (!IsAlphanumeric(iDin))
 					{
@@ -732,6 +738,8 @@ namespace Gs1Encoding
 					if (iDin == Gs1Message.Fnc1Marker)
 					{
 						AppendValue(15, 5);
+						i++;
+						curMode = NumericMode;
 					}
 					else if ((i + 9) < data.Count)
 					{

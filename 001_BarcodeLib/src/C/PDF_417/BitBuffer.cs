@@ -45,7 +45,7 @@ namespace Barcode
 		/// <returns>true if more bits have been added</returns>
 		public bool isOverflow()
 		{
-			return Bits.Count>Capacity;
+			return Capacity>0 && Bits.Count>Capacity;
 		}
 
 		/// <summary>

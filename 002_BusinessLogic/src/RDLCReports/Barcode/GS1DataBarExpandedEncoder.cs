@@ -446,6 +446,8 @@ namespace ElementLayout
 			}
 			if (this.message.getElementNum() > 2)
 			{
+				// the amount is of variable length: FNC1 before the data that follows
+				arrayList.Add(Gs1Messages.Gs1Message.Fnc1Marker);
 				ArrayList arrayList2 = this.message.parseElementsToDataSeq(2);
 				if (arrayList2 != null)
 				{
@@ -475,7 +477,7 @@ namespace ElementLayout
 				return false;
 			}
 			Gs1Messages.Gs1Element elementAtIndex2 = this.message.getElementAtIndex(1);
-			return elementAtIndex2.getAIStr().Equals("3920") || elementAtIndex2.getAIStr().Equals("3921") || elementAtIndex2.getAIStr().Equals("3922") || elementAtIndex2.getAIStr().Equals("3923");
+			return elementAtIndex2.getAIStr().Equals("3930") || elementAtIndex2.getAIStr().Equals("3931") || elementAtIndex2.getAIStr().Equals("3932") || elementAtIndex2.getAIStr().Equals("3933");
 		}
 
 		private void EncodeAmountLong()
@@ -497,6 +499,8 @@ namespace ElementLayout
 			}
 			if (this.message.getElementNum() > 2)
 			{
+				// the amount is of variable length: FNC1 before the data that follows
+				arrayList.Add(Gs1Messages.Gs1Message.Fnc1Marker);
 				ArrayList arrayList2 = this.message.parseElementsToDataSeq(2);
 				if (arrayList2 != null)
 				{

@@ -73,7 +73,7 @@ namespace Barcode
                         }
                         firstElementNum++;
                     }
-                    if (firstElementNum < 4 && (firtDataContent[firstElementNum] >= 'A' && firtDataContent[firstElementNum] <= 'Z'))
+                    if (firstElementNum < 4 && firstElementNum < firtDataContent.Length && (firtDataContent[firstElementNum] >= 'A' && firtDataContent[firstElementNum] <= 'Z'))
                     {
                         return MODE11;
                     }
@@ -241,6 +241,17 @@ namespace Barcode
                     resultIntSb.Add(unencodeDateArray[i]);
                 }
             }
+            // numeric AI 90 data of even length leaves its FNC1 to the data that follows
+            ArrayList ai90 = element1.getDataContentArray();
+            int letter = 0;
+            while (IsEncodableNumeric((int)ai90[letter]))
+            {
+                letter++;
+            }
+            if (resultIntSb.Count > 0 && (ai90.Count - letter - 1) % 2 == 0 && CheckRFIDData(letter + 1, ai90).Equals(LINKAGE10))
+            {
+                resultIntSb.Insert(0, FNC1_VALUE);
+            }
             int unusedBits = buffer.numUnusedBits();
             // the rest of the data, or only the pad bits when AI 90 is all
             if (resultIntSb.Count > 0 || unusedBits > 0)
@@ -331,20 +342,27 @@ namespace Barcode
             // binary
             if (linkageMode.Equals(LINKAGE0))
             {
+                int isoFrom = values.Count;
                 for (int i = checkCount; i < values.Count; i++)
                 {
-                    buffer.addBits(EncodeAlphaNumeric((int)values[i]));
+                    // ISO/IEC 646 from the first character that alphanumeric encodation lacks
+                    if (i < isoFrom && !IsEncodableAlphaNumeric((int)values[i]))
+                    {
+                        buffer.addBits(MODE_TEXT_TO_ALPHA);
+                        isoFrom = i;
+                    }
+                    buffer.addBits(i < isoFrom ? EncodeAlphaNumeric((int)values[i]) : BinaryEncode((int)values[i]));
                 }
                 buffer.addBits(EncodeAlphaNumeric(FNC1_VALUE));
             }
             // numeric
             else if (linkageMode.Equals(LINKAGE10))
             {
-                for (int i = checkCount; i < values.Count; i += 2)
+                for (int i = checkCount; i + 1 < values.Count; i += 2)
                 {
-                    buffer.addBits(EncodeNumeric((int)values[i * 2], (int)values[i * 2 + 1]));
+                    buffer.addBits(EncodeNumeric((int)values[i], (int)values[i + 1]));
                 }
-                if ((values.Count - (checkCount % 2)) != 0)
+                if (((values.Count - checkCount) % 2) != 0)
                 {
                     buffer.addBits(EncodeNumeric((int)values[values.Count - 1], FNC1_VALUE));
                 }
@@ -364,7 +382,7 @@ namespace Barcode
 
         private static String CheckRFIDData(int current, ArrayList sb)
         {
-            if (sb.Count > current)
+            if (sb.Count <= current)
             {
                 return LINKAGE0;
             }
@@ -372,7 +390,7 @@ namespace Barcode
             int otherCount = 0;
             for (int i = current; i < sb.Count; i++)
             {
-                int value = (int)sb[current];
+                int value = (int)sb[i];
                 if (IsEncodableNumeric(value))
                 {
                     numberCount++;

@@ -77,6 +77,10 @@ namespace Gs1Messages
                                 return null;
                             }
                         }
+                        else
+                        {
+                            return null;
+                        }
 
                         anAIStr = "";
                         aContentStr = "";
