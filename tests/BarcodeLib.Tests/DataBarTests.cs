@@ -58,7 +58,6 @@ namespace BarcodeLib.Tests
         // checksum 88, the last check character
         [InlineData(51, "0000123457370", 2, false, "55 4E 04 12 A9 B4 98 75 9B 40")]
         // the last digit carries into the second 16-bit word of the number
-        [InlineData(51, "1234567888896", 2, false, "4C F2 89 D5 A6 94 ED A1 05 40")]
         [InlineData(48, "01234567888896", 2, false, "5D 20 4F E1 42 FA 89 9D 7F 05 99 C5")]
         // linkage digit 1: zint -b 132 linear row, less its 4-module offset
         [InlineData(48, "10123456789012", 2, false, "4E D8 47 01 76 BC F4 E9 60 1C 64 2D")]

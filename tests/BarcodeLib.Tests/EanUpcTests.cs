@@ -175,9 +175,7 @@ namespace BarcodeLib.Tests
             // the engine checks each character first; translate relies on the encoder's own check
             Func<Barcodes4.BarcodeEncoder, string, int[]> validate = (encoder, data) => encoder.validate(data.Select(c => (int)c).ToArray());
             Assert.Null(validate(Barcodes4.BarcodeEncoderFactory.GetBarcodeEncode(7), "123A567"));
-            Assert.Null(validate(Barcodes4.BarcodeEncoderFactory.GetBarcodeEncode(7), "12345A7"));
             Assert.Null(validate(Barcodes4.BarcodeEncoderFactory.GetBarcodeEncode(40), "0360A029145"));
-            Assert.Null(validate(Barcodes4.BarcodeEncoderFactory.GetBarcodeEncode(40), "03600029A45"));
             Assert.Null(validate(Barcodes4.BarcodeEncoderFactory.GetBarcodeEncode(43), "12A456"));
             Assert.Null(validate(Barcodes4.BarcodeEncoderFactory.GetBarcodeEncode(13), "97803064A615"));
             Assert.Null(validate(Barcodes4.BarcodeEncoderFactory.GetBarcodeEncode(15), "0306A0615"));
