@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
+using System.Linq;
 using BarcodeLib.Barcode;
 using BarcodeLib.Barcode.RDLCReports;
 using Xunit;
@@ -78,6 +79,20 @@ namespace BarcodeLib.Tests
             Assert.Equal("]d2", result.ResultMetadata[ResultMetadataType.SYMBOLOGY_IDENTIFIER]);
             // ZXing.Net reads the leading FNC1 as a group separator too
             Assert.Equal("\u001d0112345678901231" + "10ABC\u001d21XYZ", result.Text);
+        }
+
+        [Fact]
+        public void BracketedIdentifiersAreMarkedAtTheirSequencePositions()
+        {
+            var message = new Barcodes3.BarcodeMessage();
+            message.getFeatureSupport().setFNC1In1stPos(true);
+            message.SetMessage("(01)12345678901231(10)ABC(1)X", "", "");
+            // the marker of (10) follows the marker of (01), its two digits and fourteen data digits
+            var items = message.getCtrlFuncMgr().getCtrlItems(Barcodes3.BarcodeMessage.NumericCtrl2);
+            Assert.Equal(new[] { 0, 17 }, items.Select(item => item.getPos()));
+            Assert.Equal(Barcodes3.BarcodeMessage.NumericCtrl2, message.getMsgValSeq()[17]);
+            // (1) is no identifier and gets no item
+            Assert.Empty(message.getCtrlFuncMgr().getCtrlItems(0));
         }
 
         [Fact]

@@ -317,7 +317,8 @@ namespace Barcodes3
 								marker = NumericCtrl7;
 								break;
 						}
-						ctrlFuncMgr.addCtrlItem(marker, 0, i);
+						if (marker != 0)
+							ctrlFuncMgr.addCtrlItem(marker, 0, count);
 					}
 					catch (Exception)
 					{
