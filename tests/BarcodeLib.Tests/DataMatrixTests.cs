@@ -71,6 +71,17 @@ namespace BarcodeLib.Tests
             Assert.Equal("A~066C", Read(barcode.drawBarcode()));
         }
 
+        [Theory]
+        // ~7000007 is ECI 7, ISO/IEC 8859-5, where 0xC0 is the Cyrillic letter Er
+        [InlineData(DataMatrixEncoding.ASCII, "1~70000072\u00c0", "12\u0420")]
+        [InlineData(DataMatrixEncoding.C40, "~7000007ABCD\u00c0", "ABCD\u0420")]
+        [InlineData(DataMatrixEncoding.TEXT, "~7000007abc\u00c0", "abc\u0420")]
+        public void EciTakesEffectWhereItStands(DataMatrixEncoding encoding, string data, string expected)
+        {
+            var barcode = new DataMatrix { Data = data, Encoding = encoding };
+            Assert.Equal(expected, Read(barcode.drawBarcode()));
+        }
+
         [Fact]
         public void Fnc1FirstPositionEncodesGs1Data()
         {

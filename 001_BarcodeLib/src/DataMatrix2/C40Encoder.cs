@@ -43,8 +43,10 @@ namespace DataMatrix2
                 if (eciItem != null)
                 {
                     int[] eciCodewords = EciCodewords.getECICodewordSeq(eciItem.getValue());
+                    result[++pos] = 254;
                     Array.Copy(eciCodewords, 0, result, pos + 1, eciCodewords.Length);
                     pos += eciCodewords.Length;
+                    result[++pos] = CodewordTools.C40LatchCodeword;
                 }
                 int packed = values[triplet * 3] * 1600 + values[triplet * 3 + 1] * 40 + values[triplet * 3 + 2] + 1;
                 result[++pos] = packed / 256;

@@ -38,6 +38,7 @@ namespace DataMatrix2 {
                 }
 
                 if( i < aLength - 1 &&
+                    eci.getECICtrlItem( aOffset + i + 1 ) == null &&
                     aMsg[ aOffset + i ] >= 48 &&
                     aMsg[ aOffset + i ] <= 57 &&
                     aMsg[ aOffset + i + 1 ] >= 48 &&
