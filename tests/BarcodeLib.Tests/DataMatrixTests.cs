@@ -52,6 +52,30 @@ namespace BarcodeLib.Tests
             Assert.Equal(data, Read(barcode.drawBarcode()));
         }
 
+        [Theory]
+        // the symbol sizes the look-ahead of ISO/IEC 16022 gives (zint --fast)
+        [InlineData("abc1234567890", 14)]
+        [InlineData("ORDER*12345*ITEM*678*BOX*9*/12 handle with care", 24)]
+        [InlineData("12345678PO*123*EA>REF*ABC*QTY*500*/20240101 fragile", 24)]
+        public void AutoEncodingLooksAheadFromTheCurrentCharacter(string data, int modules)
+        {
+            var barcode = new DataMatrix { Data = data, Encoding = DataMatrixEncoding.AUTO, ModuleSize = 3 };
+            Bitmap image = barcode.drawBarcode();
+            Assert.Equal(modules * 3, image.Width);
+            Assert.Equal(data, Read(image));
+        }
+
+        [Theory]
+        [InlineData("\u00fcQTY*BOX*PO*")]
+        [InlineData("a*>ABC*>ITEM*EA>XYZ>")]
+        // EDIFACT ends two codewords before the end of the symbol
+        [InlineData("?.=,;.=!!,!#a")]
+        public void AutoEncodingDecodesAcrossModeChanges(string data)
+        {
+            var barcode = new DataMatrix { Data = data, Encoding = DataMatrixEncoding.AUTO, IsThrowException = true };
+            Assert.Equal(data, Read(barcode.drawBarcode()));
+        }
+
         [Fact]
         public void RectangularFormatKeepsItsShape()
         {

@@ -19,6 +19,8 @@ namespace DataMatrix2
 
         private int edifactCharsInLastTriplet;
 
+        private int edifactUnlatchPos = -1;
+
         private int endMode = 1;
 
         public HighLevelEncoder()
@@ -68,6 +70,11 @@ namespace DataMatrix2
         public int getEDIFACT_charInLastTriplet()
         {
             return edifactCharsInLastTriplet;
+        }
+
+        public int getEdifactUnlatchPos()
+        {
+            return edifactUnlatchPos;
         }
 
         public void processMessage(BarcodeMessage userInput)
@@ -277,6 +284,10 @@ namespace DataMatrix2
                     edifactCharsInLastTriplet = 4;
                 }
             }
+            else if (count % 4 == 0)
+            {
+                edifactUnlatchPos = getLength() + 1 + count / 4 * 3;
+            }
             AddCodeword(CodewordTools.EdifactLatchCodeword);
             AddCodewords(encoded, false);
         }
@@ -299,8 +310,8 @@ namespace DataMatrix2
                     index++;
                     continue;
                 }
-                int nextMode = LookAheadMode(values, start + index, end);
-                if (nextMode != currentMode)
+                int nextMode = LookAheadMode(values, index, end);
+                if (nextMode != currentMode && (nextMode != 4 || IsX12(values[index])) && (nextMode != 5 || IsEdifact(values[index])))
                 {
                     currentMode = nextMode;
                     break;
@@ -318,7 +329,7 @@ namespace DataMatrix2
                 {
                     continue;
                 }
-                int nextMode = LookAheadMode(values, start + index, end);
+                int nextMode = LookAheadMode(values, index, end);
                 if (nextMode != currentMode)
                 {
                     currentMode = nextMode;
@@ -337,7 +348,7 @@ namespace DataMatrix2
                 {
                     continue;
                 }
-                int nextMode = LookAheadMode(values, start + index, end);
+                int nextMode = LookAheadMode(values, index, end);
                 if (nextMode != currentMode)
                 {
                     currentMode = nextMode;
@@ -354,8 +365,8 @@ namespace DataMatrix2
             {
                 if (!IsX12(values[index]))
                 {
-                    int nextMode = LookAheadMode(values, start + index, end);
-                    if (nextMode != currentMode)
+                    int nextMode = LookAheadMode(values, index, end);
+                    if (nextMode != currentMode && (nextMode != 5 || IsEdifact(values[index])))
                     {
                         currentMode = nextMode;
                         break;
@@ -374,8 +385,8 @@ namespace DataMatrix2
             {
                 if (!IsEdifact(values[index]))
                 {
-                    int nextMode = LookAheadMode(values, start + index, end);
-                    if (nextMode != currentMode)
+                    int nextMode = LookAheadMode(values, index, end);
+                    if (nextMode != currentMode && (nextMode != 4 || IsX12(values[index])))
                     {
                         currentMode = nextMode;
                         break;
@@ -394,7 +405,7 @@ namespace DataMatrix2
             {
                 if (values[index] < 0 || values[index] > 255)
                 {
-                    int nextMode = LookAheadMode(values, start + index, end);
+                    int nextMode = LookAheadMode(values, index, end);
                     if (nextMode != currentMode)
                     {
                         currentMode = nextMode;
@@ -445,7 +456,7 @@ namespace DataMatrix2
             for (int index = start; index < end;)
             {
                 int value = values[index++];
-                asciiCost = ((!IsDigit(value)) ? ((!IsExtendedAscii(value)) ? (asciiCost + (float)Math.Floor(asciiCost) + 1f) : (asciiCost + (float)Math.Floor(asciiCost) + 2f)) : (asciiCost + 0.5f));
+                asciiCost = ((!IsDigit(value)) ? ((!IsExtendedAscii(value)) ? ((float)Math.Ceiling(asciiCost) + 1f) : ((float)Math.Ceiling(asciiCost) + 2f)) : (asciiCost + 0.5f));
                 c40Cost = ((!IsC40Native(value)) ? ((!IsExtendedAscii(value)) ? (c40Cost + 1.3333334f) : (c40Cost + 2.6666667f)) : (c40Cost + 0.6666667f));
                 textCost = ((!IsTextNative(value)) ? ((!IsExtendedAscii(value)) ? (textCost + 1.3333334f) : (textCost + 2.6666667f)) : (textCost + 0.6666667f));
                 x12Cost = ((!IsX12(value)) ? ((!IsExtendedAscii(value)) ? (x12Cost + 3.3333333f) : (x12Cost + 4.3333335f)) : (x12Cost + 0.6666667f));

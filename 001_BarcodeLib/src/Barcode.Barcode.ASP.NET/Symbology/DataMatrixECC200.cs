@@ -138,6 +138,8 @@ namespace DataMatrix2
 
         private int edifactCharCount = -1;//charCount of unlatched EDIFACT mode;
 
+        private int edifactUnlatchPos = -1;//position of an EDIFACT unlatch alone in its codeword before more data;
+
         public DataMatrixEncoder()
         {
             encodingType = 102;
@@ -199,6 +201,7 @@ namespace DataMatrix2
             Array.Copy(values, 0, codewordSeq, 0, codewordSeq.Length);
 
             endMode = sysEncoder.getEndMode();
+            edifactUnlatchPos = sysEncoder.getEdifactUnlatchPos();
             switch (endMode)
             {
                 case MODE_EDIFACT:
@@ -287,6 +290,12 @@ namespace DataMatrix2
                         codewordSeq = InsertUnlatch(codewordSeq, this.unlatchPos, NUM_OF_DATA_CODEWORDS[sizeMode]);
                     }
                     break;
+            }
+
+            //readers return to ASCII by themselves when two codewords or fewer are left, so an unlatch there would be read as data
+            if (codewordSeq.Length == NUM_OF_DATA_CODEWORDS[sizeMode] && edifactUnlatchPos == codewordSeq.Length - 2)
+            {
+                codewordSeq = RemoveUnlatch(codewordSeq, edifactUnlatchPos);
             }
 
             CodewordTools errCorrector = new CodewordTools();
