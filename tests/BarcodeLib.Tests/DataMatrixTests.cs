@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
+using System.Linq;
 using BarcodeLib.Barcode;
 using BarcodeLib.Barcode.RDLCReports;
 using Xunit;
@@ -51,6 +52,30 @@ namespace BarcodeLib.Tests
             Assert.Equal(data, Read(barcode.drawBarcode()));
         }
 
+        [Theory]
+        // the symbol sizes the look-ahead of ISO/IEC 16022 gives (zint --fast)
+        [InlineData("abc1234567890", 14)]
+        [InlineData("ORDER*12345*ITEM*678*BOX*9*/12 handle with care", 24)]
+        [InlineData("12345678PO*123*EA>REF*ABC*QTY*500*/20240101 fragile", 24)]
+        public void AutoEncodingLooksAheadFromTheCurrentCharacter(string data, int modules)
+        {
+            var barcode = new DataMatrix { Data = data, Encoding = DataMatrixEncoding.AUTO, ModuleSize = 3 };
+            Bitmap image = barcode.drawBarcode();
+            Assert.Equal(modules * 3, image.Width);
+            Assert.Equal(data, Read(image));
+        }
+
+        [Theory]
+        [InlineData("\u00fcQTY*BOX*PO*")]
+        [InlineData("a*>ABC*>ITEM*EA>XYZ>")]
+        // EDIFACT ends two codewords before the end of the symbol
+        [InlineData("?.=,;.=!!,!#a")]
+        public void AutoEncodingDecodesAcrossModeChanges(string data)
+        {
+            var barcode = new DataMatrix { Data = data, Encoding = DataMatrixEncoding.AUTO, IsThrowException = true };
+            Assert.Equal(data, Read(barcode.drawBarcode()));
+        }
+
         [Fact]
         public void RectangularFormatKeepsItsShape()
         {
@@ -70,6 +95,17 @@ namespace BarcodeLib.Tests
             Assert.Equal("A~066C", Read(barcode.drawBarcode()));
         }
 
+        [Theory]
+        // ~7000007 is ECI 7, ISO/IEC 8859-5, where 0xC0 is the Cyrillic letter Er
+        [InlineData(DataMatrixEncoding.ASCII, "1~70000072\u00c0", "12\u0420")]
+        [InlineData(DataMatrixEncoding.C40, "~7000007ABCD\u00c0", "ABCD\u0420")]
+        [InlineData(DataMatrixEncoding.TEXT, "~7000007abc\u00c0", "abc\u0420")]
+        public void EciTakesEffectWhereItStands(DataMatrixEncoding encoding, string data, string expected)
+        {
+            var barcode = new DataMatrix { Data = data, Encoding = encoding };
+            Assert.Equal(expected, Read(barcode.drawBarcode()));
+        }
+
         [Fact]
         public void Fnc1FirstPositionEncodesGs1Data()
         {
@@ -78,6 +114,20 @@ namespace BarcodeLib.Tests
             Assert.Equal("]d2", result.ResultMetadata[ResultMetadataType.SYMBOLOGY_IDENTIFIER]);
             // ZXing.Net reads the leading FNC1 as a group separator too
             Assert.Equal("\u001d0112345678901231" + "10ABC\u001d21XYZ", result.Text);
+        }
+
+        [Fact]
+        public void BracketedIdentifiersAreMarkedAtTheirSequencePositions()
+        {
+            var message = new Barcodes3.BarcodeMessage();
+            message.getFeatureSupport().setFNC1In1stPos(true);
+            message.SetMessage("(01)12345678901231(10)ABC(1)X", "", "");
+            // the marker of (10) follows the marker of (01), its two digits and fourteen data digits
+            var items = message.getCtrlFuncMgr().getCtrlItems(Barcodes3.BarcodeMessage.NumericCtrl2);
+            Assert.Equal(new[] { 0, 17 }, items.Select(item => item.getPos()));
+            Assert.Equal(Barcodes3.BarcodeMessage.NumericCtrl2, message.getMsgValSeq()[17]);
+            // (1) is no identifier and gets no item
+            Assert.Empty(message.getCtrlFuncMgr().getCtrlItems(0));
         }
 
         [Fact]
