@@ -334,6 +334,8 @@ namespace BarcodeCore {
         private bool generateBarcode() {
             barcodeAdapter.debugger.Record(Barcodes.DebugRecorder.RecordSpec, this);
             messageHandler.getFeatureSupport().setTilde(processTilde);
+            int fnc1Mode = this.fnc1Mode; // GS1-128 forces FNC1 for this render only
+            messageHandler.getFeatureSupport().setFNC1In1stPos(false);
 
             if(barcodeType == 26) {
                 fnc1Mode = 1;
