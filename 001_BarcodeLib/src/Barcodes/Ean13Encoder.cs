@@ -105,8 +105,8 @@ namespace Barcodes
         public sealed override BarElement[] translate(int[] codewordSeq)
         {
             /* count number of bar */
-            int barc = calcBarLength(codewordSeq);
-            BarElement[] bars = new BarElement[barc];
+            int barCount = calcBarLength(codewordSeq);
+            BarElement[] bars = new BarElement[barCount];
             for (int i = 0; i < bars.Length; i++)
             {
                 bars[i] = new BarElement();
@@ -182,31 +182,31 @@ namespace Barcodes
 
             //convert code-word-sequence to string
             string codewordStr = TextConverter.convertToString(codewordSeq);
-            TextSymbol[] retdd = new TextSymbol[3];
+            TextSymbol[] hriTexts = new TextSymbol[3];
             //left-side
-            retdd[0] = new TextSymbol();
-            retdd[0].textStr = codewordStr.Substring(1, 6);
-            retdd[0].startBarId = EdgeGuardPattern.Length;
-            retdd[0].stopBarId = retdd[0].startBarId + 6 * BarsPerDigit;
-            retdd[0].distanceX = 0;
-            retdd[0].distanceY = textMarginInPixel;
+            hriTexts[0] = new TextSymbol();
+            hriTexts[0].textStr = codewordStr.Substring(1, 6);
+            hriTexts[0].startBarId = EdgeGuardPattern.Length;
+            hriTexts[0].stopBarId = hriTexts[0].startBarId + 6 * BarsPerDigit;
+            hriTexts[0].distanceX = 0;
+            hriTexts[0].distanceY = textMarginInPixel;
             //right-side
-            retdd[1] = new TextSymbol();
-            retdd[1].textStr = codewordStr.Substring(7, 6);
-            retdd[1].startBarId = EdgeGuardPattern.Length + 6 * BarsPerDigit + MiddleGuardPattern.Length;
-            retdd[1].stopBarId = retdd[1].startBarId + 6 * BarsPerDigit;
-            retdd[1].distanceX = 0;
-            retdd[1].distanceY = textMarginInPixel;
+            hriTexts[1] = new TextSymbol();
+            hriTexts[1].textStr = codewordStr.Substring(7, 6);
+            hriTexts[1].startBarId = EdgeGuardPattern.Length + 6 * BarsPerDigit + MiddleGuardPattern.Length;
+            hriTexts[1].stopBarId = hriTexts[1].startBarId + 6 * BarsPerDigit;
+            hriTexts[1].distanceX = 0;
+            hriTexts[1].distanceY = textMarginInPixel;
             //leading digit(Under the left guard)
-            retdd[2] = new TextSymbol();
-            retdd[2].textStr = codewordStr.Substring(0, 1);
-            retdd[2].startBarId = 0;
-            retdd[2].stopBarId = EdgeGuardPattern.Length;
-            retdd[2].position = TextSymbol.TEXT_POSITION_BOTTOMLEFT;
-            retdd[2].distanceX = 2;
-            retdd[2].distanceY = textMarginInPixel;
+            hriTexts[2] = new TextSymbol();
+            hriTexts[2].textStr = codewordStr.Substring(0, 1);
+            hriTexts[2].startBarId = 0;
+            hriTexts[2].stopBarId = EdgeGuardPattern.Length;
+            hriTexts[2].position = TextSymbol.TEXT_POSITION_BOTTOMLEFT;
+            hriTexts[2].distanceX = 2;
+            hriTexts[2].distanceY = textMarginInPixel;
 
-            return retdd;
+            return hriTexts;
         }
 
     }

@@ -302,7 +302,7 @@ namespace Barcodes4
 		{
 			return typeSingleColor;
 		}
-		public bool isTypeSingelHeight()
+		public bool isTypeSingleHeight()
 		{
 			return typeSingleHeight;
 		}
@@ -411,7 +411,7 @@ namespace Barcodes4
 			return userDefined;
 		}
 
-		public Barcodes.BarElement[][] translate2D(int[] codewordSeqg)
+		public Barcodes.BarElement[][] translate2D(int[] codewordSeq)
 		{
 			return null;
 		}

@@ -628,11 +628,11 @@ namespace Checksum
 
             for (int i = 0; i < WordCount; i++)
             {
-                long memb = num.words[i];
+                long word = num.words[i];
 
                 for (int j = 0; j < 16; j++)
                 {
-                    temp[i * 16 + j] = (memb & (0x8000 >> j)) != 0 ? (byte) 1 : (byte) 0;
+                    temp[i * 16 + j] = (word & (0x8000 >> j)) != 0 ? (byte) 1 : (byte) 0;
                 }
             }
 
@@ -641,10 +641,10 @@ namespace Checksum
 
         public int getInt(int idx)
         {
-            return (int) ms_mask(words[idx]);
+            return (int) Low16Bits(words[idx]);
         }
 
-        private static long ms_mask(long value)
+        private static long Low16Bits(long value)
         {
             return value & 0xffff;
         }

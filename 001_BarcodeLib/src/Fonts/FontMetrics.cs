@@ -25,11 +25,11 @@ namespace Fonts
             return (int) Math.Ceiling((double) (scale * topMargin));
         }
 
-        private static float GetFontPixelHeight(Font g)
+        private static float GetFontPixelHeight(Font font)
         {
             Image image = new Bitmap(100, 100, PixelFormat.Format32bppArgb);
             Graphics graphics = Graphics.FromImage(image);
-            SizeF size = graphics.MeasureString("A", g);
+            SizeF size = graphics.MeasureString("A", font);
             graphics.Dispose();
             image.Dispose();
             return size.Height;

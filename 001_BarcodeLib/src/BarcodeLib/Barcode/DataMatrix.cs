@@ -56,7 +56,7 @@ namespace BarcodeLib.Barcode
         private System.Drawing.Imaging.ImageFormat _imageFormat;
         private bool _bIsThrowException;
 
-        private BarcodeRenderer _vb6Barcoder;
+        private BarcodeRenderer _renderer;
 
         private float _getModuleSetting(float settingValue, float defaultSettingValue)
         {
@@ -97,7 +97,7 @@ namespace BarcodeLib.Barcode
             _imageFormat = DefaultImageFormat;
             _bIsThrowException = DefaultIsThrowException;
 
-            _vb6Barcoder = new BarcodeRenderer();
+            _renderer = new BarcodeRenderer();
         }
 
         internal void BuildRenderer()
@@ -141,7 +141,7 @@ namespace BarcodeLib.Barcode
             {
                 barcoder = new BarcodeRenderer();
             }
-            _vb6Barcoder = barcoder;
+            _renderer = barcoder;
         }
 
         public byte[] drawBarcodeAsBytes()
@@ -161,36 +161,36 @@ namespace BarcodeLib.Barcode
         public void drawBarcode(System.Drawing.Graphics graphics)
         {
             this.BuildRenderer();
-            _vb6Barcoder.renderBarcode(graphics);
+            _renderer.renderBarcode(graphics);
         }
 
         public System.Drawing.Bitmap drawBarcode()
         {
             this.BuildRenderer();
-            return _vb6Barcoder.renderBarcode();
+            return _renderer.renderBarcode();
         }
 
         public void drawBarcode(String filename)
         {
             this.BuildRenderer();
-            _vb6Barcoder.setImageFormat(_imageFormat);
-            _vb6Barcoder.renderBarcode(filename);
+            _renderer.setImageFormat(_imageFormat);
+            _renderer.renderBarcode(filename);
         }
 
         public void drawBarcode(System.IO.Stream fileStream)
         {
             this.BuildRenderer();
-            _vb6Barcoder.renderBarcode(fileStream, _imageFormat);
+            _renderer.renderBarcode(fileStream, _imageFormat);
         }
 
         public int getGeneratedImageWidthInPixel()
         {
-            return _vb6Barcoder.getGeneratedBarcodeImageWidthInPixel();
+            return _renderer.getGeneratedBarcodeImageWidthInPixel();
         }
 
         public int getGeneratedImageHeightInPixel()
         {
-            return _vb6Barcoder.getGeneratedBarcodeImageHeightInPixel();
+            return _renderer.getGeneratedBarcodeImageHeightInPixel();
         }
 
         public string Data
