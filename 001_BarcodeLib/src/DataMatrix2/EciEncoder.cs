@@ -24,7 +24,7 @@ namespace DataMatrix2 {
 
             int[] buf = new int[ aLength * 2 + 1 + 10 ];
 
-            int nOctetPtrVer = 0;
+            int count = 0;
             for( int i = 0 ; i < aLength ; i++ ) {
                 Barcodes3.ControlItem eciCtrlItem = eci.getECICtrlItem( aOffset + i );
                 if( eciCtrlItem != null ) {
@@ -32,9 +32,9 @@ namespace DataMatrix2 {
                     System.Array.Copy( ECICodewordSeq,
                                        0,
                                        buf,
-                                       nOctetPtrVer + 1,
+                                       count + 1,
                                        ECICodewordSeq.Length );
-                    nOctetPtrVer += ECICodewordSeq.Length;
+                    count += ECICodewordSeq.Length;
                 }
 
                 if( i < aLength - 1 &&
@@ -44,26 +44,26 @@ namespace DataMatrix2 {
                     aMsg[ aOffset + i + 1 ] >= 48 &&
                     aMsg[ aOffset + i + 1 ] <= 57 ) {
                     //--- NUMERIC DOUBLE DIGITS ---
-                    int nDecScore = ( aMsg[ aOffset + i ] - 47 - 1 ) * 10 + ( aMsg[ aOffset + i + 1 ] - 47 - 1 );
-                    buf[ ++nOctetPtrVer ] = nDecScore + 130;
+                    int digitPair = ( aMsg[ aOffset + i ] - 47 - 1 ) * 10 + ( aMsg[ aOffset + i + 1 ] - 47 - 1 );
+                    buf[ ++count ] = digitPair + 130;
                     i++;
                 } else {
                     int c = aMsg[ aOffset + i ];
 
                     if( c < 0x80 ) {
                         //--- ASCII VALUE ---
-                        buf[ ++nOctetPtrVer ] = c + 1;
+                        buf[ ++count ] = c + 1;
                     } else if( c < 0x100 ) {
                         //--- EXTEND ASCII ---
-                        buf[ ++nOctetPtrVer ] = CodewordTools.UpperShiftCodeword;
-                        buf[ ++nOctetPtrVer ] = c - 0x80 + 1;
+                        buf[ ++count ] = CodewordTools.UpperShiftCodeword;
+                        buf[ ++count ] = c - 0x80 + 1;
                     } else if( c == 1704128 + 96 ) {
                         //--- GS1 FNC1 ---
-                        buf[ ++nOctetPtrVer ] = 232;
+                        buf[ ++count ] = 232;
                     }
                 }
             }
-            buf[ 0 ] = nOctetPtrVer;
+            buf[ 0 ] = count;
             return buf;
         }
  

@@ -260,8 +260,8 @@ namespace Gs1Encoding
 				return false;
 			try
 			{
-				int _temp = Int32.Parse(ele2.getDataContent());
-				if (_temp > 32767)
+				int netWeight = Int32.Parse(ele2.getDataContent());
+				if (netWeight > 32767)
 					return false;
 			}
 			catch (Exception)
@@ -311,11 +311,11 @@ namespace Gs1Encoding
 			Gs1Element ele2 = elements.getElementAtIndex(1);
 			try
 			{
-				int eleVal_0;
+				int weight;
 				if (ele2.getAIStr().Equals("3202"))
 				{
-					eleVal_0 = Int32.Parse(ele2.getDataContent());
-					if (eleVal_0 > 9999)
+					weight = Int32.Parse(ele2.getDataContent());
+					if (weight > 9999)
 						return false;
 				}
 				else if (ele2.getAIStr().Equals("3203"))
@@ -550,11 +550,11 @@ namespace Gs1Encoding
 			// n1 + first 5 digit of n2
 			Gs1Element nEle = elements.getElementAtIndex(1);
 			int val = 0;
-			int _temp;
+			int decimalPlaces;
 			try
 			{
-				_temp = nEle.getAIStr()[3] - '0';
-				val += _temp * 100000; // N1
+				decimalPlaces = nEle.getAIStr()[3] - '0';
+				val += decimalPlaces * 100000; // N1
 				val += Int32.Parse(nEle.getDataContent()) % 100000; // N2
 			}
 			catch (Exception) { }
@@ -585,26 +585,25 @@ namespace Gs1Encoding
 
 			for (int i = 0; i < str.Length; i++)
 			{
-				byte _tb = (str[i] == '0') ? (byte)0 : (byte)1;
-				bits.Add(_tb);
+				bits.Add((str[i] == '0') ? (byte)0 : (byte)1);
 			}
 		}
 
 		/// <summary>
 		/// Converts int to bits.
 		/// </summary>
-		private void AppendValue(int val, int rSize)
+		private void AppendValue(int val, int bitCount)
 		{
-			byte[] tbs = new byte[rSize];
-			for (int i = 0; i < rSize; i++)
+			byte[] valueBits = new byte[bitCount];
+			for (int i = 0; i < bitCount; i++)
 			{
-				tbs[rSize - 1 - i] = (byte)(val % 2);
+				valueBits[bitCount - 1 - i] = (byte)(val % 2);
 				val /= 2;
 			}
 
-			for (int i = 0; i < rSize; i++)
+			for (int i = 0; i < bitCount; i++)
 			{
-				bits.Add(tbs[i]);
+				bits.Add(valueBits[i]);
 			}
 		}
 
@@ -622,8 +621,7 @@ namespace Gs1Encoding
 		{
 			for (int i = 1; i < 12; i += 3)
 			{
-				int _temp = (str[i] - '0') * 100 + (str[i + 1] - '0') * 10 + (str[i + 2] - '0');
-				AppendValue(_temp, 10);
+				AppendValue((str[i] - '0') * 100 + (str[i + 1] - '0') * 10 + (str[i + 2] - '0'), 10);
 			}
 		}
 
@@ -694,14 +692,14 @@ namespace Gs1Encoding
 				}
 				else if (curMode == AlphanumericMode)
 				{ // text upper case
-					int iDin = (int)data[i];
-					if (iDin == Gs1Message.Fnc1Marker)
+					int ch = (int)data[i];
+					if (ch == Gs1Message.Fnc1Marker)
 					{
 						AppendValue(15, 5);
 						i++;
 						curMode = NumericMode;
 					}
-					else if (!IsAlphanumeric(iDin))
+					else if (!IsAlphanumeric(ch))
 					{
 						curMode = IsoMode;
 						AppendValue(4, 5);
@@ -726,16 +724,16 @@ namespace Gs1Encoding
 						}
 						else
 						{
-							AppendAlphanumeric(iDin);
+							AppendAlphanumeric(ch);
 							i++;
 						}
 					}
 				}
 				else if (curMode == IsoMode)
 				{ // text lower case
-					int iDin = (int)data[i];
+					int ch = (int)data[i];
 
-					if (iDin == Gs1Message.Fnc1Marker)
+					if (ch == Gs1Message.Fnc1Marker)
 					{
 						AppendValue(15, 5);
 						i++;
@@ -756,7 +754,7 @@ namespace Gs1Encoding
 						}
 						else
 						{
-							AppendIsoChar(iDin);
+							AppendIsoChar(ch);
 							i++;
 						}
 					}
@@ -779,13 +777,13 @@ namespace Gs1Encoding
 							}
 							else
 							{
-								AppendIsoChar(iDin);
+								AppendIsoChar(ch);
 								i++;
 							}
 						}
 						else
 						{
-							AppendIsoChar(iDin);
+							AppendIsoChar(ch);
 							i++;
 						}
 					}
@@ -884,8 +882,7 @@ namespace Gs1Encoding
 		{
 			for (int i = 0; i < len; i++)
 			{
-				int _tmp = (int)data[index + i];
-				if (!IsDigit(_tmp))
+				if (!IsDigit((int)data[index + i]))
 					return false;
 			}
 
@@ -915,8 +912,7 @@ namespace Gs1Encoding
 		{
 			for (int i = 0; i < len; i++)
 			{
-				int _tmp = (int)data[index + i];
-				if (!IsAlphanumeric(_tmp))
+				if (!IsAlphanumeric((int)data[index + i]))
 					return false;
 			}
 
