@@ -13,7 +13,7 @@ namespace Barcodes2
         // the factor on the size of the wide space to the inter-character space
         private static int wsToIcSpFactor = 2;
         // the number of narrow bar/space in a character
-        private static int narInCharNum = 9;
+        private static int elementsPerChar = 9;
 
         /**
 		 * supported characters, each character has a value (see below)
@@ -40,7 +40,7 @@ namespace Barcodes2
         /// <summary>
         /// Patterns for each supported symbol.
         /// </summary>
-        private static readonly int[][] charEncPatten = {
+        private static readonly int[][] charPatterns = {
             new int[] { narBarFactor, wbToIcSpFactor, narBarFactor,
                 wsToIcSpFactor, narSpFactor, wbToIcSpFactor, narSpFactor,
                 wbToIcSpFactor, narBarFactor },
@@ -172,7 +172,7 @@ namespace Barcodes2
                 wsToIcSpFactor, narBarFactor }
         };
 
-        private static readonly int[] startStopPatten = { narBarFactor, narSpFactor,
+        private static readonly int[] startStopPattern = { narBarFactor, narSpFactor,
 						narBarFactor, wbToIcSpFactor,
 						wsToIcSpFactor, wbToIcSpFactor,
 						wsToIcSpFactor, wbToIcSpFactor,
@@ -261,7 +261,7 @@ namespace Barcodes2
         /// <returns></returns>
         public override Barcodes.BarElement[] translate(int[] codewordSeq)
         {
-            Barcodes.BarElement[] oneDimenBarSeq = new Barcodes.BarElement[calMasterOneDimenBarListLen(codewordSeq)];
+            Barcodes.BarElement[] oneDimenBarSeq = new Barcodes.BarElement[countBarElements(codewordSeq)];
             for (int i = 0; i < oneDimenBarSeq.Length; i++)
             {
                 oneDimenBarSeq[i] = new Barcodes.BarElement();
@@ -270,22 +270,22 @@ namespace Barcodes2
             int filledSize = 0;
 
             // start character
-            filledSize = fillPatten(oneDimenBarSeq, filledSize, startStopPatten,
+            filledSize = fillPattern(oneDimenBarSeq, filledSize, startStopPattern,
                     false);
 
             // every symbol will be translated into a sequence of 1D bar code
             for (int i = 0; i < codewordSeq.Length; i++)
             {
                 int val = this.getValue(codewordSeq[i]);
-                if (val < charEncPatten.Length)
+                if (val < charPatterns.Length)
                 {
-                    filledSize = fillPatten(oneDimenBarSeq, filledSize,
-                            charEncPatten[val], false);
+                    filledSize = fillPattern(oneDimenBarSeq, filledSize,
+                            charPatterns[val], false);
                 }
             }
 
             // stop character
-            fillPatten(oneDimenBarSeq, filledSize, startStopPatten, true);
+            fillPattern(oneDimenBarSeq, filledSize, startStopPattern, true);
             return oneDimenBarSeq;
         }
         
@@ -324,10 +324,10 @@ namespace Barcodes2
          * @return : the size of the sequence of 1D barcodes which are encoded from
          *         the master message value sequence
          */
-        private int calMasterOneDimenBarListLen(int[] groupSeqWithCheckSum)
+        private int countBarElements(int[] groupSeqWithCheckSum)
         {
-            int resultSize = startStopPatten.Length * 2;
-            resultSize += groupSeqWithCheckSum.Length * narInCharNum;
+            int resultSize = startStopPattern.Length * 2;
+            resultSize += groupSeqWithCheckSum.Length * elementsPerChar;
             return resultSize;
         }
 
@@ -336,7 +336,7 @@ namespace Barcodes2
          * 
          * @param oneDimenBarSeq
          */
-        private int fillPatten(Barcodes.BarElement[] oneDimenBarSeq, int startFillIdx,
+        private int fillPattern(Barcodes.BarElement[] oneDimenBarSeq, int startFillIdx,
                 int[] factorSeq, bool isLastChar)
         {
             int seqIter = startFillIdx;

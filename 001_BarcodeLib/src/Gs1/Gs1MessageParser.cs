@@ -187,9 +187,9 @@ namespace Gs1 {
 		}
 
 
-		private static bool isValidAI( string aii, string val ) {
+		private static bool isValidAI( string ai, string val ) {
 
-			if ( aii == null || aii.Length == 0 ) {
+			if ( ai == null || ai.Length == 0 ) {
 				return false;
 			}
 			if ( val == null ) {
@@ -197,7 +197,7 @@ namespace Gs1 {
 			}
 
 			try {
-   			int i = getAIIIdx( aii );
+   			int i = getAIIndex( ai );
 	   		if ( i != -1 ) {
                int l = int.Parse( applicationIdentifiers[i][1] );
                return l == 0 || l == val.Length;
@@ -211,27 +211,27 @@ namespace Gs1 {
 		}
 
 
-		private static int getAIIIdx( string aii ) {
+		private static int getAIIndex( string ai ) {
 
-			if ( aii == null || aii.Length == 0 ) {
+			if ( ai == null || ai.Length == 0 ) {
 				return -1;
 			}
 
 			for ( int i=0; i < applicationIdentifiers.Length; i++ ) {
 				
-				if ( aii.Length == applicationIdentifiers[i][0].Length ) {
-			      if ( applicationIdentifiers[i][0].Equals( aii ) ) {
+				if ( ai.Length == applicationIdentifiers[i][0].Length ) {
+			      if ( applicationIdentifiers[i][0].Equals( ai ) ) {
 				      return i;
 			      } else {
 			      	if ( applicationIdentifiers[i][0][ applicationIdentifiers[i][0].Length-1] == 0x78 ) { // "x" symbol at the end
 						   bool searched = true;
 				         for ( int j=0; j < applicationIdentifiers[i][0].Length-1; j++ ) {
-				            if ( aii[j] != applicationIdentifiers[i][0][j] ) {
+				            if ( ai[j] != applicationIdentifiers[i][0][j] ) {
 					            searched = false;
 					            break;   
 				            }
 			            }
-                     if ( searched && ( aii[aii.Length-1] >= 0x30 && aii[aii.Length-1] <= 0x39 ) ) {
+                     if ( searched && ( ai[ai.Length-1] >= 0x30 && ai[ai.Length-1] <= 0x39 ) ) {
 				    	      return i;
 			           } 
 					   }
