@@ -111,38 +111,38 @@ namespace Barcodes2
 		public override int[] validate(int[] srcValSeq)
 		{
 			srcValSeq = BarcodeMessage.filterFunctionCharacter(srcValSeq);
-			int[] array = new int[srcValSeq.Length * 2];
-			int num = 0;
+			int[] expanded = new int[srcValSeq.Length * 2];
+			int count = 0;
 			for (int i = 0; i < srcValSeq.Length; i++)
 			{
-				string text = FullAsciiTable[srcValSeq[i]];
-				if (text.Length == 1)
+				string entry = FullAsciiTable[srcValSeq[i]];
+				if (entry.Length == 1)
 				{
-					array[num++]=(int)text[0];
+					expanded[count++]=(int)entry[0];
 				}
 				else
 				{
-					switch (text[1])
+					switch (entry[1])
 					{
 					case '$':
-						array[num++] = ShiftDollar;
+						expanded[count++] = ShiftDollar;
 						break;
 					case '%':
-						array[num++] = ShiftPercent;
+						expanded[count++] = ShiftPercent;
 						break;
 					case '/':
-						array[num++] = ShiftSlash;
+						expanded[count++] = ShiftSlash;
 						break;
 					case '+':
-						array[num++] = ShiftPlus;
+						expanded[count++] = ShiftPlus;
 						break;
 					}
-					array[num++]=(int)text[2];
+					expanded[count++]=(int)entry[2];
 				}
 			}
-			int[] array2 = new int[num];
-			Array.Copy(array, 0, array2, 0, num);
-			return array2;
+			int[] result = new int[count];
+			Array.Copy(expanded, 0, result, 0, count);
+			return result;
 		}
 		
 		public override int[] convertCodeword(BarcodeMessage userInput)
@@ -157,75 +157,75 @@ namespace Barcodes2
 		
 		private int[] AppendCheckChar(int[] codewordSeq, char checkType)
 		{
-			int[] array = this.ToCharIndices(codewordSeq);
-			int num = 0;
-			int num2 = 1;
-			for (int i = 0; i < array.Length; i++)
+			int[] charIndices = this.ToCharIndices(codewordSeq);
+			int sum = 0;
+			int weight = 1;
+			for (int i = 0; i < charIndices.Length; i++)
 			{
-				num += array[array.Length - 1 - i] * num2++;
-				if ((checkType == 'C' && num2 > 20) || (checkType == 'K' && num2 > 15))
+				sum += charIndices[charIndices.Length - 1 - i] * weight++;
+				if ((checkType == 'C' && weight > 20) || (checkType == 'K' && weight > 15))
 				{
-					num2 = 1;
+					weight = 1;
 				}
 			}
-			num %= 47;
-			int[] array2 = new int[codewordSeq.Length + 1];
-			Array.Copy(codewordSeq, 0, array2, 0, codewordSeq.Length);
-			if (num < 43)
+			sum %= 47;
+			int[] result = new int[codewordSeq.Length + 1];
+			Array.Copy(codewordSeq, 0, result, 0, codewordSeq.Length);
+			if (sum < 43)
 			{
-				array2[codewordSeq.Length]=(int)CharSet[num];
+				result[codewordSeq.Length]=(int)CharSet[sum];
 			}
 			else
 			{
-				switch (num)
+				switch (sum)
 				{
 				case 43:
-					array2[codewordSeq.Length]=(int)257;
+					result[codewordSeq.Length]=(int)257;
 					break;
 				case 44:
-					array2[codewordSeq.Length]=(int)258;
+					result[codewordSeq.Length]=(int)258;
 					break;
 				case 45:
-					array2[codewordSeq.Length]=(int)259;
+					result[codewordSeq.Length]=(int)259;
 					break;
 				case 46:
-					array2[codewordSeq.Length]=(int)260;
+					result[codewordSeq.Length]=(int)260;
 					break;
 				}
 			}
-			return array2;
+			return result;
 		}
 		
 		public override BarElement[] translate(int[] codewordSeq)
 		{
-			int[] array = this.ToCharIndices(codewordSeq);
-			BarElement[] array2 = new BarElement[this.CountBarElements(array)];
-			for (int i = 0; i < array2.Length; i++)
+			int[] charIndices = this.ToCharIndices(codewordSeq);
+			BarElement[] bars = new BarElement[this.CountBarElements(charIndices)];
+			for (int i = 0; i < bars.Length; i++)
 			{
-				array2[i] = new BarElement();
+				bars[i] = new BarElement();
 			}
-			int num = 0;
-			num = this.AddBars(array2, num, StartPattern, false);
+			int pos = 0;
+			pos = this.AddBars(bars, pos, StartPattern, false);
 			for (int j = 0; j < codewordSeq.Length; j++)
 			{
-				int num2 = this.GetCharIndex(codewordSeq[j]);
-				if (num2 >= 0 && num2 <= 46)
+				int charIndex = this.GetCharIndex(codewordSeq[j]);
+				if (charIndex >= 0 && charIndex <= 46)
 				{
-					num = this.AddBars(array2, num, CharPatterns[array[j]], false);
+					pos = this.AddBars(bars, pos, CharPatterns[charIndices[j]], false);
 				}
 			}
-			this.AddBars(array2, num, StopPattern, true);
-			return array2;
+			this.AddBars(bars, pos, StopPattern, true);
+			return bars;
 		}
 		
 		private int[] ToCharIndices(int[] srcCwSeq)
 		{
-			int[] array = new int[srcCwSeq.Length];
+			int[] indices = new int[srcCwSeq.Length];
 			for (int i = 0; i < srcCwSeq.Length; i++)
 			{
-				array[i] = this.GetCharIndex(srcCwSeq[i]);
+				indices[i] = this.GetCharIndex(srcCwSeq[i]);
 			}
-			return array;
+			return indices;
 		}
 		
 		private int GetCharIndex(int dataChar)
@@ -273,58 +273,58 @@ namespace Barcodes2
 		
 		private int CountBarElements(int[] srcCwSeq)
 		{
-			int num = 0;
+			int charCount = 0;
 			for (int i = 0; i < srcCwSeq.Length; i++)
 			{
 				if (srcCwSeq[i] != 126)
 				{
-					num++;
+					charCount++;
 				}
 			}
 			int num2 = StartPattern.Length + StopPattern.Length;
-			return num2 + num * ElementsPerChar;
+			return num2 + charCount * ElementsPerChar;
 		}
 		
-		private int AddBars(BarElement[] arrBar, int bOffset, int[] arrMW, bool flgTerm)
+		private int AddBars(BarElement[] bars, int offset, int[] moduleWidths, bool isLast)
 		{
-			int num = bOffset;
-			for (int i = 0; i < arrMW.Length; i++)
+			int pos = offset;
+			for (int i = 0; i < moduleWidths.Length; i++)
 			{
 				if (i % 2 == 0)
 				{
-					arrBar[num].setType(0);
+					bars[pos].setType(0);
 				}
 				else
 				{
-					arrBar[num].setType(1);
+					bars[pos].setType(1);
 				}
-				arrBar[num].setModuleWidth(arrMW[i]);
-				arrBar[num].setInterval(false);
-				num++;
+				bars[pos].setModuleWidth(moduleWidths[i]);
+				bars[pos].setInterval(false);
+				pos++;
 			}
-			return num;
+			return pos;
 		}
 		
 		public override TextSymbol[] convertToHRI(int[] msgSeqVal, bool hasChecksum)
 		{
-			TextSymbol[] array = new TextSymbol[1];
-			array[0] = new TextSymbol();
-			bool flag = false;
+			TextSymbol[] hri = new TextSymbol[1];
+			hri[0] = new TextSymbol();
+			bool withCheckChars = false;
 			if (hasChecksum && this.showChecksumChar)
 			{
 				msgSeqVal = this.appendCheckSum(msgSeqVal);
-				flag = true;
+				withCheckChars = true;
 			}
-			int[] array2 = this.DecodeFullAscii(msgSeqVal, flag);
-			array[0].textStr = TextConverter.convertToString(array2);
-			array[0].distanceY = textMarginInPixel;
-			return array;
+			int[] decoded = this.DecodeFullAscii(msgSeqVal, withCheckChars);
+			hri[0].textStr = TextConverter.convertToString(decoded);
+			hri[0].distanceY = textMarginInPixel;
+			return hri;
 		}
 		
 		private int[] DecodeFullAscii(int[] msgSeqVal, bool hasChecksum)
 		{
-			int[] array = new int[msgSeqVal.Length];
-			int num = 0;
+			int[] decoded = new int[msgSeqVal.Length];
+			int count = 0;
 			for (int i = 0; i < msgSeqVal.Length; i++)
 			{
 				if (msgSeqVal[i] > 255)
@@ -333,63 +333,63 @@ namespace Barcodes2
 					{
 						if (msgSeqVal[i] == 257)
 						{
-							array[num++] += msgSeqVal[i + 1] - 65 + 1;
+							decoded[count++] += msgSeqVal[i + 1] - 65 + 1;
 						}
 						else if (msgSeqVal[i] == 259)
 						{
-							array[num++] += msgSeqVal[i + 1] - 65 + 33;
+							decoded[count++] += msgSeqVal[i + 1] - 65 + 33;
 						}
 						else if (msgSeqVal[i] == 260)
 						{
-							array[num++] += msgSeqVal[i + 1] - 65 + 97;
+							decoded[count++] += msgSeqVal[i + 1] - 65 + 97;
 						}
 						else if (msgSeqVal[i + 1] >= 65 && msgSeqVal[i + 1] <= 69)
 						{
-							array[num++] += msgSeqVal[i + 1] - 65 + 27;
+							decoded[count++] += msgSeqVal[i + 1] - 65 + 27;
 						}
 						else if (msgSeqVal[i + 1] >= 70 && msgSeqVal[i + 1] <= 74)
 						{
-							array[num++] += msgSeqVal[i + 1] - 70 + 59;
+							decoded[count++] += msgSeqVal[i + 1] - 70 + 59;
 						}
 						else if (msgSeqVal[i + 1] >= 75 && msgSeqVal[i + 1] <= 79)
 						{
-							array[num++] += msgSeqVal[i + 1] - 75 + 91;
+							decoded[count++] += msgSeqVal[i + 1] - 75 + 91;
 						}
 						else if (msgSeqVal[i + 1] >= 80 && msgSeqVal[i + 1] <= 84)
 						{
-							array[num++] += msgSeqVal[i + 1] - 80 + 123;
+							decoded[count++] += msgSeqVal[i + 1] - 80 + 123;
 						}
 						else if (msgSeqVal[i + 1] == 85)
 						{
-							array[num++] += 0;
+							decoded[count++] += 0;
 						}
 						else if (msgSeqVal[i + 1] == 86)
 						{
-							array[num++] += 64;
+							decoded[count++] += 64;
 						}
 						else if (msgSeqVal[i + 1] == 87)
 						{
-							array[num++] += 96;
+							decoded[count++] += 96;
 						}
 						else
 						{
-							array[num++] += 127;
+							decoded[count++] += 127;
 						}
 						i++;
 					}
 					else
 					{
-						array[num++] += 35;
+						decoded[count++] += 35;
 					}
 				}
 				else
 				{
-					array[num++] += msgSeqVal[i];
+					decoded[count++] += msgSeqVal[i];
 				}
 			}
-			int[] array2 = new int[num];
-			Array.Copy(array, 0, array2, 0, num);
-			return array2;
+			int[] result = new int[count];
+			Array.Copy(decoded, 0, result, 0, count);
+			return result;
 		}
 		
 		public override BarElement[][] encodeCodewordsToBarMatrix(int[] codewordSeq)
