@@ -29,7 +29,7 @@ namespace Barcodes4
 				case 3:
 					return new Barcodes2.Code39Writer();
 				case 4:
-					return new Barcodes2.Symbology4();
+					return new Barcodes2.Code39ExtendedWriter();
 				case 5:
 					return new Barcodes2.Code93Symbology();
 				case 7:
@@ -75,15 +75,15 @@ namespace Barcodes4
 				case 26:
 					return new App.Barcodes.Gs1128Encoder();
 				case 31:
-					return new d.Symbology31();
+					return new d.MsiEncoder();
 				case 32:
-					return new d.Symbology32();
+					return new d.MsiMod10Encoder();
 				case 33:
-					return new d.Symbology33();
+					return new d.MsiMod11Encoder();
 				case 34:
-					return new d.Symbology34();
+					return new d.MsiMod10Mod10Encoder();
 				case 35:
-					return new d.Symbology35();
+					return new d.MsiMod11Mod10Encoder();
 				case 36:
 					return new Gs1Symbologies.ExpandedStackedSymbol();
 				case 37:

@@ -1,7 +1,7 @@
 namespace d
 {
 	/// <remarks>MSI Plessey: numerals (0-9), no check digit (type 31).</remarks>
-	internal class Symbology31 : Barcodes4.BarcodeEncoder
+	internal class MsiEncoder : Barcodes4.BarcodeEncoder
 	{
 		private static int narrow = 1;
 		private static int wide = 2;
@@ -10,7 +10,7 @@ namespace d
 		private static int[] onePattern = new int[] { wide, narrow };
 		private static int[] zeroPattern = new int[] { narrow, wide };
 
-		public Symbology31()
+		public MsiEncoder()
 		{
 			this.encodingType = 31;
 			this.checksumMode = Barcodes4.BarcodeEncoder.ModeDisabled;
@@ -144,9 +144,9 @@ namespace d
 	}
 
 	/// <remarks>MSI Plessey with a mod 10 check digit (type 32).</remarks>
-	internal class Symbology32 : Symbology31
+	internal class MsiMod10Encoder : MsiEncoder
 	{
-		public Symbology32()
+		public MsiMod10Encoder()
 		{
 			this.encodingType = 32;
 			this.checksumMode = Barcodes4.BarcodeEncoder.ModeForced;
@@ -159,9 +159,9 @@ namespace d
 	}
 
 	/// <remarks>MSI Plessey with a mod 11 check digit (type 33).</remarks>
-	internal class Symbology33 : Symbology31
+	internal class MsiMod11Encoder : MsiEncoder
 	{
-		public Symbology33()
+		public MsiMod11Encoder()
 		{
 			this.encodingType = 33;
 			this.checksumMode = Barcodes4.BarcodeEncoder.ModeForced;
@@ -174,9 +174,9 @@ namespace d
 	}
 
 	/// <remarks>MSI Plessey with two mod 10 check digits (type 34).</remarks>
-	internal class Symbology34 : Symbology31
+	internal class MsiMod10Mod10Encoder : MsiEncoder
 	{
-		public Symbology34()
+		public MsiMod10Mod10Encoder()
 		{
 			this.encodingType = 34;
 			this.checksumMode = Barcodes4.BarcodeEncoder.ModeForced;
@@ -189,9 +189,9 @@ namespace d
 	}
 
 	/// <remarks>MSI Plessey with a mod 11 and a mod 10 check digit (type 35).</remarks>
-	internal class Symbology35 : Symbology31
+	internal class MsiMod11Mod10Encoder : MsiEncoder
 	{
-		public Symbology35()
+		public MsiMod11Mod10Encoder()
 		{
 			this.encodingType = 35;
 			this.checksumMode = Barcodes4.BarcodeEncoder.ModeForced;

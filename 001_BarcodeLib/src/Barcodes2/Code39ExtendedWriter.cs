@@ -4,9 +4,9 @@ namespace Barcodes2
     /// Code 39 Extended (type 4): each ASCII character 0..127 is drawn as its
     /// full-ASCII pair of Code 39 characters.
     /// </summary>
-    class Symbology4 : Code39Writer
+    class Code39ExtendedWriter : Code39Writer
     {
-        public Symbology4()
+        public Code39ExtendedWriter()
         {
             encodingType = 4;
         }
