@@ -123,9 +123,9 @@ namespace BarcodeLib.Tests
             message.getFeatureSupport().setFNC1In1stPos(true);
             message.SetMessage("(01)12345678901231(10)ABC(1)X", "", "");
             // the marker of (10) follows the marker of (01), its two digits and fourteen data digits
-            var items = message.getCtrlFuncMgr().getCtrlItems(Barcodes3.BarcodeMessage.NumericCtrl2);
+            var items = message.getCtrlFuncMgr().getCtrlItems(Barcodes3.BarcodeMessage.AiMarker2);
             Assert.Equal(new[] { 0, 17 }, items.Select(item => item.getPos()));
-            Assert.Equal(Barcodes3.BarcodeMessage.NumericCtrl2, message.getMsgValSeq()[17]);
+            Assert.Equal(Barcodes3.BarcodeMessage.AiMarker2, message.getMsgValSeq()[17]);
             // (1) is no identifier and gets no item
             Assert.Empty(message.getCtrlFuncMgr().getCtrlItems(0));
         }

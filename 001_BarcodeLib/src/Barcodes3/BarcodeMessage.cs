@@ -13,38 +13,38 @@ namespace Barcodes3
 		internal const int MaxBufferSize = 8000;
 		internal const int CtrlRangeStart = 1703936;
 		internal const int CtrlRangeBase = 1704192;
-		internal const int NumericCtrl2 = 1704194;
-		internal const int NumericCtrl3 = 1704195;
-		internal const int NumericCtrl4 = 1704196;
-		internal const int NumericCtrl5 = 1704197;
-		internal const int NumericCtrl6 = 1704198;
-		internal const int NumericCtrl7 = 1704199;
-		internal const int AlphaCtrlBase = 1704210;
-		internal const int AlphaCtrl1 = 1704211;
-		internal const int AlphaCtrl2 = 1704212;
-		internal const int AlphaCtrl3 = 1704213;
-		internal const int AlphaCtrl4 = 1704214;
-		internal const int AlphaCtrl5 = 1704215;
-		internal const int AlphaCtrlLimit = 1704224;
-		internal const int ExtCtrl1 = 1708033;
-		internal const int ExtCtrl2 = 1708034;
-		internal const int ExtCtrl3 = 1708036;
+		internal const int AiMarker2 = 1704194;
+		internal const int AiMarker3 = 1704195;
+		internal const int AiMarker4 = 1704196;
+		internal const int AiMarker5 = 1704197;
+		internal const int AiMarker6 = 1704198;
+		internal const int AiMarker7 = 1704199;
+		internal const int FirstAiMarker2 = 1704210;
+		internal const int FirstAiMarker3 = 1704211;
+		internal const int FirstAiMarker4 = 1704212;
+		internal const int FirstAiMarker5 = 1704213;
+		internal const int FirstAiMarker6 = 1704214;
+		internal const int FirstAiMarker7 = 1704215;
+		internal const int Gs1Separator = 1704224;
+		internal const int Fnc2Ctrl = 1708033;
+		internal const int Fnc3Ctrl = 1708034;
+		internal const int Fnc4Ctrl = 1708036;
 		internal const int ExtCtrlLimit = 1769471;
 		internal const int FncRangeStart = 2752512;
-		internal const int FncCode1 = 2752513;
-		internal const int FncCode2 = 2752514;
-		internal const int FncCode3 = 2752527;
+		internal const int AddOn2Separator = 2752513;
+		internal const int AddOn5Separator = 2752514;
+		internal const int AddOnOtherSeparator = 2752527;
 		internal const int ValueCtrl = 2752768;
-		internal const int ValueCtrlAlt = 2753024;
+		internal const int EciCtrl = 2753024;
 		internal const int AddOnCtrl = 2753536;
 		internal const int AddOnCtrlAlt = 2753537;
 		internal const int AddOnCtrlNext = 2753538;
 		internal const int ValueCtrlSecond = 2754560;
 		internal const int GroupCtrl = 2756608;
 		internal const int GroupCtrlAlt = 2756609;
-		internal const int ParamCtrlR = 2760704;
-		internal const int ParamCtrlM5 = 2760705;
-		internal const int ParamCtrlM6 = 2760706;
+		internal const int ReaderInitCtrl = 2760704;
+		internal const int Macro05Ctrl = 2760705;
+		internal const int Macro06Ctrl = 2760706;
 		internal const int ParamCtrlLimit = 2768896;
 		internal const int ParamCtrlF = 2768897;
 		internal const int ParamCtrlFAlt = 2768898;
@@ -212,7 +212,7 @@ namespace Barcodes3
 
 					if (ctrl[1] == ValueCtrl || ctrl[1] == ValueCtrlSecond)
 						buffer[count++] = ctrl[2];
-					if (ctrl[1] == ExtCtrl1 || ctrl[1] == ExtCtrl2)
+					if (ctrl[1] == Fnc2Ctrl || ctrl[1] == Fnc3Ctrl)
 						buffer[count++] = ctrl[1];
 				}
 				else
@@ -225,11 +225,11 @@ namespace Barcodes3
 			{
 				featureSupport.setSupplementaryLen(rawSMsg.Length);
 				if (rawSMsg.Length == 2)
-					buffer[count++] = FncCode1;
+					buffer[count++] = AddOn2Separator;
 				else if (rawSMsg.Length == 5)
-					buffer[count++] = FncCode2;
+					buffer[count++] = AddOn5Separator;
 				else
-					buffer[count++] = FncCode3;
+					buffer[count++] = AddOnOtherSeparator;
 
 				for (int i = 0; i < rawSMsg.Length; i++)
 					buffer[count++] = rawSMsg[i];
@@ -274,7 +274,7 @@ namespace Barcodes3
 					if (ctrl[1] == ValueCtrl || ctrl[1] == ValueCtrlSecond)
 						buffer[count++] = ctrl[2];
 
-					if (ctrl[1] >= NumericCtrl2 && ctrl[1] <= NumericCtrl7)
+					if (ctrl[1] >= AiMarker2 && ctrl[1] <= AiMarker7)
 					{
 						// the first identifier gets the leading marker
 						if (count != 0)
@@ -299,22 +299,22 @@ namespace Barcodes3
 						switch (aiLen)
 						{
 							case 2:
-								marker = NumericCtrl2;
+								marker = AiMarker2;
 								break;
 							case 3:
-								marker = NumericCtrl3;
+								marker = AiMarker3;
 								break;
 							case 4:
-								marker = NumericCtrl4;
+								marker = AiMarker4;
 								break;
 							case 5:
-								marker = NumericCtrl5;
+								marker = AiMarker5;
 								break;
 							case 6:
-								marker = NumericCtrl6;
+								marker = AiMarker6;
 								break;
 							case 7:
-								marker = NumericCtrl7;
+								marker = AiMarker7;
 								break;
 						}
 						if (marker != 0)
@@ -365,22 +365,22 @@ namespace Barcodes3
 
 			switch (msgValSeq[0])
 			{
-				case AlphaCtrlBase:
+				case FirstAiMarker2:
 					aiLen = 2;
 					break;
-				case AlphaCtrl1:
+				case FirstAiMarker3:
 					aiLen = 3;
 					break;
-				case AlphaCtrl2:
+				case FirstAiMarker4:
 					aiLen = 4;
 					break;
-				case AlphaCtrl3:
+				case FirstAiMarker5:
 					aiLen = 5;
 					break;
-				case AlphaCtrl4:
+				case FirstAiMarker6:
 					aiLen = 6;
 					break;
-				case AlphaCtrl5:
+				case FirstAiMarker7:
 					aiLen = 7;
 					break;
 			}
@@ -407,22 +407,22 @@ namespace Barcodes3
 
 				switch (val)
 				{
-					case NumericCtrl2:
+					case AiMarker2:
 						aiLen = 2;
 						break;
-					case NumericCtrl3:
+					case AiMarker3:
 						aiLen = 3;
 						break;
-					case NumericCtrl4:
+					case AiMarker4:
 						aiLen = 4;
 						break;
-					case NumericCtrl5:
+					case AiMarker5:
 						aiLen = 5;
 						break;
-					case NumericCtrl6:
+					case AiMarker6:
 						aiLen = 6;
 						break;
-					case NumericCtrl7:
+					case AiMarker7:
 						aiLen = 7;
 						break;
 				}
@@ -430,7 +430,7 @@ namespace Barcodes3
 				if (aiLen > 0)
 				{
 					if (Gs1Messages.Gs1Message.IsSeparatorAi(ai))
-						buffer[count++] = AlphaCtrlLimit;
+						buffer[count++] = Gs1Separator;
 
 					ai = 0;
 					for (int i = 0; i < aiLen; i++)
@@ -492,7 +492,7 @@ namespace Barcodes3
 				{
 					value = ParseNumber(pos + 1, 7) - 7000000;
 					ctrl[0] = 2;
-					ctrl[1] = ValueCtrlAlt;
+					ctrl[1] = EciCtrl;
 					ctrl[2] = value;
 					return 7;
 				}
@@ -500,26 +500,26 @@ namespace Barcodes3
 
 			if (pos < len - 3 && IsAiTilde(pos + 1, 3))
 			{
-				int marker = NumericCtrl2;
+				int marker = AiMarker2;
 				switch (rawMsg[pos + 3] - '0')
 				{
 					case 2:
-						marker = NumericCtrl2;
+						marker = AiMarker2;
 						break;
 					case 3:
-						marker = NumericCtrl3;
+						marker = AiMarker3;
 						break;
 					case 4:
-						marker = NumericCtrl4;
+						marker = AiMarker4;
 						break;
 					case 5:
-						marker = NumericCtrl5;
+						marker = AiMarker5;
 						break;
 					case 6:
-						marker = NumericCtrl6;
+						marker = AiMarker6;
 						break;
 					case 7:
-						marker = NumericCtrl7;
+						marker = AiMarker7;
 						break;
 				}
 				ctrl[0] = 1;
@@ -535,37 +535,37 @@ namespace Barcodes3
 				if (first == 'r' && second == 'p')
 				{
 					ctrl[0] = 1;
-					ctrl[1] = ParamCtrlR;
+					ctrl[1] = ReaderInitCtrl;
 					return 2;
 				}
 				if (first == 'm' && second == '5')
 				{
 					ctrl[0] = 1;
-					ctrl[1] = ParamCtrlM5;
+					ctrl[1] = Macro05Ctrl;
 					return 2;
 				}
 				if (first == 'm' && second == '6')
 				{
 					ctrl[0] = 1;
-					ctrl[1] = ParamCtrlM6;
+					ctrl[1] = Macro06Ctrl;
 					return 2;
 				}
 				if (first == 'F' && second == '2')
 				{
 					ctrl[0] = 1;
-					ctrl[1] = ExtCtrl1;
+					ctrl[1] = Fnc2Ctrl;
 					return 2;
 				}
 				if (first == 'F' && second == '3')
 				{
 					ctrl[0] = 1;
-					ctrl[1] = ExtCtrl2;
+					ctrl[1] = Fnc3Ctrl;
 					return 2;
 				}
 				if (first == 'F' && second == '4')
 				{
 					ctrl[0] = 1;
-					ctrl[1] = ExtCtrl3;
+					ctrl[1] = Fnc4Ctrl;
 					return 2;
 				}
 			}
@@ -739,7 +739,7 @@ namespace Barcodes3
 
 		internal static bool IsControlCodeValue(int value)
 		{
-			return (value >= AlphaCtrlBase && value <= AlphaCtrl5) || (value >= NumericCtrl2 && value <= NumericCtrl7);
+			return (value >= FirstAiMarker2 && value <= FirstAiMarker7) || (value >= AiMarker2 && value <= AiMarker7);
 		}
 	}
 }

@@ -71,7 +71,7 @@ namespace MatrixEncoding
         //check value is valid character or GS1 control char
         internal static bool IsAlphanumeric(int value)
         {
-            if (value == Barcodes3.BarcodeMessage.AlphaCtrlLimit)//FNC1
+            if (value == Barcodes3.BarcodeMessage.Gs1Separator)//FNC1
                 return true;
             if (Barcodes3.BarcodeMessage.IsControlCodeValue(value))//(char)0x1D
                 return true;
@@ -98,7 +98,7 @@ namespace MatrixEncoding
             int str_end = offset + dataLen;
             for (int j = offset; j < str_end; ++j)
             {
-                if (srcStream[j] == Barcodes3.BarcodeMessage.AlphaCtrlLimit)
+                if (srcStream[j] == Barcodes3.BarcodeMessage.Gs1Separator)
                 {   //FNC1
                     tmpChar.Add(canConvert('%'));
                     tmpCharLen++;

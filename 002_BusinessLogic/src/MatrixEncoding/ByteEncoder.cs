@@ -20,7 +20,7 @@ namespace MatrixEncoding
 
         internal static bool IsByte(int value)
         {
-            if (value == Barcodes3.BarcodeMessage.AlphaCtrlLimit)
+            if (value == Barcodes3.BarcodeMessage.Gs1Separator)
                 return true;
             if (Barcodes3.BarcodeMessage.IsControlCodeValue(value))
                 return true;
@@ -34,7 +34,7 @@ namespace MatrixEncoding
             {
                 int value = srcStream[offset + i];
 
-                if (value == Barcodes3.BarcodeMessage.AlphaCtrlLimit)
+                if (value == Barcodes3.BarcodeMessage.Gs1Separator)
                 {
                     if (gs1Enable)
                         bufStream.assign(GroupSeparator, 8);
