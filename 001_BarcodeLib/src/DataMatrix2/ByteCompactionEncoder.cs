@@ -18,7 +18,7 @@ namespace DataMatrix2 {
           int[] aMsg,
           int aOffset,
           int aLength,
-          int aCompressedLength ) {
+          int aLatchPosition ) {
             checkArgument( aMsg, aOffset, aLength );
 
             int[] buf = new int[ aLength * 2 + 3 ];
@@ -26,18 +26,18 @@ namespace DataMatrix2 {
             int j = 0;
             //--- Length field ---
             if( aLength < 250 ) {
-                buf[ ++j ] = randomizeByte( aLength, aCompressedLength + 1 );
+                buf[ ++j ] = randomizeByte( aLength, aLatchPosition + 1 );
             } else if( aLength < 250 + 1306 ) {
-                buf[ ++j ] = randomizeByte( aLength / 250 + 249, aCompressedLength + 1 );
-                buf[ ++j ] = randomizeByte( aLength % 250, aCompressedLength + 2 );
+                buf[ ++j ] = randomizeByte( aLength / 250 + 249, aLatchPosition + 1 );
+                buf[ ++j ] = randomizeByte( aLength % 250, aLatchPosition + 2 );
             }
 
-            int compressedLength = ( aLength < 250 ? 1 : 2 );
+            int lengthFieldSize = ( aLength < 250 ? 1 : 2 );
 
             for( int i = 0 ; i < aLength ; i++ ) {
                 buf[ ++j ] = randomizeByte( aMsg[ aOffset + i ],
-                                      aCompressedLength +
-                                        compressedLength +
+                                      aLatchPosition +
+                                        lengthFieldSize +
                                         i +
                                         1);
             }

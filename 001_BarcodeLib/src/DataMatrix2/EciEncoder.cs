@@ -19,14 +19,14 @@ namespace DataMatrix2 {
         internal static int[] EncodeEciCodewords( int[] aMsg,
                                                   int aOffset,
                                                   int aLength,
-                                                  Barcodes3.ControlItemList eci ) {
+                                                  Barcodes3.ControlItemList controlItems ) {
             checkArgument( aMsg, aOffset, aLength );
 
             int[] buf = new int[ aLength * 2 + 1 + 10 ];
 
             int count = 0;
             for( int i = 0 ; i < aLength ; i++ ) {
-                Barcodes3.ControlItem eciCtrlItem = eci.getECICtrlItem( aOffset + i );
+                Barcodes3.ControlItem eciCtrlItem = controlItems.getECICtrlItem( aOffset + i );
                 if( eciCtrlItem != null ) {
                     int[] ECICodewordSeq = EciCodewords.getECICodewordSeq( eciCtrlItem.getValue() );
                     System.Array.Copy( ECICodewordSeq,
@@ -38,7 +38,7 @@ namespace DataMatrix2 {
                 }
 
                 if( i < aLength - 1 &&
-                    eci.getECICtrlItem( aOffset + i + 1 ) == null &&
+                    controlItems.getECICtrlItem( aOffset + i + 1 ) == null &&
                     aMsg[ aOffset + i ] >= 48 &&
                     aMsg[ aOffset + i ] <= 57 &&
                     aMsg[ aOffset + i + 1 ] >= 48 &&

@@ -10,12 +10,12 @@ namespace Gs1Encoding
 		protected static int Invalid = 0; // invalid CC-A
 		protected static int Ai01Only = 1; // CC-A
 		// CC-B
-		protected static int Ai00Only = 2; // CC-B
+		protected static int NoGtin = 2; // CC-B
 		// CC-C
-		protected static int Ai01WeightPrice = 3; // Type A, Single Item
-		protected static int Ai01AmountPrice = 4; // Type A, Variable Measure
-		protected static int Ai01PayableAmount = 5; // Type B, Plain EAN/UPC
-		protected static int Ai01PayableSecondary = 6; // Type B, Composite
+		protected static int Ai013103 = 3; // Type A, Single Item
+		protected static int Ai01320x = 4; // Type A, Variable Measure
+		protected static int Ai01392x = 5; // Type B, Plain EAN/UPC
+		protected static int Ai01393x = 6; // Type B, Composite
 		protected static int Ai3100Date11 = 7; // Type C, GTIN+GTIN Application IDs
 		protected static int Ai3200Date11 = 8; // Type C, CCA+GTIN+GTIN Application IDs
 		protected static int Ai3100Date13 = 9; // Type D, GTIN+GTIN Application IDs
@@ -75,9 +75,9 @@ namespace Gs1Encoding
 					ret[i] *= 2;
 					if (i * CodewordBits + j < bits.Count)
 					{
-						byte dataChar = (byte)bits[i * CodewordBits + j];
+						byte bit = (byte)bits[i * CodewordBits + j];
 
-						if (dataChar != 0)
+						if (bit != 0)
 							ret[i]++;
 					}
 				}
@@ -98,59 +98,59 @@ namespace Gs1Encoding
 			{
 
 				if (IsTypeASingleItem())
-					return Ai01WeightPrice;
+					return Ai013103;
 
 				if (IsTypeAVariableMeasure())
-					return Ai01AmountPrice;
+					return Ai01320x;
 
 				int type = GetTypeCToF();
 				if (type != Invalid)
 					return type;
 
 				if (IsTypeBPlain())
-					return Ai01PayableAmount;
+					return Ai01392x;
 
 				if (IsTypeBComposite())
-					return Ai01PayableSecondary;
+					return Ai01393x;
 
 				return Ai01Only; // CC-A
 			}
 			else
 			{ // CC-B
-				return Ai00Only;
+				return NoGtin;
 			}
 		}
 
-		private void Encode(bool ccaFlag)
+		private void Encode(bool linkageFlag)
 		{
 
 			if (encodingType == Invalid)
 				return;
 
 			// add linkage flag bit
-			bits.Add((byte)(ccaFlag ? 1 : 0));
+			bits.Add((byte)(linkageFlag ? 1 : 0));
 
 			if (encodingType == Ai01Only)
 			{ // CC-A
 				EncodeGtinGeneral();
 			}
-			else if (encodingType == Ai00Only)
+			else if (encodingType == NoGtin)
 			{ // CC-B
 				EncodeNoGtin();
 			}
-			else if (encodingType == Ai01WeightPrice)
+			else if (encodingType == Ai013103)
 			{ // typeA single item
 				EncodeTypeASingleItem();
 			}
-			else if (encodingType == Ai01AmountPrice)
+			else if (encodingType == Ai01320x)
 			{ // typeA variable measure
 				EncodeTypeAVariableMeasure();
 			}
-			else if (encodingType == Ai01PayableAmount)
+			else if (encodingType == Ai01392x)
 			{ // typeB plain
 				EncodeTypeBPlain();
 			}
-			else if (encodingType == Ai01PayableSecondary)
+			else if (encodingType == Ai01393x)
 			{ // typeB composite
 				EncodeTypeBComposite();
 			}
@@ -215,7 +215,7 @@ namespace Gs1Encoding
 				EncodeGeneralData(dseq);
 			}
 			// Adjust
-			SetLatchBits(2);
+			SetVariableLengthBits(2);
 		}
 
 		private void EncodeNoGtin()
@@ -237,7 +237,7 @@ namespace Gs1Encoding
 				EncodeGeneralData(dseq);
 			}
 			// Adjust
-			SetLatchBits(3);
+			SetVariableLengthBits(3);
 		}
 
 		private bool IsTypeASingleItem()
@@ -418,7 +418,7 @@ namespace Gs1Encoding
 
 			EncodeGeneralData(varData);
 
-			SetLatchBits(6);
+			SetVariableLengthBits(6);
 		}
 
 		private bool IsTypeBComposite()
@@ -460,8 +460,8 @@ namespace Gs1Encoding
 			AppendValue(i % 4, 2);
 
 			string str = ele2.getDataContent();
-			int vmCnt = (str[0] - '0') * 100 + (str[1] - '0') * 10 + (str[2] - '0');
-			AppendValue(vmCnt, 10);
+			int currencyCode = (str[0] - '0') * 100 + (str[1] - '0') * 10 + (str[2] - '0');
+			AppendValue(currencyCode, 10);
 
 			// pad and add VariableMeasure
 			ArrayList varData = new ArrayList();
@@ -482,7 +482,7 @@ namespace Gs1Encoding
 
 			EncodeGeneralData(varData);
 
-			SetLatchBits(6);
+			SetVariableLengthBits(6);
 		}
 
 		private int GetTypeCToF()
@@ -544,37 +544,37 @@ namespace Gs1Encoding
 			AppendBits(type);
 
 			// gtin
-			Gs1Element gEle = elements.getElementAtIndex(0);
-			AppendGtin(gEle.getDataContent());
+			Gs1Element gtinEle = elements.getElementAtIndex(0);
+			AppendGtin(gtinEle.getDataContent());
 
 			// n1 + first 5 digit of n2
-			Gs1Element nEle = elements.getElementAtIndex(1);
+			Gs1Element weightEle = elements.getElementAtIndex(1);
 			int val = 0;
 			int decimalPlaces;
 			try
 			{
-				decimalPlaces = nEle.getAIStr()[3] - '0';
+				decimalPlaces = weightEle.getAIStr()[3] - '0';
 				val += decimalPlaces * 100000; // N1
-				val += Int32.Parse(nEle.getDataContent()) % 100000; // N2
+				val += Int32.Parse(weightEle.getDataContent()) % 100000; // N2
 			}
 			catch (Exception) { }
 			AppendValue(val, 20);
 
 			// Remainder of N2
-			int rm = 38400;
+			int dateValue = 38400;
 			if (elements.getElementNum() == 3)
 			{
-				Gs1Element remEle = elements.getElementAtIndex(2);
-				string dStr = remEle.getDataContent();
-				int r1 = (dStr[0] - '0') * 10 + (dStr[1] - '0');
-				int r2 = (dStr[2] - '0') * 10 + (dStr[3] - '0');
-				int r3 = (dStr[4] - '0') * 10 + (dStr[5] - '0');
+				Gs1Element dateEle = elements.getElementAtIndex(2);
+				string date = dateEle.getDataContent();
+				int r1 = (date[0] - '0') * 10 + (date[1] - '0');
+				int r2 = (date[2] - '0') * 10 + (date[3] - '0');
+				int r3 = (date[4] - '0') * 10 + (date[5] - '0');
 
 				// RM
-				rm = r1 * 384 + (r2 - 1) * 32 + r3;
+				dateValue = r1 * 384 + (r2 - 1) * 32 + r3;
 			}
 
-			AppendValue(rm, 16);
+			AppendValue(dateValue, 16);
 		}
 
 		/// <summary>
@@ -607,14 +607,14 @@ namespace Gs1Encoding
 			}
 		}
 
-		private void AppendIndicatorAndGtin(string ind)
+		private void AppendIndicatorAndGtin(string gtin)
 		{
 
 			// Add indictor digit
-			AppendValue(ind[0] - '0', 4);
+			AppendValue(gtin[0] - '0', 4);
 
 			// Add rest of data
-			AppendGtin(ind);
+			AppendGtin(gtin);
 		}
 
 		private void AppendGtin(string str)
@@ -625,7 +625,7 @@ namespace Gs1Encoding
 			}
 		}
 
-		private void SetLatchBits(int index)
+		private void SetVariableLengthBits(int index)
 		{
 			int cwCnt = bits.Count / CodewordBits;
 
@@ -761,15 +761,15 @@ namespace Gs1Encoding
 					else
 					{
 						// The last few
-						int ind = data.Count - i;
-						if (AreAlphanumeric(data, i, ind))
+						int remaining = data.Count - i;
+						if (AreAlphanumeric(data, i, remaining))
 						{
 							if ((i + 3) < data.Count && AreDigits(data, i, 4))
 							{
 								curMode = NumericMode;
 								AppendValue(0, 3);
 							}
-							else if ((i + 4) < data.Count && AreAlphanumeric(data, i, ind))
+							else if ((i + 4) < data.Count && AreAlphanumeric(data, i, remaining))
 							{
 
 								curMode = AlphanumericMode;
@@ -835,13 +835,13 @@ namespace Gs1Encoding
 				// pad bits
 				if (remain > 0)
 				{
-					int core = remain / 5;
-					int rm = remain % 5;
+					int padGroups = remain / 5;
+					int leftoverBits = remain % 5;
 
-					for (int j = 0; j < core; j++)
+					for (int j = 0; j < padGroups; j++)
 						AppendValue(4, 5);
 
-					switch (rm)
+					switch (leftoverBits)
 					{
 						case 0:
 							break;
