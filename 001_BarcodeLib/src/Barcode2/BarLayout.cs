@@ -114,7 +114,7 @@ namespace Barcode2
             return true;
         }
 
-        private void updateBarDimension(Barcodes.BarSymbol bar, int x, int y, bool isBig)
+        private void updateBarDimension(Barcodes.BarSymbol bar, int x, int y, bool isPrimary)
         {
             if (bar.abstractBar.getType() != -1)
             {
@@ -139,7 +139,7 @@ namespace Barcode2
                     bar.width = (int) (bar.abstractBar.getModuleWidth() * this.moduleWidthInPixel);
                 }
                 bar.x = x + base.x;
-                float height = isBig ? ((float) this.moduleHeightInPixel) : ((float) this.sModuleHeightInPixel);
+                float height = isPrimary ? ((float) this.moduleHeightInPixel) : ((float) this.sModuleHeightInPixel);
                 if (bar.abstractBar.getTypeEx() != 0)
                 {
                     if (bar.abstractBar.getTypeEx() != 4)
@@ -153,7 +153,7 @@ namespace Barcode2
                 }
                 else
                 {
-                    bar.height = isBig ? this.moduleHeightInPixel : this.sModuleHeightInPixel;
+                    bar.height = isPrimary ? this.moduleHeightInPixel : this.sModuleHeightInPixel;
                 }
                 if (bar.abstractBar.getModuleHeight() > 0f)
                 {
@@ -171,7 +171,7 @@ namespace Barcode2
                         break;
                 }
                 bar.y += y;
-                if (!isBig)
+                if (!isPrimary)
                 {
                     bar.y += this.moduleHeightInPixel - this.sModuleHeightInPixel;
                 }

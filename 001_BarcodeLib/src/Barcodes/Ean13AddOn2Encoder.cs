@@ -26,9 +26,9 @@ namespace Barcodes
             srcValSeq = BarcodeMessage.filterFunctionCharacter(srcValSeq, 2752513);		// add Flag : add 'A'=0x29001(ISO ed.3)
 
             int[] retSeq = null;
-            if (srcValSeq.Length == WITHOUT_CHECK + 1 + HRI_NUM && srcValSeq[WITHOUT_CHECK] == 2752513)
+            if (srcValSeq.Length == WITHOUT_CHECK + 1 + ADDON_LENGTH && srcValSeq[WITHOUT_CHECK] == 2752513)
             {
-                retSeq = new int[WITHOUT_CHECK + 1 + HRI_NUM];
+                retSeq = new int[WITHOUT_CHECK + 1 + ADDON_LENGTH];
                 Array.Copy(srcValSeq, 0, retSeq, 0, retSeq.Length);
             }
 
@@ -46,7 +46,7 @@ namespace Barcodes
         }
 
         private static int WITHOUT_CHECK = 12;
-        private static int HRI_NUM = 2;		// add-on digits
+        private static int ADDON_LENGTH = 2;		// add-on digits
 
     }
 }

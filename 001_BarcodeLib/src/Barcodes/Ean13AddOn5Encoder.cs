@@ -26,9 +26,9 @@ namespace Barcodes
             srcValSeq = BarcodeMessage.filterFunctionCharacter(srcValSeq, 2752514);		// add Flag : add 'B'=0x29002(ISO ed.3)
 
             int[] retSeq = null;
-            if (srcValSeq.Length == WITHOUT_CHECK + 1 + HRI_NUM && srcValSeq[WITHOUT_CHECK] == 2752514)
+            if (srcValSeq.Length == WITHOUT_CHECK + 1 + ADDON_LENGTH && srcValSeq[WITHOUT_CHECK] == 2752514)
             {
-                retSeq = new int[WITHOUT_CHECK + 1 + HRI_NUM];
+                retSeq = new int[WITHOUT_CHECK + 1 + ADDON_LENGTH];
                 Array.Copy(srcValSeq, 0, retSeq, 0, retSeq.Length);
             }
 
@@ -42,7 +42,7 @@ namespace Barcodes
         }
 
         private static int WITHOUT_CHECK = 12;
-        private static int HRI_NUM = 5;		// add-on digits
+        private static int ADDON_LENGTH = 5;		// add-on digits
 
     }
 }

@@ -23,7 +23,7 @@ namespace Barcodes
             //
             srcValSeq = Barcodes3.BarcodeMessage.filterFunctionCharacter (srcValSeq, 2752513);
 
-            int[] rvSeq1 = null;
+            int[] unprefixedSeq = null;
 
             if( 
                  (srcValSeq.Length == (dataLength + 1 + suffixLength))
@@ -31,19 +31,19 @@ namespace Barcodes
                  (srcValSeq[dataLength] == 2752513)
               )
             {
-                rvSeq1 = new int[dataLength + 1 + suffixLength];
-                System.Array.Copy (srcValSeq, 0, rvSeq1 , 0 , rvSeq1.Length );
+                unprefixedSeq = new int[dataLength + 1 + suffixLength];
+                System.Array.Copy (srcValSeq, 0, unprefixedSeq , 0 , unprefixedSeq.Length );
             }
 
             int[] rvSeq = null;
 
-            if (rvSeq1 != null)
+            if (unprefixedSeq != null)
             {
-                rvSeq = new int[rvSeq1.Length + 3];
+                rvSeq = new int[unprefixedSeq.Length + 3];
                 rvSeq[0] = 0x39;
                 rvSeq[1] = 0x37;
                 rvSeq[2] = 0x37;
-                System.Array.Copy(rvSeq1, 0, rvSeq, 3, rvSeq1.Length);
+                System.Array.Copy(unprefixedSeq, 0, rvSeq, 3, unprefixedSeq.Length);
             }
             
             return rvSeq; 
