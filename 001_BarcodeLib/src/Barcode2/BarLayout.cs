@@ -116,9 +116,9 @@ namespace Barcode2
 
         private void updateBarDimension(Barcodes.BarSymbol bar, int x, int y, bool isPrimary)
         {
-            if (bar.abstractBar.getType() != -1)
+            if (bar.abstractBar.getType() != Barcodes.BarElement.TYPE_INVALID)
             {
-                if (bar.abstractBar.getType() == 0)
+                if (bar.abstractBar.getType() == Barcodes.BarElement.TYPE_BAR)
                 {
                     bar.color = this.darkBarColor;
                 }
@@ -140,9 +140,9 @@ namespace Barcode2
                 }
                 bar.x = x + base.x;
                 float height = isPrimary ? ((float) this.moduleHeightInPixel) : ((float) this.sModuleHeightInPixel);
-                if (bar.abstractBar.getTypeEx() != 0)
+                if (bar.abstractBar.getTypeEx() != Barcodes.BarElement.TYPEEX_NONE)
                 {
-                    if (bar.abstractBar.getTypeEx() != 4)
+                    if (bar.abstractBar.getTypeEx() != Barcodes.BarElement.TYPEEX_DESCENDER)
                     {
                         bar.height = (int) (height * bar.abstractBar.getHeightRatio());
                     }
@@ -162,11 +162,11 @@ namespace Barcode2
                 bar.y = base.y;
                 switch (bar.abstractBar.getTypeEx())
                 {
-                    case 2:
+                    case Barcodes.BarElement.TYPEEX_TRACKER:
                         bar.y += (int) ((height - bar.height) / 2f);
                         break;
 
-                    case 4:
+                    case Barcodes.BarElement.TYPEEX_DESCENDER:
                         bar.y += (int) (height - bar.height);
                         break;
                 }

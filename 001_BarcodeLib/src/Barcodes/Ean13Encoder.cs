@@ -138,7 +138,7 @@ namespace Barcodes
                 }
             }
 
-            SetBarMetrics(bars, rPos, lPos, 3, ascenderFullRatio);
+            SetBarMetrics(bars, rPos, lPos, BarElement.TYPEEX_ASCENDER, ascenderFullRatio);
 
             lPos = WriteBarSequence(bars, lPos, MiddleGuardPattern, false, false);
 
@@ -155,7 +155,7 @@ namespace Barcodes
 
             }
 
-            SetBarMetrics(bars, rPos, lPos, 3, ascenderFullRatio);
+            SetBarMetrics(bars, rPos, lPos, BarElement.TYPEEX_ASCENDER, ascenderFullRatio);
 
             WriteBarSequence(bars, lPos, EdgeGuardPattern, true, true);
 
