@@ -21,14 +21,14 @@ namespace Barcodes
             //
             // Filter FunctionCharacter
             //
-            srcValSeq = Barcodes3.BarcodeMessage.filterFunctionCharacter(srcValSeq, 2752513);
+            srcValSeq = Barcodes3.BarcodeMessage.filterFunctionCharacter(srcValSeq, Barcodes3.BarcodeMessage.AddOn2Separator);
 
             int[] rvSeq = null;
 
             if (
                     (srcValSeq.Length == (dataLength + 1 + suffixLength))
                             &&
-                    (srcValSeq[dataLength] == 2752513)
+                    (srcValSeq[dataLength] == Barcodes3.BarcodeMessage.AddOn2Separator)
                )
             {
                 rvSeq = new int[dataLength + 1 + suffixLength];

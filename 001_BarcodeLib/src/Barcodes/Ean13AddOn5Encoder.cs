@@ -23,10 +23,10 @@ namespace Barcodes
         /// <returns>the checked sequence, or null if the length is wrong</returns>
         public sealed override int[] validate(int[] srcValSeq)
         {
-            srcValSeq = BarcodeMessage.filterFunctionCharacter(srcValSeq, 2752514);		// add Flag : add 'B'=0x29002(ISO ed.3)
+            srcValSeq = BarcodeMessage.filterFunctionCharacter(srcValSeq, BarcodeMessage.AddOn5Separator);		// add Flag : add 'B'=0x29002(ISO ed.3)
 
             int[] retSeq = null;
-            if (srcValSeq.Length == WITHOUT_CHECK + 1 + ADDON_LENGTH && srcValSeq[WITHOUT_CHECK] == 2752514)
+            if (srcValSeq.Length == WITHOUT_CHECK + 1 + ADDON_LENGTH && srcValSeq[WITHOUT_CHECK] == BarcodeMessage.AddOn5Separator)
             {
                 retSeq = new int[WITHOUT_CHECK + 1 + ADDON_LENGTH];
                 Array.Copy(srcValSeq, 0, retSeq, 0, retSeq.Length);

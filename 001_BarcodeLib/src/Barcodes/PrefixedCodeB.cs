@@ -22,14 +22,14 @@ namespace Barcodes
             //
             // Filter FunctionCharacter
             //
-            srcValSeq = Barcodes3.BarcodeMessage.filterFunctionCharacter(srcValSeq, 2752514);
+            srcValSeq = Barcodes3.BarcodeMessage.filterFunctionCharacter(srcValSeq, Barcodes3.BarcodeMessage.AddOn5Separator);
 
             int[] unprefixedSeq = null;
 
             if (
                     (srcValSeq.Length == (dataLength + 1 + suffixLength))
                             &&
-                    (srcValSeq[dataLength] == 2752514)
+                    (srcValSeq[dataLength] == Barcodes3.BarcodeMessage.AddOn5Separator)
                )
             {
                 unprefixedSeq = new int[dataLength + 1 + suffixLength];

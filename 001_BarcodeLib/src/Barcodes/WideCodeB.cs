@@ -21,14 +21,14 @@ namespace Barcodes
             //
             // Filter FunctionCharacter
             //
-            srcValSeq = Barcodes3.BarcodeMessage.filterFunctionCharacter(srcValSeq, 2752514);
+            srcValSeq = Barcodes3.BarcodeMessage.filterFunctionCharacter(srcValSeq, Barcodes3.BarcodeMessage.AddOn5Separator);
 
             int[] rvSeq = null;
 
             if (
                     (srcValSeq.Length == (dataLength + 1 + suffixLength))
                             &&
-                    (srcValSeq[dataLength] == 2752514)
+                    (srcValSeq[dataLength] == Barcodes3.BarcodeMessage.AddOn5Separator)
                )
             {
                 rvSeq = new int[dataLength + 1 + suffixLength];
