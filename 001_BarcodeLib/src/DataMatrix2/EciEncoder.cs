@@ -57,9 +57,9 @@ namespace DataMatrix2 {
                         //--- EXTEND ASCII ---
                         buf[ ++count ] = CodewordTools.UpperShiftCodeword;
                         buf[ ++count ] = c - 0x80 + 1;
-                    } else if( c == 1704128 + 96 ) {
+                    } else if( c == Barcodes3.BarcodeMessage.Gs1Separator ) {
                         //--- GS1 FNC1 ---
-                        buf[ ++count ] = 232;
+                        buf[ ++count ] = CodewordTools.Fnc1Codeword;
                     }
                 }
             }

@@ -84,17 +84,17 @@ namespace DataMatrix2
             int count = 0;
             for (int index = 0; index < values.Length; index++)
             {
-                if (values[index] >= 1704194 && values[index] <= 1704199)
+                if (values[index] >= BarcodeMessage.AiMarker2 && values[index] <= BarcodeMessage.AiMarker7)
                 {
                     continue;
                 }
-                if (values[index] >= 1704210 && values[index] <= 1704215)
+                if (values[index] >= BarcodeMessage.FirstAiMarker2 && values[index] <= BarcodeMessage.FirstAiMarker7)
                 {
                     continue;
                 }
-                if (values[index] == 1704224)
+                if (values[index] == BarcodeMessage.Gs1Separator)
                 {
-                    filtered[count++] = 1704224;
+                    filtered[count++] = BarcodeMessage.Gs1Separator;
                 }
                 else
                 {
@@ -186,19 +186,19 @@ namespace DataMatrix2
 
         private void AddLeadingControl()
         {
-            ControlItem item = controlItems.getCtrlItem(2760704);
+            ControlItem item = controlItems.getCtrlItem(BarcodeMessage.ReaderInitCtrl);
             if (item != null && item.getPos() == 0)
             {
                 AddCodeword(CodewordTools.ReaderInitCodeword);
                 return;
             }
-            item = controlItems.getCtrlItem(2760705);
+            item = controlItems.getCtrlItem(BarcodeMessage.Macro05Ctrl);
             if (item != null && item.getPos() == 0)
             {
                 AddCodeword(CodewordTools.Macro05Codeword);
                 return;
             }
-            item = controlItems.getCtrlItem(2760706);
+            item = controlItems.getCtrlItem(BarcodeMessage.Macro06Ctrl);
             if (item != null && item.getPos() == 0)
             {
                 AddCodeword(CodewordTools.Macro06Codeword);
@@ -325,7 +325,7 @@ namespace DataMatrix2
             int index = start;
             for (; index < end; index++)
             {
-                if (values[index] == 1704224 || (values[index] >= 0 && values[index] <= 255))
+                if (values[index] == BarcodeMessage.Gs1Separator || (values[index] >= 0 && values[index] <= 255))
                 {
                     continue;
                 }
@@ -344,7 +344,7 @@ namespace DataMatrix2
             int index = start;
             for (; index < end; index++)
             {
-                if (values[index] == 1704224 || (values[index] >= 0 && values[index] <= 255))
+                if (values[index] == BarcodeMessage.Gs1Separator || (values[index] >= 0 && values[index] <= 255))
                 {
                     continue;
                 }
@@ -461,7 +461,7 @@ namespace DataMatrix2
                 textCost = ((!IsTextNative(value)) ? ((!IsExtendedAscii(value)) ? (textCost + 1.3333334f) : (textCost + 2.6666667f)) : (textCost + 0.6666667f));
                 x12Cost = ((!IsX12(value)) ? ((!IsExtendedAscii(value)) ? (x12Cost + 3.3333333f) : (x12Cost + 4.3333335f)) : (x12Cost + 0.6666667f));
                 edifactCost = ((!IsEdifact(value)) ? ((!IsExtendedAscii(value)) ? (edifactCost + 3.25f) : (edifactCost + 4.25f)) : (edifactCost + 0.75f));
-                base256Cost = ((!IsSpecialCodeword(value)) ? ((value != 1704224) ? (base256Cost + 1f) : (base256Cost + 4f)) : (base256Cost + 4f));
+                base256Cost = ((!IsSpecialCodeword(value)) ? ((value != BarcodeMessage.Gs1Separator) ? (base256Cost + 1f) : (base256Cost + 4f)) : (base256Cost + 4f));
                 if (index - start < 4)
                 {
                     continue;

@@ -142,7 +142,7 @@ namespace DataMatrix2
                 values[0] = 1;
                 values[1] = character - 69;
             }
-            else if (character == 1704224)
+            else if (character == BarcodeMessage.Gs1Separator)
             {
                 values = new int[2];
                 values[0] = 1;

@@ -104,7 +104,7 @@ namespace Barcode.Encoding
 		/// </summary>
 		private void  addLeadingControlCodeword()
 		{
-			Barcodes3.ControlItem ctrlItem = ctrlFuncMgr.getCtrlItem(2760704);
+			Barcodes3.ControlItem ctrlItem = ctrlFuncMgr.getCtrlItem(Barcodes3.BarcodeMessage.ReaderInitCtrl);
 			
 			if (ctrlItem != null)
 			{
