@@ -344,11 +344,11 @@ namespace Barcodes2
             {
                 if (i % 2 == 0)
                 {
-                    oneDimenBarSeq[seqIter].setType(0);// bar
+                    oneDimenBarSeq[seqIter].setType(Barcodes.BarElement.TYPE_BAR);// bar
                 }
                 else
                 {
-                    oneDimenBarSeq[seqIter].setType(1);// space
+                    oneDimenBarSeq[seqIter].setType(Barcodes.BarElement.TYPE_SPACE);// space
                 }
 
                 oneDimenBarSeq[seqIter].setModuleWidth(factorSeq[i]);

@@ -180,16 +180,16 @@ namespace Barcodes2
 				switch (sum)
 				{
 				case 43:
-					result[codewordSeq.Length]=(int)257;
+					result[codewordSeq.Length]=ShiftDollar;
 					break;
 				case 44:
-					result[codewordSeq.Length]=(int)258;
+					result[codewordSeq.Length]=ShiftPercent;
 					break;
 				case 45:
-					result[codewordSeq.Length]=(int)259;
+					result[codewordSeq.Length]=ShiftSlash;
 					break;
 				case 46:
-					result[codewordSeq.Length]=(int)260;
+					result[codewordSeq.Length]=ShiftPlus;
 					break;
 				}
 			}
@@ -292,11 +292,11 @@ namespace Barcodes2
 			{
 				if (i % 2 == 0)
 				{
-					bars[pos].setType(0);
+					bars[pos].setType(BarElement.TYPE_BAR);
 				}
 				else
 				{
-					bars[pos].setType(1);
+					bars[pos].setType(BarElement.TYPE_SPACE);
 				}
 				bars[pos].setModuleWidth(moduleWidths[i]);
 				bars[pos].setInterval(false);
@@ -331,15 +331,15 @@ namespace Barcodes2
 				{
 					if (!hasChecksum || i < msgSeqVal.Length - 2)
 					{
-						if (msgSeqVal[i] == 257)
+						if (msgSeqVal[i] == ShiftDollar)
 						{
 							decoded[count++] += msgSeqVal[i + 1] - 65 + 1;
 						}
-						else if (msgSeqVal[i] == 259)
+						else if (msgSeqVal[i] == ShiftSlash)
 						{
 							decoded[count++] += msgSeqVal[i + 1] - 65 + 33;
 						}
-						else if (msgSeqVal[i] == 260)
+						else if (msgSeqVal[i] == ShiftPlus)
 						{
 							decoded[count++] += msgSeqVal[i + 1] - 65 + 97;
 						}

@@ -46,12 +46,12 @@ namespace DataMatrix2
             {
                 if (j == codewords.Length)
                 {
-                    padded[j] = 129;
+                    padded[j] = PadCodeword;
                 }
                 else
                 {
                     int randomized = 149 * (j + 1) % 253 + 1;
-                    padded[j] = ((129 + randomized <= 254) ? (129 + randomized) : (randomized - 125));
+                    padded[j] = ((PadCodeword + randomized <= 254) ? (PadCodeword + randomized) : (randomized - 125));
                 }
             }
             return padded;

@@ -447,9 +447,9 @@ namespace DataMatrix2
         private void SetModule(Barcodes.BarElement bitVal, int barValue)
         {
             if (barValue == DARK_MODULE)
-                bitVal.setType(0);
+                bitVal.setType(Barcodes.BarElement.TYPE_BAR);
             else
-                bitVal.setType(1);
+                bitVal.setType(Barcodes.BarElement.TYPE_SPACE);
 
             bitVal.setModuleWidth(DARK_MODULE);
             bitVal.setInterval(false);

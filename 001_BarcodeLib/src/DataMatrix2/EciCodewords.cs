@@ -14,20 +14,20 @@ namespace DataMatrix2
             if (eciVal < 127)
             {
                 eciCodewordSeq = new int[2];
-                eciCodewordSeq[0] = 0xF1;
+                eciCodewordSeq[0] = CodewordTools.EciCodeword;
                 eciCodewordSeq[1] = eciVal + 1;
             }
             else if (eciVal < 16383)
             {
                 eciCodewordSeq = new int[3];
-                eciCodewordSeq[0] = 0xF1;
+                eciCodewordSeq[0] = CodewordTools.EciCodeword;
                 eciCodewordSeq[1] = (eciVal - 127) / 254 + 128;
                 eciCodewordSeq[2] = (eciVal - 127) % 254 + 1;
             }
             else
             {
                 eciCodewordSeq = new int[4];
-                eciCodewordSeq[0] = 0xF1;
+                eciCodewordSeq[0] = CodewordTools.EciCodeword;
                 eciCodewordSeq[1] = (eciVal - 16383) / (254 * 254) + 192;
                 eciCodewordSeq[2] = ((eciVal - 16383) / 254) % 254 + 1;
                 eciCodewordSeq[3] = (eciVal - 16383) % 254 + 1;
