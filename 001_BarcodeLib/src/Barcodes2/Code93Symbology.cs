@@ -281,8 +281,7 @@ namespace Barcodes2
 					charCount++;
 				}
 			}
-			int num2 = StartPattern.Length + StopPattern.Length;
-			return num2 + charCount * ElementsPerChar;
+			return StartPattern.Length + StopPattern.Length + charCount * ElementsPerChar;
 		}
 		
 		private int AddBars(BarElement[] bars, int offset, int[] moduleWidths, bool isLast)
@@ -315,8 +314,7 @@ namespace Barcodes2
 				msgSeqVal = this.appendCheckSum(msgSeqVal);
 				withCheckChars = true;
 			}
-			int[] decoded = this.DecodeFullAscii(msgSeqVal, withCheckChars);
-			hri[0].textStr = TextConverter.convertToString(decoded);
+			hri[0].textStr = TextConverter.convertToString(this.DecodeFullAscii(msgSeqVal, withCheckChars));
 			hri[0].distanceY = textMarginInPixel;
 			return hri;
 		}
