@@ -12,7 +12,7 @@ namespace Fonts
             FontFamily fontFamily = font.FontFamily;
             FontStyle regular = FontStyle.Regular;
             double scale = fontPixelHeight / ((double) fontFamily.GetLineSpacing(regular));
-            return (int) Math.Ceiling((double) (scale * fontFamily.GetLineSpacing(regular)));
+            return (int) Math.Ceiling(scale * fontFamily.GetLineSpacing(regular));
         }
 
         public static int GetFontTopMargin(Font font)
@@ -22,7 +22,7 @@ namespace Fonts
             FontStyle regular = FontStyle.Regular;
             double scale = fontPixelHeight / ((double) fontFamily.GetLineSpacing(regular));
             double topMargin = fontFamily.GetLineSpacing(regular) - fontFamily.GetEmHeight(regular);
-            return (int) Math.Ceiling((double) (scale * topMargin));
+            return (int) Math.Ceiling(scale * topMargin);
         }
 
         private static float GetFontPixelHeight(Font font)
