@@ -203,46 +203,46 @@ namespace App.Barcodes
 
         public override global::Barcodes.BarElement[] translate(int[] codewordSeq)
         {
-            global::Barcodes.BarElement[] objBC12Bar = new global::Barcodes.BarElement[calculateOverallModuleCount(codewordSeq)];
-            for (int i = 0; i < objBC12Bar.Length; i++)
+            global::Barcodes.BarElement[] bars = new global::Barcodes.BarElement[calculateOverallModuleCount(codewordSeq)];
+            for (int i = 0; i < bars.Length; i++)
             {
-                objBC12Bar[i] = new global::Barcodes.BarElement();
+                bars[i] = new global::Barcodes.BarElement();
             }
 
             int xPos = 0;
             if (codewordSeq[0] == StartCodeA)
             {
-                xPos = WritePattern(objBC12Bar, xPos, StartAPattern, false);
+                xPos = WritePattern(bars, xPos, StartAPattern, false);
             }
             else if (codewordSeq[0] == StartCodeB)
             {
-                xPos = WritePattern(objBC12Bar, xPos, StartBPattern, false);
+                xPos = WritePattern(bars, xPos, StartBPattern, false);
             }
             else if (codewordSeq[0] == StartCodeC)
             {
-                xPos = WritePattern(objBC12Bar, xPos, StartCPattern, false);
+                xPos = WritePattern(bars, xPos, StartCPattern, false);
             }
 
             for (int i = 1; i < codewordSeq.Length; i++)
             {
-                xPos = WritePattern(objBC12Bar, xPos, SymbolPatterns[codewordSeq[i]], false);
+                xPos = WritePattern(bars, xPos, SymbolPatterns[codewordSeq[i]], false);
             }
 
-            WritePattern(objBC12Bar, xPos, StopPattern, true);
+            WritePattern(bars, xPos, StopPattern, true);
 
-            return objBC12Bar;
+            return bars;
         }
         public override global::Barcodes.BarElement[][] encodeCodewordsToBarMatrix(int[] codewordSeq)
         {
-            global::Barcodes.BarElement[] objBC12Bar = translate(codewordSeq);
+            global::Barcodes.BarElement[] bars = translate(codewordSeq);
 
-            if (objBC12Bar == null)
+            if (bars == null)
             {
                 return null;
             }
 
             global::Barcodes.BarElement[][] barcodeMat = new global::Barcodes.BarElement[1][];
-            barcodeMat[0] = objBC12Bar;
+            barcodeMat[0] = bars;
             return barcodeMat;
         }
 
@@ -251,22 +251,22 @@ namespace App.Barcodes
             return codeword.Length * PatternLength + StopPattern.Length;
         }
 
-        protected int WritePattern(global::Barcodes.BarElement[] objBC12Bar, int xPos, int[] modulesForACodepoint, bool isStopChar)
+        protected int WritePattern(global::Barcodes.BarElement[] bars, int xPos, int[] modulesForACodepoint, bool isStopChar)
         {
             int realXPos = xPos;
             for (int j = 0; j < modulesForACodepoint.Length; j++)
             {
                 if ((j % 2) == 0)
                 {
-                    objBC12Bar[realXPos].setType(0);
+                    bars[realXPos].setType(0);
                 }
                 else
                 {
-                    objBC12Bar[realXPos].setType(1);
+                    bars[realXPos].setType(1);
                 }
 
-                objBC12Bar[realXPos].setModuleWidth(modulesForACodepoint[j]);
-                objBC12Bar[realXPos].setInterval(false);
+                bars[realXPos].setModuleWidth(modulesForACodepoint[j]);
+                bars[realXPos].setInterval(false);
                 realXPos++;
             }
             return realXPos;
