@@ -147,10 +147,10 @@ namespace Barcode {
                 return null;
             }
 
-            int[] msgCodewordSeq = cf.conversion( baseConvertedBATVal );
+            int[] msgCodewordSeq = Pdf417CodewordMatrix.conversion( baseConvertedBATVal );
 
             int[][] _2DpositionPatternCodeword =
-                cf.generateCodewordMatrix( msgCodewordSeq,
+                Pdf417CodewordMatrix.generateCodewordMatrix( msgCodewordSeq,
                                            _nCCCRowCount,
                                            _nCCCColumnCount,
                                            _nCCCECL );

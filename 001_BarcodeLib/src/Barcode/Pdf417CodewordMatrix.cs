@@ -3,7 +3,7 @@ namespace Barcode
     /// <summary>
     /// Codeword conversion and codeword matrix of the CC-C composite component and of PDF417
     /// </summary>
-    internal class cf
+    internal class Pdf417CodewordMatrix
     {
         private static int MODULUS = 929;
 

@@ -74,30 +74,30 @@ namespace Barcode.Symbologies
         public override int[] validate(int[] srcValSeq) => 
             Barcodes3.BarcodeMessage.filterFunctionCharacter(srcValSeq);
 
-        private int GetModuleCount(int[] g)
+        private int GetModuleCount(int[] digits)
         {
             int num = StartPattern.Length + StopPattern.Length;
-            return (num + (g.Length * ModulesPerDigit));
+            return (num + (digits.Length * ModulesPerDigit));
         }
 
-        private int WritePattern(Barcodes.BarElement[] g, int h, int[] i, bool j)
+        private int WritePattern(Barcodes.BarElement[] bars, int start, int[] pattern, bool isLast)
         {
-            int num = h;
-            for (int k = 0; k < i.Length; k++)
+            int pos = start;
+            for (int k = 0; k < pattern.Length; k++)
             {
                 if ((k % 2) == 0)
                 {
-                    g[num].setType(0);
+                    bars[pos].setType(0);
                 }
                 else
                 {
-                    g[num].setType(1);
+                    bars[pos].setType(1);
                 }
-                g[num].setModuleWidth(i[k]);
-                g[num].setInterval(false);
-                num++;
+                bars[pos].setModuleWidth(pattern[k]);
+                bars[pos].setInterval(false);
+                pos++;
             }
-            return num;
+            return pos;
         }
 
         public override Barcodes.BarElement[][] encodeCodewordsToBarMatrix(int[] codewordSeq) => 
@@ -118,13 +118,13 @@ namespace Barcode.Symbologies
         public override Barcodes.BarElement[] translate(int[] codewordSeq)
         {
             int[] tSrc = this.PadToEven(codewordSeq);
-            Barcodes.BarElement[] g = new Barcodes.BarElement[this.GetModuleCount(tSrc)];
-            for (int k = 0; k < g.Length; k++)
+            Barcodes.BarElement[] bars = new Barcodes.BarElement[this.GetModuleCount(tSrc)];
+            for (int k = 0; k < bars.Length; k++)
             {
-                g[k] = new Barcodes.BarElement();
+                bars[k] = new Barcodes.BarElement();
             }
-            int h = 0;
-            h = this.WritePattern(g, h, StartPattern, false);
+            int pos = 0;
+            pos = this.WritePattern(bars, pos, StartPattern, false);
             for (int j = 0; j < tSrc.Length; j += 2)
             {
                 int index = tSrc[j] - 0x30;
@@ -137,11 +137,11 @@ namespace Barcode.Symbologies
                         resultVal[i * 2] = DigitPatterns[index][i];
                         resultVal[(i * 2) + 1] = DigitPatterns[num4][i];
                     }
-                    h = this.WritePattern(g, h, resultVal, false);
+                    pos = this.WritePattern(bars, pos, resultVal, false);
                 }
             }
-            this.WritePattern(g, h, StopPattern, true);
-            return g;
+            this.WritePattern(bars, pos, StopPattern, true);
+            return bars;
         }
     }
 }

@@ -53,23 +53,23 @@ namespace Barcode.Symbologies
         public sealed override int[] validate(int[] srcValSeq) => 
             Barcodes3.BarcodeMessage.filterFunctionCharacter(srcValSeq);
 
-        private int GetModuleCount(int[] g)
+        private int GetModuleCount(int[] digits)
         {
             int num = StartPattern.Length + StopPattern.Length;
-            return (num + (g.Length * ModulesPerDigit));
+            return (num + (digits.Length * ModulesPerDigit));
         }
 
-        private int WritePattern(Barcodes.BarElement[] g, int h, int[] i, bool j)
+        private int WritePattern(Barcodes.BarElement[] bars, int start, int[] pattern, bool isLast)
         {
-            int num = h;
-            for (int k = 0; k < i.Length; k++)
+            int pos = start;
+            for (int k = 0; k < pattern.Length; k++)
             {
-                g[num].setType(0);
-                g[num].setModuleWidth(i[k]);
-                g[num].setInterval((k < (i.Length - 1)) || !j);
-                num++;
+                bars[pos].setType(0);
+                bars[pos].setModuleWidth(pattern[k]);
+                bars[pos].setInterval((k < (pattern.Length - 1)) || !isLast);
+                pos++;
             }
-            return num;
+            return pos;
         }
 
         public override Barcodes.BarElement[][] encodeCodewordsToBarMatrix(int[] codewordSeq) => 
@@ -77,23 +77,23 @@ namespace Barcode.Symbologies
 
         public override Barcodes.BarElement[] translate(int[] codewordSeq)
         {
-            Barcodes.BarElement[] g = new Barcodes.BarElement[this.GetModuleCount(codewordSeq)];
-            for (int j = 0; j < g.Length; j++)
+            Barcodes.BarElement[] bars = new Barcodes.BarElement[this.GetModuleCount(codewordSeq)];
+            for (int j = 0; j < bars.Length; j++)
             {
-                g[j] = new Barcodes.BarElement();
+                bars[j] = new Barcodes.BarElement();
             }
-            int h = 0;
-            h = this.WritePattern(g, h, StartPattern, false);
+            int pos = 0;
+            pos = this.WritePattern(bars, pos, StartPattern, false);
             for (int i = 0; i < codewordSeq.Length; i++)
             {
                 int index = codewordSeq[i] - 0x30;
                 if ((index >= 0) || (index <= 9))
                 {
-                    h = this.WritePattern(g, h, DigitPatterns[index], false);
+                    pos = this.WritePattern(bars, pos, DigitPatterns[index], false);
                 }
             }
-            this.WritePattern(g, h, StopPattern, true);
-            return g;
+            this.WritePattern(bars, pos, StopPattern, true);
+            return bars;
         }
     }
 }

@@ -240,7 +240,7 @@ namespace Barcode.Encoding
             }
 
             codewordSeq = padData(codewordSeq, this.macroCodewords, rows * this.columnCount - errNum - 1);
-            int[][] matrix = Barcode.cf.generateCodewordMatrix(codewordSeq, rows, this.columnCount, this.errorCorrectionLevel);
+            int[][] matrix = Barcode.Pdf417CodewordMatrix.generateCodewordMatrix(codewordSeq, rows, this.columnCount, this.errorCorrectionLevel);
             int[] result = new int[rows * (this.columnCount + 2)];
             for (int row = 0; row < rows; row++)
             {
