@@ -32,26 +32,26 @@ namespace App.Barcodes
         public sealed override int[] convertCodeword(Barcodes3.BarcodeMessage userInput)
         {
             int[] validMsgValSeq = userInput.getValidMsgValSeq(true);
-            int[] numArray2 = new int[validMsgValSeq.Length + 1];
-            int num = 0;
-            numArray2[num++] = 0x68;
+            int[] codewords = new int[validMsgValSeq.Length + 1];
+            int count = 0;
+            codewords[count++] = 0x68;
             for (int i = 0; i < validMsgValSeq.Length; i++)
             {
-                int num2 = validMsgValSeq[i];
-                if (num2 == 0x1a1001)
+                int charVal = validMsgValSeq[i];
+                if (charVal == 0x1a1001)
                 {
-                    numArray2[num++] = 0x61;
+                    codewords[count++] = 0x61;
                 }
-                else if (num2 == 0x1a1002)
+                else if (charVal == 0x1a1002)
                 {
-                    numArray2[num++] = 0x60;
+                    codewords[count++] = 0x60;
                 }
                 else
                 {
-                    numArray2[num++] = num2 - 0x20;
+                    codewords[count++] = charVal - 0x20;
                 }
             }
-            return numArray2;
+            return codewords;
         }
     }
 }

@@ -26,19 +26,19 @@ namespace App.Barcodes
         public sealed override int[] convertCodeword(Barcodes3.BarcodeMessage userInput)
         {
             int[] validMsgValSeq = userInput.getValidMsgValSeq(true);
-            int[] numArray2 = new int[((validMsgValSeq.Length + 1) / 2) + 1];
-            numArray2[0] = 0x69;
+            int[] codewords = new int[((validMsgValSeq.Length + 1) / 2) + 1];
+            codewords[0] = 0x69;
             for (int i = 0; i < validMsgValSeq.Length; i += 2)
             {
-                int num2 = validMsgValSeq[i] - 0x30;
-                int num3 = 0;
+                int highDigit = validMsgValSeq[i] - 0x30;
+                int lowDigit = 0;
                 if ((i + 1) < validMsgValSeq.Length)
                 {
-                    num3 = validMsgValSeq[i + 1] - 0x30;
+                    lowDigit = validMsgValSeq[i + 1] - 0x30;
                 }
-                numArray2[(i / 2) + 1] = (num2 * 10) + num3;
+                codewords[(i / 2) + 1] = (highDigit * 10) + lowDigit;
             }
-            return numArray2;
+            return codewords;
         }
     }
 }
