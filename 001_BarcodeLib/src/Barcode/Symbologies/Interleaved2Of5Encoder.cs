@@ -30,19 +30,19 @@ namespace Barcode.Symbologies
 
         public override int[] appendCheckSum(int[] codewordSeq)
         {
-            int num = codewordSeq.Length;
-            int num2 = 0;
-            for (int i = 0; i < num; i++)
+            int length = codewordSeq.Length;
+            int sum = 0;
+            for (int i = 0; i < length; i++)
             {
-                int num4 = codewordSeq[(num - 1) - i];
-                int num5 = (i % 2) == 0 ? 3 : 1;
-                if ((num4 >= 0x30) && (num4 <= 0x39))
+                int charVal = codewordSeq[(length - 1) - i];
+                int weight = (i % 2) == 0 ? 3 : 1;
+                if ((charVal >= 0x30) && (charVal <= 0x39))
                 {
-                    num2 += (num4 - 0x30) * num5;
+                    sum += (charVal - 0x30) * weight;
                 }
             }
-            num2 = (10 - (num2 % 10)) % 10;
-            return Text.TextConverter.appendChecksum(codewordSeq, num2 + 0x30);
+            sum = (10 - (sum % 10)) % 10;
+            return Text.TextConverter.appendChecksum(codewordSeq, sum + 0x30);
         }
 
         public override int[] convertCodeword(Barcodes3.BarcodeMessage userInput) => 

@@ -20,19 +20,19 @@ namespace Barcode.Symbologies
 
         public sealed override int[] appendCheckSum(int[] srcValSeq)
         {
-            int num = srcValSeq.Length;
-            int num2 = 0;
-            for (int i = 0; i < num; i++)
+            int length = srcValSeq.Length;
+            int sum = 0;
+            for (int i = 0; i < length; i++)
             {
-                int num4 = srcValSeq[(num - 1) - i];
-                int num5 = (i % 2) == 0 ? 3 : 1;
-                if ((num4 >= 0x30) && (num4 <= 0x39))
+                int charVal = srcValSeq[(length - 1) - i];
+                int weight = (i % 2) == 0 ? 3 : 1;
+                if ((charVal >= 0x30) && (charVal <= 0x39))
                 {
-                    num2 += (num4 - 0x30) * num5;
+                    sum += (charVal - 0x30) * weight;
                 }
             }
-            num2 = (10 - (num2 % 10)) % 10;
-            return Text.TextConverter.appendChecksum(srcValSeq, num2 + 0x30);
+            sum = (10 - (sum % 10)) % 10;
+            return Text.TextConverter.appendChecksum(srcValSeq, sum + 0x30);
         }
 
         public override int[] validate(int[] srcValSeq)
