@@ -20,7 +20,7 @@ namespace App.Barcodes
 
         public sealed override int[] appendCheckSum(int[] codewordSeq)
         {
-            int[] numArray = new int[codewordSeq.Length];
+            int[] codewords = new int[codewordSeq.Length];
             int index = 0;
             for (int j = 0; j < codewordSeq.Length; j++)
             {
@@ -28,21 +28,21 @@ namespace App.Barcodes
                 {
                     if (codewordSeq[j] == 0x1a0120)
                     {
-                        numArray[index++] = 0x66;
+                        codewords[index++] = 0x66;
                     }
                     else
                     {
-                        numArray[index++] = codewordSeq[j];
+                        codewords[index++] = codewordSeq[j];
                     }
                 }
             }
-            int num2 = codewordSeq[0];
+            int checksum = codewordSeq[0];
             for (int i = 1; i < index; i++)
             {
-                num2 += i * numArray[i];
+                checksum += i * codewords[i];
             }
-            num2 %= 0x67;
-            return TextConverter.appendChecksum(codewordSeq, num2);
+            checksum %= 0x67;
+            return TextConverter.appendChecksum(codewordSeq, checksum);
         }
 
         public override int[] convertCodeword(Barcodes3.BarcodeMessage userInput)
@@ -71,143 +71,143 @@ namespace App.Barcodes
 
         public override Barcode2.TextSymbol[] convertToHRI(int[] srcMsgSeqVal, bool hasChecksum)
         {
-            int num = 0;
+            int count = 0;
             for (int j = 0; j < srcMsgSeqVal.Length; j++)
             {
                 if (srcMsgSeqVal[j] == 0x1a0120)
                 {
-                    num++;
+                    count++;
                 }
             }
-            int[] sourceArray = new int[srcMsgSeqVal.Length - num];
-            num = 0;
+            int[] sourceArray = new int[srcMsgSeqVal.Length - count];
+            count = 0;
             for (int i = 0; i < srcMsgSeqVal.Length; i++)
             {
                 if (srcMsgSeqVal[i] != 0x1a0120)
                 {
-                    sourceArray[num++] = srcMsgSeqVal[i];
+                    sourceArray[count++] = srcMsgSeqVal[i];
                 }
             }
-            Barcode2.TextSymbol[] bArray = new Barcode2.TextSymbol[1];
-            int num3 = 0;
+            Barcode2.TextSymbol[] hri = new Barcode2.TextSymbol[1];
+            int aiCount = 0;
             for (int k = 0; k < sourceArray.Length; k++)
             {
                 if (((sourceArray[k] >= 0x1a0102) && (sourceArray[k] <= 0x1a0107)) || ((sourceArray[k] >= 0x1a0112) && (sourceArray[k] <= 0x1a0117)))
                 {
-                    num3++;
+                    aiCount++;
                 }
             }
             int index = 0;
-            int[] resultVal = new int[sourceArray.Length + num3];
+            int[] resultVal = new int[sourceArray.Length + aiCount];
             for (int m = 0; m < sourceArray.Length; m++)
             {
                 if (((sourceArray[m] >= 0x1a0102) && (sourceArray[m] <= 0x1a0107)) || ((sourceArray[m] >= 0x1a0112) && (sourceArray[m] <= 0x1a0117)))
                 {
                     resultVal[index++] = 40;
-                    int num6 = 2;
+                    int aiLength = 2;
                     switch (sourceArray[m])
                     {
                         case 0x1a0102:
-                            num6 = 2;
+                            aiLength = 2;
                             break;
 
                         case 0x1a0103:
-                            num6 = 3;
+                            aiLength = 3;
                             break;
 
                         case 0x1a0104:
-                            num6 = 4;
+                            aiLength = 4;
                             break;
 
                         case 0x1a0105:
-                            num6 = 5;
+                            aiLength = 5;
                             break;
 
                         case 0x1a0106:
-                            num6 = 6;
+                            aiLength = 6;
                             break;
 
                         case 0x1a0107:
-                            num6 = 7;
+                            aiLength = 7;
                             break;
 
                         case 0x1a0112:
-                            num6 = 2;
+                            aiLength = 2;
                             break;
 
                         case 0x1a0113:
-                            num6 = 3;
+                            aiLength = 3;
                             break;
 
                         case 0x1a0114:
-                            num6 = 4;
+                            aiLength = 4;
                             break;
 
                         case 0x1a0115:
-                            num6 = 5;
+                            aiLength = 5;
                             break;
 
                         case 0x1a0116:
-                            num6 = 6;
+                            aiLength = 6;
                             break;
 
                         case 0x1a0117:
-                            num6 = 7;
+                            aiLength = 7;
                             break;
                     }
-                    for (int n = 0; n < num6; n++)
+                    for (int n = 0; n < aiLength; n++)
                     {
                         resultVal[index++] = sourceArray[(m + n) + 1];
                     }
                     resultVal[index++] = 0x29;
-                    m += num6;
+                    m += aiLength;
                 }
                 else
                 {
                     resultVal[index++] = sourceArray[m];
                 }
             }
-            bArray[0] = new Barcode2.TextSymbol();
-            bArray[0].textStr = TextConverter.convertToString(resultVal);
-            bArray[0].distanceY = this.textMarginInPixel;
-            return bArray;
+            hri[0] = new Barcode2.TextSymbol();
+            hri[0].textStr = TextConverter.convertToString(resultVal);
+            hri[0].distanceY = this.textMarginInPixel;
+            return hri;
         }
 
         public override global::Barcodes.BarElement[] translate(int[] codewordSeq)
         {
-            int[] numArray = new int[codewordSeq.Length];
-            int num2 = 0;
+            int[] codewords = new int[codewordSeq.Length];
+            int count = 0;
             for (int j = 0; j < codewordSeq.Length; j++)
             {
                 if (((codewordSeq[j] < 0x1a0102) || (codewordSeq[j] > 0x1a0107)) && ((codewordSeq[j] < 0x1a0112) || (codewordSeq[j] > 0x1a0117)))
                 {
-                    numArray[num2++] = (codewordSeq[j] == 0x1a0120) ? 0x66 : codewordSeq[j];
+                    codewords[count++] = (codewordSeq[j] == 0x1a0120) ? 0x66 : codewordSeq[j];
                 }
             }
-            Array.Resize(ref numArray, num2);
-            global::Barcodes.BarElement[] moduleArray = new global::Barcodes.BarElement[this.GetModuleCount(numArray)];
+            Array.Resize(ref codewords, count);
+            global::Barcodes.BarElement[] moduleArray = new global::Barcodes.BarElement[this.GetModuleCount(codewords)];
             for (int i = 0; i < moduleArray.Length; i++)
             {
                 moduleArray[i] = new global::Barcodes.BarElement();
             }
-            int num3 = 0;
-            if (numArray[0] == 0x67)
+            int pos = 0;
+            if (codewords[0] == 0x67)
             {
-                num3 = this.WritePattern(moduleArray, num3, Code128Symbology.StartAPattern, false);
+                pos = this.WritePattern(moduleArray, pos, Code128Symbology.StartAPattern, false);
             }
-            else if (numArray[0] == 0x68)
+            else if (codewords[0] == 0x68)
             {
-                num3 = this.WritePattern(moduleArray, num3, Code128Symbology.StartBPattern, false);
+                pos = this.WritePattern(moduleArray, pos, Code128Symbology.StartBPattern, false);
             }
-            else if (numArray[0] == 0x69)
+            else if (codewords[0] == 0x69)
             {
-                num3 = this.WritePattern(moduleArray, num3, Code128Symbology.StartCPattern, false);
+                pos = this.WritePattern(moduleArray, pos, Code128Symbology.StartCPattern, false);
             }
-            for (int k = 1; k < num2; k++)
+            for (int k = 1; k < count; k++)
             {
-                num3 = this.WritePattern(moduleArray, num3, Code128Symbology.SymbolPatterns[numArray[k]], false);
+                pos = this.WritePattern(moduleArray, pos, Code128Symbology.SymbolPatterns[codewords[k]], false);
             }
-            this.WritePattern(moduleArray, num3, Code128Symbology.StopPattern, true);
+            this.WritePattern(moduleArray, pos, Code128Symbology.StopPattern, true);
             return moduleArray;
         }
 
@@ -218,12 +218,12 @@ namespace App.Barcodes
             {
                 return null;
             }
-            global::Barcodes.BarElement[][] aoArray = new global::Barcodes.BarElement[1][];
-            aoArray[0] = src;
-            return aoArray;
+            global::Barcodes.BarElement[][] barMatrix = new global::Barcodes.BarElement[1][];
+            barMatrix[0] = src;
+            return barMatrix;
         }
 
-        private int GetModuleCount(int[] h) => 
-            ((h.Length * Code128Symbology.PatternLength) + Code128Symbology.StopPattern.Length);
+        private int GetModuleCount(int[] codewords) => 
+            ((codewords.Length * Code128Symbology.PatternLength) + Code128Symbology.StopPattern.Length);
     }
 }
