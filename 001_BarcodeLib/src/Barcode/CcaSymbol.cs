@@ -311,7 +311,7 @@ namespace Barcode {
         }
 
         private Barcodes.BarElement[][] encodeAccordingToIsoAimRules( int[] msgVal ) {
-            byte[] baseConvertedBATVal = null;
+            byte[] symbolBits = null;
             int symbolSizeIndex = VERSION_MAX;
 
             int linType = MapToCodeSet( this.LinearType );
@@ -329,31 +329,31 @@ namespace Barcode {
             }
 
             for( int i = startVersionIndex ; i <= endVersionIndex ; i++ ) {
-                baseConvertedBATVal = Gs1BitEncoder.EncodeSymbolBits( msgVal,
+                symbolBits = Gs1BitEncoder.EncodeSymbolBits( msgVal,
                                                               _bitLengthForCodeword[ i ] );
-                if( baseConvertedBATVal != null ) {
+                if( symbolBits != null ) {
                     symbolSizeIndex = i;
                     break;
                 }
             }
-            if( baseConvertedBATVal == null ) {
+            if( symbolBits == null ) {
                 return null;
             }
-            int[] msgCodewordSeq = Base928Converter.base928RadixConversion( baseConvertedBATVal );
+            int[] msgCodewordSeq = Base928Converter.base928RadixConversion( symbolBits );
 
-            int swCharNo = _symbolSize[ symbolSizeIndex ][ 0 ];
+            int columns = _symbolSize[ symbolSizeIndex ][ 0 ];
             int nRow = _symbolSize[ symbolSizeIndex ][ 1 ];
 
             int[][] _2DpositionPatternCodeword =
                 Base928Converter.generateCodewordMatrix( msgCodewordSeq,
                                            nRow,
-                                           swCharNo,
+                                           columns,
                                            symbolSizeIndex );
             if( _2DpositionPatternCodeword == null ) {
                 return null;
             }
 
-            int col = getBarElementCount( swCharNo );
+            int col = getBarElementCount( columns );
             if( col == -1 ) {
                 return null;
             }
@@ -369,15 +369,15 @@ namespace Barcode {
             int nBarNo = 0;
 
             for( int n = 0 ; n < _2DpositionPatternCodeword.Length ; n++ ) {
-                int compoundEnc = ( _leftRowPackClusterNo[ symbolSizeIndex ] -
+                int leftRapIndex = ( _leftRowPackClusterNo[ symbolSizeIndex ] -
                                     1 +
                                     n ) %
                                   52;
 
                 int[] leftRowPatten;
-                if( swCharNo != 3 ) {
+                if( columns != 3 ) {
                     leftRowPatten = convRowPackNoInModuleFormat(
-                                      _symbolCharacter[ compoundEnc ] );
+                                      _symbolCharacter[ leftRapIndex ] );
                     nBarNo = composeBarArr( _2DpositionPatternBarMatrix[ n ],
                                             nBarNo,
                                             leftRowPatten,
@@ -390,20 +390,20 @@ namespace Barcode {
                      byteSeq++ ) {
                     if( byteSeq == length - 2 &&
                         byteSeq != 0 ) {
-                        int centerEnc = ( rowPackClusterNo2[ symbolSizeIndex ] -
+                        int centerRapIndex = ( rowPackClusterNo2[ symbolSizeIndex ] -
                                           1 +
                                           n ) %
                                         52;
                         int[] centerRowPatten =
                             convRowPackNoInModuleFormat(
-                                _startCharacterCollection[ centerEnc ] );
+                                _startCharacterCollection[ centerRapIndex ] );
                         nBarNo = composeBarArr(
                                    _2DpositionPatternBarMatrix[ n ],
                                    nBarNo,
                                    centerRowPatten,
                                    false );
                     }
-                    if( compoundEnc % 3 == 0 ) {
+                    if( leftRapIndex % 3 == 0 ) {
                         nBarNo = composeBarArr(
                                    _2DpositionPatternBarMatrix[ n ],
                                    nBarNo,
@@ -411,7 +411,7 @@ namespace Barcode {
                                      Barcode.Encoding.Pdf417Encoder.EncodeChar( 0,
                                        _2DpositionPatternCodeword[ n ][ byteSeq ] ) ),
                                    false );
-                    } else if( compoundEnc % 3 == 1 ) {
+                    } else if( leftRapIndex % 3 == 1 ) {
                         nBarNo = composeBarArr(
                                    _2DpositionPatternBarMatrix[ n ],
                                    nBarNo,
@@ -431,13 +431,13 @@ namespace Barcode {
                 }
 #pragma warning restore 219
 
-                int rightEnc = ( _rowPackClusterNo1[ symbolSizeIndex ] -
+                int rightRapIndex = ( _rowPackClusterNo1[ symbolSizeIndex ] -
                                  1 +
                                  n ) %
                                52;
 
                 int[] rightRowPatten = convRowPackNoInModuleFormat(
-                                           _symbolCharacter[ rightEnc ] );
+                                           _symbolCharacter[ rightRapIndex ] );
                 nBarNo = composeBarArr( _2DpositionPatternBarMatrix[ n ],
                                         nBarNo,
                                         rightRowPatten,

@@ -88,7 +88,7 @@ namespace Barcode {
         }
 
         private Barcodes.BarElement[][] encodeAccordingToIsoAimRules( int[] msgVal ) {
-            byte[] baseConvertedBATVal = null;
+            byte[] symbolBits = null;
             int symbolSizeIndex = 34;
 
             int linType = MapToCodeSet( this.LinearType );
@@ -109,13 +109,13 @@ namespace Barcode {
             }
             int numOfStndCdwd = ( _convCCBVersionToBarVersion[ symbolSizeIndex ] -
                                   1 ) * 8;
-            baseConvertedBATVal = Gs1BitEncoder.EncodeSymbolBits( msgVal,
+            symbolBits = Gs1BitEncoder.EncodeSymbolBits( msgVal,
                                   numOfStndCdwd );
-            if( baseConvertedBATVal == null ) {
+            if( symbolBits == null ) {
                 return null;
             }
 
-            int[] msgCodeWordSeq = ByteCompactor.conversion( baseConvertedBATVal );
+            int[] msgCodeWordSeq = ByteCompactor.conversion( symbolBits );
 
             int columnNo = Barcode.Encoding.QrCodeBarcode.MICROPDF417_SIZE[ symbolSizeIndex ][ 0 ];
             int rowNo = Barcode.Encoding.QrCodeBarcode.MICROPDF417_SIZE[ symbolSizeIndex ][ 1 ];
@@ -129,26 +129,26 @@ namespace Barcode {
                 return null;
             }
 
-            int nColByteSeqNo = getBarElementCount( columnNo );
-            if( nColByteSeqNo == -1 ) {
+            int barsPerRow = getBarElementCount( columnNo );
+            if( barsPerRow == -1 ) {
                 return null;
             }
             Barcodes.BarElement[][] _2DpositionPatternBarMatrix = new Barcodes.BarElement[ rowNo ][];
             for( int row = 0 ; row < rowNo ; row++ ) {
-                _2DpositionPatternBarMatrix[ row ] = new Barcodes.BarElement[ nColByteSeqNo ];
-                for( int n = 0 ; n < nColByteSeqNo ; n++ ) {
+                _2DpositionPatternBarMatrix[ row ] = new Barcodes.BarElement[ barsPerRow ];
+                for( int n = 0 ; n < barsPerRow ; n++ ) {
                     _2DpositionPatternBarMatrix[ row ][ n ] = new Barcodes.BarElement();
                 }
             }
 
             int nBarNo = 0;
             for( int n = 0 ; n < _2DPositionPatternCodeWord.Length ; n++ ) {
-                int compoundEnc = ( Barcode.Encoding.QrCodeBarcode.RAP_LEFT[ symbolSizeIndex ] -
+                int leftRapIndex = ( Barcode.Encoding.QrCodeBarcode.RAP_LEFT[ symbolSizeIndex ] -
                                     1 +
                                     n ) %
                                   52;
 
-                int[] leftRowPatten = convRowPackNoInModuleFormat( Barcode.Encoding.QrCodeBarcode.ENCODE_RAP_LR[ compoundEnc ] );
+                int[] leftRowPatten = convRowPackNoInModuleFormat( Barcode.Encoding.QrCodeBarcode.ENCODE_RAP_LR[ leftRapIndex ] );
                 nBarNo = composeBarArr( _2DpositionPatternBarMatrix[ n ],
                                         nBarNo,
                                         leftRowPatten,
@@ -161,19 +161,19 @@ namespace Barcode {
                      byteSeq++ ) {
                     if( byteSeq == length - 2 &&
                         byteSeq != 0 ) {
-                        int centerEnc = ( Barcode.Encoding.QrCodeBarcode.RAP_CENTER[ symbolSizeIndex ] -
+                        int centerRapIndex = ( Barcode.Encoding.QrCodeBarcode.RAP_CENTER[ symbolSizeIndex ] -
                                           1 +
                                           n ) %
                                         52;
                         int[] centerRowPatten = convRowPackNoInModuleFormat(
-                                                  Barcode.Encoding.QrCodeBarcode.ENCODE_RAP_C[ centerEnc ] );
+                                                  Barcode.Encoding.QrCodeBarcode.ENCODE_RAP_C[ centerRapIndex ] );
 
                         nBarNo = composeBarArr( _2DpositionPatternBarMatrix[ n ],
                                                 nBarNo,
                                                 centerRowPatten,
                                                 false );
                     }
-                    if( compoundEnc % 3 == 0 ) {
+                    if( leftRapIndex % 3 == 0 ) {
                         nBarNo = composeBarArr(
                                    _2DpositionPatternBarMatrix[ n ],
                                    nBarNo,
@@ -181,7 +181,7 @@ namespace Barcode {
                                      Barcode.Encoding.Pdf417Encoder.EncodeChar( 0,
                                        _2DPositionPatternCodeWord[ n ][ byteSeq ] ) ),
                                    false );
-                    } else if( compoundEnc % 3 == 1 ) {
+                    } else if( leftRapIndex % 3 == 1 ) {
                         nBarNo = composeBarArr(
                                    _2DpositionPatternBarMatrix[ n ],
                                    nBarNo,
@@ -201,12 +201,12 @@ namespace Barcode {
                 }
 #pragma warning restore 219
 
-                int rightEnc = ( Barcode.Encoding.QrCodeBarcode.RAP_RIGHT[ symbolSizeIndex ] -
+                int rightRapIndex = ( Barcode.Encoding.QrCodeBarcode.RAP_RIGHT[ symbolSizeIndex ] -
                                  1 +
                                  n ) %
                                52;
 
-                int[] rightRowPatten = convRowPackNoInModuleFormat( Barcode.Encoding.QrCodeBarcode.ENCODE_RAP_LR[ rightEnc ] );
+                int[] rightRowPatten = convRowPackNoInModuleFormat( Barcode.Encoding.QrCodeBarcode.ENCODE_RAP_LR[ rightRapIndex ] );
                 nBarNo = composeBarArr( _2DpositionPatternBarMatrix[ n ],
                                         nBarNo,
                                         rightRowPatten,

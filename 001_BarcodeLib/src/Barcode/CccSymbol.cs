@@ -135,19 +135,19 @@ namespace Barcode {
 
             int nBytesSequenceValue;
 
-            byte[] baseConvertedBATVal = null;
+            byte[] symbolBits = null;
             nBytesSequenceValue = _nCCCRowCount * _nCCCColumnCount - EclCodewordTable[ _nCCCECL ];
 
             // the length descriptor, 920 and the byte latch go first; 5 codewords hold 6 bytes
             int nByteCodewords = nBytesSequenceValue - 3;
             int nInputCapacity = ( nByteCodewords / 5 * 6 + nByteCodewords % 5 ) * 8;
-            baseConvertedBATVal = Gs1BitEncoder.EncodeSymbolBits( msgVal, nInputCapacity );
+            symbolBits = Gs1BitEncoder.EncodeSymbolBits( msgVal, nInputCapacity );
 
-            if( baseConvertedBATVal == null ) {
+            if( symbolBits == null ) {
                 return null;
             }
 
-            int[] msgCodewordSeq = Pdf417CodewordMatrix.conversion( baseConvertedBATVal );
+            int[] msgCodewordSeq = Pdf417CodewordMatrix.conversion( symbolBits );
 
             int[][] _2DpositionPatternCodeword =
                 Pdf417CodewordMatrix.generateCodewordMatrix( msgCodewordSeq,
@@ -159,15 +159,15 @@ namespace Barcode {
                 return null;
             }
 
-            int nColByteSeqNo = getBarElementCount( _nCCCColumnCount );
-            if( nColByteSeqNo == -1 ) {
+            int barsPerRow = getBarElementCount( _nCCCColumnCount );
+            if( barsPerRow == -1 ) {
                 return null;
             }
             Barcodes.BarElement[][] _2DpositionPatternBarMatrix = new Barcodes.BarElement[ _nCCCRowCount ][];
 
             for( int row = 0 ; row < _nCCCRowCount ; row++ ) {
-                _2DpositionPatternBarMatrix[ row ] = new Barcodes.BarElement[ nColByteSeqNo ];
-                for( int n = 0 ; n < nColByteSeqNo ; n++ ) {
+                _2DpositionPatternBarMatrix[ row ] = new Barcodes.BarElement[ barsPerRow ];
+                for( int n = 0 ; n < barsPerRow ; n++ ) {
                     _2DpositionPatternBarMatrix[ row ][ n ] = new Barcodes.BarElement();
                 }
             }
