@@ -11,8 +11,8 @@ namespace App.Barcodes
         internal const int CodeC = 99;
         internal const int ShiftB = 98;
         internal const int Fnc1 = 102;
-        internal const int Fnc3 = 97;
-        internal const int Fnc2 = 96;
+        internal const int Fnc2 = 97;
+        internal const int Fnc3 = 96;
         internal const int CodeAValue = 101;
         internal const int CodeBValue = 100;
         internal const int ExtendedFlag = 4096;
