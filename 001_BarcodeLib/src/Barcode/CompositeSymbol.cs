@@ -72,7 +72,7 @@ namespace Barcode {
                 System.Array.Copy( buf, 0, pureGS1Data, 0, buf.Length );
 
                 // Code set active at the end of the data
-                int tableType = getCharTablePritorityType( buf );
+                int tableType = getActiveCodeSet( buf );
 
                 if( this is CcaSymbol || this is CcbSymbol ) {
                     if (tableType == 0) {
@@ -281,7 +281,7 @@ namespace Barcode {
         /// Code128 function
         ///  returns the code set (0 = A, 1 = B, 2 = C) active at the end of the codeword sequence
         /// </summary>
-        private int getCharTablePritorityType( int[] codewordSeq ) {
+        private int getActiveCodeSet( int[] codewordSeq ) {
             int tableType = 0;
             //  For Code A
             const int CODETYPE_A_EAN128 = 0;
