@@ -157,7 +157,7 @@ namespace Barcode {
             14,
              9
         };
-        internal static int[] _symbolCharacter = {
+        internal static int[] RapLeftRightPatterns = {
             221311,
             311311,
             312211,
@@ -211,7 +211,7 @@ namespace Barcode {
             211411,
             212311
         };
-        internal static int[] _startCharacterCollection = {
+        internal static int[] RapCenterPatterns = {
             112231,
             121231,
             122131,
@@ -377,7 +377,7 @@ namespace Barcode {
                 int[] leftRowPatten;
                 if( columns != 3 ) {
                     leftRowPatten = convRowPackNoInModuleFormat(
-                                      _symbolCharacter[ leftRapIndex ] );
+                                      RapLeftRightPatterns[ leftRapIndex ] );
                     nBarNo = composeBarArr( _2DpositionPatternBarMatrix[ n ],
                                             nBarNo,
                                             leftRowPatten,
@@ -396,7 +396,7 @@ namespace Barcode {
                                         52;
                         int[] centerRowPatten =
                             convRowPackNoInModuleFormat(
-                                _startCharacterCollection[ centerRapIndex ] );
+                                RapCenterPatterns[ centerRapIndex ] );
                         nBarNo = composeBarArr(
                                    _2DpositionPatternBarMatrix[ n ],
                                    nBarNo,
@@ -437,7 +437,7 @@ namespace Barcode {
                                52;
 
                 int[] rightRowPatten = convRowPackNoInModuleFormat(
-                                           _symbolCharacter[ rightRapIndex ] );
+                                           RapLeftRightPatterns[ rightRapIndex ] );
                 nBarNo = composeBarArr( _2DpositionPatternBarMatrix[ n ],
                                         nBarNo,
                                         rightRowPatten,
