@@ -99,7 +99,7 @@ namespace Barcode {
             167,
             197
         };
-        private static int[] _leftRowPackClusterNo = {
+        private static int[] _leftRapStart = {
             39,
              1,
             32,
@@ -119,7 +119,7 @@ namespace Barcode {
             29
         };
         private static byte _charTablePriorityFlag = 32;
-        private static int[] _rowPackClusterNo1 = {
+        private static int[] _rightRapStart = {
             19,
             33,
             12,
@@ -138,7 +138,7 @@ namespace Barcode {
             46,
             41
         };
-        private static int[] rowPackClusterNo2 = {
+        private static int[] _centerRapStart = {
              0,
              0,
              0,
@@ -369,7 +369,7 @@ namespace Barcode {
             int nBarNo = 0;
 
             for( int n = 0 ; n < _2DpositionPatternCodeword.Length ; n++ ) {
-                int leftRapIndex = ( _leftRowPackClusterNo[ symbolSizeIndex ] -
+                int leftRapIndex = ( _leftRapStart[ symbolSizeIndex ] -
                                     1 +
                                     n ) %
                                   52;
@@ -390,7 +390,7 @@ namespace Barcode {
                      byteSeq++ ) {
                     if( byteSeq == length - 2 &&
                         byteSeq != 0 ) {
-                        int centerRapIndex = ( rowPackClusterNo2[ symbolSizeIndex ] -
+                        int centerRapIndex = ( _centerRapStart[ symbolSizeIndex ] -
                                           1 +
                                           n ) %
                                         52;
@@ -431,7 +431,7 @@ namespace Barcode {
                 }
 #pragma warning restore 219
 
-                int rightRapIndex = ( _rowPackClusterNo1[ symbolSizeIndex ] -
+                int rightRapIndex = ( _rightRapStart[ symbolSizeIndex ] -
                                  1 +
                                  n ) %
                                52;
