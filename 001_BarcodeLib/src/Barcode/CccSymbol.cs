@@ -24,7 +24,7 @@ namespace Barcode {
         private const int _nCCCWidthOfQuietZone = 8 ;
 
         //--- Start pattern ---
-        private static int[] _cccLeftRowIndicatorPattern = {
+        private static int[] _cccStartPattern = {
             8,
             1,
             1,
@@ -51,7 +51,7 @@ namespace Barcode {
         };
 
         //--- Stop pattern ---
-        private static int[] _cccRightGuardInModuleFormat = {
+        private static int[] _cccStopPattern = {
             7,
             1,
             1,
@@ -178,7 +178,7 @@ namespace Barcode {
                 //--- Start Pattern ---
                 nBarNo = composeBarArr( _2DpositionPatternBarMatrix[ n ],
                                         nBarNo,
-                                        _cccLeftRowIndicatorPattern,
+                                        _cccStartPattern,
                                         false );
 
                 for( int byteSeq = 0, length = _2DpositionPatternCodeword[ n ].Length ; byteSeq < length ; byteSeq++ ) {
@@ -211,7 +211,7 @@ namespace Barcode {
                 //--- Stop Pattern ---
                 nBarNo = composeBarArr( _2DpositionPatternBarMatrix[ n ],
                                         nBarNo,
-                                        _cccRightGuardInModuleFormat,
+                                        _cccStopPattern,
                                         true );
                 nBarNo = 0;
             }
