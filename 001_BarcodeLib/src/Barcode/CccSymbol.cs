@@ -133,13 +133,13 @@ namespace Barcode {
                 return null;
             }
 
-            int nBytesSequenceValue;
+            int dataCodewordCount;
 
             byte[] symbolBits = null;
-            nBytesSequenceValue = _nCCCRowCount * _nCCCColumnCount - EclCodewordTable[ _nCCCECL ];
+            dataCodewordCount = _nCCCRowCount * _nCCCColumnCount - EclCodewordTable[ _nCCCECL ];
 
             // the length descriptor, 920 and the byte latch go first; 5 codewords hold 6 bytes
-            int nByteCodewords = nBytesSequenceValue - 3;
+            int nByteCodewords = dataCodewordCount - 3;
             int nInputCapacity = ( nByteCodewords / 5 * 6 + nByteCodewords % 5 ) * 8;
             symbolBits = Gs1BitEncoder.EncodeSymbolBits( msgVal, nInputCapacity );
 
