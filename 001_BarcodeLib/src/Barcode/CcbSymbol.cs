@@ -5,7 +5,7 @@ namespace Barcode {
     internal class CcbSymbol : CompositeSymbol {
         private const int COMPACT_VERSION_18BIT_STND_CDWD_NO  =  17;
         private const int COMPACT_VERSION_18BIT_BARCODE_NO    =   8;
-        private static int[] _convCCBVersionToBarVersion = {
+        private static int[] _byteCapacity = {
            3,
            7,
           10,
@@ -99,15 +99,15 @@ namespace Barcode {
             // a one-column size (the default 0) has no CC-B form: take the smallest size
             // of the linear symbol's column count that holds the data
             if( Barcode.Encoding.QrCodeBarcode.MICROPDF417_SIZE[ symbolSizeIndex ][ 0 ] == 1 ) {
-                for( int i = 0 ; i < _convCCBVersionToBarVersion.Length ; i++ ) {
+                for( int i = 0 ; i < _byteCapacity.Length ; i++ ) {
                     if( Barcode.Encoding.QrCodeBarcode.MICROPDF417_SIZE[ i ][ 0 ] == linType &&
-                        Gs1BitEncoder.EncodeSymbolBits( msgVal, ( _convCCBVersionToBarVersion[ i ] - 1 ) * 8 ) != null ) {
+                        Gs1BitEncoder.EncodeSymbolBits( msgVal, ( _byteCapacity[ i ] - 1 ) * 8 ) != null ) {
                         symbolSizeIndex = i;
                         break;
                     }
                 }
             }
-            int numOfStndCdwd = ( _convCCBVersionToBarVersion[ symbolSizeIndex ] -
+            int numOfStndCdwd = ( _byteCapacity[ symbolSizeIndex ] -
                                   1 ) * 8;
             symbolBits = Gs1BitEncoder.EncodeSymbolBits( msgVal,
                                   numOfStndCdwd );
