@@ -107,10 +107,10 @@ namespace Barcode {
                     }
                 }
             }
-            int numOfStndCdwd = ( _byteCapacity[ symbolSizeIndex ] -
+            int maxDataBits = ( _byteCapacity[ symbolSizeIndex ] -
                                   1 ) * 8;
             symbolBits = Gs1BitEncoder.EncodeSymbolBits( msgVal,
-                                  numOfStndCdwd );
+                                  maxDataBits );
             if( symbolBits == null ) {
                 return null;
             }
