@@ -314,16 +314,16 @@ namespace Barcode {
             byte[] symbolBits = null;
             int symbolSizeIndex = VERSION_MAX;
 
-            int linType = MapToCodeSet( this.LinearType );
-            if( linType == 0 ) {
+            int ccColumns = GetCcColumnCount( this.LinearType );
+            if( ccColumns == 0 ) {
                 return null;
             }
             int startVersionIndex = 0;
             int endVersionIndex = 6;
-            if( linType == 3 ) {
+            if( ccColumns == 3 ) {
                 startVersionIndex = VERSION_3X04;
                 endVersionIndex = VERSION_3X08;
-            } else if( linType == 4 ) {
+            } else if( ccColumns == 4 ) {
                 startVersionIndex = VERSION_4X03;
                 endVersionIndex = VERSION_4X07;
             }

@@ -91,8 +91,8 @@ namespace Barcode {
             byte[] symbolBits = null;
             int symbolSizeIndex = 34;
 
-            int linType = MapToCodeSet( this.LinearType );
-            if( linType == 0 ) {
+            int ccColumns = GetCcColumnCount( this.LinearType );
+            if( ccColumns == 0 ) {
                 return null;
             }
             symbolSizeIndex = _nCCBVersion;
@@ -100,7 +100,7 @@ namespace Barcode {
             // of the linear symbol's column count that holds the data
             if( Barcode.Encoding.QrCodeBarcode.MICROPDF417_SIZE[ symbolSizeIndex ][ 0 ] == 1 ) {
                 for( int i = 0 ; i < _byteCapacity.Length ; i++ ) {
-                    if( Barcode.Encoding.QrCodeBarcode.MICROPDF417_SIZE[ i ][ 0 ] == linType &&
+                    if( Barcode.Encoding.QrCodeBarcode.MICROPDF417_SIZE[ i ][ 0 ] == ccColumns &&
                         Gs1BitEncoder.EncodeSymbolBits( msgVal, ( _byteCapacity[ i ] - 1 ) * 8 ) != null ) {
                         symbolSizeIndex = i;
                         break;

@@ -148,7 +148,7 @@ namespace Barcode {
             return null;
         }
 
-        protected int MapToCodeSet( int aLinearType ) {
+        protected int GetCcColumnCount( int aLinearType ) {
             int linType = aLinearType;
             switch( linType ) {
             case 2: case 6: case 7:
