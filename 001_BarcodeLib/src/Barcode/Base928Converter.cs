@@ -20,7 +20,7 @@ namespace Barcode
 		/// <summary>
 		/// Number of error correction codewords for each error level
 		/// </summary>
-		private static int[] T=new int[]{4, 4, 5, 5, 6, 6, 7, 4, 5, 6, 7, 7, 4, 5, 6, 7, 8};
+		private static int[] EccCodewordCounts=new int[]{4, 4, 5, 5, 6, 6, 7, 4, 5, 6, 7, 7, 4, 5, 6, 7, 8};
 
 		/// <summary>
 		/// Base928 radix conversion implementation
@@ -29,11 +29,11 @@ namespace Barcode
 		/// <returns>Array of Codeword Sequence</returns>
 		public static int[] base928RadixConversion(byte[] bStr)
 		{
-			prepareErrorCoefficients();
+			preparePowersOfTwo();
 
 			int[] cSeq=new int[(bStr.Length/69+2)*7];
 
-			int nCount=base929RadixConversion(bStr,cSeq,bStr.Length);
+			int nCount=convertBitBlocks(bStr,cSeq,bStr.Length);
 
 			int[] rc=new int[nCount];
 
@@ -46,7 +46,7 @@ namespace Barcode
 		/// <summary>
 		/// Prepare the table of powers of two in base 928
 		/// </summary>
-		private static void prepareErrorCoefficients()
+		private static void preparePowersOfTwo()
 		{
 			int count;
 			for(count=0;count<Powers.Length;count++)
@@ -84,7 +84,7 @@ namespace Barcode
 		/// <param name="c">Codeword sequence representation</param>
 		/// <param name="bLen">Bit stream length</param>
 		/// <returns>Number of generated codeword words</returns>
-		private static int base929RadixConversion(byte[] b,int[] c,int bLen)
+		private static int convertBitBlocks(byte[] b,int[] c,int bLen)
 		{
 			int cLen=0,bCount=0,count;
 
@@ -149,7 +149,7 @@ namespace Barcode
 			{
 				for(int count2=0;count2<nCol;count2++)
 				{
-					if(errCount<T[ver])
+					if(errCount<EccCodewordCounts[ver])
 						mat[nRow-1-count1][nCol-1-count2]=errorSeq[errCount++];
 					else
 						if(dataCount<reverseSeq.Length)
@@ -168,7 +168,7 @@ namespace Barcode
 		/// <returns>Error codes</returns>
 		private static int[] generateErrorCodes(int[] dataWords,int ver)
 		{
-			int errNum=T[ver];
+			int errNum=EccCodewordCounts[ver];
 
 			int[] errCoef=null;
 			for(int count=0;count<C.ErrorCorrectionTables.ERROR_COEFFICIENT.Length;count++)
