@@ -20,7 +20,7 @@ namespace Barcode
             int[] data = parser.parseElementsToCodewords();
 
             BitBuffer buffer = new BitBuffer(maxBits);
-            String mode = CheckSpecialCode(parser);
+            String mode = SelectEncodationMethod(parser);
             buffer.addBits(mode);
             int unusedBits = buffer.numUnusedBits();
             Byte[] dataBits;
@@ -49,7 +49,7 @@ namespace Barcode
 
             return buffer.getBitStream();
         }
-        private static String CheckSpecialCode(Gs1Message parser)
+        private static String SelectEncodationMethod(Gs1Message parser)
         {
             int elementNum = parser.getElementNum();
             //no charater
@@ -61,19 +61,19 @@ namespace Barcode
             int aiValue = firstElement.getAIValue();
             if (aiValue == 90)
             {
-                String firtDataContent = firstElement.getDataContent();
-                if (firtDataContent.Length > 0 && firtDataContent[0] != '0')
+                String firstDataContent = firstElement.getDataContent();
+                if (firstDataContent.Length > 0 && firstDataContent[0] != '0')
                 {
-                    int firstElementNum = 0;
-                    for (int i = 0; i < firtDataContent.Length; i++)
+                    int digitCount = 0;
+                    for (int i = 0; i < firstDataContent.Length; i++)
                     {
-                        if (firstElementNum > 3 || firtDataContent[i] < '0' || firtDataContent[i] > '9')
+                        if (digitCount > 3 || firstDataContent[i] < '0' || firstDataContent[i] > '9')
                         {
                             break;
                         }
-                        firstElementNum++;
+                        digitCount++;
                     }
-                    if (firstElementNum < 4 && firstElementNum < firtDataContent.Length && (firtDataContent[firstElementNum] >= 'A' && firtDataContent[firstElementNum] <= 'Z'))
+                    if (digitCount < 4 && digitCount < firstDataContent.Length && (firstDataContent[digitCount] >= 'A' && firstDataContent[digitCount] <= 'Z'))
                     {
                         return MODE11;
                     }
@@ -106,12 +106,12 @@ namespace Barcode
             if (element1.getAIStr().Equals("11") || element1.getAIStr().Equals("17"))
             {
                 checkCount++;
-                Byte[] encodeDate = EncodeDataContentWithAI(element1.getDataContentArray());
-                if (encodeDate == null)
+                Byte[] encodedBits = EncodeDate(element1.getDataContentArray());
+                if (encodedBits == null)
                 {
                     return null;
                 }
-                buffer.addBits(encodeDate);
+                buffer.addBits(encodedBits);
                 buffer.addBits(element1.getAIStr().Equals("11") ? "0" : "1");
                 if (parser.getElementNum() == 1)
                 {
@@ -149,10 +149,10 @@ namespace Barcode
                 {
                     resultIntSb.Add(FNC1_VALUE);
                 }
-                Int32[] unencodeDateArray = parser.parseElementsToCodewords(checkCount);
-                for (int i = 0; i < unencodeDateArray.Length; i++)
+                Int32[] remainingCodewords = parser.parseElementsToCodewords(checkCount);
+                for (int i = 0; i < remainingCodewords.Length; i++)
                 {
-                    resultIntSb.Add(unencodeDateArray[i]);
+                    resultIntSb.Add(remainingCodewords[i]);
                 }
             }
             int unusedBits = buffer.numUnusedBits();
@@ -172,7 +172,7 @@ namespace Barcode
             }
             return buffer.getBitStream();
         }
-        private static Byte[] EncodeDataContentWithAI(ArrayList values)
+        private static Byte[] EncodeDate(ArrayList values)
         {
             if (values.Count != 6)
             {
@@ -182,13 +182,13 @@ namespace Barcode
             int value1 = ((int)values[0] - DigitDiff) * 10 + (int)values[1] - DigitDiff;
             int value2 = ((int)values[2] - DigitDiff) * 10 + (int)values[3] - DigitDiff;
             int value3 = ((int)values[4] - DigitDiff) * 10 + (int)values[5] - DigitDiff;
-            int restValue = value1 * 384 + (value2 - 1) * 32 + value3;
-            if (restValue < 0 || restValue > 38399)
+            int dateValue = value1 * 384 + (value2 - 1) * 32 + value3;
+            if (dateValue < 0 || dateValue > 38399)
             {
                 return null;
             }
 
-            return BinaryToCodeword(restValue, 16);
+            return BinaryToCodeword(dateValue, 16);
         }
         private static Byte[] EncodeHeader11(Gs1Message parser, int[] data, int maxBits)
         {
@@ -217,12 +217,12 @@ namespace Barcode
                 }
             }
 
-            Byte[] encodeDate = EncodeRFID(element1.getDataContentArray(), linkageFlag, maxBits);
-            if (encodeDate == null)
+            Byte[] encodedBits = EncodeAi90(element1.getDataContentArray(), linkageFlag, maxBits);
+            if (encodedBits == null)
             {
                 return null;
             }
-            buffer.addBits(encodeDate);
+            buffer.addBits(encodedBits);
             int checkCount = 1;
             if (linkageFlag.Equals(LINKAGE10) || linkageFlag.Equals(LINKAGE11))
             {
@@ -235,10 +235,10 @@ namespace Barcode
             }
             if (checkCount < parser.getElementNum())
             {
-                Int32[] unencodeDateArray = parser.parseElementsToCodewords(checkCount);
-                for (int i = 0; i < unencodeDateArray.Length; i++)
+                Int32[] remainingCodewords = parser.parseElementsToCodewords(checkCount);
+                for (int i = 0; i < remainingCodewords.Length; i++)
                 {
-                    resultIntSb.Add(unencodeDateArray[i]);
+                    resultIntSb.Add(remainingCodewords[i]);
                 }
             }
             // numeric AI 90 data of even length leaves its FNC1 to the data that follows
@@ -248,7 +248,7 @@ namespace Barcode
             {
                 letter++;
             }
-            if (resultIntSb.Count > 0 && (ai90.Count - letter - 1) % 2 == 0 && CheckRFIDData(letter + 1, ai90).Equals(LINKAGE10))
+            if (resultIntSb.Count > 0 && (ai90.Count - letter - 1) % 2 == 0 && SelectAi90Encodation(letter + 1, ai90).Equals(LINKAGE10))
             {
                 resultIntSb.Insert(0, FNC1_VALUE);
             }
@@ -271,7 +271,7 @@ namespace Barcode
             return buffer.getBitStream();
         }
 
-        private static Byte[] EncodeRFID(ArrayList values, String linkFlag, Int32 maxBits)
+        private static Byte[] EncodeAi90(ArrayList values, String linkFlag, Int32 maxBits)
         {
             int workValue = 0;
             int checkCount = 0;
@@ -305,7 +305,7 @@ namespace Barcode
             String linkageMode = LINKAGE0;
             if (values.Count > checkCount)
             {
-                linkageMode = CheckRFIDData(checkCount, values);
+                linkageMode = SelectAi90Encodation(checkCount, values);
             }
 
             BitBuffer buffer = new BitBuffer(maxBits);
@@ -380,7 +380,7 @@ namespace Barcode
             return buffer.getBitStream();
         }
 
-        private static String CheckRFIDData(int current, ArrayList sb)
+        private static String SelectAi90Encodation(int current, ArrayList sb)
         {
             if (sb.Count <= current)
             {
