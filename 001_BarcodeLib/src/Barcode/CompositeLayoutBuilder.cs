@@ -36,8 +36,8 @@ namespace Barcode
                 linearMinWidth += ( int )ccModuleData[ 0 ][ linearLength ].getModuleWidth();
             }
             AdjustWidth( linearModuleData, ccModuleData );
-            DrawCCModules();
-            DrawSeparator();
+            BuildSeparatorRows();
+            PadToSeparatorWidth();
             int mergedLength = this.linearModuleData.Length + this.ccWideModuleData.Length + this.ccModuleData.Length;
             int width = this.linearModuleData[ 0 ].Length;
             BarElement[][] modules = new BarElement[mergedLength][];
@@ -201,7 +201,7 @@ namespace Barcode
             }
             return true;
         }
-        private void DrawSeparator()
+        private void PadToSeparatorWidth()
         {
             if( this.ccWideModuleData[ 0 ].Length > this.ccModuleData[ 0 ].Length )
             {
@@ -237,7 +237,7 @@ namespace Barcode
                 this.linearModuleData = ccModuleData2;
             }
         }
-        private Boolean DrawCCModules()
+        private Boolean BuildSeparatorRows()
         {
             if( ( this.linearType == 1 ) || ( this.linearType == 2 ) || ( this.linearType == 3 ) || ( this.linearType == 4 ) )
             {
@@ -299,7 +299,7 @@ namespace Barcode
                 for( int i = 0 ; i < this.ccWideModuleData[ 0 ].Length ; i++ )
                 {
                     this.ccWideModuleData[ 0 ][ i ] = new BarElement();
-                    this.ccWideModuleData[ 0 ][ i ].setType( GetEXBarType( i ) );
+                    this.ccWideModuleData[ 0 ][ i ].setType( GetSeparatorBarType( i ) );
                     this.ccWideModuleData[ 0 ][ i ].setModuleHeight( 1 );
                     this.ccWideModuleData[ 0 ][ i ].setModuleWidth( 1 );
                 }
@@ -327,7 +327,7 @@ namespace Barcode
             }
             return length;
         }
-        private Int32 GetEXBarType( Int32 index )
+        private Int32 GetSeparatorBarType( Int32 index )
         {
             if( IsInStartSpace( index ) )
                 return BarElement.TYPE_SPACE;
