@@ -263,9 +263,9 @@ namespace Barcode {
             int byteSeq = byteSeqIndex;
             for( int i = 0 ; i < outPatternMsgSeqVal.Length ; i++ ) {
                 if( i % 2 == 0 ) {
-                    barMatrixByteSeq[ byteSeq ].setType( 0 );
+                    barMatrixByteSeq[ byteSeq ].setType( Barcodes.BarElement.TYPE_BAR );
                 } else {
-                    barMatrixByteSeq[ byteSeq ].setType( 1 );
+                    barMatrixByteSeq[ byteSeq ].setType( Barcodes.BarElement.TYPE_SPACE );
                 }
 
                 barMatrixByteSeq[ byteSeq ].setModuleWidth( outPatternMsgSeqVal[ i ] );

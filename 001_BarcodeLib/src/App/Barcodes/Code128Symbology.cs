@@ -258,11 +258,11 @@ namespace App.Barcodes
             {
                 if ((j % 2) == 0)
                 {
-                    bars[realXPos].setType(0);
+                    bars[realXPos].setType(global::Barcodes.BarElement.TYPE_BAR);
                 }
                 else
                 {
-                    bars[realXPos].setType(1);
+                    bars[realXPos].setType(global::Barcodes.BarElement.TYPE_SPACE);
                 }
 
                 bars[realXPos].setModuleWidth(modulesForACodepoint[j]);

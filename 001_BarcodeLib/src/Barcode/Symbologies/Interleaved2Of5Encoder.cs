@@ -87,11 +87,11 @@ namespace Barcode.Symbologies
             {
                 if ((k % 2) == 0)
                 {
-                    bars[pos].setType(0);
+                    bars[pos].setType(Barcodes.BarElement.TYPE_BAR);
                 }
                 else
                 {
-                    bars[pos].setType(1);
+                    bars[pos].setType(Barcodes.BarElement.TYPE_SPACE);
                 }
                 bars[pos].setModuleWidth(pattern[k]);
                 bars[pos].setInterval(false);

@@ -64,7 +64,7 @@ namespace Barcode.Symbologies
             int pos = start;
             for (int k = 0; k < pattern.Length; k++)
             {
-                bars[pos].setType(0);
+                bars[pos].setType(Barcodes.BarElement.TYPE_BAR);
                 bars[pos].setModuleWidth(pattern[k]);
                 bars[pos].setInterval((k < (pattern.Length - 1)) || !isLast);
                 pos++;

@@ -126,11 +126,11 @@ namespace Barcodes.Code11
 			{
 				if (idx % 2 == 0)
 				{
-					bars[pos].setType(0);
+					bars[pos].setType(Barcodes.BarElement.TYPE_BAR);
 				}
 				else
 				{
-					bars[pos].setType(1);
+					bars[pos].setType(Barcodes.BarElement.TYPE_SPACE);
 				}
 				bars[pos].setModuleWidth(pattern[idx]);
 				bars[pos].setInterval(idx == pattern.Length - 1 && ! isLast);
