@@ -76,20 +76,20 @@ namespace Barcode {
 
                 if( this is CcaSymbol || this is CcbSymbol ) {
                     if (tableType == 0) {
-                        pureGS1Data[ buf.Length ] = ( int )100;
+                        pureGS1Data[ buf.Length ] = App.Barcodes.Code128Symbology.CodeB;
                     } else if (tableType == 1) {
-                        pureGS1Data[ buf.Length ] = ( int )99;
+                        pureGS1Data[ buf.Length ] = App.Barcodes.Code128Symbology.CodeC;
                     } else if (tableType == 2) {
-                        pureGS1Data[ buf.Length ] = ( int )101;
+                        pureGS1Data[ buf.Length ] = App.Barcodes.Code128Symbology.CodeA;
                     }
             
                 } else if ((this is CccSymbol)) {
                     if (tableType == 0) {
-                        pureGS1Data[ buf.Length ] = ( int )99;
+                        pureGS1Data[ buf.Length ] = App.Barcodes.Code128Symbology.CodeC;
                     } else if (tableType == 1) {
-                        pureGS1Data[ buf.Length ] = ( int )101;
+                        pureGS1Data[ buf.Length ] = App.Barcodes.Code128Symbology.CodeA;
                     } else if (tableType == 2) {
-                        pureGS1Data[ buf.Length ] = ( int )100;
+                        pureGS1Data[ buf.Length ] = App.Barcodes.Code128Symbology.CodeB;
                     }
                 }
                 return pureGS1Data;
@@ -122,7 +122,7 @@ namespace Barcode {
                     ( codewordSeq[i] >= 1704210 &&
                       codewordSeq[i] <= 1704215 ) ) {
                     // Convert GS1 FNC1 Character to 102
-                    fNC1ConvCodeword[i] = ( int )102;
+                    fNC1ConvCodeword[i] = App.Barcodes.Code128Symbology.Fnc1;
                 } else {
                     fNC1ConvCodeword[i] = codewordSeq[i];
                 }
