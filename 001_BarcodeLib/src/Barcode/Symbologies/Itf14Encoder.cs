@@ -39,10 +39,10 @@ namespace Barcode.Symbologies
         {
             srcValSeq = Barcodes3.BarcodeMessage.filterFunctionCharacter(srcValSeq);
             int[] destinationArray = null;
-            if (srcValSeq.Length == 13)
+            if (srcValSeq.Length == MessageLength)
             {
-                destinationArray = new int[13];
-                Array.Copy(srcValSeq, 0, destinationArray, 0, 13);
+                destinationArray = new int[MessageLength];
+                Array.Copy(srcValSeq, 0, destinationArray, 0, MessageLength);
             }
             return destinationArray;
         }
