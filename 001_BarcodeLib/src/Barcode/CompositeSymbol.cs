@@ -149,8 +149,7 @@ namespace Barcode {
         }
 
         protected int GetCcColumnCount( int aLinearType ) {
-            int linType = aLinearType;
-            switch( linType ) {
+            switch( aLinearType ) {
             case 2: case 6: case 7:
                 return 2;
 
@@ -167,8 +166,7 @@ namespace Barcode {
 
         protected Barcodes4.BarcodeEncoder CreateLinearSymbology( int aLinearType ) {
             Barcodes4.BarcodeEncoder instance = null;
-            int type = aLinearType;
-            switch( type ) {
+            switch( aLinearType ) {
             case 1:
                 instance = new App.Barcodes.UpcAEncoder();
                 break;
@@ -224,8 +222,7 @@ namespace Barcode {
                 return _nLinearType;
             }
             set {
-                int linType = value;
-                switch( linType ) {
+                switch( value ) {
                 case 40:
                     _nLinearType = TYPE_UPCA;
                     break;

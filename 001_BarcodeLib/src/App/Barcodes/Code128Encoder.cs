@@ -299,8 +299,7 @@ namespace App.Barcodes
 					return 96;
 				}
 			}
-			int set = codeSet;
-			switch (set)
+			switch (codeSet)
 			{
 				case 1:
 					if (charVal >= 32)

@@ -15,12 +15,11 @@ namespace App.Barcodes
         public sealed override int[] validate(int[] srcValSeq)
         {
             srcValSeq = Barcodes3.BarcodeMessage.filterFunctionCharacter(srcValSeq);
-            int[] numArray = srcValSeq;
             if ((srcValSeq.Length % 2) != 0)
             {
                 return null;
             }
-            return numArray;
+            return srcValSeq;
         }
 
         public sealed override int[] convertCodeword(Barcodes3.BarcodeMessage userInput)

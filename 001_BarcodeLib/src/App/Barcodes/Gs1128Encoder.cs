@@ -14,8 +14,7 @@ namespace App.Barcodes
 
         public override int[] validate(int[] srcValSeq)
         {
-            int[] numArray = Barcodes3.BarcodeMessage.filterFunctionCharacter(srcValSeq);
-            return numArray;
+            return Barcodes3.BarcodeMessage.filterFunctionCharacter(srcValSeq);
         }
 
         public sealed override int[] appendCheckSum(int[] codewordSeq)

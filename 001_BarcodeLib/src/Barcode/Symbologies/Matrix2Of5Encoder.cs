@@ -55,8 +55,7 @@ namespace Barcode.Symbologies
 
         private int GetModuleCount(int[] digits)
         {
-            int num = StartPattern.Length + StopPattern.Length;
-            return (num + (digits.Length * ModulesPerDigit));
+            return (StartPattern.Length + StopPattern.Length + (digits.Length * ModulesPerDigit));
         }
 
         private int WritePattern(Barcodes.BarElement[] bars, int start, int[] pattern, bool isLast)
