@@ -239,9 +239,8 @@ namespace Barcode {
           Barcodes.BarElement[][] linearMatrix ) {
             CompositeLayoutBuilder layoutBuilder = new CompositeLayoutBuilder( LinearType, 1 );
 
-            Barcodes.BarElement[][] lnBarMatrix = layoutBuilder.BuildLayout( compositeMatrix,
-                                                                  linearMatrix );
-            return lnBarMatrix;
+            return layoutBuilder.BuildLayout( compositeMatrix,
+                                              linearMatrix );
         }
 
         private int getBarElementCount( int aColumns ) {

@@ -234,10 +234,8 @@ namespace Barcode {
           Barcodes.BarElement[][] linearMatrix ) {
             CompositeLayoutBuilder layoutBuilder = new CompositeLayoutBuilder( LinearType, 2 );
 
-            Barcodes.BarElement[][] lnBarMatrix = layoutBuilder.BuildLayout( compositeMatrix,
-                                                                  linearMatrix );
-
-            return lnBarMatrix;
+            return layoutBuilder.BuildLayout( compositeMatrix,
+                                              linearMatrix );
         }
 
         private int getBarElementCount( int aNColumns ) {
