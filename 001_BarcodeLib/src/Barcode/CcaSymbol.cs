@@ -99,7 +99,7 @@ namespace Barcode {
             167,
             197
         };
-        private static int[] _leftRowPackClusterNo = {
+        private static int[] _leftRapStart = {
             39,
              1,
             32,
@@ -119,7 +119,7 @@ namespace Barcode {
             29
         };
         private static byte _charTablePriorityFlag = 32;
-        private static int[] _rowPackClusterNo1 = {
+        private static int[] _rightRapStart = {
             19,
             33,
             12,
@@ -138,7 +138,7 @@ namespace Barcode {
             46,
             41
         };
-        private static int[] rowPackClusterNo2 = {
+        private static int[] _centerRapStart = {
              0,
              0,
              0,
@@ -157,7 +157,7 @@ namespace Barcode {
             14,
              9
         };
-        internal static int[] _symbolCharacter = {
+        internal static int[] RapLeftRightPatterns = {
             221311,
             311311,
             312211,
@@ -211,7 +211,7 @@ namespace Barcode {
             211411,
             212311
         };
-        internal static int[] _startCharacterCollection = {
+        internal static int[] RapCenterPatterns = {
             112231,
             121231,
             122131,
@@ -311,49 +311,49 @@ namespace Barcode {
         }
 
         private Barcodes.BarElement[][] encodeAccordingToIsoAimRules( int[] msgVal ) {
-            byte[] baseConvertedBATVal = null;
+            byte[] symbolBits = null;
             int symbolSizeIndex = VERSION_MAX;
 
-            int linType = MapToCodeSet( this.LinearType );
-            if( linType == 0 ) {
+            int ccColumns = GetCcColumnCount( this.LinearType );
+            if( ccColumns == 0 ) {
                 return null;
             }
             int startVersionIndex = 0;
             int endVersionIndex = 6;
-            if( linType == 3 ) {
+            if( ccColumns == 3 ) {
                 startVersionIndex = VERSION_3X04;
                 endVersionIndex = VERSION_3X08;
-            } else if( linType == 4 ) {
+            } else if( ccColumns == 4 ) {
                 startVersionIndex = VERSION_4X03;
                 endVersionIndex = VERSION_4X07;
             }
 
             for( int i = startVersionIndex ; i <= endVersionIndex ; i++ ) {
-                baseConvertedBATVal = Gs1BitEncoder.EncodeSymbolBits( msgVal,
+                symbolBits = Gs1BitEncoder.EncodeSymbolBits( msgVal,
                                                               _bitLengthForCodeword[ i ] );
-                if( baseConvertedBATVal != null ) {
+                if( symbolBits != null ) {
                     symbolSizeIndex = i;
                     break;
                 }
             }
-            if( baseConvertedBATVal == null ) {
+            if( symbolBits == null ) {
                 return null;
             }
-            int[] msgCodewordSeq = Base928Converter.base928RadixConversion( baseConvertedBATVal );
+            int[] msgCodewordSeq = Base928Converter.base928RadixConversion( symbolBits );
 
-            int swCharNo = _symbolSize[ symbolSizeIndex ][ 0 ];
+            int columns = _symbolSize[ symbolSizeIndex ][ 0 ];
             int nRow = _symbolSize[ symbolSizeIndex ][ 1 ];
 
             int[][] _2DpositionPatternCodeword =
                 Base928Converter.generateCodewordMatrix( msgCodewordSeq,
                                            nRow,
-                                           swCharNo,
+                                           columns,
                                            symbolSizeIndex );
             if( _2DpositionPatternCodeword == null ) {
                 return null;
             }
 
-            int col = getBarElementCount( swCharNo );
+            int col = getBarElementCount( columns );
             if( col == -1 ) {
                 return null;
             }
@@ -369,15 +369,15 @@ namespace Barcode {
             int nBarNo = 0;
 
             for( int n = 0 ; n < _2DpositionPatternCodeword.Length ; n++ ) {
-                int compoundEnc = ( _leftRowPackClusterNo[ symbolSizeIndex ] -
+                int leftRapIndex = ( _leftRapStart[ symbolSizeIndex ] -
                                     1 +
                                     n ) %
                                   52;
 
                 int[] leftRowPatten;
-                if( swCharNo != 3 ) {
+                if( columns != 3 ) {
                     leftRowPatten = convRowPackNoInModuleFormat(
-                                      _symbolCharacter[ compoundEnc ] );
+                                      RapLeftRightPatterns[ leftRapIndex ] );
                     nBarNo = composeBarArr( _2DpositionPatternBarMatrix[ n ],
                                             nBarNo,
                                             leftRowPatten,
@@ -390,20 +390,20 @@ namespace Barcode {
                      byteSeq++ ) {
                     if( byteSeq == length - 2 &&
                         byteSeq != 0 ) {
-                        int centerEnc = ( rowPackClusterNo2[ symbolSizeIndex ] -
+                        int centerRapIndex = ( _centerRapStart[ symbolSizeIndex ] -
                                           1 +
                                           n ) %
                                         52;
                         int[] centerRowPatten =
                             convRowPackNoInModuleFormat(
-                                _startCharacterCollection[ centerEnc ] );
+                                RapCenterPatterns[ centerRapIndex ] );
                         nBarNo = composeBarArr(
                                    _2DpositionPatternBarMatrix[ n ],
                                    nBarNo,
                                    centerRowPatten,
                                    false );
                     }
-                    if( compoundEnc % 3 == 0 ) {
+                    if( leftRapIndex % 3 == 0 ) {
                         nBarNo = composeBarArr(
                                    _2DpositionPatternBarMatrix[ n ],
                                    nBarNo,
@@ -411,7 +411,7 @@ namespace Barcode {
                                      Barcode.Encoding.Pdf417Encoder.EncodeChar( 0,
                                        _2DpositionPatternCodeword[ n ][ byteSeq ] ) ),
                                    false );
-                    } else if( compoundEnc % 3 == 1 ) {
+                    } else if( leftRapIndex % 3 == 1 ) {
                         nBarNo = composeBarArr(
                                    _2DpositionPatternBarMatrix[ n ],
                                    nBarNo,
@@ -431,13 +431,13 @@ namespace Barcode {
                 }
 #pragma warning restore 219
 
-                int rightEnc = ( _rowPackClusterNo1[ symbolSizeIndex ] -
+                int rightRapIndex = ( _rightRapStart[ symbolSizeIndex ] -
                                  1 +
                                  n ) %
                                52;
 
                 int[] rightRowPatten = convRowPackNoInModuleFormat(
-                                           _symbolCharacter[ rightEnc ] );
+                                           RapLeftRightPatterns[ rightRapIndex ] );
                 nBarNo = composeBarArr( _2DpositionPatternBarMatrix[ n ],
                                         nBarNo,
                                         rightRowPatten,
@@ -472,9 +472,8 @@ namespace Barcode {
           Barcodes.BarElement[][] linearMatrix ) {
             CompositeLayoutBuilder layoutBuilder = new CompositeLayoutBuilder( LinearType, 0 );
 
-            Barcodes.BarElement[][] lnBarMatrix = layoutBuilder.BuildLayout( compositeMatrix,
-                                                                  linearMatrix );
-            return lnBarMatrix;
+            return layoutBuilder.BuildLayout( compositeMatrix,
+                                              linearMatrix );
         }
 
         private int getBarElementCount( int aColumns ) {
@@ -517,9 +516,9 @@ namespace Barcode {
             int byteSeq = byteSeqIndex;
             for( int i = 0 ; i < outPatternMsgSeqVal.Length ; i++ ) {
                 if( i % 2 == 0 ) {
-                    barMatrixByteSeq[ byteSeq ].setType( 0 );
+                    barMatrixByteSeq[ byteSeq ].setType( Barcodes.BarElement.TYPE_BAR );
                 } else {
-                    barMatrixByteSeq[ byteSeq ].setType( 1 );
+                    barMatrixByteSeq[ byteSeq ].setType( Barcodes.BarElement.TYPE_SPACE );
                 }
 
                 barMatrixByteSeq[ byteSeq ].setModuleWidth( outPatternMsgSeqVal[ i ] );

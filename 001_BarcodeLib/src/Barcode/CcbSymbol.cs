@@ -5,7 +5,7 @@ namespace Barcode {
     internal class CcbSymbol : CompositeSymbol {
         private const int COMPACT_VERSION_18BIT_STND_CDWD_NO  =  17;
         private const int COMPACT_VERSION_18BIT_BARCODE_NO    =   8;
-        private static int[] _convCCBVersionToBarVersion = {
+        private static int[] _byteCapacity = {
            3,
            7,
           10,
@@ -88,34 +88,34 @@ namespace Barcode {
         }
 
         private Barcodes.BarElement[][] encodeAccordingToIsoAimRules( int[] msgVal ) {
-            byte[] baseConvertedBATVal = null;
+            byte[] symbolBits = null;
             int symbolSizeIndex = 34;
 
-            int linType = MapToCodeSet( this.LinearType );
-            if( linType == 0 ) {
+            int ccColumns = GetCcColumnCount( this.LinearType );
+            if( ccColumns == 0 ) {
                 return null;
             }
             symbolSizeIndex = _nCCBVersion;
             // a one-column size (the default 0) has no CC-B form: take the smallest size
             // of the linear symbol's column count that holds the data
             if( Barcode.Encoding.QrCodeBarcode.MICROPDF417_SIZE[ symbolSizeIndex ][ 0 ] == 1 ) {
-                for( int i = 0 ; i < _convCCBVersionToBarVersion.Length ; i++ ) {
-                    if( Barcode.Encoding.QrCodeBarcode.MICROPDF417_SIZE[ i ][ 0 ] == linType &&
-                        Gs1BitEncoder.EncodeSymbolBits( msgVal, ( _convCCBVersionToBarVersion[ i ] - 1 ) * 8 ) != null ) {
+                for( int i = 0 ; i < _byteCapacity.Length ; i++ ) {
+                    if( Barcode.Encoding.QrCodeBarcode.MICROPDF417_SIZE[ i ][ 0 ] == ccColumns &&
+                        Gs1BitEncoder.EncodeSymbolBits( msgVal, ( _byteCapacity[ i ] - 1 ) * 8 ) != null ) {
                         symbolSizeIndex = i;
                         break;
                     }
                 }
             }
-            int numOfStndCdwd = ( _convCCBVersionToBarVersion[ symbolSizeIndex ] -
+            int maxDataBits = ( _byteCapacity[ symbolSizeIndex ] -
                                   1 ) * 8;
-            baseConvertedBATVal = Gs1BitEncoder.EncodeSymbolBits( msgVal,
-                                  numOfStndCdwd );
-            if( baseConvertedBATVal == null ) {
+            symbolBits = Gs1BitEncoder.EncodeSymbolBits( msgVal,
+                                  maxDataBits );
+            if( symbolBits == null ) {
                 return null;
             }
 
-            int[] msgCodeWordSeq = ByteCompactor.conversion( baseConvertedBATVal );
+            int[] msgCodeWordSeq = ByteCompactor.conversion( symbolBits );
 
             int columnNo = Barcode.Encoding.QrCodeBarcode.MICROPDF417_SIZE[ symbolSizeIndex ][ 0 ];
             int rowNo = Barcode.Encoding.QrCodeBarcode.MICROPDF417_SIZE[ symbolSizeIndex ][ 1 ];
@@ -129,26 +129,26 @@ namespace Barcode {
                 return null;
             }
 
-            int nColByteSeqNo = getBarElementCount( columnNo );
-            if( nColByteSeqNo == -1 ) {
+            int barsPerRow = getBarElementCount( columnNo );
+            if( barsPerRow == -1 ) {
                 return null;
             }
             Barcodes.BarElement[][] _2DpositionPatternBarMatrix = new Barcodes.BarElement[ rowNo ][];
             for( int row = 0 ; row < rowNo ; row++ ) {
-                _2DpositionPatternBarMatrix[ row ] = new Barcodes.BarElement[ nColByteSeqNo ];
-                for( int n = 0 ; n < nColByteSeqNo ; n++ ) {
+                _2DpositionPatternBarMatrix[ row ] = new Barcodes.BarElement[ barsPerRow ];
+                for( int n = 0 ; n < barsPerRow ; n++ ) {
                     _2DpositionPatternBarMatrix[ row ][ n ] = new Barcodes.BarElement();
                 }
             }
 
             int nBarNo = 0;
             for( int n = 0 ; n < _2DPositionPatternCodeWord.Length ; n++ ) {
-                int compoundEnc = ( Barcode.Encoding.QrCodeBarcode.RAP_LEFT[ symbolSizeIndex ] -
+                int leftRapIndex = ( Barcode.Encoding.QrCodeBarcode.RAP_LEFT[ symbolSizeIndex ] -
                                     1 +
                                     n ) %
                                   52;
 
-                int[] leftRowPatten = convRowPackNoInModuleFormat( Barcode.Encoding.QrCodeBarcode.ENCODE_RAP_LR[ compoundEnc ] );
+                int[] leftRowPatten = convRowPackNoInModuleFormat( Barcode.Encoding.QrCodeBarcode.ENCODE_RAP_LR[ leftRapIndex ] );
                 nBarNo = composeBarArr( _2DpositionPatternBarMatrix[ n ],
                                         nBarNo,
                                         leftRowPatten,
@@ -161,19 +161,19 @@ namespace Barcode {
                      byteSeq++ ) {
                     if( byteSeq == length - 2 &&
                         byteSeq != 0 ) {
-                        int centerEnc = ( Barcode.Encoding.QrCodeBarcode.RAP_CENTER[ symbolSizeIndex ] -
+                        int centerRapIndex = ( Barcode.Encoding.QrCodeBarcode.RAP_CENTER[ symbolSizeIndex ] -
                                           1 +
                                           n ) %
                                         52;
                         int[] centerRowPatten = convRowPackNoInModuleFormat(
-                                                  Barcode.Encoding.QrCodeBarcode.ENCODE_RAP_C[ centerEnc ] );
+                                                  Barcode.Encoding.QrCodeBarcode.ENCODE_RAP_C[ centerRapIndex ] );
 
                         nBarNo = composeBarArr( _2DpositionPatternBarMatrix[ n ],
                                                 nBarNo,
                                                 centerRowPatten,
                                                 false );
                     }
-                    if( compoundEnc % 3 == 0 ) {
+                    if( leftRapIndex % 3 == 0 ) {
                         nBarNo = composeBarArr(
                                    _2DpositionPatternBarMatrix[ n ],
                                    nBarNo,
@@ -181,7 +181,7 @@ namespace Barcode {
                                      Barcode.Encoding.Pdf417Encoder.EncodeChar( 0,
                                        _2DPositionPatternCodeWord[ n ][ byteSeq ] ) ),
                                    false );
-                    } else if( compoundEnc % 3 == 1 ) {
+                    } else if( leftRapIndex % 3 == 1 ) {
                         nBarNo = composeBarArr(
                                    _2DpositionPatternBarMatrix[ n ],
                                    nBarNo,
@@ -201,12 +201,12 @@ namespace Barcode {
                 }
 #pragma warning restore 219
 
-                int rightEnc = ( Barcode.Encoding.QrCodeBarcode.RAP_RIGHT[ symbolSizeIndex ] -
+                int rightRapIndex = ( Barcode.Encoding.QrCodeBarcode.RAP_RIGHT[ symbolSizeIndex ] -
                                  1 +
                                  n ) %
                                52;
 
-                int[] rightRowPatten = convRowPackNoInModuleFormat( Barcode.Encoding.QrCodeBarcode.ENCODE_RAP_LR[ rightEnc ] );
+                int[] rightRowPatten = convRowPackNoInModuleFormat( Barcode.Encoding.QrCodeBarcode.ENCODE_RAP_LR[ rightRapIndex ] );
                 nBarNo = composeBarArr( _2DpositionPatternBarMatrix[ n ],
                                         nBarNo,
                                         rightRowPatten,
@@ -239,9 +239,8 @@ namespace Barcode {
           Barcodes.BarElement[][] linearMatrix ) {
             CompositeLayoutBuilder layoutBuilder = new CompositeLayoutBuilder( LinearType, 1 );
 
-            Barcodes.BarElement[][] lnBarMatrix = layoutBuilder.BuildLayout( compositeMatrix,
-                                                                  linearMatrix );
-            return lnBarMatrix;
+            return layoutBuilder.BuildLayout( compositeMatrix,
+                                              linearMatrix );
         }
 
         private int getBarElementCount( int aColumns ) {
@@ -284,9 +283,9 @@ namespace Barcode {
             int byteSeq = byteSeqIndex;
             for( int i = 0 ; i < outPatternMsgSeqVal.Length ; i++ ) {
                 if( i % 2 == 0 ) {
-                    barMatrixByteSeq[ byteSeq ].setType( 0 );
+                    barMatrixByteSeq[ byteSeq ].setType( Barcodes.BarElement.TYPE_BAR );
                 } else {
-                    barMatrixByteSeq[ byteSeq ].setType( 1 );
+                    barMatrixByteSeq[ byteSeq ].setType( Barcodes.BarElement.TYPE_SPACE );
                 }
 
                 barMatrixByteSeq[ byteSeq ].setModuleWidth( outPatternMsgSeqVal[ i ] );

@@ -24,7 +24,7 @@ namespace Barcode {
         private const int _nCCCWidthOfQuietZone = 8 ;
 
         //--- Start pattern ---
-        private static int[] _cccLeftRowIndicatorPattern = {
+        private static int[] _cccStartPattern = {
             8,
             1,
             1,
@@ -51,7 +51,7 @@ namespace Barcode {
         };
 
         //--- Stop pattern ---
-        private static int[] _cccRightGuardInModuleFormat = {
+        private static int[] _cccStopPattern = {
             7,
             1,
             1,
@@ -133,24 +133,24 @@ namespace Barcode {
                 return null;
             }
 
-            int nBytesSequenceValue;
+            int dataCodewordCount;
 
-            byte[] baseConvertedBATVal = null;
-            nBytesSequenceValue = _nCCCRowCount * _nCCCColumnCount - EclCodewordTable[ _nCCCECL ];
+            byte[] symbolBits = null;
+            dataCodewordCount = _nCCCRowCount * _nCCCColumnCount - EclCodewordTable[ _nCCCECL ];
 
             // the length descriptor, 920 and the byte latch go first; 5 codewords hold 6 bytes
-            int nByteCodewords = nBytesSequenceValue - 3;
+            int nByteCodewords = dataCodewordCount - 3;
             int nInputCapacity = ( nByteCodewords / 5 * 6 + nByteCodewords % 5 ) * 8;
-            baseConvertedBATVal = Gs1BitEncoder.EncodeSymbolBits( msgVal, nInputCapacity );
+            symbolBits = Gs1BitEncoder.EncodeSymbolBits( msgVal, nInputCapacity );
 
-            if( baseConvertedBATVal == null ) {
+            if( symbolBits == null ) {
                 return null;
             }
 
-            int[] msgCodewordSeq = cf.conversion( baseConvertedBATVal );
+            int[] msgCodewordSeq = Pdf417CodewordMatrix.conversion( symbolBits );
 
             int[][] _2DpositionPatternCodeword =
-                cf.generateCodewordMatrix( msgCodewordSeq,
+                Pdf417CodewordMatrix.generateCodewordMatrix( msgCodewordSeq,
                                            _nCCCRowCount,
                                            _nCCCColumnCount,
                                            _nCCCECL );
@@ -159,15 +159,15 @@ namespace Barcode {
                 return null;
             }
 
-            int nColByteSeqNo = getBarElementCount( _nCCCColumnCount );
-            if( nColByteSeqNo == -1 ) {
+            int barsPerRow = getBarElementCount( _nCCCColumnCount );
+            if( barsPerRow == -1 ) {
                 return null;
             }
             Barcodes.BarElement[][] _2DpositionPatternBarMatrix = new Barcodes.BarElement[ _nCCCRowCount ][];
 
             for( int row = 0 ; row < _nCCCRowCount ; row++ ) {
-                _2DpositionPatternBarMatrix[ row ] = new Barcodes.BarElement[ nColByteSeqNo ];
-                for( int n = 0 ; n < nColByteSeqNo ; n++ ) {
+                _2DpositionPatternBarMatrix[ row ] = new Barcodes.BarElement[ barsPerRow ];
+                for( int n = 0 ; n < barsPerRow ; n++ ) {
                     _2DpositionPatternBarMatrix[ row ][ n ] = new Barcodes.BarElement();
                 }
             }
@@ -178,7 +178,7 @@ namespace Barcode {
                 //--- Start Pattern ---
                 nBarNo = composeBarArr( _2DpositionPatternBarMatrix[ n ],
                                         nBarNo,
-                                        _cccLeftRowIndicatorPattern,
+                                        _cccStartPattern,
                                         false );
 
                 for( int byteSeq = 0, length = _2DpositionPatternCodeword[ n ].Length ; byteSeq < length ; byteSeq++ ) {
@@ -211,7 +211,7 @@ namespace Barcode {
                 //--- Stop Pattern ---
                 nBarNo = composeBarArr( _2DpositionPatternBarMatrix[ n ],
                                         nBarNo,
-                                        _cccRightGuardInModuleFormat,
+                                        _cccStopPattern,
                                         true );
                 nBarNo = 0;
             }
@@ -234,10 +234,8 @@ namespace Barcode {
           Barcodes.BarElement[][] linearMatrix ) {
             CompositeLayoutBuilder layoutBuilder = new CompositeLayoutBuilder( LinearType, 2 );
 
-            Barcodes.BarElement[][] lnBarMatrix = layoutBuilder.BuildLayout( compositeMatrix,
-                                                                  linearMatrix );
-
-            return lnBarMatrix;
+            return layoutBuilder.BuildLayout( compositeMatrix,
+                                              linearMatrix );
         }
 
         private int getBarElementCount( int aNColumns ) {
@@ -263,9 +261,9 @@ namespace Barcode {
             int byteSeq = byteSeqIndex;
             for( int i = 0 ; i < outPatternMsgSeqVal.Length ; i++ ) {
                 if( i % 2 == 0 ) {
-                    barMatrixByteSeq[ byteSeq ].setType( 0 );
+                    barMatrixByteSeq[ byteSeq ].setType( Barcodes.BarElement.TYPE_BAR );
                 } else {
-                    barMatrixByteSeq[ byteSeq ].setType( 1 );
+                    barMatrixByteSeq[ byteSeq ].setType( Barcodes.BarElement.TYPE_SPACE );
                 }
 
                 barMatrixByteSeq[ byteSeq ].setModuleWidth( outPatternMsgSeqVal[ i ] );

@@ -72,24 +72,24 @@ namespace Barcode {
                 System.Array.Copy( buf, 0, pureGS1Data, 0, buf.Length );
 
                 // Code set active at the end of the data
-                int tableType = getCharTablePritorityType( buf );
+                int tableType = getActiveCodeSet( buf );
 
                 if( this is CcaSymbol || this is CcbSymbol ) {
                     if (tableType == 0) {
-                        pureGS1Data[ buf.Length ] = ( int )100;
+                        pureGS1Data[ buf.Length ] = App.Barcodes.Code128Symbology.CodeB;
                     } else if (tableType == 1) {
-                        pureGS1Data[ buf.Length ] = ( int )99;
+                        pureGS1Data[ buf.Length ] = App.Barcodes.Code128Symbology.CodeC;
                     } else if (tableType == 2) {
-                        pureGS1Data[ buf.Length ] = ( int )101;
+                        pureGS1Data[ buf.Length ] = App.Barcodes.Code128Symbology.CodeA;
                     }
             
                 } else if ((this is CccSymbol)) {
                     if (tableType == 0) {
-                        pureGS1Data[ buf.Length ] = ( int )99;
+                        pureGS1Data[ buf.Length ] = App.Barcodes.Code128Symbology.CodeC;
                     } else if (tableType == 1) {
-                        pureGS1Data[ buf.Length ] = ( int )101;
+                        pureGS1Data[ buf.Length ] = App.Barcodes.Code128Symbology.CodeA;
                     } else if (tableType == 2) {
-                        pureGS1Data[ buf.Length ] = ( int )100;
+                        pureGS1Data[ buf.Length ] = App.Barcodes.Code128Symbology.CodeB;
                     }
                 }
                 return pureGS1Data;
@@ -122,7 +122,7 @@ namespace Barcode {
                     ( codewordSeq[i] >= 1704210 &&
                       codewordSeq[i] <= 1704215 ) ) {
                     // Convert GS1 FNC1 Character to 102
-                    fNC1ConvCodeword[i] = ( int )102;
+                    fNC1ConvCodeword[i] = App.Barcodes.Code128Symbology.Fnc1;
                 } else {
                     fNC1ConvCodeword[i] = codewordSeq[i];
                 }
@@ -148,9 +148,8 @@ namespace Barcode {
             return null;
         }
 
-        protected int MapToCodeSet( int aLinearType ) {
-            int linType = aLinearType;
-            switch( linType ) {
+        protected int GetCcColumnCount( int aLinearType ) {
+            switch( aLinearType ) {
             case 2: case 6: case 7:
                 return 2;
 
@@ -167,8 +166,7 @@ namespace Barcode {
 
         protected Barcodes4.BarcodeEncoder CreateLinearSymbology( int aLinearType ) {
             Barcodes4.BarcodeEncoder instance = null;
-            int type = aLinearType;
-            switch( type ) {
+            switch( aLinearType ) {
             case 1:
                 instance = new App.Barcodes.UpcAEncoder();
                 break;
@@ -224,8 +222,7 @@ namespace Barcode {
                 return _nLinearType;
             }
             set {
-                int linType = value;
-                switch( linType ) {
+                switch( value ) {
                 case 40:
                     _nLinearType = TYPE_UPCA;
                     break;
@@ -281,7 +278,7 @@ namespace Barcode {
         /// Code128 function
         ///  returns the code set (0 = A, 1 = B, 2 = C) active at the end of the codeword sequence
         /// </summary>
-        private int getCharTablePritorityType( int[] codewordSeq ) {
+        private int getActiveCodeSet( int[] codewordSeq ) {
             int tableType = 0;
             //  For Code A
             const int CODETYPE_A_EAN128 = 0;

@@ -30,19 +30,19 @@ namespace Barcode.Symbologies
 
         public override int[] appendCheckSum(int[] codewordSeq)
         {
-            int num = codewordSeq.Length;
-            int num2 = 0;
-            for (int i = 0; i < num; i++)
+            int length = codewordSeq.Length;
+            int sum = 0;
+            for (int i = 0; i < length; i++)
             {
-                int num4 = codewordSeq[(num - 1) - i];
-                int num5 = (i % 2) == 0 ? 3 : 1;
-                if ((num4 >= 0x30) && (num4 <= 0x39))
+                int charVal = codewordSeq[(length - 1) - i];
+                int weight = (i % 2) == 0 ? 3 : 1;
+                if ((charVal >= 0x30) && (charVal <= 0x39))
                 {
-                    num2 += (num4 - 0x30) * num5;
+                    sum += (charVal - 0x30) * weight;
                 }
             }
-            num2 = (10 - (num2 % 10)) % 10;
-            return Text.TextConverter.appendChecksum(codewordSeq, num2 + 0x30);
+            sum = (10 - (sum % 10)) % 10;
+            return Text.TextConverter.appendChecksum(codewordSeq, sum + 0x30);
         }
 
         public override int[] convertCodeword(Barcodes3.BarcodeMessage userInput) => 
@@ -74,30 +74,29 @@ namespace Barcode.Symbologies
         public override int[] validate(int[] srcValSeq) => 
             Barcodes3.BarcodeMessage.filterFunctionCharacter(srcValSeq);
 
-        private int GetModuleCount(int[] g)
+        private int GetModuleCount(int[] digits)
         {
-            int num = StartPattern.Length + StopPattern.Length;
-            return (num + (g.Length * ModulesPerDigit));
+            return (StartPattern.Length + StopPattern.Length + (digits.Length * ModulesPerDigit));
         }
 
-        private int WritePattern(Barcodes.BarElement[] g, int h, int[] i, bool j)
+        private int WritePattern(Barcodes.BarElement[] bars, int start, int[] pattern, bool isLast)
         {
-            int num = h;
-            for (int k = 0; k < i.Length; k++)
+            int pos = start;
+            for (int k = 0; k < pattern.Length; k++)
             {
                 if ((k % 2) == 0)
                 {
-                    g[num].setType(0);
+                    bars[pos].setType(Barcodes.BarElement.TYPE_BAR);
                 }
                 else
                 {
-                    g[num].setType(1);
+                    bars[pos].setType(Barcodes.BarElement.TYPE_SPACE);
                 }
-                g[num].setModuleWidth(i[k]);
-                g[num].setInterval(false);
-                num++;
+                bars[pos].setModuleWidth(pattern[k]);
+                bars[pos].setInterval(false);
+                pos++;
             }
-            return num;
+            return pos;
         }
 
         public override Barcodes.BarElement[][] encodeCodewordsToBarMatrix(int[] codewordSeq) => 
@@ -118,13 +117,13 @@ namespace Barcode.Symbologies
         public override Barcodes.BarElement[] translate(int[] codewordSeq)
         {
             int[] tSrc = this.PadToEven(codewordSeq);
-            Barcodes.BarElement[] g = new Barcodes.BarElement[this.GetModuleCount(tSrc)];
-            for (int k = 0; k < g.Length; k++)
+            Barcodes.BarElement[] bars = new Barcodes.BarElement[this.GetModuleCount(tSrc)];
+            for (int k = 0; k < bars.Length; k++)
             {
-                g[k] = new Barcodes.BarElement();
+                bars[k] = new Barcodes.BarElement();
             }
-            int h = 0;
-            h = this.WritePattern(g, h, StartPattern, false);
+            int pos = 0;
+            pos = this.WritePattern(bars, pos, StartPattern, false);
             for (int j = 0; j < tSrc.Length; j += 2)
             {
                 int index = tSrc[j] - 0x30;
@@ -137,11 +136,11 @@ namespace Barcode.Symbologies
                         resultVal[i * 2] = DigitPatterns[index][i];
                         resultVal[(i * 2) + 1] = DigitPatterns[num4][i];
                     }
-                    h = this.WritePattern(g, h, resultVal, false);
+                    pos = this.WritePattern(bars, pos, resultVal, false);
                 }
             }
-            this.WritePattern(g, h, StopPattern, true);
-            return g;
+            this.WritePattern(bars, pos, StopPattern, true);
+            return bars;
         }
     }
 }
