@@ -2292,7 +2292,7 @@ namespace BarcodeCore {
                 case 1 :
                     return UnitConverter.getSizeCMfromPixel(resolution, w);
                 case 2 :
-                    return UnitConverter.geSizeInchfromPixel(resolution, w);
+                    return UnitConverter.getSizeInchfromPixel(resolution, w);
                 case 0 :
                     return getGeneratedBarcodeImageWidthInPixel();
                 default :
@@ -2325,7 +2325,7 @@ namespace BarcodeCore {
                 case 1 :
                     return UnitConverter.getSizeCMfromPixel(resolution, h);
                 case 2 :
-                    return UnitConverter.geSizeInchfromPixel(resolution, h);
+                    return UnitConverter.getSizeInchfromPixel(resolution, h);
                 case 0 :
                     return getGeneratedBarcodeImageHeightInPixel();
                 default :

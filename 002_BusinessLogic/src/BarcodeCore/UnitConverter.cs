@@ -125,7 +125,7 @@ namespace BarcodeCore
             return sizePixel / dpiCM;
         }
 
-        public static float geSizeInchfromPixel(int resolution, int sizePixel)
+        public static float getSizeInchfromPixel(int resolution, int sizePixel)
         {
             float sizeCM = getSizeCMfromPixel(resolution, sizePixel);
             return sizeCM / 2.54f;

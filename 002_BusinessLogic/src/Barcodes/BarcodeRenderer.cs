@@ -149,14 +149,14 @@ namespace Barcodes
             this.debugger.Record(DebugRecorder.RecordCodewords, cs);
 
             // 2. Translate the valid characters into valid bars
-            BarElement[] aos = this.barcodeSpec.translate(cs);
-            if (aos != null && aos.Length > 0)
+            BarElement[] elements = this.barcodeSpec.translate(cs);
+            if (elements != null && elements.Length > 0)
             {
-                this.symbol.bars = new BarSymbol[aos.Length];
-                for (int i = 0; i < aos.Length; i++)
+                this.symbol.bars = new BarSymbol[elements.Length];
+                for (int i = 0; i < elements.Length; i++)
                 {
                     this.symbol.bars[i] = new BarSymbol();
-                    this.symbol.bars[i].abstractBar = aos[i];
+                    this.symbol.bars[i].abstractBar = elements[i];
                 }
             }
             BarElement[][] ret2D = null;
@@ -235,15 +235,15 @@ namespace Barcodes
                 return 4096;
             }
 
-            BarElement[] aos = this.barcodeSpec.translate(msgValSeq, 1);
+            BarElement[] elements = this.barcodeSpec.translate(msgValSeq, 1);
 
-            if (aos != null && aos.Length > 0)
+            if (elements != null && elements.Length > 0)
             {
-                this.symbol.sBars = new BarSymbol[aos.Length];
-                for (int i = 0; i < aos.Length; i++)
+                this.symbol.sBars = new BarSymbol[elements.Length];
+                for (int i = 0; i < elements.Length; i++)
                 {
                     this.symbol.sBars[i] = new BarSymbol();
-                    this.symbol.sBars[i].abstractBar = aos[i];
+                    this.symbol.sBars[i].abstractBar = elements[i];
                 }
             } else
             {
@@ -333,15 +333,15 @@ namespace Barcodes
 
         public void calculateBarcodeDimension(bool isAutoresizing, int barAlignmentMode)
         {
-            int widthAXH = this.width;
-            int heightAXH = this.height;
+            int targetWidth = this.width;
+            int targetHeight = this.height;
             if (this.symbol.bars2D == null || this.symbol.bars2D.Length == 0)
             {
-                calculateLinearDimension(isAutoresizing, barAlignmentMode, widthAXH, heightAXH);
+                calculateLinearDimension(isAutoresizing, barAlignmentMode, targetWidth, targetHeight);
             }
             else
             {
-                calculateMatrixDimension(isAutoresizing, barAlignmentMode, widthAXH, heightAXH);
+                calculateMatrixDimension(isAutoresizing, barAlignmentMode, targetWidth, targetHeight);
             }
         }
 
@@ -499,7 +499,7 @@ namespace Barcodes
         public void paint(Graphics graphics, int rotateAngle, int trialFieldHeight)
         {
             int graphicWidth = this.width + this.leftMargin + this.rightMargin;
-            int graphicHeigh = this.height + this.topMargin + this.bottomMargin;
+            int graphicHeight = this.height + this.topMargin + this.bottomMargin;
             this.x = this.leftMargin;
             this.y = this.topMargin;
             if (rotateAngle == 1)
@@ -510,7 +510,7 @@ namespace Barcodes
             else if (rotateAngle == 2)
             {
                 this.y = this.y + trialFieldHeight;
-                graphicHeigh = graphicHeigh + trialFieldHeight;
+                graphicHeight = graphicHeight + trialFieldHeight;
             }
             else if (rotateAngle == 3)
             {
@@ -518,10 +518,10 @@ namespace Barcodes
             }
             else if (rotateAngle == 0)
             {
-                graphicHeigh = graphicHeigh + trialFieldHeight;
+                graphicHeight = graphicHeight + trialFieldHeight;
             }
 
-            graphics.FillRectangle(new SolidBrush(this.color), 0, 0, graphicWidth, graphicHeigh);
+            graphics.FillRectangle(new SolidBrush(this.color), 0, 0, graphicWidth, graphicHeight);
             this.paintComponents(graphics);
         }
 

@@ -363,7 +363,7 @@ internal class AlphanumericBarcode : Barcodes4.BarcodeEncoder
 
     public override BarElement[] translate(int[] codewordSeq)
     {
-        BarElement[] modSeq = new BarElement[versifyMinBarWidth(codewordSeq)];
+        BarElement[] modSeq = new BarElement[countModules(codewordSeq)];
 
         for (int index = 0; index < modSeq.Length; ++index)
         {
@@ -415,7 +415,7 @@ internal class AlphanumericBarcode : Barcodes4.BarcodeEncoder
     /// </summary>
     /// <param name="codewordSeq">未包含校验码的数据序列</param>
     /// <returns>条码宽度 - Module 数量</returns>
-    private int versifyMinBarWidth(int[] codewordSeq)
+    private int countModules(int[] codewordSeq)
     {
 
         int modSeqLen = START_CODEWORD.Length + STOP_CODEWORD.Length;

@@ -354,22 +354,22 @@ namespace Gs1Symbologies
         /// <returns></returns>
         public override Barcode2.TextSymbol[] convertToHRI(int[] msgSeqVal, bool hasChecksum)
         {
-            Barcode2.TextSymbol[] aModel = new Barcode2.TextSymbol[1];
-            aModel[0] = new Barcode2.TextSymbol();
+            Barcode2.TextSymbol[] texts = new Barcode2.TextSymbol[1];
+            texts[0] = new Barcode2.TextSymbol();
 
-            string defStr = TextConverter.convertToString(msgSeqVal);
+            string text = TextConverter.convertToString(msgSeqVal);
 
-            aModel[0].textStr = defStr.Substring(0, 2) + " ";
-            aModel[0].textStr += defStr.Substring(2, 3) + " ";
-            aModel[0].textStr += defStr.Substring(5, 15);
-            if (defStr.Length > 20)
+            texts[0].textStr = text.Substring(0, 2) + " ";
+            texts[0].textStr += text.Substring(2, 3) + " ";
+            texts[0].textStr += text.Substring(5, 15);
+            if (text.Length > 20)
             {
-                aModel[0].textStr += " " + defStr.Substring(20);
+                texts[0].textStr += " " + text.Substring(20);
             }
 
-            aModel[0].distanceY = this.textMarginInPixel;
+            texts[0].distanceY = this.textMarginInPixel;
 
-            return aModel;
+            return texts;
         }
     }
 }

@@ -182,7 +182,7 @@ internal class NumericFiveBarBarcode : Barcodes4.BarcodeEncoder
 
     public override BarElement[] translate(int[] codewordSeq)
     {
-        BarElement[] modSeq = new BarElement[versifyMinBarWidth(codewordSeq)];
+        BarElement[] modSeq = new BarElement[countModules(codewordSeq)];
 
         for (int index = 0; index < modSeq.Length; ++index)
         {
@@ -225,7 +225,7 @@ internal class NumericFiveBarBarcode : Barcodes4.BarcodeEncoder
     /// </summary>
     /// <param name="codewordSeq">未包含校验码的数据序列</param>
     /// <returns>条码宽度 - Module 数量</returns>
-    private int versifyMinBarWidth(int[] codewordSeq)
+    private int countModules(int[] codewordSeq)
     {
         int modSeqLen = codewordSeq.Length * PLANET_MODULE_WIDTH + START_CODEWORD.Length + STOP_CODEWORD.Length;
 

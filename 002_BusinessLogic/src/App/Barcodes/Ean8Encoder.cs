@@ -77,7 +77,7 @@ namespace App.Barcodes
         /// <summary>translate code word to bar sequence</summary>	
         public sealed override BarElement[] translate(int[] codewordSeq)
         {
-            BarElement[] res = new BarElement[countBarQualitie(codewordSeq)];
+            BarElement[] res = new BarElement[countBars(codewordSeq)];
 
             int i;
             for (i = 0; i < res.Length; i++)
@@ -148,7 +148,7 @@ namespace App.Barcodes
             return (res);
         }
 
-        private int countBarQualitie(int[] encodedSeq)
+        private int countBars(int[] codewordSeq)
         {
             //the bar quqlity of the start modules
             int size = EdgeGuardPattern.Length + MiddleGuardPattern.Length + EdgeGuardPattern.Length;
@@ -164,9 +164,9 @@ namespace App.Barcodes
         /// readable character is unnecessary. </summary>	
         public override Barcode2.TextSymbol[] convertToHRI(int[] msgSeqVal, bool hasChecksum)
         {
-            int[] appondVals = appendCheckSum(msgSeqVal);
+            int[] withCheckDigit = appendCheckSum(msgSeqVal);
 
-            string appendStr = TextConverter.convertToString(appondVals);
+            string appendStr = TextConverter.convertToString(withCheckDigit);
             Barcode2.TextSymbol[] res = new Barcode2.TextSymbol[2];
 
             //string sequence, start, end, xDistance, yDistance

@@ -30,16 +30,16 @@ namespace App.Barcodes
                  
             }
 			
-            int[] conbV = null;
+            int[] prefixedVals = null;
             if (validatedVals != null)
             {
-                conbV = new int[validatedVals.Length + 3];
-                conbV[0] = 57;
-                conbV[1] = 55;
-                conbV[2] = 55;
-                Array.Copy(validatedVals, 0, conbV, 3, validatedVals.Length);
+                prefixedVals = new int[validatedVals.Length + 3];
+                prefixedVals[0] = 57;
+                prefixedVals[1] = 55;
+                prefixedVals[2] = 55;
+                Array.Copy(validatedVals, 0, prefixedVals, 3, validatedVals.Length);
             }
-            return conbV;
+            return prefixedVals;
         }
 
         ///

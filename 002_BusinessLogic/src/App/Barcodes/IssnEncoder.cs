@@ -39,9 +39,9 @@ namespace App.Barcodes
         public override Barcode2.TextSymbol[] convertToHRI(int[] msgSeqVal, bool hasChecksum)
         {
             //compute the check sum
-            int[] appondVals = appendCheckSum(msgSeqVal);
+            int[] withCheckDigit = appendCheckSum(msgSeqVal);
 
-            string	appendStr = TextConverter.convertToString(appondVals);
+            string	appendStr = TextConverter.convertToString(withCheckDigit);
             Barcode2.TextSymbol[] res;
           
             if (showTopText)

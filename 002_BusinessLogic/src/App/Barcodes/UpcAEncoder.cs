@@ -165,9 +165,9 @@ namespace App.Barcodes
         public override Barcode2.TextSymbol[] convertToHRI(int[] msgSeqVal, bool hasChecksum)
         {
             //compute the check sum
-            int[] appondVals = appendCheckSum(msgSeqVal);
+            int[] withCheckDigit = appendCheckSum(msgSeqVal);
 
-            string	appendStr = TextConverter.convertToString(appondVals);
+            string	appendStr = TextConverter.convertToString(withCheckDigit);
             Barcode2.TextSymbol[] res = new Barcode2.TextSymbol[4];
 					
             res[0] = new Barcode2.TextSymbol();
