@@ -150,20 +150,20 @@ namespace BarcodeLib.Tests
         [InlineData(35, "6", 2f, "1101001101101001001001001101001001001001001101101001001")]
         public void MatchesTheReferencePattern(int type, string data, float wideNarrowRatio, string expected)
         {
-            Assert.Equal(expected, Modules(Draw(type, data, r => r.setN(wideNarrowRatio))));
+            Assert.Equal(expected, Modules(Draw(type, data, r => r.setWideNarrowRatio(wideNarrowRatio))));
         }
 
         [Fact]
         public void WideNarrowRatioOutsideTwoToThreeFallsBackToTwo()
         {
-            Assert.Equal(Modules(Draw(3, "A", r => r.setN(2))), Modules(Draw(3, "A", r => r.setN(4))));
+            Assert.Equal(Modules(Draw(3, "A", r => r.setWideNarrowRatio(2))), Modules(Draw(3, "A", r => r.setWideNarrowRatio(4))));
         }
 
         [Fact]
         public void IntervalRatioWidensTheGapBetweenCode39Characters()
         {
             Assert.Equal("100101101101" + "00" + "110101001011" + "00" + "101101001011" + "00" + "100101101101",
-                Modules(Draw(3, "AB", r => r.setI(2))));
+                Modules(Draw(3, "AB", r => r.setIntervalWidthRatio(2))));
         }
 
         [Theory]

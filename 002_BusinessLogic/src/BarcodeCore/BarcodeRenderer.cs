@@ -122,7 +122,7 @@ namespace BarcodeCore {
          *************************************************************************/
         private int resolution = 72;
         private int rotateImageByAngle = 0; // 0,90,180,270
-        private int checkSumPosition = -1;
+        private int quietZoneType = -1;
         private int bearerBar = 0; 
         private bool showText = true;
         private System.Drawing.Font textFont = new System.Drawing.Font("Arial", 11, System.Drawing.FontStyle.Regular);
@@ -147,13 +147,13 @@ namespace BarcodeCore {
         }
 
 
-        private int convertToPixel(float size, bool flag) {
+        private int convertToPixel(float size, bool allowZero) {
             if(unitOfMeasure == 1) {
-                return UnitConverter.getSizePixelfromCM(resolution, size, flag);
+                return UnitConverter.getSizePixelfromCM(resolution, size, allowZero);
             }else if(unitOfMeasure == 2) {
-                return UnitConverter.getSizePixelfromInch(resolution, size, flag);
+                return UnitConverter.getSizePixelfromInch(resolution, size, allowZero);
             }else {//UNIT = PIXEL
-                return UnitConverter.getSizePixelfromPixel(size, flag);
+                return UnitConverter.getSizePixelfromPixel(size, allowZero);
             }
         }
         private void init() {
@@ -588,12 +588,12 @@ namespace BarcodeCore {
                 throw new BarcodeException(BarcodeException.ERR_MSG_INVALID_DATA_MESSAGE);
             }
 
-            barcodeAdapter.textFont = UnitConverter.getFontSize(textFont, resolution, unitOfMeasure);
-            barcodeAdapter.minorTextFont1 = UnitConverter.getFontSize(topTextFont, resolution, unitOfMeasure);
+            barcodeAdapter.textFont = UnitConverter.getScaledFont(textFont, resolution, unitOfMeasure);
+            barcodeAdapter.minorTextFont1 = UnitConverter.getScaledFont(topTextFont, resolution, unitOfMeasure);
 
             //---------------------------------------
             // update features user specified
-            barcodeAdapter.updateFeatureStatus(addCheckSum, checkSumPosition, bearerBar, showText);
+            barcodeAdapter.updateFeatureStatus(addCheckSum, quietZoneType, bearerBar, showText);
 
             //---------------------------------------
             // Valid message translation
@@ -627,7 +627,7 @@ namespace BarcodeCore {
             init();
             //---------------------------------------
             // The parameters may be changed while sync. symbol features
-            barcodeAdapter.assignFeatureParameters(addCheckSum, checkSumPosition, bearerBar, showText);
+            barcodeAdapter.assignFeatureParameters(addCheckSum, quietZoneType, bearerBar, showText);
 
             //---------------------------------------
             // Calculate barMap
@@ -673,11 +673,11 @@ namespace BarcodeCore {
 
                 // insert height of trial message
                 if (addTrialMessage) {
-                    System.Drawing.Image message = new System.Drawing.Bitmap(100, 100, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
-                    System.Drawing.Graphics measureGraphics = System.Drawing.Graphics.FromImage(message);
+                    System.Drawing.Image measureImage = new System.Drawing.Bitmap(100, 100, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
+                    System.Drawing.Graphics measureGraphics = System.Drawing.Graphics.FromImage(measureImage);
 
                     //Get the font
-                    System.Drawing.Font f = UnitConverter.getFontSize(trialFont, resolution, unitOfMeasure);
+                    System.Drawing.Font f = UnitConverter.getScaledFont(trialFont, resolution, unitOfMeasure);
 
                     System.Drawing.SizeF sf = measureGraphics.MeasureString("Trial Message", f);
                     trialMsgHeight = ((int) (sf.Height + 0.5));
@@ -697,7 +697,7 @@ namespace BarcodeCore {
 
                 barcodeAdapter.SetOverlayEnabled(showTrialMessage);
                 barcodeAdapter.SetOverlayText(trialMessage);
-                barcodeAdapter.SetOverlayFont(UnitConverter.getFontSize(trialFont, resolution, unitOfMeasure));
+                barcodeAdapter.SetOverlayFont(UnitConverter.getScaledFont(trialFont, resolution, unitOfMeasure));
                 barcodeAdapter.SetOverlayColor(trialFontColor);
                 barcodeAdapter.SetOverlayFrequency(trialFrequency);
                 barcodeAdapter.SetOverlayMode(trialMessagePosition);
@@ -728,11 +728,11 @@ namespace BarcodeCore {
                     System.Drawing.Bitmap bmap = (System.Drawing.Bitmap) generatedBarcodeImage.Clone();
                     generatedBarcodeImage = bmap;
 
-                    System.Drawing.Image message = new System.Drawing.Bitmap(1, 1, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
-                    System.Drawing.Graphics measureGraphics = System.Drawing.Graphics.FromImage(message);
+                    System.Drawing.Image measureImage = new System.Drawing.Bitmap(1, 1, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
+                    System.Drawing.Graphics measureGraphics = System.Drawing.Graphics.FromImage(measureImage);
 
                     //Get the font
-                    System.Drawing.Font f = UnitConverter.getFontSize(trialFont, resolution, unitOfMeasure);
+                    System.Drawing.Font f = UnitConverter.getScaledFont(trialFont, resolution, unitOfMeasure);
 
                     System.Drawing.SizeF sf = measureGraphics.MeasureString(trialMessage, f);
                     int trialMsgWidth = ((int) (sf.Width + 0.5));
@@ -839,10 +839,10 @@ namespace BarcodeCore {
             int messageHeight = 0;
 
             if(exceptionMessage.Length > 0) {
-                System.Drawing.Image message = new System.Drawing.Bitmap(100, 100, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
-                System.Drawing.Graphics measureGraphics = System.Drawing.Graphics.FromImage(message);
+                System.Drawing.Image measureImage = new System.Drawing.Bitmap(100, 100, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
+                System.Drawing.Graphics measureGraphics = System.Drawing.Graphics.FromImage(measureImage);
 
-                System.Drawing.SizeF sf = measureGraphics.MeasureString(exceptionMessage, UnitConverter.getFontSize(exceptionFont, resolution, unitOfMeasure));
+                System.Drawing.SizeF sf = measureGraphics.MeasureString(exceptionMessage, UnitConverter.getScaledFont(exceptionFont, resolution, unitOfMeasure));
                 messageWidth = ((int) (sf.Width + 0.5));
                 messageHeight = ((int) (sf.Height + 0.5));
 
@@ -863,7 +863,7 @@ namespace BarcodeCore {
             if(exceptionMessage.Length > 0) {
                 graphics = System.Drawing.Graphics.FromImage(generatedBarcodeImage);
                 brush = new System.Drawing.SolidBrush(exceptionColor);
-                graphics.DrawString(exceptionMessage, UnitConverter.getFontSize(exceptionFont, resolution, unitOfMeasure), brush, borderLeft, borderTop);
+                graphics.DrawString(exceptionMessage, UnitConverter.getScaledFont(exceptionFont, resolution, unitOfMeasure), brush, borderLeft, borderTop);
                 brush.Dispose();
                 graphics.Dispose();
             }
@@ -1067,16 +1067,16 @@ namespace BarcodeCore {
         * 
         * @return The ratio
         */
-        public float getI() {
+        public float getIntervalWidthRatio() {
             return intervalWidthRatio;
         }
         /**
         * Set the ratio of narrow bar to wide interval
         * 
-        * @param I The ratio
+        * @param ratio The ratio
         */
-        public void setI(float I) {
-            this.intervalWidthRatio = I;
+        public void setIntervalWidthRatio(float ratio) {
+            this.intervalWidthRatio = ratio;
         }
 
         /**
@@ -1108,7 +1108,7 @@ namespace BarcodeCore {
         * 
         * @return The ratio
         */
-        public float getN() {
+        public float getWideNarrowRatio() {
             return wideNarrowRatio;
         }
 
@@ -1116,10 +1116,10 @@ namespace BarcodeCore {
         /**
         * Set the ratio of wider bar to narrow bar
         * 
-        * @param N The ratio of wider bar to narrow bar
+        * @param ratio The ratio of wider bar to narrow bar
         */
-        public void setN(float N) {
-            wideNarrowRatio = N;
+        public void setWideNarrowRatio(float ratio) {
+            wideNarrowRatio = ratio;
         }
 
         /**

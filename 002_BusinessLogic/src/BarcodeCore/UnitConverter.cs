@@ -73,10 +73,10 @@ namespace BarcodeCore
             else
             {
                 // sizePixel is the source
-                float dpiCM = convertDPI2PPC((float)resolution);
+                float ppc = convertDPI2PPC((float)resolution);
                 if (to == UnitOfMeasure_CM)
                 {
-                    ret = size / dpiCM;
+                    ret = size / ppc;
                 }
                 else
                 {
@@ -98,8 +98,8 @@ namespace BarcodeCore
 
         public static int getSizePixelfromCM(int resolution, float sizeCM, bool allow0)
         {
-            float dpiCM = convertDPI2PPC((float)resolution);
-            int ret = (int)(sizeCM * dpiCM);
+            float ppc = convertDPI2PPC((float)resolution);
+            int ret = (int)(sizeCM * ppc);
             if (!allow0 && ret < 1)
             {
                 ret = 1;
@@ -115,14 +115,14 @@ namespace BarcodeCore
 
         public static float getSizeCM(int resolution, int sizePixel)
         {
-            float dpiCM = convertDPI2PPC((float)resolution);
-            return (float)(sizePixel * 1.0 / dpiCM);
+            float ppc = convertDPI2PPC((float)resolution);
+            return (float)(sizePixel * 1.0 / ppc);
         }
 
         public static float getSizeCMfromPixel(int resolution, int sizePixel)
         {
-            float dpiCM = convertDPI2PPC((float)resolution);
-            return sizePixel / dpiCM;
+            float ppc = convertDPI2PPC((float)resolution);
+            return sizePixel / ppc;
         }
 
         public static float getSizeInchfromPixel(int resolution, int sizePixel)
@@ -132,7 +132,7 @@ namespace BarcodeCore
         }
 
         // Scale the Font Size
-        public static Font getFontSize(Font aFont, int dpi, int uom)
+        public static Font getScaledFont(Font aFont, int dpi, int uom)
         {
             if (uom == UnitOfMeasure_Inch || uom == UnitOfMeasure_CM)
             {
