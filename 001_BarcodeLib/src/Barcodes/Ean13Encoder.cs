@@ -18,16 +18,16 @@ namespace Barcodes
 
         /* parity pattern by leading digit */
         protected static int[][] ParityTable = new int[10][] { 
-			new int[6] {ParityEven,ParityEven,ParityEven,ParityEven,ParityEven,ParityEven},
-			new int[6] {ParityEven,ParityEven,ParityOdd,ParityEven,ParityOdd,ParityOdd},
-			new int[6] {ParityEven,ParityEven,ParityOdd,ParityOdd,ParityEven,ParityOdd},
-			new int[6] {ParityEven,ParityEven,ParityOdd,ParityOdd,ParityOdd,ParityEven},
-			new int[6] {ParityEven,ParityOdd,ParityEven,ParityEven,ParityOdd,ParityOdd},
-			new int[6] {ParityEven,ParityOdd,ParityOdd,ParityEven,ParityEven,ParityOdd},
-			new int[6] {ParityEven,ParityOdd,ParityOdd,ParityOdd,ParityEven,ParityEven},
-			new int[6] {ParityEven,ParityOdd,ParityEven,ParityOdd,ParityEven,ParityOdd},
-			new int[6] {ParityEven,ParityOdd,ParityEven,ParityOdd,ParityOdd,ParityEven},
-			new int[6] {ParityEven,ParityOdd,ParityOdd,ParityEven,ParityOdd,ParityEven}};
+			new int[6] {UseLeftOdd,UseLeftOdd,UseLeftOdd,UseLeftOdd,UseLeftOdd,UseLeftOdd},
+			new int[6] {UseLeftOdd,UseLeftOdd,UseLeftEven,UseLeftOdd,UseLeftEven,UseLeftEven},
+			new int[6] {UseLeftOdd,UseLeftOdd,UseLeftEven,UseLeftEven,UseLeftOdd,UseLeftEven},
+			new int[6] {UseLeftOdd,UseLeftOdd,UseLeftEven,UseLeftEven,UseLeftEven,UseLeftOdd},
+			new int[6] {UseLeftOdd,UseLeftEven,UseLeftOdd,UseLeftOdd,UseLeftEven,UseLeftEven},
+			new int[6] {UseLeftOdd,UseLeftEven,UseLeftEven,UseLeftOdd,UseLeftOdd,UseLeftEven},
+			new int[6] {UseLeftOdd,UseLeftEven,UseLeftEven,UseLeftEven,UseLeftOdd,UseLeftOdd},
+			new int[6] {UseLeftOdd,UseLeftEven,UseLeftOdd,UseLeftEven,UseLeftOdd,UseLeftEven},
+			new int[6] {UseLeftOdd,UseLeftEven,UseLeftOdd,UseLeftEven,UseLeftEven,UseLeftOdd},
+			new int[6] {UseLeftOdd,UseLeftEven,UseLeftEven,UseLeftOdd,UseLeftEven,UseLeftOdd}};
 
         #endregion
 
@@ -127,7 +127,7 @@ namespace Barcodes
                     continue;
                 }
 
-                if (ParityTable[head][i - 1] == ParityEven)
+                if (ParityTable[head][i - 1] == UseLeftOdd)
                 {
                     lPos = WriteBarSequence(bars, lPos, LeftOddPatterns[val], false, false);
                 }

@@ -59,19 +59,19 @@ namespace App.Barcodes
     };
 
 
-        protected static int ParityEven = 0, ParityOdd = 1;
+        protected static int UseLeftOdd = 0, UseLeftEven = 1;
 
         private static int[][] FiveDigitParityTable = {
-      new[] {ParityOdd, ParityOdd, ParityEven, ParityEven, ParityEven},
-      new[] {ParityOdd, ParityEven, ParityOdd, ParityEven, ParityEven},
-      new[] {ParityOdd, ParityEven, ParityEven, ParityOdd, ParityEven},
-      new[] {ParityOdd, ParityEven, ParityEven, ParityEven, ParityOdd},
-      new[] {ParityEven, ParityOdd, ParityOdd, ParityEven, ParityEven},
-      new[] {ParityEven, ParityEven, ParityOdd, ParityOdd, ParityEven},
-      new[] {ParityEven, ParityEven, ParityEven, ParityOdd, ParityOdd},
-      new[] {ParityEven, ParityOdd, ParityEven, ParityOdd, ParityEven},
-      new[] {ParityEven, ParityOdd, ParityEven, ParityEven, ParityOdd},
-      new[] {ParityEven, ParityEven, ParityOdd, ParityEven, ParityOdd}
+      new[] {UseLeftEven, UseLeftEven, UseLeftOdd, UseLeftOdd, UseLeftOdd},
+      new[] {UseLeftEven, UseLeftOdd, UseLeftEven, UseLeftOdd, UseLeftOdd},
+      new[] {UseLeftEven, UseLeftOdd, UseLeftOdd, UseLeftEven, UseLeftOdd},
+      new[] {UseLeftEven, UseLeftOdd, UseLeftOdd, UseLeftOdd, UseLeftEven},
+      new[] {UseLeftOdd, UseLeftEven, UseLeftEven, UseLeftOdd, UseLeftOdd},
+      new[] {UseLeftOdd, UseLeftOdd, UseLeftEven, UseLeftEven, UseLeftOdd},
+      new[] {UseLeftOdd, UseLeftOdd, UseLeftOdd, UseLeftEven, UseLeftEven},
+      new[] {UseLeftOdd, UseLeftEven, UseLeftOdd, UseLeftEven, UseLeftOdd},
+      new[] {UseLeftOdd, UseLeftEven, UseLeftOdd, UseLeftOdd, UseLeftEven},
+      new[] {UseLeftOdd, UseLeftOdd, UseLeftEven, UseLeftOdd, UseLeftEven}
     };
 
         private static float AddOnHeightRatio = 0.95f;
@@ -242,7 +242,7 @@ namespace App.Barcodes
                 if (digit >= 0 | digit <= 9)
                 {
                     //奇偶组合
-                    if (FiveDigitParityTable[checksum][index] == ParityEven)
+                    if (FiveDigitParityTable[checksum][index] == UseLeftOdd)
                     {
                         position = WriteBarSequence(bars, position, LeftOddPatterns[digit], false, false);
                     }
@@ -260,7 +260,7 @@ namespace App.Barcodes
             if (lastDigit >= 0 | lastDigit <= 9)
             {
                 //奇偶组合
-                if (FiveDigitParityTable[checksum][4] == ParityEven)
+                if (FiveDigitParityTable[checksum][4] == UseLeftOdd)
                 {
                     position = WriteBarSequence(bars, position, LeftOddPatterns[lastDigit], true, false);
                 }

@@ -8,16 +8,16 @@ namespace App.Barcodes
         private static int DataLength = 12;
 
         protected static int[][] LeftParityTable = { //左侧扫描规则
-      new[] {ParityEven, ParityEven, ParityEven, ParityEven, ParityEven, ParityEven},
-      new[] {ParityEven, ParityEven, ParityOdd, ParityEven, ParityOdd, ParityOdd},
-      new[] {ParityEven, ParityEven, ParityOdd, ParityOdd, ParityEven, ParityOdd},
-      new[] {ParityEven, ParityEven, ParityOdd, ParityOdd, ParityOdd, ParityEven},
-      new[] {ParityEven, ParityOdd, ParityEven, ParityEven, ParityOdd, ParityOdd},
-      new[] {ParityEven, ParityOdd, ParityOdd, ParityEven, ParityEven, ParityOdd},
-      new[] {ParityEven, ParityOdd, ParityOdd, ParityOdd, ParityEven, ParityEven},
-      new[] {ParityEven, ParityOdd, ParityEven, ParityOdd, ParityEven, ParityOdd},
-      new[] {ParityEven, ParityOdd, ParityEven, ParityOdd, ParityOdd, ParityEven},
-      new[] {ParityEven, ParityOdd, ParityOdd, ParityEven, ParityOdd, ParityEven}
+      new[] {UseLeftOdd, UseLeftOdd, UseLeftOdd, UseLeftOdd, UseLeftOdd, UseLeftOdd},
+      new[] {UseLeftOdd, UseLeftOdd, UseLeftEven, UseLeftOdd, UseLeftEven, UseLeftEven},
+      new[] {UseLeftOdd, UseLeftOdd, UseLeftEven, UseLeftEven, UseLeftOdd, UseLeftEven},
+      new[] {UseLeftOdd, UseLeftOdd, UseLeftEven, UseLeftEven, UseLeftEven, UseLeftOdd},
+      new[] {UseLeftOdd, UseLeftEven, UseLeftOdd, UseLeftOdd, UseLeftEven, UseLeftEven},
+      new[] {UseLeftOdd, UseLeftEven, UseLeftEven, UseLeftOdd, UseLeftOdd, UseLeftEven},
+      new[] {UseLeftOdd, UseLeftEven, UseLeftEven, UseLeftEven, UseLeftOdd, UseLeftOdd},
+      new[] {UseLeftOdd, UseLeftEven, UseLeftOdd, UseLeftEven, UseLeftOdd, UseLeftEven},
+      new[] {UseLeftOdd, UseLeftEven, UseLeftOdd, UseLeftEven, UseLeftEven, UseLeftOdd},
+      new[] {UseLeftOdd, UseLeftEven, UseLeftEven, UseLeftOdd, UseLeftEven, UseLeftOdd}
 
     };
 
@@ -92,7 +92,7 @@ namespace App.Barcodes
                 if (digit >= 0 && digit <= 9)
                 {
                     //奇偶组合
-                    if (LeftParityTable[firstDigit][index - 1] == ParityEven)
+                    if (LeftParityTable[firstDigit][index - 1] == UseLeftOdd)
                     {
                         position = WriteBarSequence(bars, position, LeftOddPatterns[digit], false, false);
                     }

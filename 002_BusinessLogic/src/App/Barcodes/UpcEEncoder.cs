@@ -14,8 +14,8 @@ namespace App.Barcodes
         private static int oddParity;
         private static int evenParity;
 
-        protected static int[][] UpcEOddParityTable;
-        protected static int[][] UpcEEvenParityTable;
+        protected static int[][] NumberSystem0ParityTable;
+        protected static int[][] NumberSystem1ParityTable;
 
         private int numberSystem;
 
@@ -26,7 +26,7 @@ namespace App.Barcodes
             oddParity=0;
             evenParity = 1;
 
-            UpcEOddParityTable= new int[][] {new int[]{evenParity,    evenParity, evenParity,   oddParity, oddParity, oddParity}, //0
+            NumberSystem0ParityTable= new int[][] {new int[]{evenParity,    evenParity, evenParity,   oddParity, oddParity, oddParity}, //0
                                  new int[]{evenParity, evenParity,    oddParity, evenParity, oddParity, oddParity}, //1
                                  new int[]{evenParity, evenParity,    oddParity, oddParity, evenParity, oddParity}, //2
                                  new int[]{evenParity, evenParity,    oddParity, oddParity, oddParity, evenParity}, //3
@@ -37,7 +37,7 @@ namespace App.Barcodes
                                  new int[]{evenParity, oddParity,    evenParity, oddParity, oddParity, evenParity}, //8
                                  new int[]{evenParity, oddParity,    oddParity, evenParity, oddParity, evenParity},}; //9
 		
-            UpcEEvenParityTable= new int[][] {new int[]{oddParity, oddParity,   oddParity,    evenParity, evenParity, evenParity}, //0
+            NumberSystem1ParityTable= new int[][] {new int[]{oddParity, oddParity,   oddParity,    evenParity, evenParity, evenParity}, //0
                                  new int[]{oddParity, oddParity,    evenParity, oddParity, evenParity, evenParity}, //1
                                  new int[]{oddParity, oddParity,    evenParity, evenParity, oddParity, evenParity}, //2
                                  new int[]{oddParity, oddParity,    evenParity, evenParity, evenParity, oddParity}, //3
@@ -194,7 +194,7 @@ namespace App.Barcodes
 			
                 if ((id >= 0)&&(id<=9))
                 {
-                    int c = (numberSystem == 0? UpcEOddParityTable[checkDigit][t] : UpcEEvenParityTable[checkDigit][t]);
+                    int c = (numberSystem == 0? NumberSystem0ParityTable[checkDigit][t] : NumberSystem1ParityTable[checkDigit][t]);
 
                     if(c == oddParity)
                     {
