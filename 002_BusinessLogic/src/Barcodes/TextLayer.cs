@@ -57,8 +57,8 @@ namespace Barcodes
 
         public void updateLocation()
         {
-            int maxLeft = 65535, maxTop = 65535;
-            int minRight = -65535, minBottom = -65535;
+            int minX = 65535, minY = 65535;
+            int maxX = -65535, maxY = -65535;
             if (this.textStrs == null)
             {
                 return;
@@ -66,29 +66,29 @@ namespace Barcodes
             for (int i = 0; i < this.textStrs.Length; i++)
             {
                 this.textStrs[i].updateLocation();
-                if (this.textStrs[i].x < maxLeft)
+                if (this.textStrs[i].x < minX)
                 {
-                    maxLeft = this.textStrs[i].x;
+                    minX = this.textStrs[i].x;
                 }
-                if (this.textStrs[i].x > minRight)
+                if (this.textStrs[i].x > maxX)
                 {
-                    minRight = this.textStrs[i].x;
+                    maxX = this.textStrs[i].x;
                 }
 
-                if (this.textStrs[i].y < maxTop)
+                if (this.textStrs[i].y < minY)
                 {
-                    maxTop = this.textStrs[i].y;
+                    minY = this.textStrs[i].y;
                 }
-                if (this.textStrs[i].y > minBottom)
+                if (this.textStrs[i].y > maxY)
                 {
-                    minBottom = this.textStrs[i].y;
+                    maxY = this.textStrs[i].y;
                 }
             }
 
-            if (maxLeft < minRight && maxTop < minBottom)
+            if (minX < maxX && minY < maxY)
             {
-                this.boundary = new Box(maxLeft, maxTop,
-                    minRight - maxLeft, minBottom - maxTop);
+                this.boundary = new Box(minX, minY,
+                    maxX - minX, maxY - minY);
             }
         }
 

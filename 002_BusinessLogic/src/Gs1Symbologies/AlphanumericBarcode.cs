@@ -18,7 +18,7 @@ internal class AlphanumericBarcode : Barcodes4.BarcodeEncoder
         BLACK_TALLER = 4,
 
         NARROW_SIGN_WIDTH = 1,
-        SEGEMENT_WIDTH = 4;
+        BARS_PER_CHARACTER = 4;
 
     // --------------
     // 默认变量
@@ -420,7 +420,7 @@ internal class AlphanumericBarcode : Barcodes4.BarcodeEncoder
 
         int modSeqLen = START_CODEWORD.Length + STOP_CODEWORD.Length;
 
-        modSeqLen += (SEGEMENT_WIDTH * codewordSeq.Length);
+        modSeqLen += (BARS_PER_CHARACTER * codewordSeq.Length);
 
         return modSeqLen;
     }

@@ -15,8 +15,8 @@ internal class NumericFiveBarBarcode : Barcodes4.BarcodeEncoder
     private static int FULL_HEIGHT_MODULE = 2,
     HALF_HEIGHT_MODULE = 1,
 
-    PLANET_DIGIT_BLOCK_WIDTH = 1,
-    PLANET_MODULE_WIDTH = 5;
+    BAR_WIDTH = 1,
+    BARS_PER_DIGIT = 5;
 
     private static char[] SUPP_CHARSET =
     {'0','1','2','3','4','5','6','7','8','9'};
@@ -227,7 +227,7 @@ internal class NumericFiveBarBarcode : Barcodes4.BarcodeEncoder
     /// <returns>条码宽度 - Module 数量</returns>
     private int countModules(int[] codewordSeq)
     {
-        int modSeqLen = codewordSeq.Length * PLANET_MODULE_WIDTH + START_CODEWORD.Length + STOP_CODEWORD.Length;
+        int modSeqLen = codewordSeq.Length * BARS_PER_DIGIT + START_CODEWORD.Length + STOP_CODEWORD.Length;
 
         return modSeqLen;
     }
@@ -257,7 +257,7 @@ internal class NumericFiveBarBarcode : Barcodes4.BarcodeEncoder
                         this.descenderFullRatio);
             }
             modSeq[modSeqIndex].setModuleWidth(
-                    PLANET_DIGIT_BLOCK_WIDTH);
+                    BAR_WIDTH);
             modSeq[modSeqIndex].setInterval(
                     (position < codeword.Length - 1
                         || !end) ? true : false );
@@ -270,11 +270,11 @@ internal class NumericFiveBarBarcode : Barcodes4.BarcodeEncoder
 
     public override Barcode2.TextSymbol[] convertToHRI(int[] msgSeqVal, bool hasChecksum)
     {
-        int[] tmpMsgVal = appendCheckSum(msgSeqVal);
+        int[] withChecksum = appendCheckSum(msgSeqVal);
 
         Barcode2.TextSymbol[] printInfo = new Barcode2.TextSymbol[1];
         printInfo[0] = new Barcode2.TextSymbol();
-        printInfo[0].textStr = Text.TextConverter.convertToString(tmpMsgVal);
+        printInfo[0].textStr = Text.TextConverter.convertToString(withChecksum);
         printInfo[0].distanceY = textMarginInPixel;
 
         return printInfo;

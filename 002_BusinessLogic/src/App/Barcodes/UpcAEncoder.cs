@@ -65,12 +65,12 @@ namespace App.Barcodes
 				
             checkSum = (10 - checkSum %10) % 10;
 
-            int[] rsVals = new int[codewordSeq.Length +1];
+            int[] withCheckDigit = new int[codewordSeq.Length +1];
         
-            rsVals[codewordSeq.Length] = checkSum + 48;
-            Array.Copy(codewordSeq, 0, rsVals, 0, codewordSeq.Length);
+            withCheckDigit[codewordSeq.Length] = checkSum + 48;
+            Array.Copy(codewordSeq, 0, withCheckDigit, 0, codewordSeq.Length);
 
-            return rsVals;
+            return withCheckDigit;
         }
 
         ///
