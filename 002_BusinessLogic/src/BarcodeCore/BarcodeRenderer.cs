@@ -148,9 +148,9 @@ namespace BarcodeCore {
 
 
         private int convertToPixel(float size, bool allowZero) {
-            if(unitOfMeasure == 1) {
+            if(unitOfMeasure == UOM_CM) {
                 return UnitConverter.getSizePixelfromCM(resolution, size, allowZero);
-            }else if(unitOfMeasure == 2) {
+            }else if(unitOfMeasure == UOM_INCH) {
                 return UnitConverter.getSizePixelfromInch(resolution, size, allowZero);
             }else {//UNIT = PIXEL
                 return UnitConverter.getSizePixelfromPixel(size, allowZero);
@@ -337,22 +337,22 @@ namespace BarcodeCore {
             int fnc1Mode = this.fnc1Mode; // GS1-128 forces FNC1 for this render only
             messageHandler.getFeatureSupport().setFNC1In1stPos(false);
 
-            if(barcodeType == 26) {
-                fnc1Mode = 1;
+            if(barcodeType == EAN128) {
+                fnc1Mode = FNC1_1ST_POS;
             }
 
-            if(barcodeType == 201 || barcodeType == 202 || barcodeType == 203) {
-                if(linearType == 26) {
-                    fnc1Mode = 1;
+            if(barcodeType == COMPOSITE_CCA || barcodeType == COMPOSITE_CCB || barcodeType == COMPOSITE_CCC) {
+                if(linearType == EAN128) {
+                    fnc1Mode = FNC1_1ST_POS;
                 }
             }
 
 
-            if(fnc1Mode == 1) {
-                if(	barcodeType == 26 ||
-                    barcodeType == 102 || 
-                    barcodeType == 103 ||
-                    linearType == 26
+            if(fnc1Mode == FNC1_1ST_POS) {
+                if(	barcodeType == EAN128 ||
+                    barcodeType == DATAMATRIX || 
+                    barcodeType == QRCODE ||
+                    linearType == EAN128
                     ) {
                     messageHandler.getFeatureSupport().setFNC1In1stPos(true);
                 } else {
@@ -436,9 +436,9 @@ namespace BarcodeCore {
             }
             barcodeSpecification.setTextMarginInPixel(insetTextMargin);
 
-            if(barcodeSpecification.getType() == 43 ||
-                barcodeSpecification.getType() == 44 ||
-                barcodeSpecification.getType() == 45) {
+            if(barcodeSpecification.getType() == UPCE ||
+                barcodeSpecification.getType() == UPCE_2 ||
+                barcodeSpecification.getType() == UPCE_5) {
 
                 ((App.Barcodes.UpcEEncoder) barcodeSpecification).setUpceNumberSystem( upceNumberSystem);
             }
@@ -450,41 +450,41 @@ namespace BarcodeCore {
             }
             // End
 
-            if(barcodeSpecification.getType() == 13 ||
-                barcodeSpecification.getType() == 46 ||
-                barcodeSpecification.getType() == 14) {
+            if(barcodeSpecification.getType() == ISBN ||
+                barcodeSpecification.getType() == ISBN_2 ||
+                barcodeSpecification.getType() == ISBN_5) {
                 ((App.Barcodes.BookLandEncoder) barcodeSpecification).showTopText = (showTopText);
             }
-            if(barcodeSpecification.getType() == 15 ||
-                barcodeSpecification.getType() == 16 ||
-                barcodeSpecification.getType() == 47) {
+            if(barcodeSpecification.getType() == ISSN ||
+                barcodeSpecification.getType() == ISSN_2 ||
+                barcodeSpecification.getType() == ISSN_5) {
                 ((App.Barcodes.IssnEncoder) barcodeSpecification).showTopText = (showTopText);
             }
 
-            if(barcodeSpecification.getType() == 3 || barcodeSpecification.getType() == 4) {
+            if(barcodeSpecification.getType() == CODE39 || barcodeSpecification.getType() == CODE39EX) {
                 barcodeSpecification.setIntervalWidthRatio(intervalWidthRatio);
                 barcodeSpecification.setShowStartStopInText(showStartStopInText);
             }
 
-            if(barcodeSpecification.getType() == 0) {
+            if(barcodeSpecification.getType() == CODABAR) {
                 ((Barcodes.Codabar.CodabarWriter) barcodeSpecification).setStartChar(startChar);
                 ((Barcodes.Codabar.CodabarWriter) barcodeSpecification).setStopChar(stopChar);
             }
             
-            if(barcodeSpecification.getType() == 51) {
+            if(barcodeSpecification.getType() == RSSLIMITED) {
                 ((ElementLayout.Rss14CompositeLinear) barcodeSpecification).setCompositeSymbol(compositeSymbol);
             }
-            if(barcodeSpecification.getType() == 53) {
+            if(barcodeSpecification.getType() == RSSEXPANDEDSTACKED) {
                 ((ElementLayout.RssExpandedStacked) barcodeSpecification).setSegmentWidth(segmentWidth);
             }
 
-            if(barcodeSpecification.getType() == 38 ||
-                barcodeSpecification.getType() == 37) {
+            if(barcodeSpecification.getType() == POSTNET ||
+                barcodeSpecification.getType() == PLANET) {
                 barcodeSpecification.setDescenderFullRatio(shortTallRatio);
             }
                 
             // For pdf417 only
-            if(barcodeSpecification.getType() == 101) {
+            if(barcodeSpecification.getType() == PDF417) {
                 ((Barcode.Encoding.Pdf417Encoder) barcodeSpecification).dataMode = dataMode;
                 ((Barcode.Encoding.Pdf417Encoder) barcodeSpecification).errorCorrectionLevel = ecl;
                 ((Barcode.Encoding.Pdf417Encoder) barcodeSpecification).rowCount = rowCount;
@@ -497,7 +497,7 @@ namespace BarcodeCore {
                     messageHandler.getCtrlFuncMgr().addCtrlItem(2756609, macroFileIndex, 0);
                 }
 
-            } else if(barcodeSpecification.getType() == 104) {
+            } else if(barcodeSpecification.getType() == MICROPDF417) {
                 ((Barcode.Encoding.QrCodeBarcode) barcodeSpecification).dataMode = dataMode;
                 ((Barcode.Encoding.QrCodeBarcode) barcodeSpecification).version = version;
                 
@@ -507,13 +507,13 @@ namespace BarcodeCore {
                     messageHandler.getCtrlFuncMgr().addCtrlItem(2756609, macroFileIndex, 0);
                 }
 
-            } else if(barcodeSpecification.getType() == 102) {
+            } else if(barcodeSpecification.getType() == DATAMATRIX) {
                 ((DataMatrix2.DataMatrixEncoder) barcodeSpecification).dataMode = dataMode;
                 ((DataMatrix2.DataMatrixEncoder) barcodeSpecification).sizeMode = formatMode;
 
-                if(fnc1Mode == 1) {
+                if(fnc1Mode == FNC1_1ST_POS) {
                     messageHandler.getCtrlFuncMgr().addCtrlItem(2753537, 0, 0);
-                } else if(fnc1Mode == 2) {
+                } else if(fnc1Mode == FNC1_2ND_POS) {
                     messageHandler.getCtrlFuncMgr().addCtrlItem(2753538, applicationIndicator, 0);
                 }
                 if(isStructureAppend) {
@@ -522,38 +522,38 @@ namespace BarcodeCore {
                     messageHandler.getCtrlFuncMgr().addCtrlItem(2756609, fileID, 0);
                 }
                     
-            }else if(barcodeSpecification.getType() == 103){
+            }else if(barcodeSpecification.getType() == QRCODE){
                 ((MatrixEncoding.QrBarcode) barcodeSpecification).dataMode = dataMode;
                 ((MatrixEncoding.QrBarcode) barcodeSpecification).version = version;
                 ((MatrixEncoding.QrBarcode) barcodeSpecification).ecl = ecl;
                 ((MatrixEncoding.QrBarcode) barcodeSpecification).maskPattern = maskPattern;
                 ((MatrixEncoding.QrBarcode) barcodeSpecification).eci = eci;
 
-                if(fnc1Mode == 1) {
+                if(fnc1Mode == FNC1_1ST_POS) {
                     messageHandler.getCtrlFuncMgr().addCtrlItem(2753537, 0, 0);
-                } else if(fnc1Mode == 2) {
+                } else if(fnc1Mode == FNC1_2ND_POS) {
                     messageHandler.getCtrlFuncMgr().addCtrlItem(2753538, applicationIndicator, 0);
                 }
                 if(isStructureAppend) {
                     int ctrlData = (symbolIndex<<16) + symbolCount;
                     messageHandler.getCtrlFuncMgr().addCtrlItem(2756608, ctrlData, 0);
                 }
-            }else if(barcodeSpecification.getType() == 105){
+            }else if(barcodeSpecification.getType() == MICROQRCODE){
                 ((MatrixEncoding.VersionedMatrixEncoder) barcodeSpecification).dataMode = dataMode;
                 ((MatrixEncoding.VersionedMatrixEncoder) barcodeSpecification).version = version;
             }
 
             ////////////
             // for Composite components
-            if(barcodeSpecification.getType() == 201) {
+            if(barcodeSpecification.getType() == COMPOSITE_CCA) {
                 ((Barcode.CcaSymbol) barcodeSpecification).LinearType = linearType;
                 ((Barcode.CcaSymbol) barcodeSpecification).CCXtoYRatio = ccXtoYRatio;
-            } else if(barcodeSpecification.getType() == 202) {
+            } else if(barcodeSpecification.getType() == COMPOSITE_CCB) {
                 ((Barcode.CcbSymbol) barcodeSpecification).LinearType = linearType;
                 ((Barcode.CcbSymbol) barcodeSpecification).CCXtoYRatio = ccXtoYRatio;
                 ((Barcode.CcbSymbol) barcodeSpecification).CCBVersion = ccVersion;
 
-            } else if(barcodeSpecification.getType() == 203) {
+            } else if(barcodeSpecification.getType() == COMPOSITE_CCC) {
                 ((Barcode.CccSymbol) barcodeSpecification).LinearType = linearType;
                 ((Barcode.CccSymbol) barcodeSpecification).CCXtoYRatio = ccXtoYRatio;
                 ((Barcode.CccSymbol) barcodeSpecification).CCCRowCount = ccRowCount;
@@ -682,7 +682,7 @@ namespace BarcodeCore {
                     System.Drawing.SizeF sf = measureGraphics.MeasureString("Trial Message", f);
                     trialMsgHeight = ((int) (sf.Height + 0.5));
 
-                    if (rotateImageByAngle == 0 || rotateImageByAngle == 2) {
+                    if (rotateImageByAngle == ANGLE_0 || rotateImageByAngle == ANGLE_180) {
                         height += trialMsgHeight;
                     }else {
                         width += trialMsgHeight;
@@ -713,12 +713,12 @@ namespace BarcodeCore {
                 barcodeAdapter.paint(graphics, rotateImageByAngle, trialMsgHeight);	
                     
                 // add for image rotation
-                if(rotateImageByAngle != 0) {
-                    if(rotateImageByAngle == 1) {
+                if(rotateImageByAngle != ANGLE_0) {
+                    if(rotateImageByAngle == ANGLE_90) {
                         generatedBarcodeImage.RotateFlip(System.Drawing.RotateFlipType.Rotate270FlipNone);
-                    }else if(rotateImageByAngle == 2) {
+                    }else if(rotateImageByAngle == ANGLE_180) {
                         generatedBarcodeImage.RotateFlip(System.Drawing.RotateFlipType.Rotate180FlipNone);
-                    }else if(rotateImageByAngle == 3) {
+                    }else if(rotateImageByAngle == ANGLE_270) {
                         generatedBarcodeImage.RotateFlip(System.Drawing.RotateFlipType.Rotate90FlipNone);
                     }
                 }
@@ -743,7 +743,7 @@ namespace BarcodeCore {
                     int trialMsgLeft = 0;
                     int trialMsgTop = 0;
 
-                    if (rotateImageByAngle == 0 || rotateImageByAngle == 2) {
+                    if (rotateImageByAngle == ANGLE_0 || rotateImageByAngle == ANGLE_180) {
                         trialMsgLeft = (width/2) - (trialMsgWidth/2);
                         trialMsgTop = height-trialMsgHeight;
                     }else {
@@ -2289,11 +2289,11 @@ namespace BarcodeCore {
                 w = generatedBarcodeWidth;
             }
             switch(unitOfMeasure) {
-                case 1 :
+                case UOM_CM :
                     return UnitConverter.getSizeCMfromPixel(resolution, w);
-                case 2 :
+                case UOM_INCH :
                     return UnitConverter.getSizeInchfromPixel(resolution, w);
-                case 0 :
+                case UOM_PIXEL :
                     return getGeneratedBarcodeImageWidthInPixel();
                 default :
                     return 0;
@@ -2322,11 +2322,11 @@ namespace BarcodeCore {
                 h = generatedBarcodeHeight;
             }
             switch(unitOfMeasure) {
-                case 1 :
+                case UOM_CM :
                     return UnitConverter.getSizeCMfromPixel(resolution, h);
-                case 2 :
+                case UOM_INCH :
                     return UnitConverter.getSizeInchfromPixel(resolution, h);
-                case 0 :
+                case UOM_PIXEL :
                     return getGeneratedBarcodeImageHeightInPixel();
                 default :
                     return 0;

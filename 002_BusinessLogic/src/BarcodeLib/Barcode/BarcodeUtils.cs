@@ -18,16 +18,16 @@ namespace BarcodeLib.Barcode
             switch (uom)
             {
                 case UnitOfMeasure.PIXEL:
-                    return (int)0;
+                    return BarcodeCore.BarcodeConstants.UOM_PIXEL;
 
                 case UnitOfMeasure.CM:
-                    return (int)1;
+                    return BarcodeCore.BarcodeConstants.UOM_CM;
 
                 case UnitOfMeasure.INCH:
-                    return (int)2;
+                    return BarcodeCore.BarcodeConstants.UOM_INCH;
 
                 default:
-                    return (int)0;
+                    return BarcodeCore.BarcodeConstants.UOM_PIXEL;
             }
         }
 
@@ -39,19 +39,19 @@ namespace BarcodeLib.Barcode
             switch (rotate)
             {
                 case RotateOrientation.BottomFacingDown:
-                    return (int)0;
+                    return BarcodeCore.BarcodeConstants.ANGLE_0;
 
                 case RotateOrientation.BottomFacingRight:
-                    return (int)1;
+                    return BarcodeCore.BarcodeConstants.ANGLE_90;
 
                 case RotateOrientation.BottomFacingUp:
-                    return (int)2;
+                    return BarcodeCore.BarcodeConstants.ANGLE_180;
 
                 case RotateOrientation.BottomFacingLeft:
-                    return (int)3;
+                    return BarcodeCore.BarcodeConstants.ANGLE_270;
 
                 default:
-                    return (int)0;
+                    return BarcodeCore.BarcodeConstants.ANGLE_0;
             }
         }
 

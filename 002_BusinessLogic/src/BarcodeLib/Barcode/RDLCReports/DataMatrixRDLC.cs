@@ -95,7 +95,7 @@ namespace BarcodeLib.Barcode.RDLCReports
         internal void ApplySettings()
         {
             this.dataMatrix = new F.TrialWatermark();
-            this.dataMatrix.setType(102);
+            this.dataMatrix.setType(BarcodeCore.BarcodeConstants.DATAMATRIX);
             this.dataMatrix.setData(this.data);
             this.dataMatrix.setProcessTilde(this.processTilde);
             this.dataMatrix.setDataMode((int)this.encoding);
