@@ -92,13 +92,13 @@ namespace Barcodes
 
             switch (this.quietZoneType)
             {
-                case 1:
+                case BarcodeCore.BarcodeConstants.QUIETZONE_ROUND:
                     this.quietZone.leadingWidth = quietZoneX;
                     this.quietZone.trailingWidth = quietZoneX;
                     this.quietZone.topWidth = quietZoneY;
                     this.quietZone.bottomWidth = quietZoneY;
                     break;
-                case 2:
+                case BarcodeCore.BarcodeConstants.QUIETZONE_LEFTRIGHT:
                     this.quietZone.leadingWidth = quietZoneX;
                     this.quietZone.trailingWidth = quietZoneX;
                     this.quietZone.topWidth = 0;
@@ -113,13 +113,13 @@ namespace Barcodes
             }
             switch (this.bearerBarType)
             {
-                case 1:
+                case BarcodeCore.BarcodeConstants.BEARERBAR_FRAME:
                     this.bearerBar.leftWidth = bearerBarHori;
                     this.bearerBar.rightWidth = bearerBarHori;
                     this.bearerBar.topWidth = bearerBarVert;
                     this.bearerBar.bottomWidth = bearerBarVert;
                     break;
-                case 2:
+                case BarcodeCore.BarcodeConstants.BEARERBAR_TOPBOTTOM:
                     this.bearerBar.leftWidth = 0;
                     this.bearerBar.rightWidth = 0;
                     this.bearerBar.topWidth = bearerBarVert;
@@ -138,7 +138,7 @@ namespace Barcodes
         {
             if (this.barcodeSpec == null)
             {
-                return 4096;
+                return BarcodeCore.BarcodeConstants.ERR_NO_VALID_SPEC;
             }
             // 1. convert the user input into valid characters
             int[] cs = this.barcodeSpec.convertCodeword(userInput);
@@ -160,47 +160,47 @@ namespace Barcodes
                 }
             }
             BarElement[][] ret2D = null;
-            if (this.barcodeSpec.getType() == 101)
+            if (this.barcodeSpec.getType() == BarcodeCore.BarcodeConstants.PDF417)
             {
                 ret2D = ((global::Barcode.Encoding.Pdf417Encoder)this.barcodeSpec).translate2D(cs);
             }
-            else if (this.barcodeSpec.getType() == 104)
+            else if (this.barcodeSpec.getType() == BarcodeCore.BarcodeConstants.MICROPDF417)
             {
                 ret2D = ((global::Barcode.Encoding.QrCodeBarcode)this.barcodeSpec).translate2D(cs);
             }
-            else if (this.barcodeSpec.getType() == 102)
+            else if (this.barcodeSpec.getType() == BarcodeCore.BarcodeConstants.DATAMATRIX)
             {
                 ret2D = ((global::DataMatrix2.DataMatrixEncoder)this.barcodeSpec).translate2D(cs);
             }
-            else if (this.barcodeSpec.getType() == 103)
+            else if (this.barcodeSpec.getType() == BarcodeCore.BarcodeConstants.QRCODE)
             {
                 ret2D = ((global::MatrixEncoding.QrBarcode)this.barcodeSpec).translate2D(cs);
             }
-            else if (this.barcodeSpec.getType() == 105)
+            else if (this.barcodeSpec.getType() == BarcodeCore.BarcodeConstants.MICROQRCODE)
             {
                 ret2D = ((global::MatrixEncoding.VersionedMatrixEncoder)this.barcodeSpec).translate2D(cs);
             }
-            else if (this.barcodeSpec.getType() == 49)
+            else if (this.barcodeSpec.getType() == BarcodeCore.BarcodeConstants.RSS14STACKED)
             {
                 ret2D = ((global::ElementLayout.Rss14Stacked)this.barcodeSpec).translate2D(cs);
             }
-            else if (this.barcodeSpec.getType() == 50)
+            else if (this.barcodeSpec.getType() == BarcodeCore.BarcodeConstants.RSS14STACKEDOMNI)
             {
                 ret2D = ((global::ElementLayout.Rss14StackedOmni)this.barcodeSpec).translate2D(cs);
             }
-            else if (this.barcodeSpec.getType() == 53)
+            else if (this.barcodeSpec.getType() == BarcodeCore.BarcodeConstants.RSSEXPANDEDSTACKED)
             {
                 ret2D = ((global::ElementLayout.RssExpandedStacked)this.barcodeSpec).translate2D(cs);
             }
-            else if (this.barcodeSpec.getType() == 201)
+            else if (this.barcodeSpec.getType() == BarcodeCore.BarcodeConstants.COMPOSITE_CCA)
             {
                 ret2D = ((global::Barcode.CcaSymbol)this.barcodeSpec).translate2D(cs);
             }
-            else if (this.barcodeSpec.getType() == 202)
+            else if (this.barcodeSpec.getType() == BarcodeCore.BarcodeConstants.COMPOSITE_CCB)
             {
                 ret2D = ((global::Barcode.CcbSymbol)this.barcodeSpec).translate2D(cs);
             }
-            else if (this.barcodeSpec.getType() == 203)
+            else if (this.barcodeSpec.getType() == BarcodeCore.BarcodeConstants.COMPOSITE_CCC)
             {
                 ret2D = ((global::Barcode.CccSymbol)this.barcodeSpec).translate2D(cs);
             }
@@ -225,14 +225,14 @@ namespace Barcodes
             this.debugger.Record(DebugRecorder.RecordBars, this.symbol.bars);
             this.debugger.Record(DebugRecorder.RecordBars2D, this.symbol.bars2D);
 
-            return 0;
+            return BarcodeCore.BarcodeConstants.ERR_NONE;
         }
 
         public int translateSMessage(int[] msgValSeq)
         {
             if (this.barcodeSpec == null)
             {
-                return 4096;
+                return BarcodeCore.BarcodeConstants.ERR_NO_VALID_SPEC;
             }
 
             BarElement[] elements = this.barcodeSpec.translate(msgValSeq, 1);
@@ -247,10 +247,10 @@ namespace Barcodes
                 }
             } else
             {
-                return 256;
+                return BarcodeCore.BarcodeConstants.ERR_DATA_ENCODE_FAILED;
             }
             
-            return 0;
+            return BarcodeCore.BarcodeConstants.ERR_NONE;
         }
         
         public void prepareHRI(int[] msgValSeq, int[] sMsgValSeq)
@@ -502,21 +502,21 @@ namespace Barcodes
             int graphicHeight = this.height + this.topMargin + this.bottomMargin;
             this.x = this.leftMargin;
             this.y = this.topMargin;
-            if (rotateAngle == 1)
+            if (rotateAngle == BarcodeCore.BarcodeConstants.ANGLE_90)
             {
                 this.x = this.x + trialFieldHeight;
                 graphicWidth = graphicWidth + trialFieldHeight;
             }
-            else if (rotateAngle == 2)
+            else if (rotateAngle == BarcodeCore.BarcodeConstants.ANGLE_180)
             {
                 this.y = this.y + trialFieldHeight;
                 graphicHeight = graphicHeight + trialFieldHeight;
             }
-            else if (rotateAngle == 3)
+            else if (rotateAngle == BarcodeCore.BarcodeConstants.ANGLE_270)
             {
                 graphicWidth = graphicWidth + trialFieldHeight;
             }
-            else if (rotateAngle == 0)
+            else if (rotateAngle == BarcodeCore.BarcodeConstants.ANGLE_0)
             {
                 graphicHeight = graphicHeight + trialFieldHeight;
             }

@@ -438,11 +438,11 @@ internal class AlphanumericBarcode : Barcodes4.BarcodeEncoder
 
         for (int position = 0; position < codeword.Length; position++)
         {
-            modSeq[modSeqIndex].setType(0);
+            modSeq[modSeqIndex].setType(BarElement.TYPE_BAR);
 
             if (codeword[position] == BLACK_TALLER)
             {
-                modSeq[modSeqIndex].setTypeEx(1);
+                modSeq[modSeqIndex].setTypeEx(BarElement.TYPEEX_FULL);
             }
             else if (codeword[position] == BLACK_ASCENDER)
             {

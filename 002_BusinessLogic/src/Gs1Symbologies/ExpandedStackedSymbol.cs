@@ -322,10 +322,10 @@ namespace Gs1Symbologies
         private int setBar(BarElement[] bars, int index, int barType, bool isLast)
         {
             int pos = index;
-            bars[pos].setType(0);
+            bars[pos].setType(BarElement.TYPE_BAR);
             if (barType == BAR_FULL)
             {
-                bars[pos].setTypeEx(1);
+                bars[pos].setTypeEx(BarElement.TYPEEX_FULL);
             }
             else if (barType == BAR_ASCENDER)
             {

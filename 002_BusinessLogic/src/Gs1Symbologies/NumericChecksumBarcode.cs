@@ -245,11 +245,11 @@ internal class NumericChecksumBarcode : Barcodes4.BarcodeEncoder
 
         for (int position = 0; position < codeword.Length; position++)
         {
-            modSeq[modSeqIndex].setType(0);
+            modSeq[modSeqIndex].setType(BarElement.TYPE_BAR);
 
             if (codeword[position] == FULL_HEIGHT_MODULE)
             {
-                modSeq[modSeqIndex].setTypeEx(1);
+                modSeq[modSeqIndex].setTypeEx(BarElement.TYPEEX_FULL);
             }
             else
             {

@@ -105,7 +105,7 @@ namespace App.Barcodes
             }
 
             //record the middle guard bar start / end position
-            SetBarMetrics(res, p1, p, 3, ascenderFullRatio);
+            SetBarMetrics(res, p1, p, BarElement.TYPEEX_ASCENDER, ascenderFullRatio);
 
             //draw mid
             p = WriteBarSequence(res, p, MiddleGuardPattern, false, false);
@@ -123,7 +123,7 @@ namespace App.Barcodes
                 }
             }
             //record the middle guard bar start / end position
-            SetBarMetrics(res, p1, p, 3, ascenderFullRatio);
+            SetBarMetrics(res, p1, p, BarElement.TYPEEX_ASCENDER, ascenderFullRatio);
 
             //draw stop
             WriteBarSequence(res, p, EdgeGuardPattern, true, true);

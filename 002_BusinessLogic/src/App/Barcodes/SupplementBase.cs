@@ -137,11 +137,11 @@ namespace App.Barcodes
             {
                 if (index % 2 == 0)
                 {
-                    bars[position].setType(startWithBar ? 0 : 1);
+                    bars[position].setType(startWithBar ? BarElement.TYPE_BAR : BarElement.TYPE_SPACE);
                 }
                 else
                 {
-                    bars[position].setType(startWithBar ? 1 : 0);
+                    bars[position].setType(startWithBar ? BarElement.TYPE_SPACE : BarElement.TYPE_BAR);
                 }
 
                 bars[position].setModuleWidth(pattern[index]);
@@ -158,13 +158,13 @@ namespace App.Barcodes
                 var kind = metric;
                 switch (kind)
                 {
-                    case 3:
+                    case BarElement.TYPEEX_ASCENDER:
                         bars[index].setAscender(ratio);
                         continue;
-                    case 4:
+                    case BarElement.TYPEEX_DESCENDER:
                         bars[index].setDescender(ratio);
                         continue;
-                    case 2:
+                    case BarElement.TYPEEX_TRACKER:
                         bars[index].setTracker(ratio);
                         continue;
                 }
@@ -208,7 +208,7 @@ namespace App.Barcodes
                     position = WriteBarSequence(bars, position, LeftEvenPatterns[secondDigit], true, false);
             }
 
-            SetBarMetrics(bars, start, position - 1, 4, AddOnHeightRatio);
+            SetBarMetrics(bars, start, position - 1, BarElement.TYPEEX_DESCENDER, AddOnHeightRatio);
 
             return bars;
         }
@@ -254,7 +254,7 @@ namespace App.Barcodes
                 position = WriteBarSequence(bars, position, SeparatorPattern, false, false);
             }
 
-            SetBarMetrics(bars, start, position, 4, AddOnHeightRatio);
+            SetBarMetrics(bars, start, position, BarElement.TYPEEX_DESCENDER, AddOnHeightRatio);
             //最后一个
             var lastDigit = digits[4] - 48;
             if (lastDigit >= 0 | lastDigit <= 9)

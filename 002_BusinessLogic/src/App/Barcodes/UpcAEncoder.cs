@@ -105,7 +105,7 @@ namespace App.Barcodes
             }	
             
             //record the middle guard bar start / end position
-            SetBarMetrics(res, p1, p, 3, ascenderFullRatio); 
+            SetBarMetrics(res, p1, p, BarElement.TYPEEX_ASCENDER, ascenderFullRatio); 
 			
             
             //draw mid
@@ -128,7 +128,7 @@ namespace App.Barcodes
 
             
             //record the middle guard bar start / end position
-            SetBarMetrics(res, p1, p, 3, ascenderFullRatio);
+            SetBarMetrics(res, p1, p, BarElement.TYPEEX_ASCENDER, ascenderFullRatio);
             
             //draw stop
             WriteBarSequence(res, p, EdgeGuardPattern, true, true);

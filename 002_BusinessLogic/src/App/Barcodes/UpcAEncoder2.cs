@@ -102,7 +102,7 @@ namespace App.Barcodes
                     }
                 }
             }
-            SetBarMetrics(bars, start, position, 3, ascenderFullRatio);
+            SetBarMetrics(bars, start, position, BarElement.TYPEEX_ASCENDER, ascenderFullRatio);
 
             position = WriteBarSequence(bars, position, MiddleGuardPattern, false, false);
 
@@ -116,7 +116,7 @@ namespace App.Barcodes
                     position = WriteBarSequence(bars, position, RightPatterns[digit], false, true);
                 }
             }
-            SetBarMetrics(bars, start, position, 3, ascenderFullRatio);
+            SetBarMetrics(bars, start, position, BarElement.TYPEEX_ASCENDER, ascenderFullRatio);
 
             WriteBarSequence(bars, position, EdgeGuardPattern, true, true);
 

@@ -208,7 +208,7 @@ namespace App.Barcodes
             }	
 
             
-            SetBarMetrics(res, p1, p, 3, ascenderFullRatio);
+            SetBarMetrics(res, p1, p, BarElement.TYPEEX_ASCENDER, ascenderFullRatio);
 			
             WriteBarSequence(res, p, ExtendedGuardPattern, true, false);
 
