@@ -725,8 +725,7 @@ namespace BarcodeCore {
 
                 //Add trial message
                 if(addTrialMessage) {
-                    System.Drawing.Bitmap bmap = (System.Drawing.Bitmap) generatedBarcodeImage.Clone();
-                    generatedBarcodeImage = bmap;
+                    generatedBarcodeImage = (System.Drawing.Bitmap) generatedBarcodeImage.Clone();
 
                     System.Drawing.Image measureImage = new System.Drawing.Bitmap(1, 1, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
                     System.Drawing.Graphics measureGraphics = System.Drawing.Graphics.FromImage(measureImage);

@@ -227,9 +227,7 @@ internal class NumericChecksumBarcode : Barcodes4.BarcodeEncoder
     /// <returns>条码宽度 - Module 数量</returns>
     private int countModules(int[] codewordSeq)
     {
-        int modSeqLen = codewordSeq.Length * BARS_PER_DIGIT + START_CODEWORD.Length + STOP_CODEWORD.Length;
-
-        return modSeqLen;
+        return codewordSeq.Length * BARS_PER_DIGIT + START_CODEWORD.Length + STOP_CODEWORD.Length;
     }
 
     /// <summary>

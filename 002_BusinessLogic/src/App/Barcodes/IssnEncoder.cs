@@ -118,7 +118,7 @@ namespace App.Barcodes
 				
             if (sum!=10) 
             {
-                return (char)(((int)sum)+48);
+                return (char)(sum+48);
             }
             else 
             {

@@ -155,8 +155,7 @@ namespace App.Barcodes
         {
             for (var index = from; index < to; index++)
             {
-                var kind = metric;
-                switch (kind)
+                switch (metric)
                 {
                     case BarElement.TYPEEX_ASCENDER:
                         bars[index].setAscender(ratio);
