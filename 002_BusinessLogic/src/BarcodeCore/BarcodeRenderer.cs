@@ -122,7 +122,7 @@ namespace BarcodeCore {
          *************************************************************************/
         private int resolution = 72;
         private int rotateImageByAngle = 0; // 0,90,180,270
-        private int checkSumPosition = -1;
+        private int quietZoneType = -1;
         private int bearerBar = 0; 
         private bool showText = true;
         private System.Drawing.Font textFont = new System.Drawing.Font("Arial", 11, System.Drawing.FontStyle.Regular);
@@ -147,13 +147,13 @@ namespace BarcodeCore {
         }
 
 
-        private int convertToPixel(float size, bool flag) {
-            if(unitOfMeasure == 1) {
-                return UnitConverter.getSizePixelfromCM(resolution, size, flag);
-            }else if(unitOfMeasure == 2) {
-                return UnitConverter.getSizePixelfromInch(resolution, size, flag);
+        private int convertToPixel(float size, bool allowZero) {
+            if(unitOfMeasure == UOM_CM) {
+                return UnitConverter.getSizePixelfromCM(resolution, size, allowZero);
+            }else if(unitOfMeasure == UOM_INCH) {
+                return UnitConverter.getSizePixelfromInch(resolution, size, allowZero);
             }else {//UNIT = PIXEL
-                return UnitConverter.getSizePixelfromPixel(size, flag);
+                return UnitConverter.getSizePixelfromPixel(size, allowZero);
             }
         }
         private void init() {
@@ -337,22 +337,22 @@ namespace BarcodeCore {
             int fnc1Mode = this.fnc1Mode; // GS1-128 forces FNC1 for this render only
             messageHandler.getFeatureSupport().setFNC1In1stPos(false);
 
-            if(barcodeType == 26) {
-                fnc1Mode = 1;
+            if(barcodeType == EAN128) {
+                fnc1Mode = FNC1_1ST_POS;
             }
 
-            if(barcodeType == 201 || barcodeType == 202 || barcodeType == 203) {
-                if(linearType == 26) {
-                    fnc1Mode = 1;
+            if(barcodeType == COMPOSITE_CCA || barcodeType == COMPOSITE_CCB || barcodeType == COMPOSITE_CCC) {
+                if(linearType == EAN128) {
+                    fnc1Mode = FNC1_1ST_POS;
                 }
             }
 
 
-            if(fnc1Mode == 1) {
-                if(	barcodeType == 26 ||
-                    barcodeType == 102 || 
-                    barcodeType == 103 ||
-                    linearType == 26
+            if(fnc1Mode == FNC1_1ST_POS) {
+                if(	barcodeType == EAN128 ||
+                    barcodeType == DATAMATRIX || 
+                    barcodeType == QRCODE ||
+                    linearType == EAN128
                     ) {
                     messageHandler.getFeatureSupport().setFNC1In1stPos(true);
                 } else {
@@ -436,9 +436,9 @@ namespace BarcodeCore {
             }
             barcodeSpecification.setTextMarginInPixel(insetTextMargin);
 
-            if(barcodeSpecification.getType() == 43 ||
-                barcodeSpecification.getType() == 44 ||
-                barcodeSpecification.getType() == 45) {
+            if(barcodeSpecification.getType() == UPCE ||
+                barcodeSpecification.getType() == UPCE_2 ||
+                barcodeSpecification.getType() == UPCE_5) {
 
                 ((App.Barcodes.UpcEEncoder) barcodeSpecification).setUpceNumberSystem( upceNumberSystem);
             }
@@ -450,41 +450,41 @@ namespace BarcodeCore {
             }
             // End
 
-            if(barcodeSpecification.getType() == 13 ||
-                barcodeSpecification.getType() == 46 ||
-                barcodeSpecification.getType() == 14) {
+            if(barcodeSpecification.getType() == ISBN ||
+                barcodeSpecification.getType() == ISBN_2 ||
+                barcodeSpecification.getType() == ISBN_5) {
                 ((App.Barcodes.BookLandEncoder) barcodeSpecification).showTopText = (showTopText);
             }
-            if(barcodeSpecification.getType() == 15 ||
-                barcodeSpecification.getType() == 16 ||
-                barcodeSpecification.getType() == 47) {
+            if(barcodeSpecification.getType() == ISSN ||
+                barcodeSpecification.getType() == ISSN_2 ||
+                barcodeSpecification.getType() == ISSN_5) {
                 ((App.Barcodes.IssnEncoder) barcodeSpecification).showTopText = (showTopText);
             }
 
-            if(barcodeSpecification.getType() == 3 || barcodeSpecification.getType() == 4) {
+            if(barcodeSpecification.getType() == CODE39 || barcodeSpecification.getType() == CODE39EX) {
                 barcodeSpecification.setIntervalWidthRatio(intervalWidthRatio);
                 barcodeSpecification.setShowStartStopInText(showStartStopInText);
             }
 
-            if(barcodeSpecification.getType() == 0) {
+            if(barcodeSpecification.getType() == CODABAR) {
                 ((Barcodes.Codabar.CodabarWriter) barcodeSpecification).setStartChar(startChar);
                 ((Barcodes.Codabar.CodabarWriter) barcodeSpecification).setStopChar(stopChar);
             }
             
-            if(barcodeSpecification.getType() == 51) {
+            if(barcodeSpecification.getType() == RSSLIMITED) {
                 ((ElementLayout.Rss14CompositeLinear) barcodeSpecification).setCompositeSymbol(compositeSymbol);
             }
-            if(barcodeSpecification.getType() == 53) {
+            if(barcodeSpecification.getType() == RSSEXPANDEDSTACKED) {
                 ((ElementLayout.RssExpandedStacked) barcodeSpecification).setSegmentWidth(segmentWidth);
             }
 
-            if(barcodeSpecification.getType() == 38 ||
-                barcodeSpecification.getType() == 37) {
+            if(barcodeSpecification.getType() == POSTNET ||
+                barcodeSpecification.getType() == PLANET) {
                 barcodeSpecification.setDescenderFullRatio(shortTallRatio);
             }
                 
             // For pdf417 only
-            if(barcodeSpecification.getType() == 101) {
+            if(barcodeSpecification.getType() == PDF417) {
                 ((Barcode.Encoding.Pdf417Encoder) barcodeSpecification).dataMode = dataMode;
                 ((Barcode.Encoding.Pdf417Encoder) barcodeSpecification).errorCorrectionLevel = ecl;
                 ((Barcode.Encoding.Pdf417Encoder) barcodeSpecification).rowCount = rowCount;
@@ -497,7 +497,7 @@ namespace BarcodeCore {
                     messageHandler.getCtrlFuncMgr().addCtrlItem(2756609, macroFileIndex, 0);
                 }
 
-            } else if(barcodeSpecification.getType() == 104) {
+            } else if(barcodeSpecification.getType() == MICROPDF417) {
                 ((Barcode.Encoding.QrCodeBarcode) barcodeSpecification).dataMode = dataMode;
                 ((Barcode.Encoding.QrCodeBarcode) barcodeSpecification).version = version;
                 
@@ -507,13 +507,13 @@ namespace BarcodeCore {
                     messageHandler.getCtrlFuncMgr().addCtrlItem(2756609, macroFileIndex, 0);
                 }
 
-            } else if(barcodeSpecification.getType() == 102) {
+            } else if(barcodeSpecification.getType() == DATAMATRIX) {
                 ((DataMatrix2.DataMatrixEncoder) barcodeSpecification).dataMode = dataMode;
                 ((DataMatrix2.DataMatrixEncoder) barcodeSpecification).sizeMode = formatMode;
 
-                if(fnc1Mode == 1) {
+                if(fnc1Mode == FNC1_1ST_POS) {
                     messageHandler.getCtrlFuncMgr().addCtrlItem(2753537, 0, 0);
-                } else if(fnc1Mode == 2) {
+                } else if(fnc1Mode == FNC1_2ND_POS) {
                     messageHandler.getCtrlFuncMgr().addCtrlItem(2753538, applicationIndicator, 0);
                 }
                 if(isStructureAppend) {
@@ -522,38 +522,38 @@ namespace BarcodeCore {
                     messageHandler.getCtrlFuncMgr().addCtrlItem(2756609, fileID, 0);
                 }
                     
-            }else if(barcodeSpecification.getType() == 103){
+            }else if(barcodeSpecification.getType() == QRCODE){
                 ((MatrixEncoding.QrBarcode) barcodeSpecification).dataMode = dataMode;
                 ((MatrixEncoding.QrBarcode) barcodeSpecification).version = version;
                 ((MatrixEncoding.QrBarcode) barcodeSpecification).ecl = ecl;
                 ((MatrixEncoding.QrBarcode) barcodeSpecification).maskPattern = maskPattern;
                 ((MatrixEncoding.QrBarcode) barcodeSpecification).eci = eci;
 
-                if(fnc1Mode == 1) {
+                if(fnc1Mode == FNC1_1ST_POS) {
                     messageHandler.getCtrlFuncMgr().addCtrlItem(2753537, 0, 0);
-                } else if(fnc1Mode == 2) {
+                } else if(fnc1Mode == FNC1_2ND_POS) {
                     messageHandler.getCtrlFuncMgr().addCtrlItem(2753538, applicationIndicator, 0);
                 }
                 if(isStructureAppend) {
                     int ctrlData = (symbolIndex<<16) + symbolCount;
                     messageHandler.getCtrlFuncMgr().addCtrlItem(2756608, ctrlData, 0);
                 }
-            }else if(barcodeSpecification.getType() == 105){
+            }else if(barcodeSpecification.getType() == MICROQRCODE){
                 ((MatrixEncoding.VersionedMatrixEncoder) barcodeSpecification).dataMode = dataMode;
                 ((MatrixEncoding.VersionedMatrixEncoder) barcodeSpecification).version = version;
             }
 
             ////////////
             // for Composite components
-            if(barcodeSpecification.getType() == 201) {
+            if(barcodeSpecification.getType() == COMPOSITE_CCA) {
                 ((Barcode.CcaSymbol) barcodeSpecification).LinearType = linearType;
                 ((Barcode.CcaSymbol) barcodeSpecification).CCXtoYRatio = ccXtoYRatio;
-            } else if(barcodeSpecification.getType() == 202) {
+            } else if(barcodeSpecification.getType() == COMPOSITE_CCB) {
                 ((Barcode.CcbSymbol) barcodeSpecification).LinearType = linearType;
                 ((Barcode.CcbSymbol) barcodeSpecification).CCXtoYRatio = ccXtoYRatio;
                 ((Barcode.CcbSymbol) barcodeSpecification).CCBVersion = ccVersion;
 
-            } else if(barcodeSpecification.getType() == 203) {
+            } else if(barcodeSpecification.getType() == COMPOSITE_CCC) {
                 ((Barcode.CccSymbol) barcodeSpecification).LinearType = linearType;
                 ((Barcode.CccSymbol) barcodeSpecification).CCXtoYRatio = ccXtoYRatio;
                 ((Barcode.CccSymbol) barcodeSpecification).CCCRowCount = ccRowCount;
@@ -588,12 +588,12 @@ namespace BarcodeCore {
                 throw new BarcodeException(BarcodeException.ERR_MSG_INVALID_DATA_MESSAGE);
             }
 
-            barcodeAdapter.textFont = UnitConverter.getFontSize(textFont, resolution, unitOfMeasure);
-            barcodeAdapter.minorTextFont1 = UnitConverter.getFontSize(topTextFont, resolution, unitOfMeasure);
+            barcodeAdapter.textFont = UnitConverter.getScaledFont(textFont, resolution, unitOfMeasure);
+            barcodeAdapter.minorTextFont1 = UnitConverter.getScaledFont(topTextFont, resolution, unitOfMeasure);
 
             //---------------------------------------
             // update features user specified
-            barcodeAdapter.updateFeatureStatus(addCheckSum, checkSumPosition, bearerBar, showText);
+            barcodeAdapter.updateFeatureStatus(addCheckSum, quietZoneType, bearerBar, showText);
 
             //---------------------------------------
             // Valid message translation
@@ -627,7 +627,7 @@ namespace BarcodeCore {
             init();
             //---------------------------------------
             // The parameters may be changed while sync. symbol features
-            barcodeAdapter.assignFeatureParameters(addCheckSum, checkSumPosition, bearerBar, showText);
+            barcodeAdapter.assignFeatureParameters(addCheckSum, quietZoneType, bearerBar, showText);
 
             //---------------------------------------
             // Calculate barMap
@@ -673,16 +673,16 @@ namespace BarcodeCore {
 
                 // insert height of trial message
                 if (addTrialMessage) {
-                    System.Drawing.Image message = new System.Drawing.Bitmap(100, 100, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
-                    System.Drawing.Graphics measureGraphics = System.Drawing.Graphics.FromImage(message);
+                    System.Drawing.Image measureImage = new System.Drawing.Bitmap(100, 100, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
+                    System.Drawing.Graphics measureGraphics = System.Drawing.Graphics.FromImage(measureImage);
 
                     //Get the font
-                    System.Drawing.Font f = UnitConverter.getFontSize(trialFont, resolution, unitOfMeasure);
+                    System.Drawing.Font f = UnitConverter.getScaledFont(trialFont, resolution, unitOfMeasure);
 
                     System.Drawing.SizeF sf = measureGraphics.MeasureString("Trial Message", f);
                     trialMsgHeight = ((int) (sf.Height + 0.5));
 
-                    if (rotateImageByAngle == 0 || rotateImageByAngle == 2) {
+                    if (rotateImageByAngle == ANGLE_0 || rotateImageByAngle == ANGLE_180) {
                         height += trialMsgHeight;
                     }else {
                         width += trialMsgHeight;
@@ -697,7 +697,7 @@ namespace BarcodeCore {
 
                 barcodeAdapter.SetOverlayEnabled(showTrialMessage);
                 barcodeAdapter.SetOverlayText(trialMessage);
-                barcodeAdapter.SetOverlayFont(UnitConverter.getFontSize(trialFont, resolution, unitOfMeasure));
+                barcodeAdapter.SetOverlayFont(UnitConverter.getScaledFont(trialFont, resolution, unitOfMeasure));
                 barcodeAdapter.SetOverlayColor(trialFontColor);
                 barcodeAdapter.SetOverlayFrequency(trialFrequency);
                 barcodeAdapter.SetOverlayMode(trialMessagePosition);
@@ -713,26 +713,25 @@ namespace BarcodeCore {
                 barcodeAdapter.paint(graphics, rotateImageByAngle, trialMsgHeight);	
                     
                 // add for image rotation
-                if(rotateImageByAngle != 0) {
-                    if(rotateImageByAngle == 1) {
+                if(rotateImageByAngle != ANGLE_0) {
+                    if(rotateImageByAngle == ANGLE_90) {
                         generatedBarcodeImage.RotateFlip(System.Drawing.RotateFlipType.Rotate270FlipNone);
-                    }else if(rotateImageByAngle == 2) {
+                    }else if(rotateImageByAngle == ANGLE_180) {
                         generatedBarcodeImage.RotateFlip(System.Drawing.RotateFlipType.Rotate180FlipNone);
-                    }else if(rotateImageByAngle == 3) {
+                    }else if(rotateImageByAngle == ANGLE_270) {
                         generatedBarcodeImage.RotateFlip(System.Drawing.RotateFlipType.Rotate90FlipNone);
                     }
                 }
 
                 //Add trial message
                 if(addTrialMessage) {
-                    System.Drawing.Bitmap bmap = (System.Drawing.Bitmap) generatedBarcodeImage.Clone();
-                    generatedBarcodeImage = bmap;
+                    generatedBarcodeImage = (System.Drawing.Bitmap) generatedBarcodeImage.Clone();
 
-                    System.Drawing.Image message = new System.Drawing.Bitmap(1, 1, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
-                    System.Drawing.Graphics measureGraphics = System.Drawing.Graphics.FromImage(message);
+                    System.Drawing.Image measureImage = new System.Drawing.Bitmap(1, 1, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
+                    System.Drawing.Graphics measureGraphics = System.Drawing.Graphics.FromImage(measureImage);
 
                     //Get the font
-                    System.Drawing.Font f = UnitConverter.getFontSize(trialFont, resolution, unitOfMeasure);
+                    System.Drawing.Font f = UnitConverter.getScaledFont(trialFont, resolution, unitOfMeasure);
 
                     System.Drawing.SizeF sf = measureGraphics.MeasureString(trialMessage, f);
                     int trialMsgWidth = ((int) (sf.Width + 0.5));
@@ -743,7 +742,7 @@ namespace BarcodeCore {
                     int trialMsgLeft = 0;
                     int trialMsgTop = 0;
 
-                    if (rotateImageByAngle == 0 || rotateImageByAngle == 2) {
+                    if (rotateImageByAngle == ANGLE_0 || rotateImageByAngle == ANGLE_180) {
                         trialMsgLeft = (width/2) - (trialMsgWidth/2);
                         trialMsgTop = height-trialMsgHeight;
                     }else {
@@ -839,10 +838,10 @@ namespace BarcodeCore {
             int messageHeight = 0;
 
             if(exceptionMessage.Length > 0) {
-                System.Drawing.Image message = new System.Drawing.Bitmap(100, 100, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
-                System.Drawing.Graphics measureGraphics = System.Drawing.Graphics.FromImage(message);
+                System.Drawing.Image measureImage = new System.Drawing.Bitmap(100, 100, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
+                System.Drawing.Graphics measureGraphics = System.Drawing.Graphics.FromImage(measureImage);
 
-                System.Drawing.SizeF sf = measureGraphics.MeasureString(exceptionMessage, UnitConverter.getFontSize(exceptionFont, resolution, unitOfMeasure));
+                System.Drawing.SizeF sf = measureGraphics.MeasureString(exceptionMessage, UnitConverter.getScaledFont(exceptionFont, resolution, unitOfMeasure));
                 messageWidth = ((int) (sf.Width + 0.5));
                 messageHeight = ((int) (sf.Height + 0.5));
 
@@ -863,7 +862,7 @@ namespace BarcodeCore {
             if(exceptionMessage.Length > 0) {
                 graphics = System.Drawing.Graphics.FromImage(generatedBarcodeImage);
                 brush = new System.Drawing.SolidBrush(exceptionColor);
-                graphics.DrawString(exceptionMessage, UnitConverter.getFontSize(exceptionFont, resolution, unitOfMeasure), brush, borderLeft, borderTop);
+                graphics.DrawString(exceptionMessage, UnitConverter.getScaledFont(exceptionFont, resolution, unitOfMeasure), brush, borderLeft, borderTop);
                 brush.Dispose();
                 graphics.Dispose();
             }
@@ -1067,16 +1066,16 @@ namespace BarcodeCore {
         * 
         * @return The ratio
         */
-        public float getI() {
+        public float getIntervalWidthRatio() {
             return intervalWidthRatio;
         }
         /**
         * Set the ratio of narrow bar to wide interval
         * 
-        * @param I The ratio
+        * @param ratio The ratio
         */
-        public void setI(float I) {
-            this.intervalWidthRatio = I;
+        public void setIntervalWidthRatio(float ratio) {
+            this.intervalWidthRatio = ratio;
         }
 
         /**
@@ -1108,7 +1107,7 @@ namespace BarcodeCore {
         * 
         * @return The ratio
         */
-        public float getN() {
+        public float getWideNarrowRatio() {
             return wideNarrowRatio;
         }
 
@@ -1116,10 +1115,10 @@ namespace BarcodeCore {
         /**
         * Set the ratio of wider bar to narrow bar
         * 
-        * @param N The ratio of wider bar to narrow bar
+        * @param ratio The ratio of wider bar to narrow bar
         */
-        public void setN(float N) {
-            wideNarrowRatio = N;
+        public void setWideNarrowRatio(float ratio) {
+            wideNarrowRatio = ratio;
         }
 
         /**
@@ -2289,11 +2288,11 @@ namespace BarcodeCore {
                 w = generatedBarcodeWidth;
             }
             switch(unitOfMeasure) {
-                case 1 :
+                case UOM_CM :
                     return UnitConverter.getSizeCMfromPixel(resolution, w);
-                case 2 :
-                    return UnitConverter.geSizeInchfromPixel(resolution, w);
-                case 0 :
+                case UOM_INCH :
+                    return UnitConverter.getSizeInchfromPixel(resolution, w);
+                case UOM_PIXEL :
                     return getGeneratedBarcodeImageWidthInPixel();
                 default :
                     return 0;
@@ -2322,11 +2321,11 @@ namespace BarcodeCore {
                 h = generatedBarcodeHeight;
             }
             switch(unitOfMeasure) {
-                case 1 :
+                case UOM_CM :
                     return UnitConverter.getSizeCMfromPixel(resolution, h);
-                case 2 :
-                    return UnitConverter.geSizeInchfromPixel(resolution, h);
-                case 0 :
+                case UOM_INCH :
+                    return UnitConverter.getSizeInchfromPixel(resolution, h);
+                case UOM_PIXEL :
                     return getGeneratedBarcodeImageHeightInPixel();
                 default :
                     return 0;

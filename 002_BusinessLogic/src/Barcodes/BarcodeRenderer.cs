@@ -92,13 +92,13 @@ namespace Barcodes
 
             switch (this.quietZoneType)
             {
-                case 1:
+                case BarcodeCore.BarcodeConstants.QUIETZONE_ROUND:
                     this.quietZone.leadingWidth = quietZoneX;
                     this.quietZone.trailingWidth = quietZoneX;
                     this.quietZone.topWidth = quietZoneY;
                     this.quietZone.bottomWidth = quietZoneY;
                     break;
-                case 2:
+                case BarcodeCore.BarcodeConstants.QUIETZONE_LEFTRIGHT:
                     this.quietZone.leadingWidth = quietZoneX;
                     this.quietZone.trailingWidth = quietZoneX;
                     this.quietZone.topWidth = 0;
@@ -113,13 +113,13 @@ namespace Barcodes
             }
             switch (this.bearerBarType)
             {
-                case 1:
+                case BarcodeCore.BarcodeConstants.BEARERBAR_FRAME:
                     this.bearerBar.leftWidth = bearerBarHori;
                     this.bearerBar.rightWidth = bearerBarHori;
                     this.bearerBar.topWidth = bearerBarVert;
                     this.bearerBar.bottomWidth = bearerBarVert;
                     break;
-                case 2:
+                case BarcodeCore.BarcodeConstants.BEARERBAR_TOPBOTTOM:
                     this.bearerBar.leftWidth = 0;
                     this.bearerBar.rightWidth = 0;
                     this.bearerBar.topWidth = bearerBarVert;
@@ -138,7 +138,7 @@ namespace Barcodes
         {
             if (this.barcodeSpec == null)
             {
-                return 4096;
+                return BarcodeCore.BarcodeConstants.ERR_NO_VALID_SPEC;
             }
             // 1. convert the user input into valid characters
             int[] cs = this.barcodeSpec.convertCodeword(userInput);
@@ -149,58 +149,58 @@ namespace Barcodes
             this.debugger.Record(DebugRecorder.RecordCodewords, cs);
 
             // 2. Translate the valid characters into valid bars
-            BarElement[] aos = this.barcodeSpec.translate(cs);
-            if (aos != null && aos.Length > 0)
+            BarElement[] elements = this.barcodeSpec.translate(cs);
+            if (elements != null && elements.Length > 0)
             {
-                this.symbol.bars = new BarSymbol[aos.Length];
-                for (int i = 0; i < aos.Length; i++)
+                this.symbol.bars = new BarSymbol[elements.Length];
+                for (int i = 0; i < elements.Length; i++)
                 {
                     this.symbol.bars[i] = new BarSymbol();
-                    this.symbol.bars[i].abstractBar = aos[i];
+                    this.symbol.bars[i].abstractBar = elements[i];
                 }
             }
             BarElement[][] ret2D = null;
-            if (this.barcodeSpec.getType() == 101)
+            if (this.barcodeSpec.getType() == BarcodeCore.BarcodeConstants.PDF417)
             {
                 ret2D = ((global::Barcode.Encoding.Pdf417Encoder)this.barcodeSpec).translate2D(cs);
             }
-            else if (this.barcodeSpec.getType() == 104)
+            else if (this.barcodeSpec.getType() == BarcodeCore.BarcodeConstants.MICROPDF417)
             {
                 ret2D = ((global::Barcode.Encoding.QrCodeBarcode)this.barcodeSpec).translate2D(cs);
             }
-            else if (this.barcodeSpec.getType() == 102)
+            else if (this.barcodeSpec.getType() == BarcodeCore.BarcodeConstants.DATAMATRIX)
             {
                 ret2D = ((global::DataMatrix2.DataMatrixEncoder)this.barcodeSpec).translate2D(cs);
             }
-            else if (this.barcodeSpec.getType() == 103)
+            else if (this.barcodeSpec.getType() == BarcodeCore.BarcodeConstants.QRCODE)
             {
                 ret2D = ((global::MatrixEncoding.QrBarcode)this.barcodeSpec).translate2D(cs);
             }
-            else if (this.barcodeSpec.getType() == 105)
+            else if (this.barcodeSpec.getType() == BarcodeCore.BarcodeConstants.MICROQRCODE)
             {
                 ret2D = ((global::MatrixEncoding.VersionedMatrixEncoder)this.barcodeSpec).translate2D(cs);
             }
-            else if (this.barcodeSpec.getType() == 49)
+            else if (this.barcodeSpec.getType() == BarcodeCore.BarcodeConstants.RSS14STACKED)
             {
                 ret2D = ((global::ElementLayout.Rss14Stacked)this.barcodeSpec).translate2D(cs);
             }
-            else if (this.barcodeSpec.getType() == 50)
+            else if (this.barcodeSpec.getType() == BarcodeCore.BarcodeConstants.RSS14STACKEDOMNI)
             {
                 ret2D = ((global::ElementLayout.Rss14StackedOmni)this.barcodeSpec).translate2D(cs);
             }
-            else if (this.barcodeSpec.getType() == 53)
+            else if (this.barcodeSpec.getType() == BarcodeCore.BarcodeConstants.RSSEXPANDEDSTACKED)
             {
                 ret2D = ((global::ElementLayout.RssExpandedStacked)this.barcodeSpec).translate2D(cs);
             }
-            else if (this.barcodeSpec.getType() == 201)
+            else if (this.barcodeSpec.getType() == BarcodeCore.BarcodeConstants.COMPOSITE_CCA)
             {
                 ret2D = ((global::Barcode.CcaSymbol)this.barcodeSpec).translate2D(cs);
             }
-            else if (this.barcodeSpec.getType() == 202)
+            else if (this.barcodeSpec.getType() == BarcodeCore.BarcodeConstants.COMPOSITE_CCB)
             {
                 ret2D = ((global::Barcode.CcbSymbol)this.barcodeSpec).translate2D(cs);
             }
-            else if (this.barcodeSpec.getType() == 203)
+            else if (this.barcodeSpec.getType() == BarcodeCore.BarcodeConstants.COMPOSITE_CCC)
             {
                 ret2D = ((global::Barcode.CccSymbol)this.barcodeSpec).translate2D(cs);
             }
@@ -225,32 +225,32 @@ namespace Barcodes
             this.debugger.Record(DebugRecorder.RecordBars, this.symbol.bars);
             this.debugger.Record(DebugRecorder.RecordBars2D, this.symbol.bars2D);
 
-            return 0;
+            return BarcodeCore.BarcodeConstants.ERR_NONE;
         }
 
         public int translateSMessage(int[] msgValSeq)
         {
             if (this.barcodeSpec == null)
             {
-                return 4096;
+                return BarcodeCore.BarcodeConstants.ERR_NO_VALID_SPEC;
             }
 
-            BarElement[] aos = this.barcodeSpec.translate(msgValSeq, 1);
+            BarElement[] elements = this.barcodeSpec.translate(msgValSeq, 1);
 
-            if (aos != null && aos.Length > 0)
+            if (elements != null && elements.Length > 0)
             {
-                this.symbol.sBars = new BarSymbol[aos.Length];
-                for (int i = 0; i < aos.Length; i++)
+                this.symbol.sBars = new BarSymbol[elements.Length];
+                for (int i = 0; i < elements.Length; i++)
                 {
                     this.symbol.sBars[i] = new BarSymbol();
-                    this.symbol.sBars[i].abstractBar = aos[i];
+                    this.symbol.sBars[i].abstractBar = elements[i];
                 }
             } else
             {
-                return 256;
+                return BarcodeCore.BarcodeConstants.ERR_DATA_ENCODE_FAILED;
             }
             
-            return 0;
+            return BarcodeCore.BarcodeConstants.ERR_NONE;
         }
         
         public void prepareHRI(int[] msgValSeq, int[] sMsgValSeq)
@@ -333,15 +333,15 @@ namespace Barcodes
 
         public void calculateBarcodeDimension(bool isAutoresizing, int barAlignmentMode)
         {
-            int widthAXH = this.width;
-            int heightAXH = this.height;
+            int targetWidth = this.width;
+            int targetHeight = this.height;
             if (this.symbol.bars2D == null || this.symbol.bars2D.Length == 0)
             {
-                calculateLinearDimension(isAutoresizing, barAlignmentMode, widthAXH, heightAXH);
+                calculateLinearDimension(isAutoresizing, barAlignmentMode, targetWidth, targetHeight);
             }
             else
             {
-                calculateMatrixDimension(isAutoresizing, barAlignmentMode, widthAXH, heightAXH);
+                calculateMatrixDimension(isAutoresizing, barAlignmentMode, targetWidth, targetHeight);
             }
         }
 
@@ -499,29 +499,29 @@ namespace Barcodes
         public void paint(Graphics graphics, int rotateAngle, int trialFieldHeight)
         {
             int graphicWidth = this.width + this.leftMargin + this.rightMargin;
-            int graphicHeigh = this.height + this.topMargin + this.bottomMargin;
+            int graphicHeight = this.height + this.topMargin + this.bottomMargin;
             this.x = this.leftMargin;
             this.y = this.topMargin;
-            if (rotateAngle == 1)
+            if (rotateAngle == BarcodeCore.BarcodeConstants.ANGLE_90)
             {
                 this.x = this.x + trialFieldHeight;
                 graphicWidth = graphicWidth + trialFieldHeight;
             }
-            else if (rotateAngle == 2)
+            else if (rotateAngle == BarcodeCore.BarcodeConstants.ANGLE_180)
             {
                 this.y = this.y + trialFieldHeight;
-                graphicHeigh = graphicHeigh + trialFieldHeight;
+                graphicHeight = graphicHeight + trialFieldHeight;
             }
-            else if (rotateAngle == 3)
+            else if (rotateAngle == BarcodeCore.BarcodeConstants.ANGLE_270)
             {
                 graphicWidth = graphicWidth + trialFieldHeight;
             }
-            else if (rotateAngle == 0)
+            else if (rotateAngle == BarcodeCore.BarcodeConstants.ANGLE_0)
             {
-                graphicHeigh = graphicHeigh + trialFieldHeight;
+                graphicHeight = graphicHeight + trialFieldHeight;
             }
 
-            graphics.FillRectangle(new SolidBrush(this.color), 0, 0, graphicWidth, graphicHeigh);
+            graphics.FillRectangle(new SolidBrush(this.color), 0, 0, graphicWidth, graphicHeight);
             this.paintComponents(graphics);
         }
 

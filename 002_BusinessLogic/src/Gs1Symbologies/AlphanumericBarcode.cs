@@ -18,7 +18,7 @@ internal class AlphanumericBarcode : Barcodes4.BarcodeEncoder
         BLACK_TALLER = 4,
 
         NARROW_SIGN_WIDTH = 1,
-        SEGEMENT_WIDTH = 4;
+        BARS_PER_CHARACTER = 4;
 
     // --------------
     // 默认变量
@@ -363,7 +363,7 @@ internal class AlphanumericBarcode : Barcodes4.BarcodeEncoder
 
     public override BarElement[] translate(int[] codewordSeq)
     {
-        BarElement[] modSeq = new BarElement[versifyMinBarWidth(codewordSeq)];
+        BarElement[] modSeq = new BarElement[countModules(codewordSeq)];
 
         for (int index = 0; index < modSeq.Length; ++index)
         {
@@ -415,12 +415,12 @@ internal class AlphanumericBarcode : Barcodes4.BarcodeEncoder
     /// </summary>
     /// <param name="codewordSeq">未包含校验码的数据序列</param>
     /// <returns>条码宽度 - Module 数量</returns>
-    private int versifyMinBarWidth(int[] codewordSeq)
+    private int countModules(int[] codewordSeq)
     {
 
         int modSeqLen = START_CODEWORD.Length + STOP_CODEWORD.Length;
 
-        modSeqLen += (SEGEMENT_WIDTH * codewordSeq.Length);
+        modSeqLen += (BARS_PER_CHARACTER * codewordSeq.Length);
 
         return modSeqLen;
     }
@@ -438,11 +438,11 @@ internal class AlphanumericBarcode : Barcodes4.BarcodeEncoder
 
         for (int position = 0; position < codeword.Length; position++)
         {
-            modSeq[modSeqIndex].setType(0);
+            modSeq[modSeqIndex].setType(BarElement.TYPE_BAR);
 
             if (codeword[position] == BLACK_TALLER)
             {
-                modSeq[modSeqIndex].setTypeEx(1);
+                modSeq[modSeqIndex].setTypeEx(BarElement.TYPEEX_FULL);
             }
             else if (codeword[position] == BLACK_ASCENDER)
             {

@@ -15,8 +15,8 @@ internal class NumericChecksumBarcode : Barcodes4.BarcodeEncoder
     private static int FULL_HEIGHT_MODULE = 2,
     HALF_HEIGHT_MODULE = 1,
 
-    POSTNET_DIGIT_BLOCK_WIDTH = 1,
-    POSTNET_MODULE_WIDTH = 5;
+    BAR_WIDTH = 1,
+    BARS_PER_DIGIT = 5;
 
     private static char[] SUPP_CHARSET =
     {'0','1','2','3','4','5','6','7','8','9'};
@@ -182,7 +182,7 @@ internal class NumericChecksumBarcode : Barcodes4.BarcodeEncoder
 
     public override BarElement[] translate(int[] codewordSeq)
     {
-        BarElement[] modSeq = new BarElement[versifyMinBarWidth(codewordSeq)];
+        BarElement[] modSeq = new BarElement[countModules(codewordSeq)];
 
         for (int index = 0; index < modSeq.Length; ++index)
         {
@@ -225,11 +225,9 @@ internal class NumericChecksumBarcode : Barcodes4.BarcodeEncoder
     /// </summary>
     /// <param name="codewordSeq">未包含校验码的数据序列</param>
     /// <returns>条码宽度 - Module 数量</returns>
-    private int versifyMinBarWidth(int[] codewordSeq)
+    private int countModules(int[] codewordSeq)
     {
-        int modSeqLen = codewordSeq.Length * POSTNET_MODULE_WIDTH + START_CODEWORD.Length + STOP_CODEWORD.Length;
-
-        return modSeqLen;
+        return codewordSeq.Length * BARS_PER_DIGIT + START_CODEWORD.Length + STOP_CODEWORD.Length;
     }
 
     /// <summary>
@@ -245,11 +243,11 @@ internal class NumericChecksumBarcode : Barcodes4.BarcodeEncoder
 
         for (int position = 0; position < codeword.Length; position++)
         {
-            modSeq[modSeqIndex].setType(0);
+            modSeq[modSeqIndex].setType(BarElement.TYPE_BAR);
 
             if (codeword[position] == FULL_HEIGHT_MODULE)
             {
-                modSeq[modSeqIndex].setTypeEx(1);
+                modSeq[modSeqIndex].setTypeEx(BarElement.TYPEEX_FULL);
             }
             else
             {
@@ -257,7 +255,7 @@ internal class NumericChecksumBarcode : Barcodes4.BarcodeEncoder
                         this.descenderFullRatio);
             }
             modSeq[modSeqIndex].setModuleWidth(
-                    POSTNET_DIGIT_BLOCK_WIDTH);
+                    BAR_WIDTH);
             modSeq[modSeqIndex].setInterval(
                     (position < codeword.Length - 1
                         || !end) ? true : false );
@@ -270,11 +268,11 @@ internal class NumericChecksumBarcode : Barcodes4.BarcodeEncoder
 
     public override Barcode2.TextSymbol[] convertToHRI(int[] msgSeqVal, bool hasChecksum)
     {
-        int[] tmpMsgVal = appendCheckSum(msgSeqVal);
+        int[] withChecksum = appendCheckSum(msgSeqVal);
 
         Barcode2.TextSymbol[] printInfo = new Barcode2.TextSymbol[1];
         printInfo[0] = new Barcode2.TextSymbol();
-        printInfo[0].textStr = Text.TextConverter.convertToString(tmpMsgVal);
+        printInfo[0].textStr = Text.TextConverter.convertToString(withChecksum);
         printInfo[0].distanceY = textMarginInPixel;
 
         return printInfo;

@@ -65,19 +65,19 @@ namespace App.Barcodes
 
             checkSum = (10 - checkSum % 10) % 10;
 
-            int[] rsVals = new int[codewordSeq.Length + 1];
+            int[] withCheckDigit = new int[codewordSeq.Length + 1];
 
-            rsVals[codewordSeq.Length] = checkSum + 48;
-            Array.Copy(codewordSeq, 0, rsVals, 0, codewordSeq.Length);
+            withCheckDigit[codewordSeq.Length] = checkSum + 48;
+            Array.Copy(codewordSeq, 0, withCheckDigit, 0, codewordSeq.Length);
 
-            return rsVals;
+            return withCheckDigit;
         }
 
         ///
         /// <summary>translate code word to bar sequence</summary>	
         public sealed override BarElement[] translate(int[] codewordSeq)
         {
-            BarElement[] res = new BarElement[countBarQualitie(codewordSeq)];
+            BarElement[] res = new BarElement[countBars(codewordSeq)];
 
             int i;
             for (i = 0; i < res.Length; i++)
@@ -105,7 +105,7 @@ namespace App.Barcodes
             }
 
             //record the middle guard bar start / end position
-            SetBarMetrics(res, p1, p, 3, ascenderFullRatio);
+            SetBarMetrics(res, p1, p, BarElement.TYPEEX_ASCENDER, ascenderFullRatio);
 
             //draw mid
             p = WriteBarSequence(res, p, MiddleGuardPattern, false, false);
@@ -123,7 +123,7 @@ namespace App.Barcodes
                 }
             }
             //record the middle guard bar start / end position
-            SetBarMetrics(res, p1, p, 3, ascenderFullRatio);
+            SetBarMetrics(res, p1, p, BarElement.TYPEEX_ASCENDER, ascenderFullRatio);
 
             //draw stop
             WriteBarSequence(res, p, EdgeGuardPattern, true, true);
@@ -148,7 +148,7 @@ namespace App.Barcodes
             return (res);
         }
 
-        private int countBarQualitie(int[] encodedSeq)
+        private int countBars(int[] codewordSeq)
         {
             //the bar quqlity of the start modules
             int size = EdgeGuardPattern.Length + MiddleGuardPattern.Length + EdgeGuardPattern.Length;
@@ -164,9 +164,9 @@ namespace App.Barcodes
         /// readable character is unnecessary. </summary>	
         public override Barcode2.TextSymbol[] convertToHRI(int[] msgSeqVal, bool hasChecksum)
         {
-            int[] appondVals = appendCheckSum(msgSeqVal);
+            int[] withCheckDigit = appendCheckSum(msgSeqVal);
 
-            string appendStr = TextConverter.convertToString(appondVals);
+            string appendStr = TextConverter.convertToString(withCheckDigit);
             Barcode2.TextSymbol[] res = new Barcode2.TextSymbol[2];
 
             //string sequence, start, end, xDistance, yDistance

@@ -39,9 +39,9 @@ namespace App.Barcodes
         public override Barcode2.TextSymbol[] convertToHRI(int[] msgSeqVal, bool hasChecksum)
         {
             //compute the check sum
-            int[] appondVals = appendCheckSum(msgSeqVal);
+            int[] withCheckDigit = appendCheckSum(msgSeqVal);
 
-            string	appendStr = TextConverter.convertToString(appondVals);
+            string	appendStr = TextConverter.convertToString(withCheckDigit);
             Barcode2.TextSymbol[] res;
           
             if (showTopText)
@@ -118,7 +118,7 @@ namespace App.Barcodes
 				
             if (sum!=10) 
             {
-                return (char)(((int)sum)+48);
+                return (char)(sum+48);
             }
             else 
             {

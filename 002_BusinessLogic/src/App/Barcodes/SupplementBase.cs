@@ -59,19 +59,19 @@ namespace App.Barcodes
     };
 
 
-        protected static int ParityEven = 0, ParityOdd = 1;
+        protected static int UseLeftOdd = 0, UseLeftEven = 1;
 
         private static int[][] FiveDigitParityTable = {
-      new[] {ParityOdd, ParityOdd, ParityEven, ParityEven, ParityEven},
-      new[] {ParityOdd, ParityEven, ParityOdd, ParityEven, ParityEven},
-      new[] {ParityOdd, ParityEven, ParityEven, ParityOdd, ParityEven},
-      new[] {ParityOdd, ParityEven, ParityEven, ParityEven, ParityOdd},
-      new[] {ParityEven, ParityOdd, ParityOdd, ParityEven, ParityEven},
-      new[] {ParityEven, ParityEven, ParityOdd, ParityOdd, ParityEven},
-      new[] {ParityEven, ParityEven, ParityEven, ParityOdd, ParityOdd},
-      new[] {ParityEven, ParityOdd, ParityEven, ParityOdd, ParityEven},
-      new[] {ParityEven, ParityOdd, ParityEven, ParityEven, ParityOdd},
-      new[] {ParityEven, ParityEven, ParityOdd, ParityEven, ParityOdd}
+      new[] {UseLeftEven, UseLeftEven, UseLeftOdd, UseLeftOdd, UseLeftOdd},
+      new[] {UseLeftEven, UseLeftOdd, UseLeftEven, UseLeftOdd, UseLeftOdd},
+      new[] {UseLeftEven, UseLeftOdd, UseLeftOdd, UseLeftEven, UseLeftOdd},
+      new[] {UseLeftEven, UseLeftOdd, UseLeftOdd, UseLeftOdd, UseLeftEven},
+      new[] {UseLeftOdd, UseLeftEven, UseLeftEven, UseLeftOdd, UseLeftOdd},
+      new[] {UseLeftOdd, UseLeftOdd, UseLeftEven, UseLeftEven, UseLeftOdd},
+      new[] {UseLeftOdd, UseLeftOdd, UseLeftOdd, UseLeftEven, UseLeftEven},
+      new[] {UseLeftOdd, UseLeftEven, UseLeftOdd, UseLeftEven, UseLeftOdd},
+      new[] {UseLeftOdd, UseLeftEven, UseLeftOdd, UseLeftOdd, UseLeftEven},
+      new[] {UseLeftOdd, UseLeftOdd, UseLeftEven, UseLeftOdd, UseLeftEven}
     };
 
         private static float AddOnHeightRatio = 0.95f;
@@ -137,11 +137,11 @@ namespace App.Barcodes
             {
                 if (index % 2 == 0)
                 {
-                    bars[position].setType(startWithBar ? 0 : 1);
+                    bars[position].setType(startWithBar ? BarElement.TYPE_BAR : BarElement.TYPE_SPACE);
                 }
                 else
                 {
-                    bars[position].setType(startWithBar ? 1 : 0);
+                    bars[position].setType(startWithBar ? BarElement.TYPE_SPACE : BarElement.TYPE_BAR);
                 }
 
                 bars[position].setModuleWidth(pattern[index]);
@@ -155,16 +155,15 @@ namespace App.Barcodes
         {
             for (var index = from; index < to; index++)
             {
-                var kind = metric;
-                switch (kind)
+                switch (metric)
                 {
-                    case 3:
+                    case BarElement.TYPEEX_ASCENDER:
                         bars[index].setAscender(ratio);
                         continue;
-                    case 4:
+                    case BarElement.TYPEEX_DESCENDER:
                         bars[index].setDescender(ratio);
                         continue;
-                    case 2:
+                    case BarElement.TYPEEX_TRACKER:
                         bars[index].setTracker(ratio);
                         continue;
                 }
@@ -208,7 +207,7 @@ namespace App.Barcodes
                     position = WriteBarSequence(bars, position, LeftEvenPatterns[secondDigit], true, false);
             }
 
-            SetBarMetrics(bars, start, position - 1, 4, AddOnHeightRatio);
+            SetBarMetrics(bars, start, position - 1, BarElement.TYPEEX_DESCENDER, AddOnHeightRatio);
 
             return bars;
         }
@@ -242,7 +241,7 @@ namespace App.Barcodes
                 if (digit >= 0 | digit <= 9)
                 {
                     //奇偶组合
-                    if (FiveDigitParityTable[checksum][index] == ParityEven)
+                    if (FiveDigitParityTable[checksum][index] == UseLeftOdd)
                     {
                         position = WriteBarSequence(bars, position, LeftOddPatterns[digit], false, false);
                     }
@@ -254,13 +253,13 @@ namespace App.Barcodes
                 position = WriteBarSequence(bars, position, SeparatorPattern, false, false);
             }
 
-            SetBarMetrics(bars, start, position, 4, AddOnHeightRatio);
+            SetBarMetrics(bars, start, position, BarElement.TYPEEX_DESCENDER, AddOnHeightRatio);
             //最后一个
             var lastDigit = digits[4] - 48;
             if (lastDigit >= 0 | lastDigit <= 9)
             {
                 //奇偶组合
-                if (FiveDigitParityTable[checksum][4] == ParityEven)
+                if (FiveDigitParityTable[checksum][4] == UseLeftOdd)
                 {
                     position = WriteBarSequence(bars, position, LeftOddPatterns[lastDigit], true, false);
                 }

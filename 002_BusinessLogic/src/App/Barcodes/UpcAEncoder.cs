@@ -65,12 +65,12 @@ namespace App.Barcodes
 				
             checkSum = (10 - checkSum %10) % 10;
 
-            int[] rsVals = new int[codewordSeq.Length +1];
+            int[] withCheckDigit = new int[codewordSeq.Length +1];
         
-            rsVals[codewordSeq.Length] = checkSum + 48;
-            Array.Copy(codewordSeq, 0, rsVals, 0, codewordSeq.Length);
+            withCheckDigit[codewordSeq.Length] = checkSum + 48;
+            Array.Copy(codewordSeq, 0, withCheckDigit, 0, codewordSeq.Length);
 
-            return rsVals;
+            return withCheckDigit;
         }
 
         ///
@@ -105,7 +105,7 @@ namespace App.Barcodes
             }	
             
             //record the middle guard bar start / end position
-            SetBarMetrics(res, p1, p, 3, ascenderFullRatio); 
+            SetBarMetrics(res, p1, p, BarElement.TYPEEX_ASCENDER, ascenderFullRatio); 
 			
             
             //draw mid
@@ -128,7 +128,7 @@ namespace App.Barcodes
 
             
             //record the middle guard bar start / end position
-            SetBarMetrics(res, p1, p, 3, ascenderFullRatio);
+            SetBarMetrics(res, p1, p, BarElement.TYPEEX_ASCENDER, ascenderFullRatio);
             
             //draw stop
             WriteBarSequence(res, p, EdgeGuardPattern, true, true);
@@ -165,9 +165,9 @@ namespace App.Barcodes
         public override Barcode2.TextSymbol[] convertToHRI(int[] msgSeqVal, bool hasChecksum)
         {
             //compute the check sum
-            int[] appondVals = appendCheckSum(msgSeqVal);
+            int[] withCheckDigit = appendCheckSum(msgSeqVal);
 
-            string	appendStr = TextConverter.convertToString(appondVals);
+            string	appendStr = TextConverter.convertToString(withCheckDigit);
             Barcode2.TextSymbol[] res = new Barcode2.TextSymbol[4];
 					
             res[0] = new Barcode2.TextSymbol();
