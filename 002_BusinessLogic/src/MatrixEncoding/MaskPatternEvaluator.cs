@@ -28,7 +28,7 @@ namespace MatrixEncoding
             for (int i = 0; i < 4; i++)
             {
                 maskPattern = i;
-                posMatrix = PlacementMatrixBuilder.GetBytePosMatrix(ver, this.maskPattern, QrBarcode.aim[ver]);
+                posMatrix = PlacementMatrixBuilder.GetBytePosMatrix(ver, this.maskPattern, QrBarcode.MicroCodewordCounts[ver]);
                 fillDataModules(ver);
                 buildMaskFlags();
                 applyMask();
@@ -45,7 +45,7 @@ namespace MatrixEncoding
         public int[][] getModuleMatrix(int modeType, int ver)
         {
             maskPattern = modeType;
-            posMatrix = PlacementMatrixBuilder.GetBytePosMatrix(ver, this.maskPattern, QrBarcode.aim[ver]);
+            posMatrix = PlacementMatrixBuilder.GetBytePosMatrix(ver, this.maskPattern, QrBarcode.MicroCodewordCounts[ver]);
             fillDataModules(ver);
             buildMaskFlags();
             applyMask();

@@ -100,7 +100,7 @@ namespace MatrixEncoding
                 {
                     int pos = ctrlECI.getPos();
                     int desig = ctrlECI.getValue();
-                    if (pos == 0 && desig != QrBarcode.aip)
+                    if (pos == 0 && desig != QrBarcode.DefaultEciDesignator)
                     {
                         appliedECIDesignator = desig;
                     }
@@ -110,7 +110,7 @@ namespace MatrixEncoding
                     }
                 }
             }
-            if (appliedECIDesignator != QrBarcode.aip)
+            if (appliedECIDesignator != QrBarcode.DefaultEciDesignator)
             {
                 EciHeaderWriter.assignECIHeader(bitBuffer, appliedECIDesignator);
             }
@@ -169,7 +169,7 @@ namespace MatrixEncoding
                 {
                     int pos = ctrlECI.getPos();
                     int desig = ctrlECI.getValue();
-                    if (pos == 0 && desig != QrBarcode.aip)
+                    if (pos == 0 && desig != QrBarcode.DefaultEciDesignator)
                     {
                         appliedECIDesignator = desig;
                     }
@@ -179,7 +179,7 @@ namespace MatrixEncoding
                     }
                 }
             }
-            if (appliedECIDesignator != QrBarcode.aip)
+            if (appliedECIDesignator != QrBarcode.DefaultEciDesignator)
             {
                 EciHeaderWriter.assignECIHeader(this.bitBuffer, appliedECIDesignator);
             }

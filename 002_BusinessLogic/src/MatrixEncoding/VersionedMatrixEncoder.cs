@@ -68,7 +68,7 @@ namespace MatrixEncoding
 				for (int j = 0; j < elements[i].Length; j++)
 				{
 					elements[i][j] = new Barcodes.BarElement();
-					this.aiq(elements[i][j], moduleMatrix[i][j]);
+					this.setModule(elements[i][j], moduleMatrix[i][j]);
 				}
 			}
 			return elements;
