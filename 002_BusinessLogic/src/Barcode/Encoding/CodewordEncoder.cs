@@ -110,7 +110,7 @@ namespace Barcode.Encoding
 			{
 				if (ctrlItem.getPos() == 0)
 				{
-					addCodeword(ControlCodes.acq);
+					addCodeword(ControlCodes.ReaderInit);
 				}
 			}
 		}
@@ -201,7 +201,7 @@ namespace Barcode.Encoding
 			subMode = 3;
 			int[] val = NumericCompaction.convert(srcStream, offset, length, ctrlFuncMgr); //call numeric compaction algorithm
 			
-			addCodeword(ControlCodes.aco); //latch to the numeric compaction mode
+			addCodeword(ControlCodes.LatchToNumeric); //latch to the numeric compaction mode
 			addCodewords(val, false);
 		}
 		
@@ -218,7 +218,7 @@ namespace Barcode.Encoding
 			
 			int[] dest = TextCompaction.convert(srcStream, offset, length); //call text compaction 
 			
-			addCodeword(ControlCodes.acl); //latch to the text compaction mode
+			addCodeword(ControlCodes.LatchToText); //latch to the text compaction mode
 			addCodewords(dest, false);
 		}
 		
@@ -237,7 +237,7 @@ namespace Barcode.Encoding
 			if (length == 1 && subMode == 1)
 			{
 				val = ByteCompaction.convert(srcStream, offset, length);
-				addCodeword(ControlCodes.acp);
+				addCodeword(ControlCodes.ShiftToByte);
 				//shift to the byte compaction mode
 			}
 			else
@@ -247,11 +247,11 @@ namespace Barcode.Encoding
 				
 				if (length % 6 == 0)
 				{
-					addCodeword(ControlCodes.acn);
+					addCodeword(ControlCodes.LatchToByteMultipleOf6);
 				}
 				else
 				{
-					addCodeword(ControlCodes.acm);
+					addCodeword(ControlCodes.LatchToByte);
 				}
 			}
 			addCodewords(val, false);
@@ -429,7 +429,7 @@ namespace Barcode.Encoding
 			if (segmentNumber == totalSegments - 1)
 			{
 				macroCodewordsArray = new int[5];
-				macroCodewordsArray[4] = ControlCodes.a;
+				macroCodewordsArray[4] = ControlCodes.MacroTerminator;
 			}
 			else
 			{
@@ -444,7 +444,7 @@ namespace Barcode.Encoding
 				fileId = fileIdCtrlItem.getValue();
 			}
 			
-			macroCodewordsArray[0] = ControlCodes.b;
+			macroCodewordsArray[0] = ControlCodes.MacroControlBlock;
 			
 			int value = 100000 + (segmentNumber % 100000);
 			

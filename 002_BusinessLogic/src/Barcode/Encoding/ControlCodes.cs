@@ -6,20 +6,20 @@ namespace Barcode.Encoding
     internal class ControlCodes
     {
         /// <summary>Latch to Text Compaction</summary>
-        internal const int acl = 900;
+        internal const int LatchToText = 900;
         /// <summary>Latch to Byte Compaction</summary>
-        internal const int acm = 901;
+        internal const int LatchToByte = 901;
         /// <summary>Latch to Numeric Compaction</summary>
-        internal const int aco = 902;
+        internal const int LatchToNumeric = 902;
         /// <summary>Shift to Byte Compaction</summary>
-        internal const int acp = 913;
+        internal const int ShiftToByte = 913;
         /// <summary>Latch to Byte Compaction, byte count a multiple of 6</summary>
-        internal const int acn = 924;
+        internal const int LatchToByteMultipleOf6 = 924;
         /// <summary>Reader Initialisation</summary>
-        internal const int acq = 921;
+        internal const int ReaderInit = 921;
         /// <summary>Macro PDF417 terminator</summary>
-        internal const int a = 922;
+        internal const int MacroTerminator = 922;
         /// <summary>Begin of Macro PDF417 control block</summary>
-        internal const int b = 928;
+        internal const int MacroControlBlock = 928;
     }
 }
