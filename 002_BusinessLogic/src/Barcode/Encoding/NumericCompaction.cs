@@ -34,11 +34,7 @@ namespace Barcode.Encoding
 			
 			for (int p = 0; p < pos; p++)
 			{
-				Checksum.LargeInteger tVar;
-				{
-					tVar = new Checksum.LargeInteger("1");
-				}
-				Checksum.LargeInteger a = tVar;
+				Checksum.LargeInteger a = new Checksum.LargeInteger("1");
 				int q;
 				for (q = 0; q < 44; q++)
 				{
@@ -69,11 +65,7 @@ namespace Barcode.Encoding
 			
 			if (mod > 0)
 			{
-				Checksum.LargeInteger tVar2;
-				{
-					tVar2 = new Checksum.LargeInteger("1");
-				}
-				Checksum.LargeInteger a = tVar2;
+				Checksum.LargeInteger a = new Checksum.LargeInteger("1");
 				int q;
 				for (q = 0; q < mod; q++)
 				{
