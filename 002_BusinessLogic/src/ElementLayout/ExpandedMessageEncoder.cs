@@ -73,29 +73,29 @@ namespace ElementLayout
 
 		public int[] getDataCharacters()
 		{
-			int[] array = new int[this.dataCharCount];
+			int[] dataChars = new int[this.dataCharCount];
 			for (int i = 0; i < this.dataCharCount; i++)
 			{
-				array[i] = 0;
+				dataChars[i] = 0;
 				for (int j = 0; j < 12; j++)
 				{
-					array[i] = array[i] * 2;
+					dataChars[i] = dataChars[i] * 2;
 					if (i * 12 + j < this.bits.Count)
 					{
-						byte b = (byte)this.bits[i * 12 + j];
-						if (b != 0)
+						byte bit = (byte)this.bits[i * 12 + j];
+						if (bit != 0)
 						{
-							array[i]++;
+							dataChars[i]++;
 						}
 					}
 				}
 			}
-			return array;
+			return dataChars;
 		}
 
 		private int DetermineEncodingMethod()
 		{
-			int num = ExpandedMessageEncoder.ModeInvalid;
+			int method = ExpandedMessageEncoder.ModeInvalid;
 			if (this.message != null)
 			{
 				if (this.message.getElementNum() != 0)
@@ -105,35 +105,35 @@ namespace ElementLayout
 					{
 						if (this.IsWeightMethod())
 						{
-							num = ExpandedMessageEncoder.ModeWeight;
+							method = ExpandedMessageEncoder.ModeWeight;
 						}
 						else
 						{
 							if (this.IsWeightPlusMethod())
 							{
-								num = ExpandedMessageEncoder.ModeWeightPlus;
+								method = ExpandedMessageEncoder.ModeWeightPlus;
 							}
 							else
 							{
-								int num2 = this.DetermineDateMethod();
-								if (num2 != ExpandedMessageEncoder.ModeInvalid)
+								int dateMethod = this.DetermineDateMethod();
+								if (dateMethod != ExpandedMessageEncoder.ModeInvalid)
 								{
-									num = num2;
-									return num;
+									method = dateMethod;
+									return method;
 								}
 								if (this.IsAmountMethod())
 								{
-									num = ExpandedMessageEncoder.ModeAmount;
+									method = ExpandedMessageEncoder.ModeAmount;
 								}
 								else
 								{
 									if (this.IsAmountLongMethod())
 									{
-										num = ExpandedMessageEncoder.ModeAmountLong;
+										method = ExpandedMessageEncoder.ModeAmountLong;
 									}
 									else
 									{
-										num = ExpandedMessageEncoder.ModeGtinPrefix;
+										method = ExpandedMessageEncoder.ModeGtinPrefix;
 									}
 								}
 							}
@@ -141,11 +141,11 @@ namespace ElementLayout
 					}
 					else
 					{
-						num = ExpandedMessageEncoder.ModeGeneral;
+						method = ExpandedMessageEncoder.ModeGeneral;
 					}
 				}
 			}
-			return num;
+			return method;
 		}
 
 		private void EncodeData(bool linkage)
@@ -265,12 +265,12 @@ namespace ElementLayout
 			this.EncodeGtinWithFirstDigit(elementAtIndex.getDataContent());
 			if (this.message.getElementNum() > 1)
 			{
-				ArrayList arrayList = this.message.parseElementsToDataSeq(1);
-				if (arrayList == null)
+				ArrayList data = this.message.parseElementsToDataSeq(1);
+				if (data == null)
 				{
 					return;
 				}
-				this.EncodeGeneralPurpose(arrayList);
+				this.EncodeGeneralPurpose(data);
 			}
 			this.SetVariableLengthBits(2);
 		}
@@ -281,12 +281,12 @@ namespace ElementLayout
 			this.AppendValue(0, 2);
 			if (this.message.getElementNum() > 0)
 			{
-				ArrayList arrayList = this.message.parseElementsToDataSeq(0);
-				if (arrayList == null)
+				ArrayList data = this.message.parseElementsToDataSeq(0);
+				if (data == null)
 				{
 					return;
 				}
-				this.EncodeGeneralPurpose(arrayList);
+				this.EncodeGeneralPurpose(data);
 			}
 			this.SetVariableLengthBits(3);
 		}
@@ -313,8 +313,8 @@ namespace ElementLayout
 			}
 			try
 			{
-				int num = int.Parse(elementAtIndex2.getDataContent());
-				if (num > 32767)
+				int weight = int.Parse(elementAtIndex2.getDataContent());
+				if (weight > 32767)
 				{
 					return false;
 				}
@@ -363,16 +363,16 @@ namespace ElementLayout
 			{
 				if (elementAtIndex2.getAIStr().Equals("3202"))
 				{
-					int num = int.Parse(elementAtIndex2.getDataContent());
-					if (num > 9999)
+					int weight = int.Parse(elementAtIndex2.getDataContent());
+					if (weight > 9999)
 					{
 						return false;
 					}
 				}
 				else if (elementAtIndex2.getAIStr().Equals("3203"))
 				{
-					int num2 = int.Parse(elementAtIndex2.getDataContent());
-					if (num2 > 22767)
+					int weight = int.Parse(elementAtIndex2.getDataContent());
+					if (weight > 22767)
 					{
 						return false;
 					}
@@ -438,26 +438,26 @@ namespace ElementLayout
 			Gs1Messages.Gs1Element elementAtIndex2 = this.message.getElementAtIndex(1);
 			int decimals = (int)elementAtIndex2.getAIStr()[3] - 48;
 			this.AppendValue(decimals % 4, 2);
-			ArrayList arrayList = new ArrayList();
+			ArrayList data = new ArrayList();
 			string dataContent = elementAtIndex2.getDataContent();
 			for (int i = 0; i < dataContent.Length; i++)
 			{
-				arrayList.Add((int)dataContent[i]);
+				data.Add((int)dataContent[i]);
 			}
 			if (this.message.getElementNum() > 2)
 			{
 				// the amount is of variable length: FNC1 before the data that follows
-				arrayList.Add(Gs1Messages.Gs1Message.Fnc1Marker);
-				ArrayList arrayList2 = this.message.parseElementsToDataSeq(2);
-				if (arrayList2 != null)
+				data.Add(Gs1Messages.Gs1Message.Fnc1Marker);
+				ArrayList followingData = this.message.parseElementsToDataSeq(2);
+				if (followingData != null)
 				{
-					for (int j = 0; j < arrayList2.Count; j++)
+					for (int j = 0; j < followingData.Count; j++)
 					{
-						arrayList.Add(arrayList2[j]);
+						data.Add(followingData[j]);
 					}
 				}
 			}
-			this.EncodeGeneralPurpose(arrayList);
+			this.EncodeGeneralPurpose(data);
 			this.SetVariableLengthBits(6);
 		}
 
@@ -492,25 +492,25 @@ namespace ElementLayout
 			string dataContent = elementAtIndex2.getDataContent();
 			int value = ((int)dataContent[0] - 48) * 100 + ((int)dataContent[1] - 48) * 10 + ((int)dataContent[2] - 48);
 			this.AppendValue(value, 10);
-			ArrayList arrayList = new ArrayList();
+			ArrayList data = new ArrayList();
 			for (int i = 3; i < dataContent.Length; i++)
 			{
-				arrayList.Add((int)dataContent[i]);
+				data.Add((int)dataContent[i]);
 			}
 			if (this.message.getElementNum() > 2)
 			{
 				// the amount is of variable length: FNC1 before the data that follows
-				arrayList.Add(Gs1Messages.Gs1Message.Fnc1Marker);
-				ArrayList arrayList2 = this.message.parseElementsToDataSeq(2);
-				if (arrayList2 != null)
+				data.Add(Gs1Messages.Gs1Message.Fnc1Marker);
+				ArrayList followingData = this.message.parseElementsToDataSeq(2);
+				if (followingData != null)
 				{
-					for (int j = 0; j < arrayList2.Count; j++)
+					for (int j = 0; j < followingData.Count; j++)
 					{
-						arrayList.Add(arrayList2[j]);
+						data.Add(followingData[j]);
 					}
 				}
 			}
-			this.EncodeGeneralPurpose(arrayList);
+			this.EncodeGeneralPurpose(data);
 			this.SetVariableLengthBits(6);
 		}
 
@@ -545,20 +545,20 @@ namespace ElementLayout
 				{
 					return ExpandedMessageEncoder.ModeDateOnly11;
 				}
-				string aIStr = this.message.getElementAtIndex(2).getAIStr();
-				if (aIStr.Equals("11"))
+				string dateAi = this.message.getElementAtIndex(2).getAIStr();
+				if (dateAi.Equals("11"))
 				{
 					return ExpandedMessageEncoder.ModeDateOnly11;
 				}
-				if (aIStr.Equals("13"))
+				if (dateAi.Equals("13"))
 				{
 					return ExpandedMessageEncoder.ModeDateOnly13;
 				}
-				if (aIStr.Equals("15"))
+				if (dateAi.Equals("15"))
 				{
 					return ExpandedMessageEncoder.ModeDateOnly15;
 				}
-				if (aIStr.Equals("17"))
+				if (dateAi.Equals("17"))
 				{
 					return ExpandedMessageEncoder.ModeDateOnly17;
 				}
@@ -569,20 +569,20 @@ namespace ElementLayout
 				{
 					return ExpandedMessageEncoder.ModeDateAmount11;
 				}
-				string aIStr2 = this.message.getElementAtIndex(2).getAIStr();
-				if (aIStr2.Equals("11"))
+				string dateAi = this.message.getElementAtIndex(2).getAIStr();
+				if (dateAi.Equals("11"))
 				{
 					return ExpandedMessageEncoder.ModeDateAmount11;
 				}
-				if (aIStr2.Equals("13"))
+				if (dateAi.Equals("13"))
 				{
 					return ExpandedMessageEncoder.ModeDateAmount13;
 				}
-				if (aIStr2.Equals("15"))
+				if (dateAi.Equals("15"))
 				{
 					return ExpandedMessageEncoder.ModeDateAmount15;
 				}
-				if (aIStr2.Equals("17"))
+				if (dateAi.Equals("17"))
 				{
 					return ExpandedMessageEncoder.ModeDateAmount17;
 				}
@@ -596,25 +596,25 @@ namespace ElementLayout
 			Gs1Messages.Gs1Element elementAtIndex = this.message.getElementAtIndex(0);
 			this.EncodeGtinDigits(elementAtIndex.getDataContent());
 			Gs1Messages.Gs1Element elementAtIndex2 = this.message.getElementAtIndex(1);
-			int i = 0;
+			int weightField = 0;
 			try
 			{
 				int decimals = (int)elementAtIndex2.getAIStr()[3] - 48;
-				i += decimals * 100000;
-				i += int.Parse(elementAtIndex2.getDataContent()) % 100000;
+				weightField += decimals * 100000;
+				weightField += int.Parse(elementAtIndex2.getDataContent()) % 100000;
 			}
 			catch (Exception)
 			{
 			}
-			this.AppendValue(i, 20);
+			this.AppendValue(weightField, 20);
 			int value = 38400;
 			if (this.message.getElementNum() == 3)
 			{
 				string dataContent = this.message.getElementAtIndex(2).getDataContent();
-				int num = ((int)dataContent[0] - 48) * 10 + ((int)dataContent[1] - 48);
-				int num2 = ((int)dataContent[2] - 48) * 10 + ((int)dataContent[3] - 48);
-				int num3 = ((int)dataContent[4] - 48) * 10 + ((int)dataContent[5] - 48);
-				value = num * 384 + (num2 - 1) * 32 + num3;
+				int year = ((int)dataContent[0] - 48) * 10 + ((int)dataContent[1] - 48);
+				int month = ((int)dataContent[2] - 48) * 10 + ((int)dataContent[3] - 48);
+				int day = ((int)dataContent[4] - 48) * 10 + ((int)dataContent[5] - 48);
+				value = year * 384 + (month - 1) * 32 + day;
 			}
 			this.AppendValue(value, 16);
 		}
@@ -630,15 +630,15 @@ namespace ElementLayout
 
 		private void AppendValue(int value, int bitCount)
 		{
-			byte[] array = new byte[bitCount];
+			byte[] valueBits = new byte[bitCount];
 			for (int i = 0; i < bitCount; i++)
 			{
-				array[bitCount - 1 - i] = (byte)(value % 2);
+				valueBits[bitCount - 1 - i] = (byte)(value % 2);
 				value /= 2;
 			}
 			for (int j = 0; j < bitCount; j++)
 			{
-				this.bits.Add(array[j]);
+				this.bits.Add(valueBits[j]);
 			}
 		}
 
@@ -659,13 +659,13 @@ namespace ElementLayout
 
 		private void SetVariableLengthBits(int position)
 		{
-			int num = this.bits.Count / 12;
-			if (num % 2 == 0)
+			int charCount = this.bits.Count / 12;
+			if (charCount % 2 == 0)
 			{
 				this.bits.RemoveAt(position);
 				this.bits.Insert(position, (byte)1);
 			}
-			if (num > 13)
+			if (charCount > 13)
 			{
 				this.bits.RemoveAt(position + 1);
 				this.bits.Insert(position + 1, (byte)1);
@@ -674,13 +674,13 @@ namespace ElementLayout
 
 		private void EncodeGeneralPurpose(ArrayList data)
 		{
-			int num = ExpandedMessageEncoder.EncodeNumeric;
-			bool flag = false;
-			int num2 = 0;
+			int mode = ExpandedMessageEncoder.EncodeNumeric;
+			bool hasPendingDigit = false;
+			int pendingDigit = 0;
 			int i = 0;
 			while (i < data.Count)
 			{
-				if (num == ExpandedMessageEncoder.EncodeNumeric)
+				if (mode == ExpandedMessageEncoder.EncodeNumeric)
 				{
 					if (i < data.Count - 1)
 					{
@@ -688,69 +688,69 @@ namespace ElementLayout
 						int second = (int)data[i + 1];
 						if (this.IsNumericChar(first) && this.IsNumericChar(second))
 						{
-							int num10 = (first == Gs1Messages.Gs1Message.Fnc1Marker) ? 10 : (first - 48);
-							int num11 = (second == Gs1Messages.Gs1Message.Fnc1Marker) ? 10 : (second - 48);
-							this.AppendValue(11 * num10 + num11 + 8, 7);
+							int firstValue = (first == Gs1Messages.Gs1Message.Fnc1Marker) ? 10 : (first - 48);
+							int secondValue = (second == Gs1Messages.Gs1Message.Fnc1Marker) ? 10 : (second - 48);
+							this.AppendValue(11 * firstValue + secondValue + 8, 7);
 							i += 2;
 						}
 						else
 						{
-							num = ExpandedMessageEncoder.EncodeAlphanumeric;
+							mode = ExpandedMessageEncoder.EncodeAlphanumeric;
 							this.AppendValue(0, 4);
 						}
 						continue;
 					}
-					int num12 = (int)data[i];
-					if (!this.IsDigit(num12))
+					int lastChar = (int)data[i];
+					if (!this.IsDigit(lastChar))
 					{
-						num = ExpandedMessageEncoder.EncodeAlphanumeric;
+						mode = ExpandedMessageEncoder.EncodeAlphanumeric;
 						this.AppendValue(0, 4);
 						continue;
 					}
-					flag = true;
-					num2 = num12 - 48;
+					hasPendingDigit = true;
+					pendingDigit = lastChar - 48;
 					break;
 				}
-				if (num == ExpandedMessageEncoder.EncodeAlphanumeric)
+				if (mode == ExpandedMessageEncoder.EncodeAlphanumeric)
 				{
-					int num9 = (int)data[i];
-					if (num9 == Gs1Messages.Gs1Message.Fnc1Marker)
+					int ch = (int)data[i];
+					if (ch == Gs1Messages.Gs1Message.Fnc1Marker)
 					{
 						this.AppendValue(15, 5);
 						i++;
-						num = ExpandedMessageEncoder.EncodeNumeric;
+						mode = ExpandedMessageEncoder.EncodeNumeric;
 					}
 					else
 					{
-						if (!this.IsAlphanumericChar(num9))
+						if (!this.IsAlphanumericChar(ch))
 						{
-							num = ExpandedMessageEncoder.EncodeIsoIec;
+							mode = ExpandedMessageEncoder.EncodeIsoIec;
 							this.AppendValue(4, 5);
 						}
 						else
 						{
 							if (i + 5 < data.Count && this.AreDigits(data, i, 6))
 							{
-								num = ExpandedMessageEncoder.EncodeNumeric;
+								mode = ExpandedMessageEncoder.EncodeNumeric;
 								this.AppendValue(0, 3);
 							}
 							else
 							{
 								if (i + 3 == data.Count - 1 && this.AreDigits(data, i, 4))
 								{
-									num = ExpandedMessageEncoder.EncodeNumeric;
+									mode = ExpandedMessageEncoder.EncodeNumeric;
 									this.AppendValue(0, 3);
 								}
 								else
 								{
 									if (i + 4 == data.Count - 1 && this.AreDigits(data, i, 5))
 									{
-										num = ExpandedMessageEncoder.EncodeNumeric;
+										mode = ExpandedMessageEncoder.EncodeNumeric;
 										this.AppendValue(0, 3);
 									}
 									else
 									{
-										this.AppendAlphanumeric(num9);
+										this.AppendAlphanumeric(ch);
 										i++;
 									}
 								}
@@ -760,16 +760,16 @@ namespace ElementLayout
 				}
 				else
 				{
-					if (num != ExpandedMessageEncoder.EncodeIsoIec)
+					if (mode != ExpandedMessageEncoder.EncodeIsoIec)
 					{
 						break;
 					}
-					int g4 = (int)data[i];
-					if (g4 == Gs1Messages.Gs1Message.Fnc1Marker)
+					int ch = (int)data[i];
+					if (ch == Gs1Messages.Gs1Message.Fnc1Marker)
 					{
 						this.AppendValue(15, 5);
 						i++;
-						num = ExpandedMessageEncoder.EncodeNumeric;
+						mode = ExpandedMessageEncoder.EncodeNumeric;
 					}
 					else
 					{
@@ -777,107 +777,107 @@ namespace ElementLayout
 						{
 							if (this.AreDigits(data, i, 4) && this.AreAlphanumeric(data, i, 10))
 							{
-								num = ExpandedMessageEncoder.EncodeNumeric;
+								mode = ExpandedMessageEncoder.EncodeNumeric;
 								this.AppendValue(0, 3);
 							}
 							else
 							{
 								if (this.AreAlphanumeric(data, i, 10))
 								{
-									num = ExpandedMessageEncoder.EncodeAlphanumeric;
+									mode = ExpandedMessageEncoder.EncodeAlphanumeric;
 									this.AppendValue(4, 5);
 								}
 								else
 								{
-									this.AppendIsoIec(g4);
+									this.AppendIsoIec(ch);
 									i++;
 								}
 							}
 						}
 						else
 						{
-							int num13 = data.Count - i;
-							if (this.AreAlphanumeric(data, i, num13))
+							int remaining = data.Count - i;
+							if (this.AreAlphanumeric(data, i, remaining))
 							{
 								if (i + 3 < data.Count && this.AreDigits(data, i, 4))
 								{
-									num = ExpandedMessageEncoder.EncodeNumeric;
+									mode = ExpandedMessageEncoder.EncodeNumeric;
 									this.AppendValue(0, 3);
 								}
 								else
 								{
-									if (i + 4 < data.Count && this.AreAlphanumeric(data, i, num13))
+									if (i + 4 < data.Count && this.AreAlphanumeric(data, i, remaining))
 									{
-										num = ExpandedMessageEncoder.EncodeAlphanumeric;
+										mode = ExpandedMessageEncoder.EncodeAlphanumeric;
 										this.AppendValue(4, 5);
 									}
 									else
 									{
-										this.AppendIsoIec(g4);
+										this.AppendIsoIec(ch);
 										i++;
 									}
 								}
 							}
 							else
 							{
-								this.AppendIsoIec(g4);
+								this.AppendIsoIec(ch);
 								i++;
 							}
 						}
 					}
 				}
 			}
-			int num4 = this.bits.Count / 12;
+			int charCount = this.bits.Count / 12;
 			if (this.bits.Count % 12 != 0)
 			{
-				num4++;
+				charCount++;
 			}
-			if (num4 < 3)
+			if (charCount < 3)
 			{
-				num4 = 3;
+				charCount = 3;
 			}
-			if (flag)
+			if (hasPendingDigit)
 			{
-				int num5 = num4 * 12 - this.bits.Count;
-				if (num5 < 4)
+				int freeBits = charCount * 12 - this.bits.Count;
+				if (freeBits < 4)
 				{
-					num4++;
+					charCount++;
 				}
-				num5 = num4 * 12 - this.bits.Count;
-				if (num5 >= 7)
+				freeBits = charCount * 12 - this.bits.Count;
+				if (freeBits >= 7)
 				{
-					this.AppendValue(num2 * 11 + 10 + 8, 7);
+					this.AppendValue(pendingDigit * 11 + 10 + 8, 7);
 				}
 				else
 				{
-					this.AppendValue(num2 + 1, 4);
+					this.AppendValue(pendingDigit + 1, 4);
 				}
 			}
-			int num6 = num4 * 12 - this.bits.Count;
-			if (num6 > 0)
+			int padBits = charCount * 12 - this.bits.Count;
+			if (padBits > 0)
 			{
-				if (num == ExpandedMessageEncoder.EncodeNumeric)
+				if (mode == ExpandedMessageEncoder.EncodeNumeric)
 				{
-					if (num6 < 4)
+					if (padBits < 4)
 					{
-						this.AppendValue(0, num6);
-						num6 = 0;
+						this.AppendValue(0, padBits);
+						padBits = 0;
 					}
 					else
 					{
 						this.AppendValue(0, 4);
 					}
-					num6 -= 4;
+					padBits -= 4;
 				}
-				if (num6 > 0)
+				if (padBits > 0)
 				{
-					int num7 = num6 / 5;
-					int num8 = num6 % 5;
-					for (int j = 0; j < num7; j++)
+					int padBlocks = padBits / 5;
+					int padRemainder = padBits % 5;
+					for (int j = 0; j < padBlocks; j++)
 					{
 						this.AppendValue(4, 5);
 					}
-					switch (num8)
+					switch (padRemainder)
 					{
 					case 1:
 						this.AppendValue(0, 1);
