@@ -102,20 +102,20 @@ namespace ElementLayout
 
 		public static int[] getSymbolElementWidths(int[] codewordSeq)
 		{
-			int[][] elementPairCodes = ExpandedSymbolEncoder.GetCharacterWidths(codewordSeq);
-			int[][] obj = ExpandedSymbolEncoder.GetCharacterWidths(new int[]
+			int[][] dataWidths = ExpandedSymbolEncoder.GetCharacterWidths(codewordSeq);
+			int[][] checkWidths = ExpandedSymbolEncoder.GetCharacterWidths(new int[]
 			{
-				ExpandedSymbolEncoder.CalculateChecksum(elementPairCodes)
+				ExpandedSymbolEncoder.CalculateChecksum(dataWidths)
 			});
-			return ExpandedSymbolEncoder.AssembleElementWidths(elementPairCodes, obj);
+			return ExpandedSymbolEncoder.AssembleElementWidths(dataWidths, checkWidths);
 		}
 
 		private static int[][] GetCharacterWidths(int[] values)
 		{
-			int[][] array = new int[values.Length][];
+			int[][] widths = new int[values.Length][];
 			for (int i = 0; i < values.Length; i++)
 			{
-				array[i] = new int[ExpandedSymbolEncoder.ElementsPerCharacter];
+				widths[i] = new int[ExpandedSymbolEncoder.ElementsPerCharacter];
 			}
 			for (int j = 0; j < values.Length; j++)
 			{
@@ -124,53 +124,53 @@ namespace ElementLayout
 				int groupStart = ExpandedSymbolEncoder.CharacterGroups[group][ExpandedSymbolEncoder.ValueMinIndex];
 				long oddValue = (long)((value - groupStart) / ExpandedSymbolEncoder.CharacterGroups[group][ExpandedSymbolEncoder.DivisorIndex]);
 				long evenValue = (long)((value - groupStart) % ExpandedSymbolEncoder.CharacterGroups[group][ExpandedSymbolEncoder.DivisorIndex]);
-				int[] rSSwidths = RssWidthCalculator.getRSSwidths((int)oddValue, ExpandedSymbolEncoder.CharacterGroups[group][ExpandedSymbolEncoder.OddModulesIndex], ExpandedSymbolEncoder.WidthsPerParity, ExpandedSymbolEncoder.CharacterGroups[group][ExpandedSymbolEncoder.OddWidestIndex], false);
-				int[] rSSwidths2 = RssWidthCalculator.getRSSwidths((int)evenValue, ExpandedSymbolEncoder.CharacterGroups[group][ExpandedSymbolEncoder.EvenModulesIndex], ExpandedSymbolEncoder.WidthsPerParity, ExpandedSymbolEncoder.CharacterGroups[group][ExpandedSymbolEncoder.EvenWidestIndex], true);
+				int[] oddWidths = RssWidthCalculator.getRSSwidths((int)oddValue, ExpandedSymbolEncoder.CharacterGroups[group][ExpandedSymbolEncoder.OddModulesIndex], ExpandedSymbolEncoder.WidthsPerParity, ExpandedSymbolEncoder.CharacterGroups[group][ExpandedSymbolEncoder.OddWidestIndex], false);
+				int[] evenWidths = RssWidthCalculator.getRSSwidths((int)evenValue, ExpandedSymbolEncoder.CharacterGroups[group][ExpandedSymbolEncoder.EvenModulesIndex], ExpandedSymbolEncoder.WidthsPerParity, ExpandedSymbolEncoder.CharacterGroups[group][ExpandedSymbolEncoder.EvenWidestIndex], true);
 				for (int k = 0; k < ExpandedSymbolEncoder.WidthsPerParity; k++)
 				{
-					array[j][k * 2] = rSSwidths[k];
-					array[j][k * 2 + 1] = rSSwidths2[k];
+					widths[j][k * 2] = oddWidths[k];
+					widths[j][k * 2 + 1] = evenWidths[k];
 				}
 			}
-			return array;
+			return widths;
 		}
 
 		private static int CalculateChecksum(int[][] widths)
 		{
-			int num = 0;
-			int num2 = widths.Length / 2 + 1;
+			int checksum = 0;
+			int finderCount = widths.Length / 2 + 1;
 			for (int i = 0; i < widths.Length; i++)
 			{
-				int num3 = ExpandedSymbolEncoder.FinderSequences[num2 - 2][(i + 1) / 2];
-				int num4 = ExpandedSymbolEncoder.ChecksumWeights[num3][(i + 1) % 2];
+				int finderIndex = ExpandedSymbolEncoder.FinderSequences[finderCount - 2][(i + 1) / 2];
+				int weight = ExpandedSymbolEncoder.ChecksumWeights[finderIndex][(i + 1) % 2];
 				for (int j = 0; j < ExpandedSymbolEncoder.ElementsPerCharacter; j++)
 				{
-					num += widths[i][j] * num4;
-					num4 *= 3;
-					num4 %= 211;
-					num %= 211;
+					checksum += widths[i][j] * weight;
+					weight *= 3;
+					weight %= 211;
+					checksum %= 211;
 				}
 			}
-			num += (widths.Length - 3) * 211;
-			return num;
+			checksum += (widths.Length - 3) * 211;
+			return checksum;
 		}
 
 		private static int[] AssembleElementWidths(int[][] dataWidths, int[][] checkWidths)
 		{
-			int num = dataWidths.Length + 1;
-			int num2 = (num + 1) / 2;
-			int num3 = num * 8 + num2 * 5;
-			int[] array = new int[num3];
-			int[][] array2 = ExpandedSymbolEncoder.GetFinderWidths(num2);
-			int num4 = 0;
-			int num5 = 0;
-			for (int i = 0; i < num + num2; i++)
+			int charCount = dataWidths.Length + 1;
+			int finderCount = (charCount + 1) / 2;
+			int elementCount = charCount * 8 + finderCount * 5;
+			int[] widths = new int[elementCount];
+			int[][] finderWidths = ExpandedSymbolEncoder.GetFinderWidths(finderCount);
+			int pos = 0;
+			int dataIndex = 0;
+			for (int i = 0; i < charCount + finderCount; i++)
 			{
 				if (i == 0)
 				{
 					for (int j = 0; j < 8; j++)
 					{
-						array[num4++] = checkWidths[0][j];
+						widths[pos++] = checkWidths[0][j];
 					}
 				}
 				else
@@ -179,7 +179,7 @@ namespace ElementLayout
 					{
 						for (int k = 0; k < 5; k++)
 						{
-							array[num4++] = array2[i / 3][k];
+							widths[pos++] = finderWidths[i / 3][k];
 						}
 					}
 					else
@@ -188,21 +188,21 @@ namespace ElementLayout
 						{
 							for (int l = 0; l < 8; l++)
 							{
-								array[num4++] = dataWidths[num5][l];
+								widths[pos++] = dataWidths[dataIndex][l];
 							}
 						}
 						else
 						{
 							for (int m = 0; m < 8; m++)
 							{
-								array[num4++] = dataWidths[num5][7 - m];
+								widths[pos++] = dataWidths[dataIndex][7 - m];
 							}
 						}
-						num5++;
+						dataIndex++;
 					}
 				}
 			}
-			return array;
+			return widths;
 		}
 
 		private static int FindGroup(int value)
@@ -219,21 +219,21 @@ namespace ElementLayout
 
 		private static int[][] GetFinderWidths(int finderCount)
 		{
-			int[][] array = new int[finderCount][];
+			int[][] finderWidths = new int[finderCount][];
 			for (int i = 0; i < finderCount; i++)
 			{
-				array[i] = new int[5];
+				finderWidths[i] = new int[5];
 			}
 			for (int j = 0; j < finderCount; j++)
 			{
-				int num = ExpandedSymbolEncoder.FinderSequences[finderCount - 2][j];
-				int[] array2 = ExpandedSymbolEncoder.FinderPatterns[num];
+				int patternIndex = ExpandedSymbolEncoder.FinderSequences[finderCount - 2][j];
+				int[] pattern = ExpandedSymbolEncoder.FinderPatterns[patternIndex];
 				for (int k = 0; k < 5; k++)
 				{
-					array[j][k] = array2[k];
+					finderWidths[j][k] = pattern[k];
 				}
 			}
-			return array;
+			return finderWidths;
 		}
 	}
 }
