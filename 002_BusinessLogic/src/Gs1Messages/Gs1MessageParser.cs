@@ -55,14 +55,14 @@ namespace Gs1Messages
                 return null;
             }
 
-            Gs1Message theGS1 = new Gs1Message();
+            Gs1Message message = new Gs1Message();
             string anAIStr = "";
             string aContentStr = "";
-            bool fAI = false;
+            bool inAi = false;
             for (int i = 0; i < aValSeq.Length; i++)
             {
-                int cc = (int)aValSeq[i];
-                if (cc == 0x28)     // '('
+                int ch = (int)aValSeq[i];
+                if (ch == 0x28)     // '('
                 {
                     if (!anAIStr.Equals("") || !aContentStr.Equals(""))
                     {
@@ -70,7 +70,7 @@ namespace Gs1Messages
                         {
                             if (isValidData(anAIStr, aContentStr))
                             {
-                                theGS1.addElement(new Gs1Element(anAIStr, aContentStr));
+                                message.addElement(new Gs1Element(anAIStr, aContentStr));
                             }
                             else
                             {
@@ -86,32 +86,32 @@ namespace Gs1Messages
                         aContentStr = "";
                     }
 
-                    fAI = true;
+                    inAi = true;
                 }
-                else if (cc == 0x29)    // ')'
+                else if (ch == 0x29)    // ')'
                 {
-                    fAI = false;
+                    inAi = false;
                 }
                 else
                 {
-                    if (fAI)
+                    if (inAi)
                     {
-                        anAIStr += (char)cc;
+                        anAIStr += (char)ch;
                     }
                     else
                     {
-                        aContentStr += (char)cc;
+                        aContentStr += (char)ch;
                     }
                 }
             }
 
-            if (!fAI)
+            if (!inAi)
             {
                 if (!anAIStr.Equals("") && !aContentStr.Equals(""))
                 {
                     if (isValidData(anAIStr, aContentStr))
                     {
-                        theGS1.addElement(new Gs1Element(anAIStr, aContentStr));
+                        message.addElement(new Gs1Element(anAIStr, aContentStr));
                     }
                     else
                     {
@@ -124,7 +124,7 @@ namespace Gs1Messages
                 return null;
             }
 
-            return theGS1;
+            return message;
         }
 
         private static bool isValidData(String aiStr, String dataStr)
@@ -140,10 +140,10 @@ namespace Gs1Messages
 
             try
             {
-                int aiIdx = ValidAiIdx(aiStr);
+                int aiIdx = FindAiIndex(aiStr);
                 if (aiIdx != -1)
                 {
-                    int dataLen = int.Parse(ValidCls[aiIdx][1]);
+                    int dataLen = int.Parse(AiDataLengths[aiIdx][1]);
                     return ((dataLen == 0) || (dataLen == dataStr.Length));
                 }
             }
@@ -155,29 +155,29 @@ namespace Gs1Messages
             return true;
         }
 
-        private static int ValidAiIdx(String aiStr)
+        private static int FindAiIndex(String aiStr)
         {
             if (aiStr == null || aiStr.Length == 0)
             {
                 return -1;
             }
 
-            for (int i = 0; i < ValidCls.Length; i++)
+            for (int i = 0; i < AiDataLengths.Length; i++)
             {
-                if (aiStr.Length == ValidCls[i][0].Length)
+                if (aiStr.Length == AiDataLengths[i][0].Length)
                 {
-                    if (ValidCls[i][0].Equals(aiStr))
+                    if (AiDataLengths[i][0].Equals(aiStr))
                     {
                         return i;
                     }
                     else  // check if the digits
                     {
-                        if (ValidCls[i][0][ValidCls[i][0].Length - 1] == 'x')
+                        if (AiDataLengths[i][0][AiDataLengths[i][0].Length - 1] == 'x')
                         {
                             bool isValid = true;
-                            for (int j = 0; j < ValidCls[i][0].Length - 1; j++)
+                            for (int j = 0; j < AiDataLengths[i][0].Length - 1; j++)
                             {
-                                if (aiStr[j] != ValidCls[i][0][j])
+                                if (aiStr[j] != AiDataLengths[i][0][j])
                                 {
                                     isValid = false;
                                     break;
@@ -201,7 +201,7 @@ namespace Gs1Messages
         ////////////////////////////////////////////////
         // Definitions
         ////////////////////////////////////////////////
-        static String[][] ValidCls = {  new String[]{"00","18"}, new String[]{"01","14"}, new String[]{"02","14"},
+        static String[][] AiDataLengths = {  new String[]{"00","18"}, new String[]{"01","14"}, new String[]{"02","14"},
                                         new String[]{"10","0"}, new String[]{"11","6"}, new String[]{"12","6"},
                                         new String[]{"13","6"}, new String[]{"15","6"}, new String[]{"17","6"},
                                         new String[]{"20","2"}, new String[]{"21","0"}, new String[]{"22","0"},
