@@ -93,42 +93,42 @@ namespace MatrixEncoding
 
         public static void convert(int[] srcStream, int offset, int dataLen, BitBuffer bufStream, bool gs1Enable)
         {
-            List<int> tmpChar = new List<int>();
-            int tmpCharLen = 0;
-            int str_end = offset + dataLen;
-            for (int j = offset; j < str_end; ++j)
+            List<int> charValues = new List<int>();
+            int charCount = 0;
+            int end = offset + dataLen;
+            for (int j = offset; j < end; ++j)
             {
                 if (srcStream[j] == Barcodes3.BarcodeMessage.AlphaCtrlLimit)
                 {   //FNC1
-                    tmpChar.Add(canConvert('%'));
-                    tmpCharLen++;
+                    charValues.Add(getCharIndex('%'));
+                    charCount++;
                 }
                 else if (srcStream[j] < 255)//make sure byte
                 {
                     char c = (char)(srcStream[j]);
-                    tmpChar.Add(canConvert(c));
-                    ++tmpCharLen;
+                    charValues.Add(getCharIndex(c));
+                    ++charCount;
                     if (gs1Enable && (c == '%'))//extra % for GS1 FNC1
                     {
-                        tmpChar.Add(canConvert('%'));
-                        ++tmpCharLen;
+                        charValues.Add(getCharIndex('%'));
+                        ++charCount;
                     }
                 }
                 
             }
 
-            for (int k = 0; k < (tmpCharLen / 2); ++k)
+            for (int k = 0; k < (charCount / 2); ++k)
             {
-                int value = tmpChar[k * 2] * 45 + tmpChar[k * 2 + 1];
+                int value = charValues[k * 2] * 45 + charValues[k * 2 + 1];
                 bufStream.assign(value, 11);
             }
-            if ((tmpCharLen % 2) == 1)//one char left
+            if ((charCount % 2) == 1)//one char left
             {
-                bufStream.assign(tmpChar[tmpCharLen - 1], 6);
+                bufStream.assign(charValues[charCount - 1], 6);
             }
         }
 
-        private static int canConvert(char c)
+        private static int getCharIndex(char c)
         {//find index of mode character table
             for (int i = 0; i < AlphanumericEncoder.Characters.Length; i++)
             {

@@ -15,9 +15,9 @@ namespace MatrixEncoding
 			2,5,6,6,8,8,10,14
 		};
 
-        internal static int[] PadCodewords(int[] codewords, int ecLevel)
+        internal static int[] PadCodewords(int[] codewords, int ver)
         {
-            int total = CodewordBuilder.DataCodewordCounts[ecLevel];
+            int total = CodewordBuilder.DataCodewordCounts[ver];
             int[] padded = new int[total];
             for (int i = 0; i < codewords.Length; i++)
             {
@@ -28,7 +28,7 @@ namespace MatrixEncoding
                 int pos = j;
                 if (pos == total - 1)
                 {
-                    switch (ecLevel)
+                    switch (ver)
                     {
                         case 0:
                         case 3:
@@ -45,7 +45,7 @@ namespace MatrixEncoding
         public static int[] addErrorCodewords(int[] codewords, int ver)
         {
             int ecCount = CodewordBuilder.ErrorCodewordCounts[ver];
-            int ecLevel = CodewordBuilder.DataCodewordCounts[ver];
+            int dataCount = CodewordBuilder.DataCodewordCounts[ver];
             int[] buffer = new int[codewords.Length + ecCount + 1];
             int i;
             for (i = 0; i < codewords.Length; i++)
@@ -53,7 +53,7 @@ namespace MatrixEncoding
                 buffer[i] = codewords[i];
             }
             ReedSolomonEncoder encoder = new ReedSolomonEncoder();
-            encoder.process(buffer, ecLevel, ecCount, 256, 285);
+            encoder.process(buffer, dataCount, ecCount, 256, 285);
             int[] result = new int[codewords.Length + ecCount];
             System.Array.Copy(buffer, result, result.Length);
             return result;
@@ -70,8 +70,8 @@ namespace MatrixEncoding
             MaskPatternEvaluator evaluator = new MaskPatternEvaluator();
             evaluator.setSize(VersionedMatrixEncoder.SymbolSizes[ver]);
             evaluator.setCodeword(codewords);
-            int mode = evaluator.evaluate(ver);
-            return evaluator.getModuleMatrix(mode, ver);
+            int mask = evaluator.evaluate(ver);
+            return evaluator.getModuleMatrix(mask, ver);
         }
     }
 }

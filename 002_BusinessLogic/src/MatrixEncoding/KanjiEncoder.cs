@@ -21,8 +21,8 @@ namespace MatrixEncoding
 
         private static int toKanjiValue(int value)
         {
-            int num = (value <= 40956) ? (value - 33088) : (value - 49472);
-            return (num >> 8 & 255) * 192 + (num & 255);
+            int relative = (value <= 40956) ? (value - 33088) : (value - 49472);
+            return (relative >> 8 & 255) * 192 + (relative & 255);
         }
 
         internal static void AppendKanji(int[] srcStream, int offset, int dataLen, BitBuffer bufStream)

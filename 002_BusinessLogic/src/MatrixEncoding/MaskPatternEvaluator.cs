@@ -23,7 +23,7 @@ namespace MatrixEncoding
 
         public int evaluate(int ver)
         {
-            int bestMode = 0;
+            int bestMask = 0;
             long bestScore = -1L;
             for (int i = 0; i < 4; i++)
             {
@@ -35,16 +35,16 @@ namespace MatrixEncoding
                 long score = evaluateScore();
                 if (score > bestScore || bestScore == -1L)
                 {
-                    bestMode = i;
+                    bestMask = i;
                     bestScore = score;
                 }
             }
-            return bestMode;
+            return bestMask;
         }
 
-        public int[][] getModuleMatrix(int modeType, int ver)
+        public int[][] getModuleMatrix(int mask, int ver)
         {
-            maskPattern = modeType;
+            maskPattern = mask;
             posMatrix = PlacementMatrixBuilder.GetBytePosMatrix(ver, this.maskPattern, QrBarcode.MicroCodewordCounts[ver]);
             fillDataModules(ver);
             buildMaskFlags();
@@ -166,12 +166,12 @@ namespace MatrixEncoding
             return (long)(bottomCount * 16 + rightCount);
         }
 
-        public int getMode()
+        public int getMaskPattern()
         {
             return maskPattern;
         }
 
-        public void setMode(int mode)
+        public void setMaskPattern(int mode)
         {
             maskPattern = mode;
         }

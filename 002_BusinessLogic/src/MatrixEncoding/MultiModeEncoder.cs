@@ -122,15 +122,15 @@ namespace MatrixEncoding
                 {
                     for (int j = 0; j < eciPos.Count; j++)
                     {
-                        int eciPos2 = eciPos[j];//get Control input ECI Position 
-                        if (eciPos2 > grpOffset && eciPos2 < grpEnd)
+                        int eciPosition = eciPos[j];//get Control input ECI Position 
+                        if (eciPosition > grpOffset && eciPosition < grpEnd)
                         {
-                            grpEnd = eciPos2; //grpEnd set until first ECI value position
+                            grpEnd = eciPosition; //grpEnd set until first ECI value position
                         }
-                        if (eciPos2 == grpOffset)
+                        if (eciPosition == grpOffset)
                         {
-                            int dg = ctrlFuncMgr.getECICtrlItem(grpOffset).getValue();
-                            EciHeaderWriter.assignECIHeader(bitBuffer, dg); //insert current ECI value 
+                            int designator = ctrlFuncMgr.getECICtrlItem(grpOffset).getValue();
+                            EciHeaderWriter.assignECIHeader(bitBuffer, designator); //insert current ECI value 
                         }
                     }
                 }
@@ -192,12 +192,12 @@ namespace MatrixEncoding
                 {
                     for (int j = 0; j < eciPos.Count; j++)
                     {
-                        int eciPos2 = eciPos[j];
-                        if (eciPos2 > grpOffset && eciPos2 < grpEnd)
+                        int eciPosition = eciPos[j];
+                        if (eciPosition > grpOffset && eciPosition < grpEnd)
                         {
-                            grpEnd = eciPos2; //grpEnd set until first ECI value position
+                            grpEnd = eciPosition; //grpEnd set until first ECI value position
                         }
-                        if (eciPos2 == grpOffset)
+                        if (eciPosition == grpOffset)
                         {
                             int designator = ctrlFuncMgr.getECICtrlItem(grpOffset).getValue();
                             EciHeaderWriter.assignECIHeader(this.bitBuffer, designator); //insert current ECI value 
@@ -252,13 +252,13 @@ namespace MatrixEncoding
             if (macroCtrlItem != null)
             {
                 int value = macroCtrlItem.getValue();
-                int v1 = value >> 16 & 65535;
-                int v2 = value & 65535;
-                int v3 = 0;
+                int symbolIndex = value >> 16 & 65535;
+                int symbolCount = value & 65535;
+                int parity = 0;
                 this.bitBuffer.assign(3, 4);
-                this.bitBuffer.assign(v1, 4);
-                this.bitBuffer.assign(v2 - 1, 4);
-                this.bitBuffer.assign(v3, 8);
+                this.bitBuffer.assign(symbolIndex, 4);
+                this.bitBuffer.assign(symbolCount - 1, 4);
+                this.bitBuffer.assign(parity, 8);
             }
         }
 

@@ -15,24 +15,24 @@ namespace MatrixEncoding
         private static int rows;
         private static int columns;
 
-        private static void drawLine(int p, int a, int b, int v)
+        private static void drawLine(int pos, int start, int end, int value)
         {
-            for (int i = a; i < b; i++)
+            for (int i = start; i < end; i++)
             {
-                matrix[p][i] = v;
-                matrix[i][p] = v;
+                matrix[pos][i] = value;
+                matrix[i][pos] = value;
             }
         }
 
-        private static void placeFormatInfo(int m)
+        private static void placeFormatInfo(int formatIndex)
         {
             for (int i = 0; i < 8; i++)
             {
-                matrix[i + 1][8] = (FormatInfo[m] >> i & 1);
+                matrix[i + 1][8] = (FormatInfo[formatIndex] >> i & 1);
             }
             for (int j = 8; j < 15; j++)
             {
-                matrix[8][15 - j] = (FormatInfo[m] >> j & 1);
+                matrix[8][15 - j] = (FormatInfo[formatIndex] >> j & 1);
             }
         }
 
@@ -63,7 +63,7 @@ namespace MatrixEncoding
             }
         }
 
-        public static int[][] GetBytePosMatrix(int nVer, int maskPattern, int nSize)
+        public static int[][] GetBytePosMatrix(int nVer, int maskPattern, int codewordCount)
         {
             version = nVer;
             rows = VersionedMatrixEncoder.SymbolSizes[version];
@@ -93,7 +93,7 @@ namespace MatrixEncoding
                     {
                         if (matrix[row][col] == -1)
                         {
-                            matrix[row][col] = ((codewordIndex <= nSize) ? (codewordIndex * 10 + bitIndex) : 9);
+                            matrix[row][col] = ((codewordIndex <= codewordCount) ? (codewordIndex * 10 + bitIndex) : 9);
                             bitIndex--;
                             if (bitIndex == 0)
                             {

@@ -13,7 +13,7 @@ namespace MatrixEncoding
 			17,
 			17
 		};
-		internal static int[] AltSymbolSizes = new int[]
+		internal static int[] TotalCodewordCounts = new int[]
 		{
 			5,
 			10,
