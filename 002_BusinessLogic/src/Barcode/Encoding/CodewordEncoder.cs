@@ -164,7 +164,7 @@ namespace Barcode.Encoding
 				int segment = offset + processed;
 				int remainingLen = length - processed;
 				
-				int len = getSuggestedNeededNumericCodewordCount(srcStream, segment, remainingLen);
+				int len = countDigits(srcStream, segment, remainingLen);
 				
 				if (len >= 13)
 				{
@@ -173,7 +173,7 @@ namespace Barcode.Encoding
 					continue;
 				}
 				
-				len = suggestedTextCWCount(srcStream, segment, remainingLen);
+				len = countTextChars(srcStream, segment, remainingLen);
 				
 				if (len >= 5)
 				{
@@ -182,7 +182,7 @@ namespace Barcode.Encoding
 					continue;
 				}
 				
-				len = getSuggestedNeededByteCodewordCount(srcStream, segment, remainingLen);
+				len = countByteChars(srcStream, segment, remainingLen);
 				
 				encodeBytes(srcStream, segment, len);
 				processed += len;
@@ -266,7 +266,7 @@ namespace Barcode.Encoding
 		/// * 
 		/// * @return the number of consecutive digits
 		/// </summary>
-		private int getSuggestedNeededNumericCodewordCount(int[] srcStream, int offset, int length)
+		private int countDigits(int[] srcStream, int offset, int length)
 		{
 			int codeLength = 0;
 			for (; codeLength < length; codeLength++)
@@ -288,7 +288,7 @@ namespace Barcode.Encoding
 		/// * 
 		/// * @return the number of values for text compaction
 		/// </summary>
-		private int suggestedTextCWCount(int[] srcStream, int offset, int length)
+		private int countTextChars(int[] srcStream, int offset, int length)
 		{
 			int codeLength = 0;
 			for (; codeLength < length; codeLength++)
@@ -299,7 +299,7 @@ namespace Barcode.Encoding
 				}
 				else if (isNumber(srcStream[offset + codeLength]))
 				{
-					int count = getSuggestedNeededNumericCodewordCount(srcStream, offset + codeLength, length - codeLength);
+					int count = countDigits(srcStream, offset + codeLength, length - codeLength);
 					
 					if (count >= 13)
 					{
@@ -319,7 +319,7 @@ namespace Barcode.Encoding
 		/// * 
 		/// * @return the number of values for byte compaction
 		/// </summary>
-		private int getSuggestedNeededByteCodewordCount(int[] srcStream, int offset, int length)
+		private int countByteChars(int[] srcStream, int offset, int length)
 		{
 			int codeLength = 0;
 			
@@ -327,7 +327,7 @@ namespace Barcode.Encoding
 			{
 				if (isStringTextCompactionPossible(srcStream[offset + codeLength]))
 				{
-					if (suggestedTextCWCount(srcStream, offset + codeLength, length - codeLength) < 5)
+					if (countTextChars(srcStream, offset + codeLength, length - codeLength) < 5)
 					{
 						continue;
 					}
@@ -336,7 +336,7 @@ namespace Barcode.Encoding
 						break;
 					}
 				}
-				else if (isNumber(srcStream[offset + codeLength]) && getSuggestedNeededNumericCodewordCount(srcStream, offset + codeLength, length - codeLength) >= 13)
+				else if (isNumber(srcStream[offset + codeLength]) && countDigits(srcStream, offset + codeLength, length - codeLength) >= 13)
 				{
 					break;
 				}
@@ -385,13 +385,13 @@ namespace Barcode.Encoding
 		/// <summary> * overloaded method
 		/// * 
 		/// * @param codewordStream - Array containing codewords to be added to hold the codeword
-		/// * @param withLength - Specifies the nature of the input codeWordStream.
+		/// * @param noLengthPrefix - Specifies the nature of the input codeWordStream.
 		/// If true, codewordStream does not contain an element storing the number of
 		/// codewords in the first element.
 		/// </summary>
-		private void  addCodewords(int[] codewordStream, bool withLength)
+		private void  addCodewords(int[] codewordStream, bool noLengthPrefix)
 		{
-			if (withLength)
+			if (noLengthPrefix)
 			{
 				for (int i = 0; i < codewordStream.Length; i++)
 				{

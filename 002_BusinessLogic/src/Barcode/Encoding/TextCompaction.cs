@@ -49,42 +49,42 @@ namespace Barcode.Encoding
             for (p = 0; p < dataLen; p++)
             {
                  int t = srcStream[offset + p];
-                 int c = getSubmodesForChar((char)t);
+                 int charSubmodes = getSubmodesForChar((char)t);
                 
-                if ((c & sub_mode) > 0)
+                if ((charSubmodes & sub_mode) > 0)
                 {
                     destStream[codewordCount++] = getIndexOfChar((char)t, sub_mode);
                 }
                 else
                 {
-                    bool b = true;
+                    bool nextFitsSubmode = true;
                     if (p + 1 < dataLen - 1)
                     {
                           int srcChar = srcStream[offset + p + 1];
                           int srcCharSubmodes = getSubmodesForChar((char)srcChar);
                         if ((srcCharSubmodes & sub_mode) == 0)
                         {
-                            b = false;
+                            nextFitsSubmode = false;
                         }
                     }
 
-                    if (b && needShift(sub_mode, c))
+                    if (nextFitsSubmode && needShift(sub_mode, charSubmodes))
                     {
-                          int val = getTargetSubmode(c, true);
-                        destStream[codewordCount++] = (getShiftCodeWord(sub_mode, val));
-                        destStream[codewordCount++] = getIndexOfChar((char)t, val);
+                          int shiftSubmode = getTargetSubmode(charSubmodes, true);
+                        destStream[codewordCount++] = (getShiftCodeWord(sub_mode, shiftSubmode));
+                        destStream[codewordCount++] = getIndexOfChar((char)t, shiftSubmode);
                     }
                     else
                     {
-                          int index = getTargetSubmode(c, false);
+                          int targetSubmode = getTargetSubmode(charSubmodes, false);
                         
                         if (sub_mode == Upper)
                         {
-                            if (index == Lower)
+                            if (targetSubmode == Lower)
                             {
                                 destStream[codewordCount++] = (getIndexOfValue(LL, Upper));
                             }
-                            else if (index == Mixed)
+                            else if (targetSubmode == Mixed)
                             {
                                 destStream[codewordCount++] = (getIndexOfValue(ML, Upper));
                             }
@@ -97,13 +97,13 @@ namespace Barcode.Encoding
                         }
                         else if (sub_mode == Lower)
                         {
-                            if (index == Upper)
+                            if (targetSubmode == Upper)
                             {
                                 destStream[codewordCount++] = (getIndexOfValue(ML, Lower));
 
                                 destStream[codewordCount++] = (getIndexOfValue(AL, Mixed));
                             }
-                            else if (index == Mixed)
+                            else if (targetSubmode == Mixed)
                             {
                                 destStream[codewordCount++] = (getIndexOfValue(ML, Lower));
                             }
@@ -117,12 +117,12 @@ namespace Barcode.Encoding
                         }
                         else if (sub_mode == Mixed)
                         {
-                            if (index == Upper)
+                            if (targetSubmode == Upper)
                             {
                                 destStream[codewordCount++] = (getIndexOfValue(AL, Mixed));
 
                             }
-                            else if (index == Lower)
+                            else if (targetSubmode == Lower)
                             {
                                 destStream[codewordCount++] = (getIndexOfValue(LL, Mixed));
                             }
@@ -135,12 +135,12 @@ namespace Barcode.Encoding
 
                         else
                         {
-                            if (index == Upper)
+                            if (targetSubmode == Upper)
                             {
                                 destStream[codewordCount++] = (getIndexOfValue(AL, Punctuation));
 
                             }
-                            else if (index == Lower)
+                            else if (targetSubmode == Lower)
                             {
                                 destStream[codewordCount++] = (getIndexOfValue(AL, Punctuation));
 
@@ -156,8 +156,8 @@ namespace Barcode.Encoding
 
                         }
                         
-                        destStream[codewordCount++] = (getIndexOfChar((char)t, index));
-                        sub_mode = index;
+                        destStream[codewordCount++] = (getIndexOfChar((char)t, targetSubmode));
+                        sub_mode = targetSubmode;
                     }
                 }
             }
@@ -251,28 +251,28 @@ namespace Barcode.Encoding
 
         /// <summary> Method to return the submode to switch to for the given submode flags.
         /// A shift can only reach the upper or punctuation submode.</summary>
-        private static int getTargetSubmode(int c, bool shift)
+        private static int getTargetSubmode(int charSubmodes, bool shift)
         {
             if (!shift)
             {
-                if ((c & Upper) > 0)
+                if ((charSubmodes & Upper) > 0)
                     return Upper;
 
-                if ((c & Lower) > 0)
+                if ((charSubmodes & Lower) > 0)
                     return Lower;
 
-                if ((c & Mixed) > 0)
+                if ((charSubmodes & Mixed) > 0)
                     return Mixed;
 
-                if ((c & Punctuation) > 0)
+                if ((charSubmodes & Punctuation) > 0)
                     return Punctuation;
             }
             else
             {
-                if ((c & Upper) > 0)
+                if ((charSubmodes & Upper) > 0)
                     return Upper;
 
-                if ((c & Punctuation) > 0)
+                if ((charSubmodes & Punctuation) > 0)
                     return Punctuation;
             }
 
@@ -280,13 +280,13 @@ namespace Barcode.Encoding
         }
 
         /// <summary> Methods to check if a character can be reached by a shift</summary>
-        private static bool needShift(int submode, int ret_val)
+        private static bool needShift(int submode, int charSubmodes)
         {
-            if ((ret_val & Punctuation) != 0)
+            if ((charSubmodes & Punctuation) != 0)
                 return true;
 
             if (submode == Lower)
-            { return (ret_val & Upper) != 0; }
+            { return (charSubmodes & Upper) != 0; }
 
             return false;
         }
@@ -371,11 +371,11 @@ namespace Barcode.Encoding
             return -1;
         }
 
-        private static int getShiftCodeWord(int submode, int val)
+        private static int getShiftCodeWord(int submode, int targetSubmode)
         {
-            if (val == Punctuation)
+            if (targetSubmode == Punctuation)
                 return 29;
-            else if (val == Upper)
+            else if (targetSubmode == Upper)
                 return 27;
 
             return -1;
