@@ -225,7 +225,7 @@ namespace ElementLayout
 				rightValue % (long)ElementWidthCalculator.GroupDivisor
 			};
 		}
-		private static int[][] ComputeGroupWidths(long[] normalGroups)
+		private static int[][] ComputeGroupWidths(long[] groupValues)
 		{
 			int[][] widths = new int[ElementWidthCalculator.GroupCount][];
 			for (int i = 0; i < ElementWidthCalculator.GroupCount; i++)
@@ -240,19 +240,19 @@ namespace ElementLayout
 				int[] evenWidths;
 				if (ElementWidthCalculator.IsOuterGroup(j))
 				{
-					int row = ElementWidthCalculator.FindTableRow(normalGroups[j], j);
+					int row = ElementWidthCalculator.FindTableRow(groupValues[j], j);
 					int minValue = ElementWidthCalculator.OuterGroupTable[row][ElementWidthCalculator.MinValueColumn];
-					oddValue = ((long)normalGroups[j] - (long)minValue) / (long)ElementWidthCalculator.OuterGroupTable[row][ElementWidthCalculator.OuterDivisorColumn];
-					evenValue = ((long)normalGroups[j] - (long)minValue) % (long)ElementWidthCalculator.OuterGroupTable[row][ElementWidthCalculator.OuterDivisorColumn];
+					oddValue = ((long)groupValues[j] - (long)minValue) / (long)ElementWidthCalculator.OuterGroupTable[row][ElementWidthCalculator.OuterDivisorColumn];
+					evenValue = ((long)groupValues[j] - (long)minValue) % (long)ElementWidthCalculator.OuterGroupTable[row][ElementWidthCalculator.OuterDivisorColumn];
 					oddWidths = RssWidthCalculator.getRSSwidths((int)oddValue, ElementWidthCalculator.OuterGroupTable[row][ElementWidthCalculator.OddModulesColumn], ElementWidthCalculator.HalfElementCount, ElementWidthCalculator.OuterGroupTable[row][ElementWidthCalculator.OddWidestColumn], true);
 					evenWidths = RssWidthCalculator.getRSSwidths((int)evenValue, ElementWidthCalculator.OuterGroupTable[row][ElementWidthCalculator.EvenModulesColumn], ElementWidthCalculator.HalfElementCount, ElementWidthCalculator.OuterGroupTable[row][ElementWidthCalculator.EvenWidestColumn], false);
 				}
 				else
 				{
-					int row = ElementWidthCalculator.FindTableRow(normalGroups[j], j);
+					int row = ElementWidthCalculator.FindTableRow(groupValues[j], j);
 					int minValue = ElementWidthCalculator.InnerGroupTable[row][ElementWidthCalculator.MinValueColumn];
-					oddValue = ((long)normalGroups[j] - (long)minValue) % (long)ElementWidthCalculator.InnerGroupTable[row][ElementWidthCalculator.InnerDivisorColumn];
-					evenValue = ((long)normalGroups[j] - (long)minValue) / (long)ElementWidthCalculator.InnerGroupTable[row][ElementWidthCalculator.InnerDivisorColumn];
+					oddValue = ((long)groupValues[j] - (long)minValue) % (long)ElementWidthCalculator.InnerGroupTable[row][ElementWidthCalculator.InnerDivisorColumn];
+					evenValue = ((long)groupValues[j] - (long)minValue) / (long)ElementWidthCalculator.InnerGroupTable[row][ElementWidthCalculator.InnerDivisorColumn];
 					oddWidths = RssWidthCalculator.getRSSwidths((int)oddValue, ElementWidthCalculator.InnerGroupTable[row][ElementWidthCalculator.OddModulesColumn], ElementWidthCalculator.HalfElementCount, ElementWidthCalculator.InnerGroupTable[row][ElementWidthCalculator.OddWidestColumn], false);
 					evenWidths = RssWidthCalculator.getRSSwidths((int)evenValue, ElementWidthCalculator.InnerGroupTable[row][ElementWidthCalculator.EvenModulesColumn], ElementWidthCalculator.HalfElementCount, ElementWidthCalculator.InnerGroupTable[row][ElementWidthCalculator.EvenWidestColumn], true);
 				}

@@ -10,7 +10,7 @@ namespace ElementLayout
             for (bar = 0; bar < elements - 1; bar++)
             {
                 int elmWidth, subVal;
-                int lastVal;
+                int lessVal;
                 int mxwElement;
                 for (elmWidth = 1, narrowMask |= (1 << bar); ; elmWidth++, narrowMask &= ~(1 << bar))
                 {
@@ -26,12 +26,12 @@ namespace ElementLayout
                     /* less combinations with elements > maxWidth */
                     if (elements - bar - 1 > 1)
                     {
-                        lastVal = 0;
+                        lessVal = 0;
                         for (mxwElement = n - elmWidth - (elements - bar - 2); mxwElement > maxWidth; mxwElement--)
                         {
-                            lastVal += Combins(n - elmWidth - mxwElement - 1, elements - bar - 3);
+                            lessVal += Combins(n - elmWidth - mxwElement - 1, elements - bar - 3);
                         }
-                        subVal -= lastVal * (elements - 1 - bar);
+                        subVal -= lessVal * (elements - 1 - bar);
                     }
                     else if (n - elmWidth > maxWidth)
                     {
@@ -54,7 +54,7 @@ namespace ElementLayout
         {
             int val = 0, narrowMask = 0;
             int bar, elmWidth, mxwElement;
-            int lastVal, subVal, elmsWidth;
+            int lessVal, subVal, elmsWidth;
             for (elmWidth = 0, bar = 0; bar < elements; bar++)
             {
                 elmWidth += widths[bar];
@@ -73,12 +73,12 @@ namespace ElementLayout
                     /* less combinations with elements > maxWidth */
                     if (elements - bar - 1 > 1)
                     {
-                        lastVal = 0;
+                        lessVal = 0;
                         for (mxwElement = elmWidth - elmsWidth - (elements - bar - 2); mxwElement > maxWidth; mxwElement--)
                         {
-                            lastVal += Combins(elmWidth - elmsWidth - mxwElement - 1, elements - bar - 3);
+                            lessVal += Combins(elmWidth - elmsWidth - mxwElement - 1, elements - bar - 3);
                         }
-                        subVal -= lastVal * (elements - 1 - bar);
+                        subVal -= lessVal * (elements - 1 - bar);
                     }
                     else if (elmWidth - elmsWidth > maxWidth)
                     {
@@ -93,20 +93,20 @@ namespace ElementLayout
         private static int Combins(int N, int K)
         {
             int val, idx;
-            int correctVal, minDenom, num;
+            int maxDenom, minDenom, num;
             if ((N - K) > K)
             {
                 minDenom = K;
-                correctVal = N - K;
+                maxDenom = N - K;
             }
             else
             {
                 minDenom = N - K;
-                correctVal = K;
+                maxDenom = K;
             }
             val = 1;
             num = 1;
-            for (idx = N; idx > correctVal; idx--)
+            for (idx = N; idx > maxDenom; idx--)
             {
                 val *= idx;
                 if (num <= minDenom)
