@@ -242,8 +242,8 @@ namespace ElementLayout
 				{
 					int row = ElementWidthCalculator.FindTableRow(groupValues[j], j);
 					int minValue = ElementWidthCalculator.OuterGroupTable[row][ElementWidthCalculator.MinValueColumn];
-					oddValue = ((long)groupValues[j] - (long)minValue) / (long)ElementWidthCalculator.OuterGroupTable[row][ElementWidthCalculator.OuterDivisorColumn];
-					evenValue = ((long)groupValues[j] - (long)minValue) % (long)ElementWidthCalculator.OuterGroupTable[row][ElementWidthCalculator.OuterDivisorColumn];
+					oddValue = (groupValues[j] - (long)minValue) / (long)ElementWidthCalculator.OuterGroupTable[row][ElementWidthCalculator.OuterDivisorColumn];
+					evenValue = (groupValues[j] - (long)minValue) % (long)ElementWidthCalculator.OuterGroupTable[row][ElementWidthCalculator.OuterDivisorColumn];
 					oddWidths = RssWidthCalculator.getRSSwidths((int)oddValue, ElementWidthCalculator.OuterGroupTable[row][ElementWidthCalculator.OddModulesColumn], ElementWidthCalculator.HalfElementCount, ElementWidthCalculator.OuterGroupTable[row][ElementWidthCalculator.OddWidestColumn], true);
 					evenWidths = RssWidthCalculator.getRSSwidths((int)evenValue, ElementWidthCalculator.OuterGroupTable[row][ElementWidthCalculator.EvenModulesColumn], ElementWidthCalculator.HalfElementCount, ElementWidthCalculator.OuterGroupTable[row][ElementWidthCalculator.EvenWidestColumn], false);
 				}
@@ -251,8 +251,8 @@ namespace ElementLayout
 				{
 					int row = ElementWidthCalculator.FindTableRow(groupValues[j], j);
 					int minValue = ElementWidthCalculator.InnerGroupTable[row][ElementWidthCalculator.MinValueColumn];
-					oddValue = ((long)groupValues[j] - (long)minValue) % (long)ElementWidthCalculator.InnerGroupTable[row][ElementWidthCalculator.InnerDivisorColumn];
-					evenValue = ((long)groupValues[j] - (long)minValue) / (long)ElementWidthCalculator.InnerGroupTable[row][ElementWidthCalculator.InnerDivisorColumn];
+					oddValue = (groupValues[j] - (long)minValue) % (long)ElementWidthCalculator.InnerGroupTable[row][ElementWidthCalculator.InnerDivisorColumn];
+					evenValue = (groupValues[j] - (long)minValue) / (long)ElementWidthCalculator.InnerGroupTable[row][ElementWidthCalculator.InnerDivisorColumn];
 					oddWidths = RssWidthCalculator.getRSSwidths((int)oddValue, ElementWidthCalculator.InnerGroupTable[row][ElementWidthCalculator.OddModulesColumn], ElementWidthCalculator.HalfElementCount, ElementWidthCalculator.InnerGroupTable[row][ElementWidthCalculator.OddWidestColumn], false);
 					evenWidths = RssWidthCalculator.getRSSwidths((int)evenValue, ElementWidthCalculator.InnerGroupTable[row][ElementWidthCalculator.EvenModulesColumn], ElementWidthCalculator.HalfElementCount, ElementWidthCalculator.InnerGroupTable[row][ElementWidthCalculator.EvenWidestColumn], true);
 				}

@@ -61,7 +61,7 @@ namespace Gs1Messages
             bool inAi = false;
             for (int i = 0; i < aValSeq.Length; i++)
             {
-                int ch = (int)aValSeq[i];
+                int ch = aValSeq[i];
                 if (ch == 0x28)     // '('
                 {
                     if (!anAIStr.Equals("") || !aContentStr.Equals(""))

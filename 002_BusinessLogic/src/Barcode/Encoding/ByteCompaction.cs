@@ -27,7 +27,7 @@ namespace Barcode.Encoding
 				for (q = 0; q < 6; q++)
 				{
 					a = Checksum.FixedBigInteger.Multiply(a, new Checksum.FixedBigInteger(256L));
-					a = Checksum.FixedBigInteger.Add(a, new Checksum.FixedBigInteger((long) srcStream[offset + p * 6 + q]));
+					a = Checksum.FixedBigInteger.Add(a, new Checksum.FixedBigInteger(srcStream[offset + p * 6 + q]));
 				}
 				int[] digitValue = new int[5];
 				for (int i = 0; i < 5; i++)
