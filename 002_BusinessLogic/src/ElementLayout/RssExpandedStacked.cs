@@ -251,7 +251,7 @@ namespace ElementLayout
             int ofs = barCount;
             for (int x = 0; x < rowModules.Length; x++)
             {
-                if (rowModules[x] == 1)
+                if (rowModules[x] == ModuleBar)
                     rowBars[ofs].setType(BarElement.TYPE_BAR);
                 else
                     rowBars[ofs].setType(BarElement.TYPE_SPACE);
