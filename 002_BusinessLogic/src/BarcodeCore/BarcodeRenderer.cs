@@ -673,8 +673,8 @@ namespace BarcodeCore {
 
                 // insert height of trial message
                 if (addTrialMessage) {
-                    System.Drawing.Image measureImage = new System.Drawing.Bitmap(100, 100, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
-                    System.Drawing.Graphics measureGraphics = System.Drawing.Graphics.FromImage(measureImage);
+                    System.Drawing.Image message = new System.Drawing.Bitmap(100, 100, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
+                    System.Drawing.Graphics measureGraphics = System.Drawing.Graphics.FromImage(message);
 
                     //Get the font
                     System.Drawing.Font f = UnitConverter.getScaledFont(trialFont, resolution, unitOfMeasure);
@@ -682,7 +682,7 @@ namespace BarcodeCore {
                     System.Drawing.SizeF sf = measureGraphics.MeasureString("Trial Message", f);
                     trialMsgHeight = ((int) (sf.Height + 0.5));
 
-                    if (rotateImageByAngle == ANGLE_0 || rotateImageByAngle == ANGLE_180) {
+                    if (rotateImageByAngle == 0 || rotateImageByAngle == 2) {
                         height += trialMsgHeight;
                     }else {
                         width += trialMsgHeight;
@@ -725,10 +725,11 @@ namespace BarcodeCore {
 
                 //Add trial message
                 if(addTrialMessage) {
-                    generatedBarcodeImage = (System.Drawing.Bitmap) generatedBarcodeImage.Clone();
+                    System.Drawing.Bitmap bmap = (System.Drawing.Bitmap) generatedBarcodeImage.Clone();
+                    generatedBarcodeImage = bmap;
 
-                    System.Drawing.Image measureImage = new System.Drawing.Bitmap(1, 1, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
-                    System.Drawing.Graphics measureGraphics = System.Drawing.Graphics.FromImage(measureImage);
+                    System.Drawing.Image message = new System.Drawing.Bitmap(1, 1, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
+                    System.Drawing.Graphics measureGraphics = System.Drawing.Graphics.FromImage(message);
 
                     //Get the font
                     System.Drawing.Font f = UnitConverter.getScaledFont(trialFont, resolution, unitOfMeasure);
@@ -742,7 +743,7 @@ namespace BarcodeCore {
                     int trialMsgLeft = 0;
                     int trialMsgTop = 0;
 
-                    if (rotateImageByAngle == ANGLE_0 || rotateImageByAngle == ANGLE_180) {
+                    if (rotateImageByAngle == 0 || rotateImageByAngle == 2) {
                         trialMsgLeft = (width/2) - (trialMsgWidth/2);
                         trialMsgTop = height-trialMsgHeight;
                     }else {
