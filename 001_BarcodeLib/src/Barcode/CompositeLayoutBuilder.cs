@@ -14,9 +14,9 @@ namespace Barcode
         {
             this.linearType = linearType;
             this.ccType = ccType;
-            this.ccModuleData = null;
-            this.ccWideModuleData = null;
             this.linearModuleData = null;
+            this.ccWideModuleData = null;
+            this.ccModuleData = null;
             this.linearMinWidth = 0;
         }
 
@@ -28,37 +28,37 @@ namespace Barcode
         /// <param name="ccModuleData">a list of a list of bar elements for painting the composite component in the linked area.</param>
         /// 
         /// <returns>the merged painting data</returns>
-        internal BarElement[][] BuildLayout( BarElement[][] linearModuleData, BarElement[][] ccModuleData )
+        internal BarElement[][] BuildLayout( BarElement[][] ccModuleData, BarElement[][] linearModuleData )
         {
             int linearLength;
-            for( linearLength = 0 ; linearLength < ccModuleData[ 0 ].Length ; linearLength++ )
+            for( linearLength = 0 ; linearLength < linearModuleData[ 0 ].Length ; linearLength++ )
             {
-                linearMinWidth += ( int )ccModuleData[ 0 ][ linearLength ].getModuleWidth();
+                linearMinWidth += ( int )linearModuleData[ 0 ][ linearLength ].getModuleWidth();
             }
-            AdjustWidth( linearModuleData, ccModuleData );
+            AdjustWidth( ccModuleData, linearModuleData );
             BuildSeparatorRows();
             PadToSeparatorWidth();
-            int mergedLength = this.linearModuleData.Length + this.ccWideModuleData.Length + this.ccModuleData.Length;
-            int width = this.linearModuleData[ 0 ].Length;
+            int mergedLength = this.ccModuleData.Length + this.ccWideModuleData.Length + this.linearModuleData.Length;
+            int width = this.ccModuleData[ 0 ].Length;
             BarElement[][] modules = new BarElement[mergedLength][];
             for( int i = 0 ; i < mergedLength ; i++ )
             {
                 modules[ i ] = new BarElement[width];
                 for( int j = 0 ; j < width ; j++ )
                 {
-                    if( i < this.linearModuleData.Length )
+                    if( i < this.ccModuleData.Length )
                     {
-                        modules[ i ][ j ] = this.linearModuleData[ i ][ j ];
+                        modules[ i ][ j ] = this.ccModuleData[ i ][ j ];
                     }
-                    else if( i < this.linearModuleData.Length + this.ccWideModuleData.Length )
+                    else if( i < this.ccModuleData.Length + this.ccWideModuleData.Length )
                     {
-                        int wideIndex = i - this.linearModuleData.Length;
+                        int wideIndex = i - this.ccModuleData.Length;
                         modules[ i ][ j ] = this.ccWideModuleData[ wideIndex ][ j ];
                     }
                     else
                     {
-                        int ccIndex = i - this.linearModuleData.Length - this.ccWideModuleData.Length;
-                        modules[ i ][ j ] = this.ccModuleData[ ccIndex ][ j ];
+                        int ccIndex = i - this.ccModuleData.Length - this.ccWideModuleData.Length;
+                        modules[ i ][ j ] = this.linearModuleData[ ccIndex ][ j ];
                     }
                 }
             }
@@ -81,7 +81,7 @@ namespace Barcode
             }
             return 0;
         }
-        private Boolean AdjustWidth( BarElement[][] linearModuleData, BarElement[][] ccModuleData )
+        private Boolean AdjustWidth( BarElement[][] ccModuleData, BarElement[][] linearModuleData )
         {
             Boolean isMeasured = ( this.linearType == 11 ) && ( ( this.ccType == 0 ) || ( this.ccType == 1 ) );
             int diffLength = 0;
@@ -89,45 +89,18 @@ namespace Barcode
             {
                 int linearWidth = 0;
                 int ccWidth = 0;
-                for( int i = 0 ; i < linearModuleData[ 0 ].Length ; i++ )
-                {
-                    linearWidth += ( int )linearModuleData[ 0 ][ i ].getModuleWidth();
-                }
                 for( int i = 0 ; i < ccModuleData[ 0 ].Length ; i++ )
                 {
-                    ccWidth += ( int )ccModuleData[ 0 ][ i ].getModuleWidth();
+                    linearWidth += ( int )ccModuleData[ 0 ][ i ].getModuleWidth();
+                }
+                for( int i = 0 ; i < linearModuleData[ 0 ].Length ; i++ )
+                {
+                    ccWidth += ( int )linearModuleData[ 0 ][ i ].getModuleWidth();
                 }
 
                 diffLength = linearWidth - ( ccWidth - 25 );
             }
             if( this.IsComplexExpandType() || ( isMeasured && diffLength > 0 ) )
-            {
-                BarElement[][] modules = new BarElement[ccModuleData.Length][];
-                float height = ccModuleData[ 0 ][ 0 ].getModuleHeight();
-                for( int i = 0 ; i < ccModuleData.Length ; i++ )
-                {
-                    modules[ i ] = new BarElement[ccModuleData[ i ].Length + 1];
-                    for( int j = 0 ; j < ccModuleData[ i ].Length ; j++ )
-                    {
-                        modules[ i ][ j + 1 ] = ccModuleData[ i ][ j ];
-                    }
-                    modules[ i ][ 0 ] = new BarElement();
-                    modules[ i ][ 0 ].setType( BarElement.TYPE_SPACE );
-                    if( isMeasured )
-                    {
-                        modules[ i ][ 0 ].setModuleWidth( ( float )diffLength );
-                    }
-                    else
-                    {
-                        modules[ i ][ 0 ].setModuleWidth( ( PATTERN_TABLE[ ccType ] )[ linearType ][ 1 ] );
-                    }
-                    modules[ i ][ 0 ].setModuleHeight( height );
-                    modules[ i ][ 0 ].setInterval( false );
-                }
-                this.ccModuleData = modules;
-                this.linearModuleData = linearModuleData;
-            }
-            else if( this.IsComplexTypeLeft() || ( isMeasured && diffLength < 0 ) ) //For left to right type
             {
                 BarElement[][] modules = new BarElement[linearModuleData.Length][];
                 float height = linearModuleData[ 0 ][ 0 ].getModuleHeight();
@@ -142,7 +115,7 @@ namespace Barcode
                     modules[ i ][ 0 ].setType( BarElement.TYPE_SPACE );
                     if( isMeasured )
                     {
-                        modules[ i ][ 0 ].setModuleWidth( Math.Abs( ( float )diffLength ) );
+                        modules[ i ][ 0 ].setModuleWidth( ( float )diffLength );
                     }
                     else
                     {
@@ -154,73 +127,85 @@ namespace Barcode
                 this.linearModuleData = modules;
                 this.ccModuleData = ccModuleData;
             }
+            else if( this.IsComplexTypeLeft() || ( isMeasured && diffLength < 0 ) ) //For left to right type
+            {
+                BarElement[][] modules = new BarElement[ccModuleData.Length][];
+                float height = ccModuleData[ 0 ][ 0 ].getModuleHeight();
+                for( int i = 0 ; i < ccModuleData.Length ; i++ )
+                {
+                    modules[ i ] = new BarElement[ccModuleData[ i ].Length + 1];
+                    for( int j = 0 ; j < ccModuleData[ i ].Length ; j++ )
+                    {
+                        modules[ i ][ j + 1 ] = ccModuleData[ i ][ j ];
+                    }
+                    modules[ i ][ 0 ] = new BarElement();
+                    modules[ i ][ 0 ].setType( BarElement.TYPE_SPACE );
+                    if( isMeasured )
+                    {
+                        modules[ i ][ 0 ].setModuleWidth( Math.Abs( ( float )diffLength ) );
+                    }
+                    else
+                    {
+                        modules[ i ][ 0 ].setModuleWidth( ( PATTERN_TABLE[ ccType ] )[ linearType ][ 1 ] );
+                    }
+                    modules[ i ][ 0 ].setModuleHeight( height );
+                    modules[ i ][ 0 ].setInterval( false );
+                }
+                this.ccModuleData = modules;
+                this.linearModuleData = linearModuleData;
+            }
             else
             {
-                this.linearModuleData = linearModuleData;
                 this.ccModuleData = ccModuleData;
+                this.linearModuleData = linearModuleData;
             }
 
-            int maxLength = Math.Max( this.ccModuleData[ 0 ].Length, this.linearModuleData[ 0 ].Length );
-            if( maxLength > this.ccModuleData[ 0 ].Length )
+            int maxLength = Math.Max( this.linearModuleData[ 0 ].Length, this.ccModuleData[ 0 ].Length );
+            if( maxLength > this.linearModuleData[ 0 ].Length )
             {
-                BarElement[][] ccModuleData2 = new BarElement[this.ccModuleData.Length][];
-                for( int i = 0 ; i < this.ccModuleData.Length ; i++ )
+                BarElement[][] ccModuleData2 = new BarElement[this.linearModuleData.Length][];
+                for( int i = 0 ; i < this.linearModuleData.Length ; i++ )
                 {
                     ccModuleData2[ i ] = new BarElement[maxLength];
-                    for( int j = 0 ; j < this.ccModuleData[ i ].Length ; j++ )
+                    for( int j = 0 ; j < this.linearModuleData[ i ].Length ; j++ )
                     {
-                        ccModuleData2[ i ][ j ] = this.ccModuleData[ i ][ j ];
+                        ccModuleData2[ i ][ j ] = this.linearModuleData[ i ][ j ];
                     }
 
-                    for( int j = this.ccModuleData[ i ].Length ; j < maxLength ; j++ )
+                    for( int j = this.linearModuleData[ i ].Length ; j < maxLength ; j++ )
                     {
                         ccModuleData2[ i ][ j ] = new BarElement();
                         ccModuleData2[ i ][ j ].setType( TYPE_FORCE_WIDTH );
                     }
                 }
-                this.ccModuleData = ccModuleData2;
+                this.linearModuleData = ccModuleData2;
             }
-            if( maxLength > this.linearModuleData[ 0 ].Length )
+            if( maxLength > this.ccModuleData[ 0 ].Length )
             {
-                BarElement[][] linearModuleData2 = new BarElement[this.linearModuleData.Length][];
-                for( int i = 0 ; i < this.linearModuleData.Length ; i++ )
+                BarElement[][] linearModuleData2 = new BarElement[this.ccModuleData.Length][];
+                for( int i = 0 ; i < this.ccModuleData.Length ; i++ )
                 {
                     linearModuleData2[ i ] = new BarElement[maxLength];
-                    for( int j = 0 ; j < this.linearModuleData[ i ].Length ; j++ )
+                    for( int j = 0 ; j < this.ccModuleData[ i ].Length ; j++ )
                     {
-                        linearModuleData2[ i ][ j ] = this.linearModuleData[ i ][ j ];
+                        linearModuleData2[ i ][ j ] = this.ccModuleData[ i ][ j ];
                     }
 
-                    for( int j = this.linearModuleData[ i ].Length ; j < maxLength ; j++ )
+                    for( int j = this.ccModuleData[ i ].Length ; j < maxLength ; j++ )
                     {
                         linearModuleData2[ i ][ j ] = new BarElement();
                         linearModuleData2[ i ][ j ].setType( TYPE_FORCE_WIDTH );
                     }
                 }
-                this.linearModuleData = linearModuleData2;
+                this.ccModuleData = linearModuleData2;
             }
             return true;
         }
         private void PadToSeparatorWidth()
         {
-            if( this.ccWideModuleData[ 0 ].Length > this.ccModuleData[ 0 ].Length )
+            if( this.ccWideModuleData[ 0 ].Length > this.linearModuleData[ 0 ].Length )
             {
-                BarElement[][] ccModuleData2 = new BarElement[this.ccModuleData.Length][];
-                for( int i = 0 ; i < this.ccModuleData.Length ; i++ )
-                {
-                    ccModuleData2[ i ] = new BarElement[this.ccWideModuleData[ 0 ].Length];
-                    for( int j = 0 ; j < this.ccModuleData[ i ].Length ; j++ )
-                    {
-                        ccModuleData2[ i ][ j ] = this.ccModuleData[ i ][ j ];
-                    }
-                    for( int j = this.ccModuleData[ i ].Length ; j < ccModuleData2[ i ].Length ; j++ )
-                    {
-                        ccModuleData2[ i ][ j ] = new BarElement();
-                        ccModuleData2[ i ][ j ].setType( TYPE_FORCE_WIDTH );
-                    }
-                }
-                this.ccModuleData = ccModuleData2;
-                ccModuleData2 = new BarElement[this.linearModuleData.Length][];
+                BarElement[][] ccModuleData2 = new BarElement[this.linearModuleData.Length][];
                 for( int i = 0 ; i < this.linearModuleData.Length ; i++ )
                 {
                     ccModuleData2[ i ] = new BarElement[this.ccWideModuleData[ 0 ].Length];
@@ -235,6 +220,21 @@ namespace Barcode
                     }
                 }
                 this.linearModuleData = ccModuleData2;
+                ccModuleData2 = new BarElement[this.ccModuleData.Length][];
+                for( int i = 0 ; i < this.ccModuleData.Length ; i++ )
+                {
+                    ccModuleData2[ i ] = new BarElement[this.ccWideModuleData[ 0 ].Length];
+                    for( int j = 0 ; j < this.ccModuleData[ i ].Length ; j++ )
+                    {
+                        ccModuleData2[ i ][ j ] = this.ccModuleData[ i ][ j ];
+                    }
+                    for( int j = this.ccModuleData[ i ].Length ; j < ccModuleData2[ i ].Length ; j++ )
+                    {
+                        ccModuleData2[ i ][ j ] = new BarElement();
+                        ccModuleData2[ i ][ j ].setType( TYPE_FORCE_WIDTH );
+                    }
+                }
+                this.ccModuleData = ccModuleData2;
             }
         }
         private Boolean BuildSeparatorRows()
@@ -272,7 +272,7 @@ namespace Barcode
                 this.ccWideModuleData = new BarElement[3][];
                 for( int i = 0 ; i < 3 ; i++ )
                 {
-                    this.ccWideModuleData[ i ] = new BarElement[linearModuleData[ 0 ].Length];
+                    this.ccWideModuleData[ i ] = new BarElement[ccModuleData[ 0 ].Length];
                     for( int j = 0 ; j < 4 ; j++ )
                     {
                         this.ccWideModuleData[ i ][ j ] = new BarElement();
@@ -293,7 +293,7 @@ namespace Barcode
             }
             else if( ( this.linearType >= 5 ) && ( this.linearType <= 11 ) )
             {
-                int wideModuleWidth = CalcCCLength();
+                int wideModuleWidth = CalcLinearWidth();
                 this.ccWideModuleData = new BarElement[1][];
                 this.ccWideModuleData[ 0 ] = new BarElement[wideModuleWidth];
                 for( int i = 0 ; i < this.ccWideModuleData[ 0 ].Length ; i++ )
@@ -307,7 +307,7 @@ namespace Barcode
             else
             {
                 this.ccWideModuleData = new BarElement[1][];
-                this.ccWideModuleData[ 0 ] = new BarElement[linearModuleData[ 0 ].Length];
+                this.ccWideModuleData[ 0 ] = new BarElement[ccModuleData[ 0 ].Length];
                 for( int i = 0 ; i < this.ccWideModuleData[ 0 ].Length ; i++ )
                 {
                     this.ccWideModuleData[ 0 ][ i ] = new BarElement();
@@ -318,12 +318,12 @@ namespace Barcode
             }
             return true;
         }
-        private Int32 CalcCCLength()
+        private Int32 CalcLinearWidth()
         {
             Int32 length = 0;
-            for( int i = 0 ; i < this.ccModuleData[ 0 ].Length ; i++ )
+            for( int i = 0 ; i < this.linearModuleData[ 0 ].Length ; i++ )
             {
-                length += ( Int32 )this.ccModuleData[ 0 ][ i ].getModuleWidth();
+                length += ( Int32 )this.linearModuleData[ 0 ][ i ].getModuleWidth();
             }
             return length;
         }
@@ -338,17 +338,17 @@ namespace Barcode
             int last = 0;
             int totalWidth = 0;
 
-            for( int i = 0 ; i < ccModuleData[ 0 ].Length ; i++ )
+            for( int i = 0 ; i < linearModuleData[ 0 ].Length ; i++ )
             {
-                width = ( Int32 )ccModuleData[ 0 ][ i ].getModuleWidth();
+                width = ( Int32 )linearModuleData[ 0 ][ i ].getModuleWidth();
                 totalWidth += width;
                 if( calcIndex < width )
                 {
                     if( IsFlipReadPart( index ) )
                     {
-                        return FlipReadPart( index, ccModuleData[ 0 ][ i ], last, totalWidth );
+                        return FlipReadPart( index, linearModuleData[ 0 ][ i ], last, totalWidth );
                     }
-                    int type = ccModuleData[ 0 ][ i ].getType();
+                    int type = linearModuleData[ 0 ][ i ].getType();
                     if( type == BarElement.TYPE_SPACE )
                     {
                         return BarElement.TYPE_BAR;
@@ -357,7 +357,7 @@ namespace Barcode
                 }
                 calcIndex -= width;
                 // a run of modules of one colour reads as one element
-                if( ( i + 1 ) < ccModuleData[ 0 ].Length && ccModuleData[ 0 ][ i + 1 ].getType() != ccModuleData[ 0 ][ i ].getType() )
+                if( ( i + 1 ) < linearModuleData[ 0 ].Length && linearModuleData[ 0 ][ i + 1 ].getType() != linearModuleData[ 0 ][ i ].getType() )
                 {
                     last = totalWidth;
                 }
@@ -518,9 +518,9 @@ namespace Barcode
 
         Int32 linearType;
         Int32 ccType;
-        BarElement[][] ccModuleData;
-        BarElement[][] ccWideModuleData;
         BarElement[][] linearModuleData;
+        BarElement[][] ccWideModuleData;
+        BarElement[][] ccModuleData;
         Int32 linearMinWidth;
         static Int32 COMPLEX_INFORMATION_XPANDED_LEFT;
         static Int32 COMPLEX_INFORMATION_LEFT;
