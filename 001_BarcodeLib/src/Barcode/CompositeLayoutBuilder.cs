@@ -91,14 +91,14 @@ namespace Barcode
                 int ccWidth = 0;
                 for( int i = 0 ; i < ccModuleData[ 0 ].Length ; i++ )
                 {
-                    linearWidth += ( int )ccModuleData[ 0 ][ i ].getModuleWidth();
+                    ccWidth += ( int )ccModuleData[ 0 ][ i ].getModuleWidth();
                 }
                 for( int i = 0 ; i < linearModuleData[ 0 ].Length ; i++ )
                 {
-                    ccWidth += ( int )linearModuleData[ 0 ][ i ].getModuleWidth();
+                    linearWidth += ( int )linearModuleData[ 0 ][ i ].getModuleWidth();
                 }
 
-                diffLength = linearWidth - ( ccWidth - 25 );
+                diffLength = ccWidth - ( linearWidth - 25 );
             }
             if( this.IsComplexExpandType() || ( isMeasured && diffLength > 0 ) )
             {
@@ -163,41 +163,41 @@ namespace Barcode
             int maxLength = Math.Max( this.linearModuleData[ 0 ].Length, this.ccModuleData[ 0 ].Length );
             if( maxLength > this.linearModuleData[ 0 ].Length )
             {
-                BarElement[][] ccModuleData2 = new BarElement[this.linearModuleData.Length][];
+                BarElement[][] linearModuleData2 = new BarElement[this.linearModuleData.Length][];
                 for( int i = 0 ; i < this.linearModuleData.Length ; i++ )
                 {
-                    ccModuleData2[ i ] = new BarElement[maxLength];
+                    linearModuleData2[ i ] = new BarElement[maxLength];
                     for( int j = 0 ; j < this.linearModuleData[ i ].Length ; j++ )
                     {
-                        ccModuleData2[ i ][ j ] = this.linearModuleData[ i ][ j ];
+                        linearModuleData2[ i ][ j ] = this.linearModuleData[ i ][ j ];
                     }
 
                     for( int j = this.linearModuleData[ i ].Length ; j < maxLength ; j++ )
-                    {
-                        ccModuleData2[ i ][ j ] = new BarElement();
-                        ccModuleData2[ i ][ j ].setType( TYPE_FORCE_WIDTH );
-                    }
-                }
-                this.linearModuleData = ccModuleData2;
-            }
-            if( maxLength > this.ccModuleData[ 0 ].Length )
-            {
-                BarElement[][] linearModuleData2 = new BarElement[this.ccModuleData.Length][];
-                for( int i = 0 ; i < this.ccModuleData.Length ; i++ )
-                {
-                    linearModuleData2[ i ] = new BarElement[maxLength];
-                    for( int j = 0 ; j < this.ccModuleData[ i ].Length ; j++ )
-                    {
-                        linearModuleData2[ i ][ j ] = this.ccModuleData[ i ][ j ];
-                    }
-
-                    for( int j = this.ccModuleData[ i ].Length ; j < maxLength ; j++ )
                     {
                         linearModuleData2[ i ][ j ] = new BarElement();
                         linearModuleData2[ i ][ j ].setType( TYPE_FORCE_WIDTH );
                     }
                 }
-                this.ccModuleData = linearModuleData2;
+                this.linearModuleData = linearModuleData2;
+            }
+            if( maxLength > this.ccModuleData[ 0 ].Length )
+            {
+                BarElement[][] ccModuleData2 = new BarElement[this.ccModuleData.Length][];
+                for( int i = 0 ; i < this.ccModuleData.Length ; i++ )
+                {
+                    ccModuleData2[ i ] = new BarElement[maxLength];
+                    for( int j = 0 ; j < this.ccModuleData[ i ].Length ; j++ )
+                    {
+                        ccModuleData2[ i ][ j ] = this.ccModuleData[ i ][ j ];
+                    }
+
+                    for( int j = this.ccModuleData[ i ].Length ; j < maxLength ; j++ )
+                    {
+                        ccModuleData2[ i ][ j ] = new BarElement();
+                        ccModuleData2[ i ][ j ].setType( TYPE_FORCE_WIDTH );
+                    }
+                }
+                this.ccModuleData = ccModuleData2;
             }
             return true;
         }
