@@ -43,7 +43,7 @@ namespace DataMatrix2
                 if (eciItem != null)
                 {
                     int[] eciCodewords = EciCodewords.getECICodewordSeq(eciItem.getValue());
-                    result[++pos] = 254;
+                    result[++pos] = UnlatchValue;
                     Array.Copy(eciCodewords, 0, result, pos + 1, eciCodewords.Length);
                     pos += eciCodewords.Length;
                     result[++pos] = CodewordTools.TextLatchCodeword;
@@ -55,7 +55,7 @@ namespace DataMatrix2
             int remainder = valueCount % 3;
             if (remainder == 1)
             {
-                result[++pos] = 254;
+                result[++pos] = UnlatchValue;
                 if (data[start + count - 1] >= 128)
                 {
                     result[++pos] = CodewordTools.UpperShiftCodeword;
@@ -67,11 +67,11 @@ namespace DataMatrix2
                 int packedPair = values[valueCount - 2] * 1600 + values[valueCount - 1] * 40 + 1;
                 result[++pos] = packedPair / 256;
                 result[++pos] = packedPair % 256;
-                result[++pos] = 254;
+                result[++pos] = UnlatchValue;
             }
             else
             {
-                result[++pos] = 254;
+                result[++pos] = UnlatchValue;
             }
             result[0] = pos;
             return result;
@@ -80,19 +80,19 @@ namespace DataMatrix2
         internal static int FindTrailingTextUnlatch(int[] codewords)
         {
             int index = codewords.Length - 1;
-            if (index >= 0 && codewords[index] == 254)
+            if (index >= 0 && codewords[index] == UnlatchValue)
             {
                 return index;
             }
 
             index--;
-            if (index >= 0 && codewords[index] == 254)
+            if (index >= 0 && codewords[index] == UnlatchValue)
             {
                 return index;
             }
 
             index--;
-            if (index >= 0 && codewords[index] == 254)
+            if (index >= 0 && codewords[index] == UnlatchValue)
             {
                 return index;
             }

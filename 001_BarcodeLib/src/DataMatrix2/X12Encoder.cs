@@ -25,18 +25,18 @@ namespace DataMatrix2
             int remainder = valueCount % 3;
             if (remainder == 1)
             {
-                result[++pos] = 254;
+                result[++pos] = UnlatchValue;
                 result[++pos] = data[start + count - 1] % 128 + 1;
             }
             else if (remainder == 2)
             {
-                result[++pos] = 254;
+                result[++pos] = UnlatchValue;
                 result[++pos] = data[start + count - 2] % 128 + 1;
                 result[++pos] = data[start + count - 1] % 128 + 1;
             }
             else
             {
-                result[++pos] = 254;
+                result[++pos] = UnlatchValue;
             }
             result[0] = pos;
             return result;
