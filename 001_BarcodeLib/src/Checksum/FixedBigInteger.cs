@@ -67,10 +67,10 @@ namespace Checksum
                 this.words = new long[Size];
             }
             this.clear();
-            this.words[Size - 1] = val & ((long) 0xffffL);
-            this.words[Size - 2] = (val >> 0x10) & ((long) 0xffffL);
-            this.words[Size - 3] = (val >> 0x20) & ((long) 0xffffL);
-            this.words[Size - 4] = (val >> 0x30) & ((long) 0xffffL);
+            this.words[Size - 1] = val & 0xffffL;
+            this.words[Size - 2] = (val >> 0x10) & 0xffffL;
+            this.words[Size - 3] = (val >> 0x20) & 0xffffL;
+            this.words[Size - 4] = (val >> 0x30) & 0xffffL;
         }
 
         private void parse(string str, int type)
@@ -181,11 +181,11 @@ namespace Checksum
             for (int i = Size - 1; i > 0; i--)
             {
                 long sum = (num1.words[i] + num2.words[i]) + carry;
-                result.words[i] = sum & ((long) 0xffffL);
-                carry = (sum >> 0x10) & ((long) 0xffffL);
+                result.words[i] = sum & 0xffffL;
+                carry = (sum >> 0x10) & 0xffffL;
             }
             long top = (num1.words[0] + num2.words[0]) + carry;
-            result.words[0] = top & ((long) 0xffffL);
+            result.words[0] = top & 0xffffL;
             return result;
         }
 
@@ -196,11 +196,11 @@ namespace Checksum
             for (int i = Size - 1; i > 0; i--)
             {
                 long diff = (num1.words[i] - num2.words[i]) - borrow;
-                result.words[i] = (diff >= 0L) ? diff : (diff + ((long) 0x10000L));
+                result.words[i] = (diff >= 0L) ? diff : (diff + 0x10000L);
                 borrow = (diff >= 0L) ? ((long) 0) : ((long) 1);
             }
             long top = (num1.words[0] - num2.words[0]) - borrow;
-            result.words[0] = (top >= 0L) ? top : (top + ((long) 0x10000L));
+            result.words[0] = (top >= 0L) ? top : (top + 0x10000L);
             return result;
         }
 
@@ -237,14 +237,14 @@ namespace Checksum
                             }
                             FixedBigInteger partial = new FixedBigInteger();
                             long product = num1.words[i] * num2.words[j];
-                            partial.words[(i + j) - (Size - 1)] = product & ((long) 0xffffL);
-                            if (((i + j) < Size) && (product > ((long) 0xffffL)))
+                            partial.words[(i + j) - (Size - 1)] = product & 0xffffL;
+                            if (((i + j) < Size) && (product > 0xffffL))
                             {
                                 return new FixedBigInteger();
                             }
                             if ((i + j) >= Size)
                             {
-                                partial.words[(i + j) - Size] = (product >> 0x10) & ((long) 0xffffL);
+                                partial.words[(i + j) - Size] = (product >> 0x10) & 0xffffL;
                             }
                             result = Add(result, partial);
                         }
@@ -260,7 +260,7 @@ namespace Checksum
             int remainder = 0;
             for (int i = 0; i < Size; i++)
             {
-                int word = (int) (num1.words[i] & ((long) 0xffffL));
+                int word = (int) (num1.words[i] & 0xffffL);
                 result.words[i] = (word + (remainder << 0x10)) / num2;
                 remainder = (word + (remainder << 0x10)) % num2;
             }
@@ -272,7 +272,7 @@ namespace Checksum
             int remainder = 0;
             for (int i = 0; i < Size; i++)
             {
-                int word = (int) (num1.words[i] & ((long) 0xffffL));
+                int word = (int) (num1.words[i] & 0xffffL);
                 remainder = (word + (remainder << 0x10)) % num2;
             }
             return remainder;
@@ -280,7 +280,7 @@ namespace Checksum
 
         public int getInt(int idx)
         {
-            return (int) (this.words[idx] & ((long) 0xffffL));
+            return (int) (this.words[idx] & 0xffffL);
         }
     }
 }
