@@ -487,9 +487,7 @@ namespace Checksum
                 }
             }
 
-            LargeInteger obj_ret = new LargeInteger(quo);
-
-            return obj_ret; 
+            return new LargeInteger(quo);
         }
 
 
@@ -572,9 +570,7 @@ namespace Checksum
                 }
             }
 
-            LargeInteger obj_ret = new LargeInteger(temp1);
-
-            return obj_ret;
+            return new LargeInteger(temp1);
         }
 
         private static int CompareBits(byte[] temp1, byte[] temp2)
