@@ -31,16 +31,16 @@ namespace ElementLayout
         public override int[] validate(int[] srcValSeq)
         {
             srcValSeq = Barcodes3.BarcodeMessage.filterFunctionCharacter(srcValSeq);
-            int[] ch = null;
+            int[] result = null;
             if (srcValSeq.Length == MessageLength)
             {
                 if ((srcValSeq[0] == 48) || (srcValSeq[0] == 49))
                 {
-                    ch = new int[MessageLength];
-                    Array.Copy(srcValSeq, 0, ch, 0, MessageLength);
+                    result = new int[MessageLength];
+                    Array.Copy(srcValSeq, 0, result, 0, MessageLength);
                 }
             }
-            return ch;
+            return result;
         }
 
         public override int[] convertCodeword(Barcodes3.BarcodeMessage userInput)

@@ -39,16 +39,16 @@ namespace ElementLayout
         public override int[] validate(int[] srcValSeq)
         {
             srcValSeq = Barcodes3.BarcodeMessage.filterFunctionCharacter(srcValSeq);
-            int[] re = null;
+            int[] result = null;
             if (srcValSeq.Length == MessageLength)
             {
                 if ((srcValSeq[0] == 48) || (srcValSeq[0] == 49))
                 {
-                    re = new int[MessageLength];
-                    Array.Copy(srcValSeq, 0, re, 0, MessageLength);
+                    result = new int[MessageLength];
+                    Array.Copy(srcValSeq, 0, result, 0, MessageLength);
                 }
             }
-            return re;
+            return result;
         }
 
         public override int[] convertCodeword(Barcodes3.BarcodeMessage userInput)
