@@ -158,9 +158,9 @@ namespace ElementLayout
         }
 
         #region Public method
-        public static int[] getSymbolElementWidths(int[] codewordSeq, bool isComposit)
+        public static int[] getSymbolElementWidths(int[] codewordSeq, bool isComposite)
         {
-            long[] characterValues = SplitValue(codewordSeq, isComposit);
+            long[] characterValues = SplitValue(codewordSeq, isComposite);
             int[][] characterWidths = ComputeCharacterWidths(characterValues);
             int chk = ComputeChecksum(characterWidths);
             return AssembleElementWidths(characterWidths, chk);
