@@ -159,7 +159,7 @@ namespace ElementLayout
 		{
 			int charCount = dataWidths.Length + 1;
 			int finderCount = (charCount + 1) / 2;
-			int elementCount = charCount * 8 + finderCount * 5;
+			int elementCount = charCount * ExpandedSymbolEncoder.ElementsPerCharacter + finderCount * 5;
 			int[] widths = new int[elementCount];
 			int[][] finderWidths = ExpandedSymbolEncoder.GetFinderWidths(finderCount);
 			int pos = 0;
@@ -168,7 +168,7 @@ namespace ElementLayout
 			{
 				if (i == 0)
 				{
-					for (int j = 0; j < 8; j++)
+					for (int j = 0; j < ExpandedSymbolEncoder.ElementsPerCharacter; j++)
 					{
 						widths[pos++] = checkWidths[0][j];
 					}
@@ -186,14 +186,14 @@ namespace ElementLayout
 					{
 						if (i % 3 == 0)
 						{
-							for (int l = 0; l < 8; l++)
+							for (int l = 0; l < ExpandedSymbolEncoder.ElementsPerCharacter; l++)
 							{
 								widths[pos++] = dataWidths[dataIndex][l];
 							}
 						}
 						else
 						{
-							for (int m = 0; m < 8; m++)
+							for (int m = 0; m < ExpandedSymbolEncoder.ElementsPerCharacter; m++)
 							{
 								widths[pos++] = dataWidths[dataIndex][7 - m];
 							}
