@@ -100,8 +100,8 @@ namespace ElementLayout
 			{
 				if (this.message.getElementNum() != 0)
 				{
-					Gs1Messages.Gs1Element elementAtIndex = this.message.getElementAtIndex(0);
-					if (elementAtIndex.getAIStr().Equals("01"))
+					Gs1Messages.Gs1Element firstElement = this.message.getElementAtIndex(0);
+					if (firstElement.getAIStr().Equals("01"))
 					{
 						if (this.IsWeightMethod())
 						{
@@ -261,8 +261,8 @@ namespace ElementLayout
 		{
 			this.AppendBits("1");
 			this.AppendValue(0, 2);
-			Gs1Messages.Gs1Element elementAtIndex = this.message.getElementAtIndex(0);
-			this.EncodeGtinWithFirstDigit(elementAtIndex.getDataContent());
+			Gs1Messages.Gs1Element firstElement = this.message.getElementAtIndex(0);
+			this.EncodeGtinWithFirstDigit(firstElement.getDataContent());
 			if (this.message.getElementNum() > 1)
 			{
 				ArrayList data = this.message.parseElementsToDataSeq(1);
@@ -297,23 +297,23 @@ namespace ElementLayout
 			{
 				return false;
 			}
-			Gs1Messages.Gs1Element elementAtIndex = this.message.getElementAtIndex(0);
-			if (!elementAtIndex.getAIStr().Equals("01"))
+			Gs1Messages.Gs1Element firstElement = this.message.getElementAtIndex(0);
+			if (!firstElement.getAIStr().Equals("01"))
 			{
 				return false;
 			}
-			if ((int)elementAtIndex.getDataContent()[0] != 57)
+			if ((int)firstElement.getDataContent()[0] != 57)
 			{
 				return false;
 			}
-			Gs1Messages.Gs1Element elementAtIndex2 = this.message.getElementAtIndex(1);
-			if (!elementAtIndex2.getAIStr().Equals("3103"))
+			Gs1Messages.Gs1Element secondElement = this.message.getElementAtIndex(1);
+			if (!secondElement.getAIStr().Equals("3103"))
 			{
 				return false;
 			}
 			try
 			{
-				int weight = int.Parse(elementAtIndex2.getDataContent());
+				int weight = int.Parse(secondElement.getDataContent());
 				if (weight > 32767)
 				{
 					return false;
@@ -329,13 +329,13 @@ namespace ElementLayout
 		private void EncodeWeight()
 		{
 			this.AppendBits("0100");
-			Gs1Messages.Gs1Element elementAtIndex = this.message.getElementAtIndex(0);
-			this.EncodeGtinDigits(elementAtIndex.getDataContent());
-			Gs1Messages.Gs1Element elementAtIndex2 = this.message.getElementAtIndex(1);
+			Gs1Messages.Gs1Element firstElement = this.message.getElementAtIndex(0);
+			this.EncodeGtinDigits(firstElement.getDataContent());
+			Gs1Messages.Gs1Element secondElement = this.message.getElementAtIndex(1);
 			int n = 0;
 			try
 			{
-				n = int.Parse(elementAtIndex2.getDataContent());
+				n = int.Parse(secondElement.getDataContent());
 			}
 			catch (Exception)
 			{
@@ -349,29 +349,29 @@ namespace ElementLayout
 			{
 				return false;
 			}
-			Gs1Messages.Gs1Element elementAtIndex = this.message.getElementAtIndex(0);
-			if (!elementAtIndex.getAIStr().Equals("01"))
+			Gs1Messages.Gs1Element firstElement = this.message.getElementAtIndex(0);
+			if (!firstElement.getAIStr().Equals("01"))
 			{
 				return false;
 			}
-			if ((int)elementAtIndex.getDataContent()[0] != 57)
+			if ((int)firstElement.getDataContent()[0] != 57)
 			{
 				return false;
 			}
-			Gs1Messages.Gs1Element elementAtIndex2 = this.message.getElementAtIndex(1);
+			Gs1Messages.Gs1Element secondElement = this.message.getElementAtIndex(1);
 			try
 			{
-				if (elementAtIndex2.getAIStr().Equals("3202"))
+				if (secondElement.getAIStr().Equals("3202"))
 				{
-					int weight = int.Parse(elementAtIndex2.getDataContent());
+					int weight = int.Parse(secondElement.getDataContent());
 					if (weight > 9999)
 					{
 						return false;
 					}
 				}
-				else if (elementAtIndex2.getAIStr().Equals("3203"))
+				else if (secondElement.getAIStr().Equals("3203"))
 				{
-					int weight = int.Parse(elementAtIndex2.getDataContent());
+					int weight = int.Parse(secondElement.getDataContent());
 					if (weight > 22767)
 					{
 						return false;
@@ -392,14 +392,14 @@ namespace ElementLayout
 		private void EncodeWeightPlus()
 		{
 			this.AppendBits("0101");
-			Gs1Messages.Gs1Element elementAtIndex = this.message.getElementAtIndex(0);
-			this.EncodeGtinDigits(elementAtIndex.getDataContent());
-			Gs1Messages.Gs1Element elementAtIndex2 = this.message.getElementAtIndex(1);
+			Gs1Messages.Gs1Element firstElement = this.message.getElementAtIndex(0);
+			this.EncodeGtinDigits(firstElement.getDataContent());
+			Gs1Messages.Gs1Element secondElement = this.message.getElementAtIndex(1);
 			int n = 0;
 			try
 			{
-				n = int.Parse(elementAtIndex2.getDataContent());
-				if (elementAtIndex2.getAIStr().Equals("3203"))
+				n = int.Parse(secondElement.getDataContent());
+				if (secondElement.getAIStr().Equals("3203"))
 				{
 					n += 10000;
 				}
@@ -416,30 +416,30 @@ namespace ElementLayout
 			{
 				return false;
 			}
-			Gs1Messages.Gs1Element elementAtIndex = this.message.getElementAtIndex(0);
-			if (!elementAtIndex.getAIStr().Equals("01"))
+			Gs1Messages.Gs1Element firstElement = this.message.getElementAtIndex(0);
+			if (!firstElement.getAIStr().Equals("01"))
 			{
 				return false;
 			}
-			if ((int)elementAtIndex.getDataContent()[0] != 57)
+			if ((int)firstElement.getDataContent()[0] != 57)
 			{
 				return false;
 			}
-			Gs1Messages.Gs1Element elementAtIndex2 = this.message.getElementAtIndex(1);
-			return elementAtIndex2.getAIStr().Equals("3920") || elementAtIndex2.getAIStr().Equals("3921") || elementAtIndex2.getAIStr().Equals("3922") || elementAtIndex2.getAIStr().Equals("3923");
+			Gs1Messages.Gs1Element secondElement = this.message.getElementAtIndex(1);
+			return secondElement.getAIStr().Equals("3920") || secondElement.getAIStr().Equals("3921") || secondElement.getAIStr().Equals("3922") || secondElement.getAIStr().Equals("3923");
 		}
 
 		private void EncodeAmount()
 		{
 			this.AppendBits("01100");
 			this.AppendValue(0, 2);
-			Gs1Messages.Gs1Element elementAtIndex = this.message.getElementAtIndex(0);
-			this.EncodeGtinDigits(elementAtIndex.getDataContent());
-			Gs1Messages.Gs1Element elementAtIndex2 = this.message.getElementAtIndex(1);
-			int decimals = (int)elementAtIndex2.getAIStr()[3] - 48;
+			Gs1Messages.Gs1Element firstElement = this.message.getElementAtIndex(0);
+			this.EncodeGtinDigits(firstElement.getDataContent());
+			Gs1Messages.Gs1Element secondElement = this.message.getElementAtIndex(1);
+			int decimals = (int)secondElement.getAIStr()[3] - 48;
 			this.AppendValue(decimals % 4, 2);
 			ArrayList data = new ArrayList();
-			string dataContent = elementAtIndex2.getDataContent();
+			string dataContent = secondElement.getDataContent();
 			for (int i = 0; i < dataContent.Length; i++)
 			{
 				data.Add((int)dataContent[i]);
@@ -467,29 +467,29 @@ namespace ElementLayout
 			{
 				return false;
 			}
-			Gs1Messages.Gs1Element elementAtIndex = this.message.getElementAtIndex(0);
-			if (!elementAtIndex.getAIStr().Equals("01"))
+			Gs1Messages.Gs1Element firstElement = this.message.getElementAtIndex(0);
+			if (!firstElement.getAIStr().Equals("01"))
 			{
 				return false;
 			}
-			if ((int)elementAtIndex.getDataContent()[0] != 57)
+			if ((int)firstElement.getDataContent()[0] != 57)
 			{
 				return false;
 			}
-			Gs1Messages.Gs1Element elementAtIndex2 = this.message.getElementAtIndex(1);
-			return elementAtIndex2.getAIStr().Equals("3930") || elementAtIndex2.getAIStr().Equals("3931") || elementAtIndex2.getAIStr().Equals("3932") || elementAtIndex2.getAIStr().Equals("3933");
+			Gs1Messages.Gs1Element secondElement = this.message.getElementAtIndex(1);
+			return secondElement.getAIStr().Equals("3930") || secondElement.getAIStr().Equals("3931") || secondElement.getAIStr().Equals("3932") || secondElement.getAIStr().Equals("3933");
 		}
 
 		private void EncodeAmountLong()
 		{
 			this.AppendBits("01101");
 			this.AppendValue(0, 2);
-			Gs1Messages.Gs1Element elementAtIndex = this.message.getElementAtIndex(0);
-			this.EncodeGtinDigits(elementAtIndex.getDataContent());
-			Gs1Messages.Gs1Element elementAtIndex2 = this.message.getElementAtIndex(1);
-			int decimals = (int)elementAtIndex2.getAIStr()[3] - 48;
+			Gs1Messages.Gs1Element firstElement = this.message.getElementAtIndex(0);
+			this.EncodeGtinDigits(firstElement.getDataContent());
+			Gs1Messages.Gs1Element secondElement = this.message.getElementAtIndex(1);
+			int decimals = (int)secondElement.getAIStr()[3] - 48;
 			this.AppendValue(decimals % 4, 2);
-			string dataContent = elementAtIndex2.getDataContent();
+			string dataContent = secondElement.getDataContent();
 			int value = ((int)dataContent[0] - 48) * 100 + ((int)dataContent[1] - 48) * 10 + ((int)dataContent[2] - 48);
 			this.AppendValue(value, 10);
 			ArrayList data = new ArrayList();
@@ -524,22 +524,22 @@ namespace ElementLayout
 			{
 				return ExpandedMessageEncoder.ModeInvalid;
 			}
-			Gs1Messages.Gs1Element elementAtIndex = this.message.getElementAtIndex(0);
-			if (!elementAtIndex.getAIStr().Equals("01"))
+			Gs1Messages.Gs1Element firstElement = this.message.getElementAtIndex(0);
+			if (!firstElement.getAIStr().Equals("01"))
 			{
 				return ExpandedMessageEncoder.ModeInvalid;
 			}
-			if ((int)elementAtIndex.getDataContent()[0] != 57)
+			if ((int)firstElement.getDataContent()[0] != 57)
 			{
 				return ExpandedMessageEncoder.ModeInvalid;
 			}
-			Gs1Messages.Gs1Element elementAtIndex2 = this.message.getElementAtIndex(1);
+			Gs1Messages.Gs1Element secondElement = this.message.getElementAtIndex(1);
 			long weight;
-			if (!long.TryParse(elementAtIndex2.getDataContent(), out weight) || weight > 99999)
+			if (!long.TryParse(secondElement.getDataContent(), out weight) || weight > 99999)
 			{
 				return ExpandedMessageEncoder.ModeInvalid;
 			}
-			if (elementAtIndex2.getAIStr().Equals("3100") || elementAtIndex2.getAIStr().Equals("3101") || elementAtIndex2.getAIStr().Equals("3102") || elementAtIndex2.getAIStr().Equals("3103") || elementAtIndex2.getAIStr().Equals("3104") || elementAtIndex2.getAIStr().Equals("3105") || elementAtIndex2.getAIStr().Equals("3106") || elementAtIndex2.getAIStr().Equals("3107") || elementAtIndex2.getAIStr().Equals("3108") || elementAtIndex2.getAIStr().Equals("3109"))
+			if (secondElement.getAIStr().Equals("3100") || secondElement.getAIStr().Equals("3101") || secondElement.getAIStr().Equals("3102") || secondElement.getAIStr().Equals("3103") || secondElement.getAIStr().Equals("3104") || secondElement.getAIStr().Equals("3105") || secondElement.getAIStr().Equals("3106") || secondElement.getAIStr().Equals("3107") || secondElement.getAIStr().Equals("3108") || secondElement.getAIStr().Equals("3109"))
 			{
 				if (this.message.getElementNum() != 3)
 				{
@@ -563,7 +563,7 @@ namespace ElementLayout
 					return ExpandedMessageEncoder.ModeDateOnly17;
 				}
 			}
-			else if (elementAtIndex2.getAIStr().Equals("3200") || elementAtIndex2.getAIStr().Equals("3201") || elementAtIndex2.getAIStr().Equals("3202") || elementAtIndex2.getAIStr().Equals("3203") || elementAtIndex2.getAIStr().Equals("3204") || elementAtIndex2.getAIStr().Equals("3205") || elementAtIndex2.getAIStr().Equals("3206") || elementAtIndex2.getAIStr().Equals("3207") || elementAtIndex2.getAIStr().Equals("3208") || elementAtIndex2.getAIStr().Equals("3209"))
+			else if (secondElement.getAIStr().Equals("3200") || secondElement.getAIStr().Equals("3201") || secondElement.getAIStr().Equals("3202") || secondElement.getAIStr().Equals("3203") || secondElement.getAIStr().Equals("3204") || secondElement.getAIStr().Equals("3205") || secondElement.getAIStr().Equals("3206") || secondElement.getAIStr().Equals("3207") || secondElement.getAIStr().Equals("3208") || secondElement.getAIStr().Equals("3209"))
 			{
 				if (this.message.getElementNum() != 3)
 				{
@@ -593,15 +593,15 @@ namespace ElementLayout
 		private void EncodeDateMethod(string methodBits)
 		{
 			this.AppendBits(methodBits);
-			Gs1Messages.Gs1Element elementAtIndex = this.message.getElementAtIndex(0);
-			this.EncodeGtinDigits(elementAtIndex.getDataContent());
-			Gs1Messages.Gs1Element elementAtIndex2 = this.message.getElementAtIndex(1);
+			Gs1Messages.Gs1Element firstElement = this.message.getElementAtIndex(0);
+			this.EncodeGtinDigits(firstElement.getDataContent());
+			Gs1Messages.Gs1Element secondElement = this.message.getElementAtIndex(1);
 			int weightField = 0;
 			try
 			{
-				int decimals = (int)elementAtIndex2.getAIStr()[3] - 48;
+				int decimals = (int)secondElement.getAIStr()[3] - 48;
 				weightField += decimals * 100000;
-				weightField += int.Parse(elementAtIndex2.getDataContent()) % 100000;
+				weightField += int.Parse(secondElement.getDataContent()) % 100000;
 			}
 			catch (Exception)
 			{
