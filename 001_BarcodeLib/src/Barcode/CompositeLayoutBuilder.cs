@@ -24,8 +24,8 @@ namespace Barcode
         /// Draws the pattern for the whole stacked GS1 barcode.
         /// </summary>
         /// 
-        /// <param name="linearModuleData">a list of a list of bar elements for painting the linear part.</param>
         /// <param name="ccModuleData">a list of a list of bar elements for painting the composite component in the linked area.</param>
+        /// <param name="linearModuleData">a list of a list of bar elements for painting the linear part.</param>
         /// 
         /// <returns>the merged painting data</returns>
         internal BarElement[][] BuildLayout( BarElement[][] ccModuleData, BarElement[][] linearModuleData )
@@ -205,36 +205,36 @@ namespace Barcode
         {
             if( this.ccWideModuleData[ 0 ].Length > this.linearModuleData[ 0 ].Length )
             {
-                BarElement[][] ccModuleData2 = new BarElement[this.linearModuleData.Length][];
+                BarElement[][] paddedRows = new BarElement[this.linearModuleData.Length][];
                 for( int i = 0 ; i < this.linearModuleData.Length ; i++ )
                 {
-                    ccModuleData2[ i ] = new BarElement[this.ccWideModuleData[ 0 ].Length];
+                    paddedRows[ i ] = new BarElement[this.ccWideModuleData[ 0 ].Length];
                     for( int j = 0 ; j < this.linearModuleData[ i ].Length ; j++ )
                     {
-                        ccModuleData2[ i ][ j ] = this.linearModuleData[ i ][ j ];
+                        paddedRows[ i ][ j ] = this.linearModuleData[ i ][ j ];
                     }
-                    for( int j = this.linearModuleData[ i ].Length ; j < ccModuleData2[ i ].Length ; j++ )
+                    for( int j = this.linearModuleData[ i ].Length ; j < paddedRows[ i ].Length ; j++ )
                     {
-                        ccModuleData2[ i ][ j ] = new BarElement();
-                        ccModuleData2[ i ][ j ].setType( TYPE_FORCE_WIDTH );
+                        paddedRows[ i ][ j ] = new BarElement();
+                        paddedRows[ i ][ j ].setType( TYPE_FORCE_WIDTH );
                     }
                 }
-                this.linearModuleData = ccModuleData2;
-                ccModuleData2 = new BarElement[this.ccModuleData.Length][];
+                this.linearModuleData = paddedRows;
+                paddedRows = new BarElement[this.ccModuleData.Length][];
                 for( int i = 0 ; i < this.ccModuleData.Length ; i++ )
                 {
-                    ccModuleData2[ i ] = new BarElement[this.ccWideModuleData[ 0 ].Length];
+                    paddedRows[ i ] = new BarElement[this.ccWideModuleData[ 0 ].Length];
                     for( int j = 0 ; j < this.ccModuleData[ i ].Length ; j++ )
                     {
-                        ccModuleData2[ i ][ j ] = this.ccModuleData[ i ][ j ];
+                        paddedRows[ i ][ j ] = this.ccModuleData[ i ][ j ];
                     }
-                    for( int j = this.ccModuleData[ i ].Length ; j < ccModuleData2[ i ].Length ; j++ )
+                    for( int j = this.ccModuleData[ i ].Length ; j < paddedRows[ i ].Length ; j++ )
                     {
-                        ccModuleData2[ i ][ j ] = new BarElement();
-                        ccModuleData2[ i ][ j ].setType( TYPE_FORCE_WIDTH );
+                        paddedRows[ i ][ j ] = new BarElement();
+                        paddedRows[ i ][ j ].setType( TYPE_FORCE_WIDTH );
                     }
                 }
-                this.ccModuleData = ccModuleData2;
+                this.ccModuleData = paddedRows;
             }
         }
         private Boolean BuildSeparatorRows()
